@@ -1,0 +1,11 @@
+namespace Aftermath.Client.Binding.Adapters
+{
+    public enum TresholdType
+    {
+        Less,
+        ELess,
+        Greater,
+        EGreater,
+        Equal
+    }
+}

@@ -1,0 +1,8 @@
+namespace Aftermath.Client.Core.Presentation
+{
+    public interface IView
+    {
+        void Show();
+        void Hide();
+    }
+}

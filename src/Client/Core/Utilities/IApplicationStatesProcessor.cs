@@ -1,0 +1,11 @@
+using System;
+
+namespace Aftermath.Client.Core.Utilities
+{
+    public interface IApplicationStatesProcessor
+    {
+        event Action<bool> OnApplicationPaused;
+        event Action OnApplicationQuited;
+        event Action<bool> OnApplicationFocused;
+    }
+}

@@ -1,0 +1,9 @@
+namespace Aftermath.Client.Debug
+{
+    public enum DebugPageId
+    {
+        Blank,
+        Quality,
+        CharacterInfo
+    }
+}

@@ -1,0 +1,7 @@
+namespace Aftermath.Client.Debug
+{
+    public interface IFpsCounter
+    {
+        float Fps { get; }
+    }
+}

@@ -1,0 +1,16 @@
+using Aftermath.Client.GamePlay.Commands;
+using Aftermath.Client.GamePlay.Presentation.ViewModels;
+using Aftermath.Client.GamePlay.Signals;
+using Zenject;
+
+namespace Aftermath.Client.Di.Installers.Match.UiInstallers
+{
+    public sealed class MatchEndedScreenInstaller : Installer<MatchEndedScreenInstaller>
+    {
+        public override void InstallBindings()
+        {
+            Container.BindSignalToCommand<MatchFinishedSignal, ShowMatchEndedScreenCommand>();
+            Container.BindViewModel<MatchEndedScreen>();
+        }
+    }
+}

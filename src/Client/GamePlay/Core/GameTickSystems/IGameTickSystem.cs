@@ -1,0 +1,7 @@
+namespace Aftermath.Client.GamePlay.Core.GameTickSystems
+{
+    public interface IGameTickSystem
+    {
+        void Tick(GameTickData gameTickData);
+    }
+}

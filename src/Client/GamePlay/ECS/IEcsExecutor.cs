@@ -1,0 +1,9 @@
+using Aftermath.Common;
+
+namespace Aftermath.Client.GamePlay.ECS
+{
+    public interface IEcsExecutor
+    {
+        void Execute(GameState gameState, uint avatarId);
+    }
+}

@@ -1,0 +1,8 @@
+namespace Aftermath.Client.GamePlay.Hints
+{
+    public enum HintPlace
+    {
+        UI,
+        World
+    }
+}

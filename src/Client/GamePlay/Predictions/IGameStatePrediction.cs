@@ -1,0 +1,9 @@
+using Aftermath.Common;
+
+namespace Aftermath.Client.GamePlay.Predictions
+{
+    public interface IGameStatePrediction
+    {
+        GameState Predict(GameState currentGameState);
+    }
+}

@@ -1,0 +1,9 @@
+namespace Aftermath.Client.GamePlay.Presentation.KillLog
+{
+    public enum PlayerStatus
+    {
+        Teammate,
+        Opponent,
+        Local
+    }
+}

@@ -1,0 +1,11 @@
+using Aftermath.IoC.Signals;
+
+namespace Aftermath.Client.GamePlay.Signals
+{
+/// <summary>
+/// Signal for leaving match
+/// </summary>
+	public sealed class LeaveMatchSignal : Signal, ILeaveMatchEvent, ILeaveMatchAction
+	{
+	}
+}

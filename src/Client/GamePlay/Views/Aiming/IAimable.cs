@@ -1,0 +1,7 @@
+namespace Aftermath.Client.GamePlay.Views.Aiming
+{
+    public interface IAimable
+    {
+        void ToggleHighlight(bool isHighlighted);
+    }
+}

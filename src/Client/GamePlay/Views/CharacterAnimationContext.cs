@@ -1,0 +1,8 @@
+namespace Aftermath.Client.GamePlay.Views
+{
+    public enum CharacterAnimationContext
+    {
+        Default,
+        Lobby,
+    }
+}

@@ -1,0 +1,8 @@
+namespace Aftermath.Client.GamePlay.Views.FloatingMessages
+{
+    public interface IFloatingMessage
+    {
+        void Show();
+        void Hide();
+    }
+}

@@ -1,0 +1,10 @@
+namespace Aftermath.Client.GamePlay.Views.Shots
+{
+    public enum HittableType
+    {
+        Character,
+        Barrel,
+        StaticGeometry,
+        TankShield
+    }
+}

@@ -1,0 +1,9 @@
+using Aftermath.Client.Views.Effects;
+
+namespace Aftermath.Client.GamePlay.Views.Shots
+{
+    public interface IPlayHitEffectStrategy
+    {
+        void Play(bool isAlly, Effect effect);
+    }
+}

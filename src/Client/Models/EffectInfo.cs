@@ -1,0 +1,17 @@
+using Aftermath.Client.GamePlay.Presentation;
+
+namespace Aftermath.Client.Models
+{
+    /// <summary>
+    /// Active effect state: stacks, timing and finish factor.
+    /// </summary>
+    public sealed class EffectInfo
+    {
+		public AvatarsPresentation.EffectTypes Type;
+		public float FactorToFinish;
+		public int CountStacks;
+		public int StartTime;
+		public int FinishTime;
+		public uint EffectId;
+	}
+}

@@ -1,0 +1,8 @@
+namespace Aftermath.Client.Models
+{
+    /// <summary>
+    /// Empty model for the splash window.
+    /// </summary>
+    public sealed class SplashWindowModel
+    { }
+}

@@ -1,0 +1,29 @@
+using UnityEngine;
+using com.solvovel.aftermath.gameplay.configs;
+
+using Aftermath.Client.Core.Presentation;
+using Aftermath.Client.Models;
+using Aftermath.Client.Player.Controller;
+using Aftermath.Client.Player.Controller.Cameras;
+using Aftermath.Client.Presentation.Binding;
+
+namespace Aftermath.Client.Presentation.ViewModels.Windows
+{
+    public sealed class GameplayModel
+    {
+        public bool IsPlayerAlive;
+        public int MatchDuration;
+        /// <summary>
+        /// -1 means the time left is not known yet.
+        /// </summary>
+        public float MatchTimeLeft = -1;
+        public float StartCountdown;
+
+        public GameplayModel(InputData inputData)
+        {
+            InputData = inputData;
+        }
+
+        public InputData InputData { get; private set; }
+    }
+}

@@ -1,0 +1,11 @@
+using Aftermath.IoC.Signals;
+
+namespace Aftermath.Client.Signals
+{
+	/// <summary>
+	/// Opens the coming-soon window.
+	/// </summary>
+	public sealed class OpenComingSoonWindowSignal : Signal, IOpenComingSoonWindowEvent, IOpenComingSoonWindowAction
+	{
+	}
+}

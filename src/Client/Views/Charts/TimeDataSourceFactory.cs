@@ -1,0 +1,8 @@
+using Zenject;
+
+namespace Aftermath.Client.Views.Charts
+{
+    public class TimeDataSourceFactory : Factory<TimeDataSource>
+    {
+    }
+}

@@ -1,0 +1,11 @@
+namespace Aftermath.ClientConfigs
+{
+/// <summary>
+/// Pistol is the zero member and the default.
+/// </summary>
+public enum WeaponAnimationType
+{
+    Pistol,
+    Rifle
+}
+}

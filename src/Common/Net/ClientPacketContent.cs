@@ -1,0 +1,13 @@
+using System;
+
+namespace Aftermath.Common.Net {
+    [Flags]
+    public enum ClientPacketContent : byte {
+        /// <summary>
+        /// Flag bits in one byte: Auth | GamePlay = 1 | 4 = 5.
+        /// </summary>
+        Auth = 0b_000_00000001,
+        Ready = 0b_000_00000010,
+        GamePlay = 0b_000_00000100
+    }
+}

@@ -1,0 +1,59 @@
+using Aftermath.Common;
+using Aftermath.Common.ECS;
+using Aftermath.Common.Score;
+using Aftermath.Utility;
+using Volatile;
+
+namespace Aftermath.Common.WorldState
+{
+    /// <summary>
+    /// Marker component with no fields for bot entities.
+    /// </summary>
+    public sealed class Bot : IComponent
+    {
+
+        public void Reset()
+        {
+        }
+
+        public static bool DifferForPack(Bot c1, Bot c2)
+        {
+            return false;
+        }
+
+        public override int GetHashCode()
+        {
+            return base.GetHashCode();
+        }
+
+        public override bool Equals(object obj)
+        {
+            return obj is Bot && (Bot)obj == this;
+        }
+
+        /// <summary>
+        /// Only ever adds the marker. An existing target Bot is kept even when the source has none.
+        /// </summary>
+        public static void Copy(TableSet from, TableSet to, uint id)
+        {
+            if (to[id].Bot == null && from[id].Bot != null)
+                to[id].AddBot();
+    }
+
+        /// <summary>
+        /// Any two non-null Bot instances are equal.
+        /// </summary>
+        public static bool operator ==(Bot a, Bot b)
+        {
+            if ((object)a == null && (object)b == null) return true;
+            if ((object)a == null && (object)b != null) return false;
+            if ((object)a != null && (object)b == null) return false;
+            return true;
+        }
+
+        public static bool operator !=(Bot a, Bot b)
+        {
+            return !(a == b);
+        }
+    }
+}

@@ -1,0 +1,65 @@
+using Aftermath.Common.ECS;
+using Aftermath.Common.ECS.Ids;
+using Volatile;
+
+namespace Aftermath.Common.WorldState
+{
+    /// <summary>
+    /// Marker component with no fields; its presence alone carries the meaning.
+    /// </summary>
+    public sealed class DestroyAmmoPowerUp : IComponent
+    {
+        #region Pool
+
+        ///<remarks> Для использования в ReactiveSystem </remarks>
+        public void Reset()
+        {
+        }
+
+        public static bool DifferForPack(DestroyAmmoPowerUp c1, DestroyAmmoPowerUp c2)
+        {
+            return false;
+        }
+
+        public override int GetHashCode()
+        {
+            return base.GetHashCode();
+        }
+
+        public override bool Equals(object obj)
+        {
+            return obj is DestroyAmmoPowerUp && ((DestroyAmmoPowerUp) obj) == this;
+        }
+
+        /// <summary>
+        /// Adds the marker when the source has it; it is never removed from the destination here.
+        /// </summary>
+        public static void Copy(TableSet from, TableSet to, uint id)
+        {
+            if (to[id].DestroyAmmoPowerUp == null && from[id].DestroyAmmoPowerUp != null)
+                to[id].AddDestroyAmmoPowerUp();
+        }
+
+        /// <summary>
+        /// Any two non-null instances are equal because there is no data to compare.
+        /// </summary>
+        public static bool operator ==(DestroyAmmoPowerUp a, DestroyAmmoPowerUp b)
+        {
+            if ((object) a == null && (object) b == null)
+                return true;
+            if ((object) a == null && (object) b != null)
+                return false;
+            if ((object) a != null && (object) b == null)
+                return false;
+
+            return true;
+        }
+
+        public static bool operator !=(DestroyAmmoPowerUp a, DestroyAmmoPowerUp b)
+        {
+            return !(a == b);
+        }
+
+        #endregion
+    }
+}

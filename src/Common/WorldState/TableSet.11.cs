@@ -1,0 +1,24 @@
+using Aftermath.Common.Packer;
+
+namespace Aftermath.Common.WorldState
+{
+    public sealed partial class TableSet
+    {
+        public sealed partial class Packer
+        {
+            /// <summary>
+            /// Scratch sink for packing statistics this overload discards; shared, so concurrent
+            /// packs overwrite it.
+            /// </summary>
+            private Stats dummyStat;
+
+            /// <summary>
+            /// Null stringIntMap is passed through unchanged to the full overload.
+            /// </summary>
+            public void NaivePack(TableSet ts, BitPacker p, StringIntMap stringIntMap = null)
+            {
+                NaivePack(ts, p, ref dummyStat, stringIntMap);
+            }
+        }
+    }
+}
