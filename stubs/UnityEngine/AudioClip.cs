@@ -1,0 +1,7 @@
+// Stand-in for the game engine's UnityEngine.AudioClip: a named asset with no data behind it (no registry serves the engine).
+namespace UnityEngine
+{
+    public class AudioClip : Object
+    {
+    }
+}

@@ -1,0 +1,18 @@
+// Stand-in for the game engine's UnityEngine.BoneWeight (no registry serves the engine).
+using System;
+
+namespace UnityEngine
+{
+    [Serializable]
+    public struct BoneWeight
+    {
+        public int boneIndex0 { get; set; }
+        public int boneIndex1 { get; set; }
+        public int boneIndex2 { get; set; }
+        public int boneIndex3 { get; set; }
+        public float weight0 { get; set; }
+        public float weight1 { get; set; }
+        public float weight2 { get; set; }
+        public float weight3 { get; set; }
+    }
+}

@@ -1,0 +1,44 @@
+// Stand-in for the game engine's UnityEngine.LineRenderer: keeps its points, widths and colours (no registry serves the engine).
+using System;
+
+namespace UnityEngine
+{
+    public sealed class LineRenderer : Renderer
+    {
+        private Vector3[] _positions = new Vector3[2];
+
+        public int positionCount
+        {
+            get { return _positions.Length; }
+            set { Array.Resize(ref _positions, Math.Max(0, value)); }
+        }
+
+        public bool useWorldSpace { get; set; } = true;
+        public bool loop { get; set; }
+        public float startWidth { get; set; } = 1f;
+        public float endWidth { get; set; } = 1f;
+        public float widthMultiplier { get; set; } = 1f;
+        public AnimationCurve widthCurve { get; set; } = AnimationCurve.Constant(0f, 1f, 1f);
+        public Color startColor { get; set; } = Color.white;
+        public Color endColor { get; set; } = Color.white;
+        public Gradient colorGradient { get; set; } = new Gradient();
+        public LineTextureMode textureMode { get; set; }
+        public int numCapVertices { get; set; }
+        public int numCornerVertices { get; set; }
+
+        public void SetPosition(int index, Vector3 position) { _positions[index] = position; }
+        public Vector3 GetPosition(int index) { return _positions[index]; }
+
+        public void SetPositions(Vector3[] positions)
+        {
+            Array.Copy(positions, _positions, Math.Min(positions.Length, _positions.Length));
+        }
+
+        public int GetPositions(Vector3[] positions)
+        {
+            int n = Math.Min(positions.Length, _positions.Length);
+            Array.Copy(_positions, positions, n);
+            return n;
+        }
+    }
+}
