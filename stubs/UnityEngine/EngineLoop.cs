@@ -78,6 +78,13 @@ namespace UnityEngine
             foreach (var b in Snapshot())
                 if (b._started && Alive(b) && b.isActiveAndEnabled) Message(b, "Update", null);
 
+            foreach (var go in GameObject.Live.ToArray())
+            {
+                if (!go.activeInHierarchy) continue;
+                foreach (var c in go._components.ToArray())
+                    if (c is IFrameUpdate u && !c._destroyed && (!(c is Behaviour b) || b.enabled)) u.FrameUpdate();
+            }
+
             _phase = Phase.Coroutines;
             RunInvokes();
             RunOperations();

@@ -3,7 +3,8 @@
 //   <path>.prefab.json  a prefab: {"name", "active", "layer", "tag", "rect", "position", "rotation" (euler), "scale",
 //                       "components": [{"type": "Full.Type.Name", "enabled": true, <serialized fields>...}],
 //                       "children": [<same form>...]}
-//   <path>.json         a ScriptableObject of the asked type (or the one named by "$type"), its serialized fields
+//   <path>.json         a ScriptableObject (or other asset, e.g. a RuntimeAnimatorController) of the asked type
+//                       (or the one named by "$type"), its serialized fields
 //   <path>.txt/.bytes   a TextAsset
 // A missing sprite, texture, material, shader, mesh, clip or font is a blank placeholder named after the path.
 using System;
@@ -105,21 +106,21 @@ namespace UnityEngine
                     if ((file = File(path, ext)) != null && (type == typeof(TextAsset) || ext != ".json"))
                         return new TextAsset(System.IO.File.ReadAllBytes(file)) { name = Path.GetFileName(path) };
             }
-            if ((file = File(path, ".json")) != null && (typeof(ScriptableObject).IsAssignableFrom(type) || type == typeof(Object)))
+            if ((file = File(path, ".json")) != null && !typeof(Component).IsAssignableFrom(type) && type != typeof(GameObject) && type != typeof(TextAsset))
             {
                 using (var doc = JsonDocument.Parse(System.IO.File.ReadAllText(file), new JsonDocumentOptions { CommentHandling = JsonCommentHandling.Skip, AllowTrailingCommas = true }))
                 {
                     var actual = type;
                     JsonElement named;
                     if (doc.RootElement.TryGetProperty("$type", out named)) actual = TypeByName(named.GetString()) ?? type;
-                    if (actual.IsAbstract || !typeof(ScriptableObject).IsAssignableFrom(actual)) return null;
-                    var so = (ScriptableObject)SerializedData.New(actual);
-                    so.name = Path.GetFileName(path);
-                    so.ResourcePath = path;
-                    Loaded[path + "|" + type.FullName] = so;
-                    SerializedData.Fill(so, doc.RootElement, new SerializedData.Context());
-                    so.Enable();
-                    return so;
+                    if (actual.IsAbstract || !typeof(Object).IsAssignableFrom(actual) || actual == typeof(Object)) return null;
+                    var asset = (Object)SerializedData.New(actual);
+                    asset.name = Path.GetFileName(path);
+                    asset.ResourcePath = path;
+                    Loaded[path + "|" + type.FullName] = asset;
+                    SerializedData.Fill(asset, doc.RootElement, new SerializedData.Context());
+                    if (asset is ScriptableObject so) so.Enable();
+                    return asset;
                 }
             }
             foreach (var p in Placeholders)

@@ -1,8 +1,27 @@
-// Stand-in for the game engine's UnityEngine.RuntimeAnimatorController: a named controller with its clips (no registry serves the engine).
+// Stand-in for the game engine's UnityEngine.RuntimeAnimatorController (no registry serves the engine): read from
+// <path>.json: {"parameters": [{"name", "type": "Float|Int|Bool|Trigger", "defaultFloat"...}], "layers": ["Base Layer"...],
+// "defaultState": "Idle", "states": [{"name", "length", "loop"}], "behaviours": [see AnimatorStateBehaviour]}.
+using System;
+using System.Collections.Generic;
+
 namespace UnityEngine
 {
     public class RuntimeAnimatorController : Object
     {
+        [Serializable]
+        public sealed class State
+        {
+            public string name;
+            public float length = 1f;
+            public bool loop = true;
+        }
+
+        public List<AnimatorControllerParameter> parameters = new List<AnimatorControllerParameter>();
+        public List<string> layers = new List<string> { "Base Layer" };
+        public string defaultState;
+        public List<State> states = new List<State>();
+        public List<AnimatorStateBehaviour> behaviours = new List<AnimatorStateBehaviour>();
+
         public AnimationClip[] animationClips { get; set; } = new AnimationClip[0];
     }
 }

@@ -1,0 +1,26 @@
+// Stand-in for the game engine's UnityEngine.UI.Text: a graphic that holds a string (no registry serves the engine).
+namespace UnityEngine.UI
+{
+    public class Text : MaskableGraphic
+    {
+        [SerializeField]
+        private string m_Text = "";
+
+        [SerializeField]
+        private Font m_Font;
+
+        [SerializeField]
+        private int m_FontSize = 14;
+
+        public virtual string text { get { return m_Text; } set { if (m_Text != (value ?? "")) { m_Text = value ?? ""; SetVerticesDirty(); } } }
+        public Font font { get { return m_Font; } set { m_Font = value; SetAllDirty(); } }
+        public int fontSize { get { return m_FontSize; } set { m_FontSize = value; SetVerticesDirty(); } }
+        public TextAnchor alignment { get; set; }
+        public FontStyle fontStyle { get; set; }
+        public bool supportRichText { get; set; } = true;
+        public bool resizeTextForBestFit { get; set; }
+        public float lineSpacing { get; set; } = 1f;
+        public float preferredWidth { get { return m_Text.Length * m_FontSize * 0.5f; } }
+        public float preferredHeight { get { return m_FontSize * lineSpacing * (1 + m_Text.Split('\n').Length - 1); } }
+    }
+}
