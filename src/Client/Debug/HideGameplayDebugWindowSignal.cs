@@ -5,7 +5,7 @@ namespace Aftermath.Client.Debug
 	/// <summary>
 	/// Signal type for the hide request of the gameplay debug window.
 	/// </summary>
-	public sealed class HideGameplayDebugWindowSignal : Signal, IShowGameplayDebugWindowEvent,
+	public sealed class HideGameplayDebugWindowSignal : Signal, IHideGameplayDebugWindowEvent,
 		IHideGameplayDebugWindowAction
 	{
 	}

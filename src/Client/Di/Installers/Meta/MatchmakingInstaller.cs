@@ -18,7 +18,7 @@ using Zenject;
 
 namespace Aftermath.Client.Di.Installers.Meta
 {
-    public sealed class MatchmakingInstaller : MonoInstaller<MetaConnectionInstaller>
+    public sealed class MatchmakingInstaller : MonoInstaller<MatchmakingInstaller>
     {
         /// <summary>
         /// Both configs are assigned in the inspector, and InstallBindings reads them directly.

@@ -13,7 +13,7 @@ using Aftermath.Client.Models;
 using Aftermath.Client.Presentation.ViewModels.Windows.ProgressSaving;
 using System;
 using Aftermath.Client.Services.SocialNetworks;
-using ValueReferenceParam = Aftermath.IoC.Signals.Params.ValueReferenceParam<bool>;
+using ValueReferenceParam = Aftermath.Client.Di.ValueReferenceParam<bool>;
 using Aftermath.ClientConfigs;
 
 namespace Aftermath.Client.Di.Installers.Project

@@ -9,6 +9,7 @@ namespace Aftermath.Client.Di.Installers.Match.UiInstallers
     {
         public override void InstallBindings()
         {
+            Container.DeclareSignalWithInterfaces<DisconnectedFromGameServerSignal>();
             Container.BindSignalToCommand<DisconnectedFromGameServerSignal, ShowDisconnectedScreenCommand>();
             Container.BindModel<DisconnectedModel>();
             Container.BindViewModel<DisconnectedFromGameServerScreen>();

@@ -9,6 +9,7 @@ namespace Aftermath.Client.Di.Installers.Match.UiInstallers
     {
         public override void InstallBindings()
         {
+            Container.DeclareSignalWithInterfaces<MatchFinishedSignal>();
             Container.BindSignalToCommand<MatchFinishedSignal, ShowMatchEndedScreenCommand>();
             Container.BindViewModel<MatchEndedScreen>();
         }

@@ -9,6 +9,8 @@ namespace Aftermath.Client.Di.Installers.Match.UiInstallers
     {
         public override void InstallBindings()
         {
+            Container.DeclareSignalWithInterfaces<StartReconnectingToGameServerSignal>();
+            Container.DeclareSignalWithInterfaces<StopReconnectingToGameServerSignal>();
             Container.BindSignalToCommand<StartReconnectingToGameServerSignal, ShowReconnectingScreenCommand>();
             Container.BindSignalToCommand<StopReconnectingToGameServerSignal, HideReconnectingScreenCommand>();
 

@@ -1,0 +1,11 @@
+using Aftermath.IoC.Signals;
+
+namespace Aftermath.Client.Debug
+{
+    /// <summary>
+    /// Dispatches HideGameplayDebugWindowSignal.
+    /// </summary>
+    public interface IHideGameplayDebugWindowAction : IAction
+    {
+    }
+}

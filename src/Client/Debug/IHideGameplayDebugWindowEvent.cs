@@ -1,0 +1,11 @@
+using Aftermath.IoC.Signals;
+
+namespace Aftermath.Client.Debug
+{
+    /// <summary>
+    /// Listens to HideGameplayDebugWindowSignal.
+    /// </summary>
+    public interface IHideGameplayDebugWindowEvent : IEvent
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using Aftermath.IoC.Signals;
+
+namespace Aftermath.Client.Debug
+{
+    /// <summary>
+    /// Listens to TrySelectDebugPageSignal.
+    /// </summary>
+    public interface ITrySelectDebugPageEvent : IEvent<TrySelectDebugPageParameters>
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using Aftermath.IoC.Signals;
+
+namespace Aftermath.Client.GamePlay.Signals
+{
+    /// <summary>
+    /// Listens to HideLeaderboardSignal.
+    /// </summary>
+    public interface IHideLeaderboardEvent : IEvent
+    {
+    }
+}

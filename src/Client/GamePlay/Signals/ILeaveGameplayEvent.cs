@@ -1,0 +1,11 @@
+using Aftermath.IoC.Signals;
+
+namespace Aftermath.Client.GamePlay.Signals
+{
+    /// <summary>
+    /// Listens to LeaveGameplaySignal.
+    /// </summary>
+    public interface ILeaveGameplayEvent : IEvent
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using Aftermath.IoC.Signals;
+
+namespace Aftermath.Client.GamePlay.Signals
+{
+    /// <summary>
+    /// Listens to OpenGameplaySettingsWindowSignal.
+    /// </summary>
+    public interface IOpenGameplaySettingsWindowEvent : IEvent
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using Aftermath.IoC.Signals;
+
+namespace Aftermath.Client.Signals.ApplicationSignals
+{
+    /// <summary>
+    /// Dispatches ApplicationStartupSignal.
+    /// </summary>
+    public interface IApplicationStartupAction : IAction
+    {
+    }
+}

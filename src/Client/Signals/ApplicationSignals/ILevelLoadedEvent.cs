@@ -1,0 +1,11 @@
+using Aftermath.IoC.Signals;
+
+namespace Aftermath.Client.Signals.ApplicationSignals
+{
+    /// <summary>
+    /// Listens to LevelLoadedSignal.
+    /// </summary>
+    public interface ILevelLoadedEvent : IEvent
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using Aftermath.IoC.Signals;
+
+namespace Aftermath.Client.Signals.Authentification
+{
+    /// <summary>
+    /// Dispatches SignInNativeSocialNetworkSignal.
+    /// </summary>
+    public interface ISignInNativeSocialNetworkAction : IAction
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using Aftermath.IoC.Signals;
+
+namespace Aftermath.Client.Signals
+{
+    /// <summary>
+    /// Dispatches ConfirmInventoryItemScrappingSignal.
+    /// </summary>
+    public interface IConfirmInventoryItemScrappingAction : IAction<Item>
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using Aftermath.IoC.Signals;
+
+namespace Aftermath.Client.Signals
+{
+    /// <summary>
+    /// Dispatches InventoryItemScrappedSignal.
+    /// </summary>
+    public interface IInventoryItemScrappedAction : IAction
+    {
+    }
+}

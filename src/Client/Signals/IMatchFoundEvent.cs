@@ -1,0 +1,12 @@
+using Aftermath.Client.GamePlay.Models;
+using Aftermath.IoC.Signals;
+
+namespace Aftermath.Client.Signals
+{
+    /// <summary>
+    /// Listens to MatchFoundSignal.
+    /// </summary>
+    public interface IMatchFoundEvent : IEvent<MatchInfo>
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using Aftermath.IoC.Signals;
+
+namespace Aftermath.Client.Signals
+{
+    /// <summary>
+    /// Dispatches OpenComingSoonWindowSignal.
+    /// </summary>
+    public interface IOpenComingSoonWindowAction : IAction
+    {
+    }
+}

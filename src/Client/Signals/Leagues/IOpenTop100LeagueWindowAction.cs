@@ -1,0 +1,11 @@
+using Aftermath.IoC.Signals;
+
+namespace Aftermath.Client.Signals.Leagues
+{
+    /// <summary>
+    /// Dispatches OpenGlobalLeagueWindowSignal.
+    /// </summary>
+    public interface IOpenTop100LeagueWindowAction : IAction
+    {
+    }
+}

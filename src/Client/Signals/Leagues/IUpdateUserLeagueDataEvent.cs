@@ -1,0 +1,11 @@
+using Aftermath.IoC.Signals;
+
+namespace Aftermath.Client.Signals.Leagues
+{
+    /// <summary>
+    /// Listens to UpdateUserLeagueDataSignal.
+    /// </summary>
+    public interface IUpdateUserLeagueDataEvent : IEvent
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using Aftermath.IoC.Signals;
+
+namespace Aftermath.Client.Signals.LevelUp
+{
+    /// <summary>
+    /// Listens to CharacterLevelUpAcknowledgedSignal.
+    /// </summary>
+    public interface ICharacterLevelUpAcknowledgedEvent : IEvent<Character>
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using Aftermath.IoC.Signals;
+
+namespace Aftermath.Client.Signals.MetaNetwork
+{
+    /// <summary>
+    /// Listens to OnMetaConnectionUpSignal.
+    /// </summary>
+    public interface IOnMetaConnectionUpEvent : IEvent
+    {
+    }
+}

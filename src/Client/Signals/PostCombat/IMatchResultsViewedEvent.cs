@@ -1,0 +1,11 @@
+using Aftermath.IoC.Signals;
+
+namespace Aftermath.Client.Signals.PostCombat
+{
+    /// <summary>
+    /// Listens to MatchResultsViewedSignal.
+    /// </summary>
+    public interface IMatchResultsViewedEvent : IEvent
+    {
+    }
+}
