@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using ZENRIVAN.Logs.Extensions.Lunar;
 using ZENRIVAN.NativeServices.Internal;
 using UnityEngine;
 

@@ -1,3 +1,4 @@
+using ZENRIVAN.Logs.Extensions.Lunar;
 using UnityEngine;
 
 namespace ZENRIVAN.NativeServices {

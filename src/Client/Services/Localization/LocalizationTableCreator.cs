@@ -1,5 +1,5 @@
 using Newtonsoft.Json;
-using PS.Common.Localization;
+using ZENRIVAN.Common.Localization;
 using ZENRIVAN.ResourceSystem.ResourceProviders.ExternalResourceProvider.Infrastructure;
 using System.Text;
 
