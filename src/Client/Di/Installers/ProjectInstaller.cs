@@ -56,6 +56,11 @@ namespace Aftermath.Client.Di.Installers
             Installer<CrashlyticsInstaller>.Install(Container);
             Installer<LogInstaller>.Install(Container);
             Installer<LocalizationInstaller>.Install(Container);
+            // The debug window and its pages only exist in debug builds.
+            if (UnityEngine.Debug.isDebugBuild)
+            {
+                Installer<DebugInstaller>.Install(Container);
+            }
 
             // The serialized config is exposed as a singleton so services can read client
             // settings.
@@ -193,6 +198,7 @@ namespace Aftermath.Client.Di.Installers
                         Container.Bind<LunarTargetContainer>().FromInstance(targetContainer).AsCached();
                         
                         Container.Bind<ILogTarget>().FromInstance(targetContainer.LogTarget).AsCached();
+                        Container.Bind<ILunarConsole>().FromInstance(targetContainer.LunarConsole).AsSingle();
                     }
                 }
 

@@ -4,7 +4,6 @@ using Aftermat.Client.Core.Utilities;
 using Aftermath.Client.Models;
 using Aftermath.Client.Signals;
 using Aftermath.Client.Services.Localization;
-using Aftermath.Client.Data.Transport;
 using com.solvovel.aftermath.gameconfig.model.client.transport;
 using UnityEngine;
 using UnityWeld.Binding;

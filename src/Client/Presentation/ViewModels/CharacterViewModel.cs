@@ -84,7 +84,7 @@ namespace Aftermath.Client.Presentation.ViewModels
         /// Writes through ref into the backing field and raises the notification only when the path
         /// really changes, so the view reloads a prefab only on a real swap.
         /// </summary>
-        private void UpdateArmorPart(Data.Transport.Item item, ref string armorPartPrefabPath, Action onUpdated)
+        private void UpdateArmorPart(Item item, ref string armorPartPrefabPath, Action onUpdated)
         {
             // An empty slot maps to a null path; only the first visual component's model id picks
             // the prefab.

@@ -59,7 +59,7 @@ namespace Aftermath.Client.Presentation.ViewModels
             Background = background;
         }
 
-        public override void UpdateModel(Data.Transport.Item model)
+        public override void UpdateModel(Item model)
         {
             base.UpdateModel(model);
             ItemName = Model != null ? _inventoryItemNameBuilder.GetName(Model) : null;

@@ -2,7 +2,6 @@ using Aftermath.ClientConfigs;
 using Aftermath.Client.Signals;
 using UnityEngine;
 using UnityWeld.Binding;
-using Item = Aftermath.Client.Data.Transport.Item;
 
 namespace Aftermath.Client.Presentation.ViewModels
 {

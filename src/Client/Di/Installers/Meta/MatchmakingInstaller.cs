@@ -43,6 +43,7 @@ namespace Aftermath.Client.Di.Installers.Meta
             Container.Bind<bool>().FromInstance(_localSimulationConfig.HardLoadMap).WhenInjectedInto<FindMatchService>();
             Container.Bind<string>().FromInstance(_matchmakingConfig.MapName).WhenInjectedInto<FindMatchService>();
             Container.Bind<MatchmakingConfig>().FromInstance(_matchmakingConfig).AsSingle();
+            Container.Bind<LocalSimulationConfig>().FromInstance(_localSimulationConfig).AsSingle();
         }
         
         [UsedImplicitly]
