@@ -5,12 +5,10 @@ using Aftermath.Client.Di;
 using Aftermath.Client.Models;
 using Aftermath.Client.Models.Matchmaking;
 using Aftermath.Client.Signals;
-using Aftermath.Client.Signals.SmartPointers;
 using Aftermath.Client.Signals.ViewUpdateSignals;
 using Aftermath.ClientConfigs;
 using Aftermath.ClientConfigs.Extensions;
 using Aftermath.IoC.Commands;
-using Aftermath.Utils.Random;
 
 namespace Aftermath.Client.Commands
 {

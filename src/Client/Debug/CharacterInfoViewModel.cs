@@ -1,4 +1,3 @@
-using PS.Common.DataBinding;
 using UnityEngine;
 using Aftermath.IoC.View;
 using UnityWeld.Binding;

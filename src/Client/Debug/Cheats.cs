@@ -8,7 +8,6 @@ using Aftermath.Client.GamePlay.Models;
 using Aftermath.Client.GamePlay.Presentation;
 using Aftermath.Client.GamePlay.Views.Aiming;
 using Aftermath.Client.Services;
-using Aftermath.Client.Services.Account;
 using Aftermath.Client.Services.Application;
 using Aftermath.ClientConfigs;
 using Aftermath.Client.Core.Presentation;

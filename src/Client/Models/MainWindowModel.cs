@@ -1,6 +1,4 @@
 using Aftermath.Client.Models.Leagues;
-using Aftermath.Client.Models.Tanks;
-using Aftermath.Client.Models.Party;
 
 namespace Aftermath.Client.Models
 {

@@ -1,5 +1,4 @@
 using Aftermath.Client.Adapters;
-using Aftermath.Client.Core.Services;
 using Aftermath.Client.Di;
 using Aftermath.Client.GamePlay.Hints;
 using Aftermath.Client.Models;

@@ -1,4 +1,3 @@
-using Aftermath.Client.Core.Services;
 using Aftermath.Client.Core.Utilities;
 using Aftermath.Client.Di;
 using Aftermath.Client.GamePlay.Models;

@@ -1,10 +1,8 @@
-using Aftermath.Client.Core.Services;
 using Aftermath.Client.Core.Utilities;
 using Aftermath.Client.GamePlay.Models;
 using Aftermath.Client.Presentation.ViewModels.Windows;
 using Aftermath.Client.Services;
 using Aftermath.Client.Services.Application;
-using Aftermath.Client.Services.UserSettingsProviders;
 using Aftermath.ClientConfigs;
 using Aftermath.Common.Utils;
 using Aftermath.IoC.Commands;

@@ -1,5 +1,4 @@
 using System.Runtime.CompilerServices;
-using Aftermath.Client.Attributes;
 using Aftermath.Client.Commands;
 using Aftermath.Client.Di.Installers.Meta;
 using Aftermath.Client.Signals.ApplicationSignals;

@@ -2,7 +2,6 @@ using UnityEngine;
 
 using System.Linq;
 
-using Aftermath.Client.Presentation.ViewModels.Arsenal;
 
 using Aftermath.ClientConfigs;
 

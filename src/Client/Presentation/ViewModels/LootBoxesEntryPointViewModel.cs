@@ -5,7 +5,6 @@ using Aftermath.IoC.View;
 using UnityWeld.Binding;
 using Aftermath.ClientConfigs;
 using Aftermath.Client.Core.Utilities;
-using Aftermath.Client.Models.LootboxesInfo;
 using UnityEngine;
 using Zenject;
 

@@ -1,4 +1,3 @@
-using Core.Client.Views;
 
 namespace Aftermath.Client.Views.Effects {
     public interface IDisableDuringPlayingEffect {

@@ -1,14 +1,11 @@
 using Aftermath.Client.Commands;
-using Aftermath.Client.Core.Zenject;
 using Aftermath.Client.Models;
-using Aftermath.Client.Models.InventoryItem;
 using Aftermath.Client.Presentation.Factories;
 using Aftermath.Client.Presentation.Providers;
 using Aftermath.Client.Presentation.ViewModels;
 using Aftermath.Client.Presentation.ViewModels.Windows;
 using Aftermath.Client.Signals;
 using Aftermath.Client.Signals.ViewUpdateSignals;
-using Aftermath.Client.Views.Actors.Meta;
 using Aftermath.Client.Views.UI.Factories;
 using Aftermath.Client.Views.UI.Managers;
 using Aftermath.ClientConfigs;

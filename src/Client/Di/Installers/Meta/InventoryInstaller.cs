@@ -1,16 +1,12 @@
 using Aftermath.Client.Commands;
 using Aftermath.Client.Core.Presentation;
 using Aftermath.Client.Models;
-using Aftermath.Client.Models.InventoryItem;
-using Aftermath.Client.Presentation.Tooltips;
 using Aftermath.Client.Presentation.ViewModels;
 using Aftermath.Client.Presentation.ViewModels.Windows;
 using Aftermath.Client.Services;
 using Aftermath.Client.Services.Repositories;
 using Aftermath.Client.Signals;
 using Aftermath.Client.Signals.ViewUpdateSignals;
-using Aftermath.Client.Views.UI.Tooltips;
-using Aftermath.Client.Views.UI.Windows;
 using Aftermath.ClientConfigs;
 using JetBrains.Annotations;
 using Zenject;

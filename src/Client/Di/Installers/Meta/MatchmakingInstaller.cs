@@ -1,6 +1,5 @@
 using JetBrains.Annotations;
 using Aftermath.Client.Commands;
-using Aftermath.Client.Controllers.Common;
 using Aftermath.Client.Di.Installers.Project;
 using Aftermath.Client.GamePlay.LocalSimulation;
 using Aftermath.Client.GamePlay.Models;

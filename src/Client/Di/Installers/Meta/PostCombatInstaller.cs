@@ -1,6 +1,4 @@
 using Aftermath.Client.Commands;
-using Aftermath.Client.Commands.AbstractCommands;
-using Aftermath.Client.Commands.Meta;
 using Aftermath.Client.Commands.PostCombat;
 using Aftermath.Client.Core.Presentation;
 using Aftermath.Client.GamePlay.Services;
@@ -10,7 +8,6 @@ using Aftermath.Client.Presentation.ViewModels;
 using Aftermath.Client.Presentation.ViewModels.Windows;
 using Aftermath.Client.Signals.PostCombat;
 using Aftermath.ClientConfigs.PostCombat;
-using Aftermath.Models.Cards;
 using JetBrains.Annotations;
 using Zenject;
 

@@ -10,7 +10,7 @@ using Aftermath.Client.Signals.ServerConfigs;
 using Aftermath.ClientConfigs;
 using JetBrains.Annotations;
 using Zenject;
-using ValueReferenceParam = Aftermath.IoC.Signals.Params.ValueReferenceParam<bool>;
+using ValueReferenceParam = Aftermath.Client.Di.ValueReferenceParam<bool>;
 
 namespace Aftermath.Client.Di.Installers.Meta
 {

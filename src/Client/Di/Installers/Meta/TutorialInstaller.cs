@@ -10,7 +10,7 @@ using Aftermath.Client.Views.UI.Managers;
 using Aftermath.ClientConfigs;
 using JetBrains.Annotations;
 using Zenject;
-using ValueReferenceParam = Aftermath.IoC.Signals.Params.ValueReferenceParam<int>;
+using ValueReferenceParam = Aftermath.Client.Di.ValueReferenceParam<int>;
 
 namespace Aftermath.Client.Di.Installers.Meta
 {

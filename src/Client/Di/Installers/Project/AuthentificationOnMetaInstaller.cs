@@ -1,4 +1,3 @@
-using Aftermath.Billing;
 using Aftermath.Client.Analytics;
 using Aftermath.Client.Commands.Authentification;
 using Aftermath.Client.Commands.MetaNetwork;
@@ -6,14 +5,13 @@ using Aftermath.Client.Signals.ApplicationSignals;
 using Aftermath.Client.Signals.Authentification;
 using Aftermath.Client.Signals.MetaNetwork;
 using Aftermath.Client.Signals.SocialNetworks;
-using Aftermath.Match.Leagues;
 using JetBrains.Annotations;
 using Zenject;
 using Aftermath.Client.Models;
 using Aftermath.Client.Presentation.ViewModels.Windows.ProgressSaving;
 using System;
 using Aftermath.Client.Services.SocialNetworks;
-using ValueReferenceParam = Aftermath.IoC.Signals.Params.ValueReferenceParam<bool>;
+using ValueReferenceParam = Aftermath.Client.Di.ValueReferenceParam<bool>;
 using Aftermath.ClientConfigs;
 
 namespace Aftermath.Client.Di.Installers.Project

@@ -3,8 +3,6 @@ using com.solvovel.aftermath.gameplay.configs;
 
 using Aftermath.Client.Core.Presentation;
 using Aftermath.Client.Models;
-using Aftermath.Client.Player.Controller;
-using Aftermath.Client.Player.Controller.Cameras;
 using Aftermath.Client.Presentation.Binding;
 
 namespace Aftermath.Client.Presentation.ViewModels.Windows

@@ -1,12 +1,11 @@
 using System.Collections.Generic;
 using Aftermath.Client.GamePlay.Models.Info;
 using Aftermath.Client.GamePlay.Signals;
-using Aftermath.Client.Signals.GamePlay;
 using Aftermath.Client.Services;
 using Aftermath.Client.Services.Localization;
 using Aftermath.ClientConfigs;
 using Aftermath.IoC.View;
-using JalbeLix.Core;
+using UnityWeld.Binding;
 using UnityEngine;
 
 namespace Aftermath.Client.Presentation.ViewModels.Windows

@@ -1,5 +1,4 @@
 using Aftermath.Client.Core.Presentation;
-using Aftermath.Client.Core.Signals;
 using Aftermath.Client.Models;
 using Aftermath.Client.Presentation.Binding;
 using Aftermath.Client.Services.Localization;

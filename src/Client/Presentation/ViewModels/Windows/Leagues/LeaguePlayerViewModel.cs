@@ -1,6 +1,4 @@
 using Aftermath.Client.Models.Leagues;
-using Aftermath.Client.Models.Players;
-using Aftermath.Client.Presentation.ViewModels.Users;
 using Aftermath.Client.Services.Localization;
 using Aftermath.ClientConfigs;
 using Aftermath.IoC.View;

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Aftermath.Client.Core.Presentation;
 using Aftermath.Client.Models.Leagues;
-using Aftermath.Client.Models.Meta;
 using Aftermath.Client.Models.Rewards;
 using Aftermath.Client.Presentation.Binding;
 using Aftermath.Client.Presentation.ViewModels.Rewards;

@@ -1,5 +1,4 @@
 using Aftermath.Client.Models.Leagues;
-using Aftermath.Client.Presentation.ViewModels.Users;
 using Aftermath.Client.Services.Localization;
 using Aftermath.ClientConfigs.Leaderboards;
 using Aftermath.IoC.View;

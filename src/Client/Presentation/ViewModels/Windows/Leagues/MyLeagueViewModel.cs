@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using Aftermath.Client.Models.Leagues;
-using Aftermath.Client.Models.Players;
-using Aftermath.Client.Presentation.ViewModels.Users;
 using Aftermath.Client.Services.Localization;
 using Aftermath.ClientConfigs.Leaderboards;
 using Aftermath.IoC.View;
