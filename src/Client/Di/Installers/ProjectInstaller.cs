@@ -1,9 +1,6 @@
 using System.Collections.Generic;
 using Aftermath.Client.Analytics;
 using Aftermath.Client.Commands.Analytics;
-using Aftermath.Client.Commands.ApplicationState;
-using Aftermath.Client.Commands.Authorization;
-using Aftermath.Client.Commands.OffersPopup;
 using Aftermath.Client.Core.Utilities;
 using Aftermath.Client.Di.Installers.Project;
 using Aftermath.Client.GamePlay.Hints;
@@ -15,7 +12,6 @@ using Aftermath.Client.Models.PostCombat;
 using Aftermath.Client.Models.Rewards;
 using Aftermath.Client.Presentation.ViewModels.Rewards;
 using Aftermath.Client.Presentation.ViewModels.Windows;
-using Aftermath.Client.Presentation.Views.UI.Rewards;
 using Aftermath.Client.Services;
 using Aftermath.Client.Services.Application;
 using Aftermath.Client.Services.Crashlytics;
@@ -23,9 +19,7 @@ using Aftermath.Client.Services.Helpshift;
 using Aftermath.Client.Services.LocalStorage;
 using Aftermath.Client.Services.Localization;
 using Aftermath.Client.Services.Tutorial;
-using Aftermath.Client.Signals.AbilitiesSignals;
 using Aftermath.Client.Signals.ApplicationSignals;
-using Aftermath.Client.Signals.Crashlytics;
 using Aftermath.Client.Signals.GameSettings;
 using Aftermath.Client.Views.UI.Input;
 using Aftermath.ClientConfigs;
@@ -56,6 +50,11 @@ namespace Aftermath.Client.Di.Installers
             Installer<CrashlyticsInstaller>.Install(Container);
             Installer<LogInstaller>.Install(Container);
             Installer<LocalizationInstaller>.Install(Container);
+            // The debug window and its pages only exist in debug builds.
+            if (UnityEngine.Debug.isDebugBuild)
+            {
+                Installer<DebugInstaller>.Install(Container);
+            }
 
             // The serialized config is exposed as a singleton so services can read client
             // settings.
@@ -193,6 +192,7 @@ namespace Aftermath.Client.Di.Installers
                         Container.Bind<LunarTargetContainer>().FromInstance(targetContainer).AsCached();
                         
                         Container.Bind<ILogTarget>().FromInstance(targetContainer.LogTarget).AsCached();
+                        Container.Bind<ILunarConsole>().FromInstance(targetContainer.LunarConsole).AsSingle();
                     }
                 }
 
