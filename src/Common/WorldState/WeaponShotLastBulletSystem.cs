@@ -1,6 +1,6 @@
 using Aftermath.Common.Analytics;
 using Aftermath.Common.ECS;
-using Aftermath.Common.WorldState.Avatars;
+using Aftermath.Common.RuleBook;
 
 namespace Aftermath.Common.WorldState
 {

@@ -74,7 +74,7 @@ namespace Aftermath.Common.WorldState.AI
         /// <summary>
         /// Returns the table key whose DifficultyValue matches; an unknown value throws.
         /// </summary>
-        private uint GetDifficultyEntity(TableSet rulebook, uint difficulty)
+        private uint GetDifficultyEntity(RuleBook.TableSet rulebook, uint difficulty)
         {
             foreach(var difficultyKvp in rulebook.BotDifficultyConfig)
             {
