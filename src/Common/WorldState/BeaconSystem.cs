@@ -1,0 +1,64 @@
+using Aftermath.Common.ECS;
+using Aftermath.Common.Extensions;
+
+namespace Aftermath.Common.WorldState
+{
+    /// <summary>
+    /// A beacon held alone by living invaders of one team for CaptureTime seconds goes to that
+    /// team; a contested or empty beacon keeps its progress.
+    /// </summary>
+    public sealed class BeaconSystem : ExecutableSystem
+    {
+        private const uint NoTeam = 0;
+
+        public override void Execute(GameState gs)
+        {
+            foreach (var beacon in gs.WorldState.Beacon.ComponentValues)
+            {
+                var stats = gs.RuleBook.BeaconStats[beacon.StatsId];
+                if (stats == null)
+                {
+                    continue;
+                }
+
+                var team = NoTeam;
+                var contested = false;
+                foreach (var kvp in gs.WorldState.BeaconInvader)
+                {
+                    var e = gs.WorldState[kvp.Key];
+                    if (e.IsDead() || e.Transform == null || !e.Transform.IsInCircle(stats.Center, stats.Radius))
+                    {
+                        continue;
+                    }
+
+                    if (team == NoTeam)
+                    {
+                        team = kvp.Value.TeamId;
+                    }
+                    else if (team != kvp.Value.TeamId)
+                    {
+                        contested = true;
+                    }
+                }
+
+                if (contested || team == NoTeam || team == beacon.TeamId)
+                {
+                    continue;
+                }
+
+                if (beacon.CaptureTeamId != team)
+                {
+                    beacon.CaptureTeamId = team;
+                    beacon.ElapsedTime = 0;
+                }
+
+                beacon.ElapsedTime++;
+                if (beacon.ElapsedTime >= stats.CaptureTime * GameState.Hz)
+                {
+                    beacon.TeamId = team;
+                    beacon.ElapsedTime = 0;
+                }
+            }
+        }
+    }
+}
