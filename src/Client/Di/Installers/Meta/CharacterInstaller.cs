@@ -1,5 +1,4 @@
 using Aftermath.Client.Commands;
-using Aftermath.Client.Core.Zenject;
 using Aftermath.Client.Models;
 using Aftermath.Client.Models.InventoryItem;
 using Aftermath.Client.Presentation.Factories;

@@ -1,5 +1,4 @@
 using Aftermath.Client.Commands;
-using Aftermath.Client.Core.Zenject;
 using Aftermath.Client.Presentation.ViewModels.Windows;
 using Aftermath.Client.Signals.ApplicationSignals;
 using JetBrains.Annotations;

@@ -1,6 +1,5 @@
 using Aftermath.Client.Adapters;
 using Aftermath.Client.Commands.Startup;
-using Aftermath.Client.Core.Zenject;
 using Aftermath.Client.Services;
 using Aftermath.Client.Signals;
 using Aftermath.Client.Signals.ServerConfigs;

@@ -1,7 +1,6 @@
 using Aftermath.Client.Commands;
 using Aftermath.Client.Commands.Leagues;
 using Aftermath.Client.Core.Presentation;
-using Aftermath.Client.Core.Zenject;
 using Aftermath.Client.Models.Leagues;
 using Aftermath.Client.Presentation.ViewModels.Windows.Leagues;
 using Aftermath.Client.Services.Leagues;

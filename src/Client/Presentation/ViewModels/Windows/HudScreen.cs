@@ -9,7 +9,6 @@ using Aftermath.Client.Presentation.ViewModels.KillLog;
 using Aftermath.Client.Services.Localization;
 using Aftermath.Client.Signals.GameSettings;
 using Aftermath.Common.Input;
-using ModestTree.Util;
 using UnityEngine;
 
 namespace Aftermath.Client.Presentation.ViewModels.Windows

@@ -9,7 +9,6 @@ using Aftermath.Client.Views.UI.Managers;
 using Aftermath.Client.Views.UI.Providers;
 using Aftermath.ClientConfigs;
 using ModestTree;
-using ModestTree.Util;
 using UnityEngine;
 using Zenject;
 
