@@ -1,4 +1,3 @@
-using Aftermath.Billing;
 using Aftermath.Client.Analytics;
 using Aftermath.Client.Commands.Authentification;
 using Aftermath.Client.Commands.MetaNetwork;
@@ -6,7 +5,6 @@ using Aftermath.Client.Signals.ApplicationSignals;
 using Aftermath.Client.Signals.Authentification;
 using Aftermath.Client.Signals.MetaNetwork;
 using Aftermath.Client.Signals.SocialNetworks;
-using Aftermath.Match.Leagues;
 using JetBrains.Annotations;
 using Zenject;
 using Aftermath.Client.Models;
