@@ -457,28 +457,34 @@ namespace Zenject
             }
             var args = extraArgs == null ? new List<TypeValuePair>() : new List<TypeValuePair>(extraArgs);
             object instance = null;
+            InstantiateUnityObject(concreteType, args, ref instance);
+            if (instance != null)
             {
-                var constructor = PickConstructor(concreteType);
-                if (constructor == null)
+                return instance;
+            }
+            var constructor = PickConstructor(concreteType);
+            if (constructor == null)
+            {
+                instance = Activator.CreateInstance(concreteType, true);
+            }
+            else
+            {
+                var values = constructor.GetParameters().Select(p => ResolveParameter(p, concreteType, args)).ToArray();
+                try
                 {
-                    instance = Activator.CreateInstance(concreteType, true);
+                    instance = constructor.Invoke(values);
                 }
-                else
+                catch (TargetInvocationException e)
                 {
-                    var values = constructor.GetParameters().Select(p => ResolveParameter(p, concreteType, args)).ToArray();
-                    try
-                    {
-                        instance = constructor.Invoke(values);
-                    }
-                    catch (TargetInvocationException e)
-                    {
-                        throw new ZenjectException("Error while constructing '" + concreteType + "': " + e.InnerException.Message, e.InnerException);
-                    }
+                    throw new ZenjectException("Error while constructing '" + concreteType + "': " + e.InnerException.Message, e.InnerException);
                 }
             }
             InjectMembers(instance, concreteType, args);
             return instance;
         }
+
+        /// <summary>Engine objects (components, scriptable objects) are made by the engine side (Unity/).</summary>
+        partial void InstantiateUnityObject(Type concreteType, List<TypeValuePair> args, ref object instance);
 
         public void Inject(object injectable, params object[] extraArgs)
         {
