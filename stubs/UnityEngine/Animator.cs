@@ -18,7 +18,10 @@ namespace UnityEngine
         private readonly Dictionary<int, float> _floats = new Dictionary<int, float>();
         private readonly Dictionary<int, int> _ints = new Dictionary<int, int>();
         private readonly Dictionary<int, bool> _bools = new Dictionary<int, bool>();
+        [System.NonSerialized]
         private List<Layer> _layers;
+
+        [System.NonSerialized]
         private List<KeyValuePair<AnimatorStateBehaviour, StateMachineBehaviour>> _behaviours;
 
         public float speed { get; set; } = 1f;

@@ -211,9 +211,8 @@ namespace UnityEngine
 
         internal static void ActiveChanged(GameObject go, bool active)
         {
-            foreach (var g in go.Walk(true).ToArray())
+            foreach (var g in Reached(go).ToArray())
             {
-                if (g != go && !g.activeSelf) continue;
                 foreach (var b in g._components.OfType<MonoBehaviour>().ToArray())
                 {
                     if (!Alive(b)) continue;
@@ -230,6 +229,15 @@ namespace UnityEngine
                     }
                 }
             }
+        }
+
+        // The object and those of its descendants whose own switch is on: they change with it.
+        private static IEnumerable<GameObject> Reached(GameObject go)
+        {
+            yield return go;
+            foreach (var child in go.transform._children.ToArray())
+                if (child.gameObject.activeSelf)
+                    foreach (var g in Reached(child.gameObject)) yield return g;
         }
 
         internal static void EnabledChanged(Behaviour behaviour, bool enabled)

@@ -28,7 +28,7 @@ namespace UnityEngine
             bool rect = json.TryGetProperty("rect", out v) && v.ValueKind == JsonValueKind.True;
             if (!rect && json.TryGetProperty("components", out v))
                 foreach (var c in v.EnumerateArray())
-                    if (c.TryGetProperty("type", out var t) && t.GetString().EndsWith("RectTransform")) rect = true;
+                    if (c.TryGetProperty("$type", out var t) && t.GetString().EndsWith("RectTransform")) rect = true;
             var go = new GameObject(name, rect, default(SceneManagement.Scene));
             GameObject.Live.Remove(go);
             go._asset = true;
@@ -49,7 +49,7 @@ namespace UnityEngine
             {
                 foreach (var c in v.EnumerateArray())
                 {
-                    var typeName = c.GetProperty("type").GetString();
+                    var typeName = c.GetProperty("$type").GetString();
                     var type = Resources.TypeByName(typeName);
                     if (type == null || !typeof(Component).IsAssignableFrom(type))
                     {
@@ -63,7 +63,7 @@ namespace UnityEngine
                         comp = (Component)SerializedData.New(type);
                         go.AddComponentSilently(comp);
                     }
-                    if (comp is Behaviour b && c.TryGetProperty("enabled", out var en)) b.SetEnabledSilently(en.ValueKind != JsonValueKind.False);
+                    if (comp is Behaviour b && c.TryGetProperty("$enabled", out var en)) b.SetEnabledSilently(en.ValueKind != JsonValueKind.False);
                     SerializedData.Fill(comp, c, ctx);
                 }
             }

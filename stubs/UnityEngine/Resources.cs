@@ -1,7 +1,7 @@
 // Stand-in for the game engine's UnityEngine.Resources (no registry serves the engine): loads the game's data from
 // the Resources folder (Application.ResourcesRoot, by default "Resources" beside the running program):
 //   <path>.prefab.json  a prefab: {"name", "active", "layer", "tag", "rect", "position", "rotation" (euler), "scale",
-//                       "components": [{"type": "Full.Type.Name", "enabled": true, <serialized fields>...}],
+//                       "components": [{"$type": "Full.Type.Name", "$enabled": true, <serialized fields>...}],
 //                       "children": [<same form>...]}
 //   <path>.json         a ScriptableObject (or other asset, e.g. a RuntimeAnimatorController) of the asked type
 //                       (or the one named by "$type"), its serialized fields
@@ -45,44 +45,6 @@ namespace UnityEngine
                 Loaded[key] = found;
             }
             return found;
-        }
-
-        public static ResourceRequest LoadAsync(string path) { return LoadAsync(path, typeof(Object)); }
-
-        public static ResourceRequest LoadAsync<T>(string path) where T : Object { return LoadAsync(path, typeof(T)); }
-
-        public static ResourceRequest LoadAsync(string path, Type type)
-        {
-            var request = new ResourceRequest(Load(path, type));
-            EngineLoop.Track(request, () => true);
-            return request;
-        }
-
-        public static T[] LoadAll<T>(string path) where T : Object { return LoadAll(path, typeof(T)).Cast<T>().ToArray(); }
-
-        public static Object[] LoadAll(string path, Type type)
-        {
-            var dir = Path.Combine(Application.ResourcesRoot, path);
-            if (!Directory.Exists(dir)) return new Object[0];
-            return Directory.GetFiles(dir)
-                .Select(f => Path.GetFileName(f))
-                .Select(f => f.EndsWith(".prefab.json") ? f.Substring(0, f.Length - 12) : Path.GetFileNameWithoutExtension(f))
-                .Distinct()
-                .Select(n => Load(path.TrimEnd('/') + "/" + n, type))
-                .Where(o => o != null)
-                .ToArray();
-        }
-
-        public static void UnloadAsset(Object assetToUnload)
-        {
-            foreach (var k in Loaded.Where(p => ReferenceEquals(p.Value, assetToUnload)).Select(p => p.Key).ToArray()) Loaded.Remove(k);
-        }
-
-        public static AsyncOperation UnloadUnusedAssets()
-        {
-            var op = new AsyncOperation();
-            EngineLoop.Track(op, () => true);
-            return op;
         }
 
         private static string File(string path, string ext)

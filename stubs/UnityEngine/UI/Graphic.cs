@@ -18,7 +18,10 @@ namespace UnityEngine.UI
         [SerializeField]
         private bool m_RaycastTarget = true;
 
+        [System.NonSerialized]
         private bool _verticesDirty = true;
+
+        [System.NonSerialized]
         private Mesh _mesh;
 
         public virtual Color color { get { return m_Color; } set { if (m_Color != value) { m_Color = value; SetVerticesDirty(); } } }
