@@ -4,8 +4,12 @@ namespace UnityEngine
     public sealed class AnimationClip : Object
     {
         public float length { get; set; }
-        public float frameRate { get; set; } = 60f;
         public WrapMode wrapMode { get; set; }
         public bool legacy { get; set; }
+
+        // There are no curves in this stand-in, so sampling poses nothing; the last sample is kept.
+        internal float SampledTime { get; private set; }
+
+        public void SampleAnimation(GameObject go, float time) { SampledTime = Mathf.Clamp(time, 0f, length); }
     }
 }

@@ -35,11 +35,6 @@ namespace UnityEngine
             return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, tangent), new Keyframe(timeEnd, valueEnd, tangent, 0f));
         }
 
-        public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd)
-        {
-            return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, 0f), new Keyframe(timeEnd, valueEnd, 0f, 0f));
-        }
-
         public int AddKey(float time, float value) { return AddKey(new Keyframe(time, value)); }
 
         public int AddKey(Keyframe key)
@@ -48,14 +43,6 @@ namespace UnityEngine
             _keys.Add(key);
             _keys = _keys.OrderBy(k => k.time).ToList();
             return _keys.IndexOf(key);
-        }
-
-        public void RemoveKey(int index) { _keys.RemoveAt(index); }
-
-        public int MoveKey(int index, Keyframe key)
-        {
-            _keys.RemoveAt(index);
-            return AddKey(key);
         }
 
         public float Evaluate(float time)

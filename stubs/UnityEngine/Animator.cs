@@ -25,11 +25,6 @@ namespace UnityEngine
         private List<KeyValuePair<AnimatorStateBehaviour, StateMachineBehaviour>> _behaviours;
 
         public float speed { get; set; } = 1f;
-        public bool applyRootMotion { get; set; }
-        public AnimatorCullingMode cullingMode { get; set; }
-        public AnimatorUpdateMode updateMode { get; set; }
-        public bool isInitialized { get { return _controller != null; } }
-        public bool hasBoundPlayables { get { return _controller != null; } }
 
         public RuntimeAnimatorController runtimeAnimatorController
         {
@@ -56,9 +51,6 @@ namespace UnityEngine
         {
             get { return _controller != null ? _controller.parameters.ToArray() : new AnimatorControllerParameter[0]; }
         }
-
-        public int parameterCount { get { return parameters.Length; } }
-        public int layerCount { get { return Layers.Count; } }
 
         private AnimatorControllerParameter Parameter(int hash)
         {
@@ -123,8 +115,6 @@ namespace UnityEngine
         public T[] GetBehaviours<T>() where T : StateMachineBehaviour { return Behaviours.Select(p => p.Value).OfType<T>().ToArray(); }
 
         public int GetLayerIndex(string layerName) { return _controller != null ? _controller.layers.IndexOf(layerName) : (layerName == "Base Layer" ? 0 : -1); }
-        public string GetLayerName(int layerIndex) { return _controller != null && layerIndex < _controller.layers.Count ? _controller.layers[layerIndex] : "Base Layer"; }
-        public float GetLayerWeight(int layerIndex) { return layerIndex < Layers.Count ? Layers[layerIndex].Weight : 0f; }
         public void SetLayerWeight(int layerIndex, float weight) { if (layerIndex >= 0 && layerIndex < Layers.Count) Layers[layerIndex].Weight = weight; }
 
         private RuntimeAnimatorController.State StateData(int hash)
@@ -139,10 +129,6 @@ namespace UnityEngine
             float length = data != null && data.length > 0f ? data.length : 1f;
             return new AnimatorStateInfo(l.State, l.Time / length, length, speed, data == null || data.loop);
         }
-
-        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return Info(layerIndex); }
-        public AnimatorStateInfo GetNextAnimatorStateInfo(int layerIndex) { return default(AnimatorStateInfo); }
-        public bool IsInTransition(int layerIndex) { return false; }
 
         public void Play(string stateName) { Play(StringToHash(stateName), -1, 0f); }
         public void Play(string stateName, int layer) { Play(StringToHash(stateName), layer, 0f); }

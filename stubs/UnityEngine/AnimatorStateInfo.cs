@@ -20,8 +20,5 @@ namespace UnityEngine
         public float length { get; private set; }
         public float speed { get; private set; }
         public bool loop { get; private set; }
-
-        public bool IsName(string name) { return Animator.StringToHash(name) == fullPathHash; }
-        public bool IsTag(string tag) { return false; }
     }
 }

@@ -221,16 +221,6 @@ namespace UnityEngine
             return Live.FirstOrDefault(g => !g._destroyed && g.activeInHierarchy && g.name == name);
         }
 
-        public static GameObject FindWithTag(string tag)
-        {
-            return Live.FirstOrDefault(g => !g._destroyed && g.activeInHierarchy && g.tag == tag);
-        }
-
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            return Live.Where(g => !g._destroyed && g.activeInHierarchy && g.tag == tag).ToArray();
-        }
-
         public static GameObject CreatePrimitive(PrimitiveType type)
         {
             var go = new GameObject(type.ToString());

@@ -41,12 +41,8 @@ namespace UnityEngine
         public static bool GetKey(KeyCode key) { return Held.Contains(key); }
         public static bool GetKeyDown(KeyCode key) { return Now(Down, key); }
         public static bool GetKeyUp(KeyCode key) { return Now(Up, key); }
-        public static bool GetMouseButton(int button) { return GetKey(KeyCode.Mouse0 + button); }
         public static bool GetMouseButtonDown(int button) { return GetKeyDown(KeyCode.Mouse0 + button); }
-        public static bool GetMouseButtonUp(int button) { return GetKeyUp(KeyCode.Mouse0 + button); }
-        public static bool GetButton(string buttonName) { return HeldButtons.Contains(buttonName); }
         public static bool GetButtonUp(string buttonName) { int f; return UpButtons.TryGetValue(buttonName, out f) && f == Time.frameCount; }
-        public static float GetAxis(string axisName) { return 0f; }
         public static Touch GetTouch(int index) { return _touches[index]; }
 
         public static void ResetInputAxes()

@@ -39,11 +39,5 @@ namespace UnityEngine
             using (var doc = JsonDocument.Parse(json)) SerializedData.Fill(obj, doc.RootElement, null);
             return obj;
         }
-
-        public static void FromJsonOverwrite(string json, object objectToOverwrite)
-        {
-            if (string.IsNullOrEmpty(json) || objectToOverwrite == null) return;
-            using (var doc = JsonDocument.Parse(json)) SerializedData.Fill(objectToOverwrite, doc.RootElement, null);
-        }
     }
 }

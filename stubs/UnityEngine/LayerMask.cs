@@ -27,8 +27,6 @@ namespace UnityEngine
 
         public static void SetLayerName(int layer, string name) { Names[layer] = name; }
 
-        public static string LayerToName(int layer) { return layer >= 0 && layer < 32 ? Names[layer] ?? "" : ""; }
-
         public static int NameToLayer(string layerName) { return Array.IndexOf(Names, layerName); }
 
         public static int GetMask(params string[] layerNames)

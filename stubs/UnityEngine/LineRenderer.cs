@@ -15,16 +15,11 @@ namespace UnityEngine
 
         public bool useWorldSpace { get; set; } = true;
         public bool loop { get; set; }
-        public float startWidth { get; set; } = 1f;
-        public float endWidth { get; set; } = 1f;
         public float widthMultiplier { get; set; } = 1f;
-        public AnimationCurve widthCurve { get; set; } = AnimationCurve.Constant(0f, 1f, 1f);
         public Color startColor { get; set; } = Color.white;
-        public Color endColor { get; set; } = Color.white;
         public Gradient colorGradient { get; set; } = new Gradient();
-        public LineTextureMode textureMode { get; set; }
-        public int numCapVertices { get; set; }
-        public int numCornerVertices { get; set; }
+
+        public void SetVertexCount(int count) { positionCount = count; }
 
         public void SetPosition(int index, Vector3 position) { _positions[index] = position; }
         public Vector3 GetPosition(int index) { return _positions[index]; }
@@ -32,13 +27,6 @@ namespace UnityEngine
         public void SetPositions(Vector3[] positions)
         {
             Array.Copy(positions, _positions, Math.Min(positions.Length, _positions.Length));
-        }
-
-        public int GetPositions(Vector3[] positions)
-        {
-            int n = Math.Min(positions.Length, _positions.Length);
-            Array.Copy(_positions, positions, n);
-            return n;
         }
     }
 }

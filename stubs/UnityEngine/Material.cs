@@ -38,14 +38,10 @@ namespace UnityEngine
 
         public Shader shader { get { return _shader; } set { _shader = value; } }
         public int renderQueue { get { return _renderQueue >= 0 ? _renderQueue : _shader != null ? _shader.renderQueue : 2000; } set { _renderQueue = value; } }
-        public string[] shaderKeywords { get { return _keywords.ToArray(); } set { _keywords = new List<string>(value ?? new string[0]); } }
-        public int passCount { get { return 1; } }
-        public bool enableInstancing { get; set; }
 
         public Color color { get { return GetColor(MainColor); } set { SetColor(MainColor, value); } }
         public Texture mainTexture { get { return GetTexture(MainTex); } set { SetTexture(MainTex, value); } }
         public Vector2 mainTextureScale { get { return GetTextureScale(MainTex); } set { SetTextureScale(MainTex, value); } }
-        public Vector2 mainTextureOffset { get { return GetTextureOffset(MainTex); } set { SetTextureOffset(MainTex, value); } }
 
         public void SetFloat(string name, float value) { SetFloat(Shader.PropertyToID(name), value); }
         public void SetFloat(int nameID, float value) { _floats[nameID] = value; }
@@ -83,7 +79,6 @@ namespace UnityEngine
 
         public void SetMatrix(string name, Matrix4x4 value) { _matrices[Shader.PropertyToID(name)] = value; }
         public void SetMatrix(int nameID, Matrix4x4 value) { _matrices[nameID] = value; }
-        public Matrix4x4 GetMatrix(int nameID) { Matrix4x4 m; return _matrices.TryGetValue(nameID, out m) ? m : Matrix4x4.identity; }
 
         public bool HasProperty(string name) { return HasProperty(Shader.PropertyToID(name)); }
 
@@ -107,7 +102,5 @@ namespace UnityEngine
             _matrices = new Dictionary<int, Matrix4x4>(mat._matrices);
             _keywords = mat._keywords.ToList();
         }
-
-        public bool SetPass(int pass) { return true; }
     }
 }

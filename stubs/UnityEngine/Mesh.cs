@@ -36,7 +36,6 @@ namespace UnityEngine
         public Matrix4x4[] bindposes { get { return (Matrix4x4[])_bindposes.Clone(); } set { _bindposes = Copy(value); } }
         public int vertexCount { get { return _vertices.Length; } }
         public Bounds bounds { get; set; }
-        public bool isReadable { get { return true; } }
 
         public int[] triangles
         {
@@ -60,7 +59,6 @@ namespace UnityEngine
         private static T[] Copy<T>(T[] value) { return value == null ? new T[0] : (T[])value.Clone(); }
 
         public int[] GetTriangles(int submesh) { return (int[])_subMeshes[submesh].Clone(); }
-        public int[] GetIndices(int submesh) { return GetTriangles(submesh); }
 
         public void SetTriangles(int[] triangles, int submesh)
         {
@@ -69,10 +67,6 @@ namespace UnityEngine
         }
 
         public void SetTriangles(List<int> triangles, int submesh) { SetTriangles(triangles.ToArray(), submesh); }
-        public void SetVertices(List<Vector3> inVertices) { vertices = inVertices.ToArray(); }
-        public void SetNormals(List<Vector3> inNormals) { normals = inNormals.ToArray(); }
-        public void SetUVs(int channel, List<Vector2> uvs) { if (channel == 0) uv = uvs.ToArray(); else uv2 = uvs.ToArray(); }
-        public void SetColors(List<Color> inColors) { colors = inColors.ToArray(); }
 
         public void Clear() { Clear(true); }
 
@@ -112,9 +106,6 @@ namespace UnityEngine
             _normals = n;
         }
 
-        public void RecalculateTangents() { _tangents = new Vector4[_vertices.Length]; }
-
-        public void MarkDynamic() { }
         public void UploadMeshData(bool markNoLongerReadable) { }
 
         public void CombineMeshes(CombineInstance[] combine) { CombineMeshes(combine, true, true); }

@@ -79,9 +79,6 @@ namespace UnityEngine
         public EmissionModule emission { get { return new EmissionModule(this); } }
 
         public bool isPlaying { get { return _playing; } }
-        public bool isEmitting { get { return _emitting; } }
-        public bool isStopped { get { return !_playing; } }
-        public int particleCount { get { return _particles.Count; } }
         public float time { get { return _time; } set { _time = value; } }
 
         private IEnumerable<ParticleSystem> Systems(bool withChildren)

@@ -79,15 +79,6 @@ namespace UnityEngine
 
         public static bool HasKey(string key) { lock (Sync) return Values.ContainsKey(key); }
 
-        public static void DeleteKey(string key)
-        {
-            lock (Sync)
-            {
-                Values.Remove(key);
-                Save();
-            }
-        }
-
         public static void DeleteAll()
         {
             lock (Sync)

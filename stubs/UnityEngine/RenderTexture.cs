@@ -26,13 +26,10 @@ namespace UnityEngine
         public int depth { get; set; }
         public RenderTextureFormat format { get; set; }
         public int antiAliasing { get; set; } = 1;
-        public bool useMipMap { get; set; }
-        public bool autoGenerateMips { get; set; } = true;
         public bool isCreated { get; private set; }
 
         public bool Create() { isCreated = true; return true; }
         public void Release() { isCreated = false; }
-        public bool IsCreated() { return isCreated; }
         public void DiscardContents() { }
 
         public static RenderTexture GetTemporary(int width, int height) { return GetTemporary(width, height, 0, RenderTextureFormat.Default); }

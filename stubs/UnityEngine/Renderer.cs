@@ -12,10 +12,6 @@ namespace UnityEngine
         public bool enabled { get { return _enabled; } set { _enabled = value; } }
         public bool isVisible { get { return _enabled && gameObject.activeInHierarchy; } }
         public int sortingOrder { get; set; }
-        public int sortingLayerID { get; set; }
-        public string sortingLayerName { get; set; } = "Default";
-        public Rendering.ShadowCastingMode shadowCastingMode { get; set; } = Rendering.ShadowCastingMode.On;
-        public bool receiveShadows { get; set; } = true;
         public int lightmapIndex { get; set; } = -1;
         public Vector4 lightmapScaleOffset { get; set; } = new Vector4(1f, 1f, 0f, 0f);
         public int realtimeLightmapIndex { get; set; } = -1;
@@ -59,17 +55,5 @@ namespace UnityEngine
             }
             set { sharedMaterials = value; _instanced = true; }
         }
-
-        private MaterialPropertyBlock _block;
-
-        public void SetPropertyBlock(MaterialPropertyBlock properties) { _block = properties == null ? null : properties.Copy(); }
-
-        public void GetPropertyBlock(MaterialPropertyBlock dest)
-        {
-            dest.Clear();
-            if (_block != null) dest.CopyFrom(_block);
-        }
-
-        public bool HasPropertyBlock() { return _block != null && !_block.isEmpty; }
     }
 }

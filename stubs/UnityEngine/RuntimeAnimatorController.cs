@@ -21,7 +21,5 @@ namespace UnityEngine
         public string defaultState;
         public List<State> states = new List<State>();
         public List<AnimatorStateBehaviour> behaviours = new List<AnimatorStateBehaviour>();
-
-        public AnimationClip[] animationClips { get; set; } = new AnimationClip[0];
     }
 }

@@ -11,9 +11,7 @@ namespace UnityEngine
         private static readonly Dictionary<string, Shader> Found = new Dictionary<string, Shader>();
         internal static readonly Dictionary<int, object> Globals = new Dictionary<int, object>();
 
-        public bool isSupported { get { return true; } }
         public int renderQueue { get; set; } = 2000;
-        public int maximumLOD { get; set; } = int.MaxValue;
 
         public static int globalMaximumLOD { get; set; } = int.MaxValue;
 
@@ -51,10 +49,6 @@ namespace UnityEngine
         public static void SetGlobalTexture(int nameID, Texture value) { Globals[nameID] = value; }
         public static void SetGlobalMatrix(string name, Matrix4x4 value) { Globals[PropertyToID(name)] = value; }
         public static void SetGlobalMatrix(int nameID, Matrix4x4 value) { Globals[nameID] = value; }
-
-        public static float GetGlobalFloat(int nameID) { object v; return Globals.TryGetValue(nameID, out v) && v is float f ? f : 0f; }
-        public static Vector4 GetGlobalVector(int nameID) { object v; return Globals.TryGetValue(nameID, out v) && v is Vector4 f ? f : Vector4.zero; }
-        public static Texture GetGlobalTexture(int nameID) { object v; return Globals.TryGetValue(nameID, out v) ? v as Texture : null; }
 
         public static void EnableKeyword(string keyword) { GlobalKeywords.Add(keyword); }
         public static void DisableKeyword(string keyword) { GlobalKeywords.Remove(keyword); }

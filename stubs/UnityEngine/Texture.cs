@@ -10,8 +10,5 @@ namespace UnityEngine
         public virtual int height { get { return _height; } set { _height = value; } }
         public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
         public TextureWrapMode wrapMode { get; set; }
-        public int anisoLevel { get; set; } = 1;
-        public float mipMapBias { get; set; }
-        public Vector2 texelSize { get { return new Vector2(_width > 0 ? 1f / _width : 0f, _height > 0 ? 1f / _height : 0f); } }
     }
 }

@@ -42,11 +42,6 @@ namespace UnityEngine
             return _pixels[y * _width + x];
         }
 
-        public Color GetPixelBilinear(float u, float v)
-        {
-            return GetPixel(Mathf.FloorToInt(u * _width), Mathf.FloorToInt(v * _height));
-        }
-
         public void SetPixel(int x, int y, Color color)
         {
             if (x < 0 || y < 0 || x >= _width || y >= _height) return;
@@ -63,13 +58,6 @@ namespace UnityEngine
             return result;
         }
 
-        public Color32[] GetPixels32()
-        {
-            var result = new Color32[_pixels.Length];
-            for (int i = 0; i < result.Length; i++) result[i] = _pixels[i];
-            return result;
-        }
-
         public void SetPixels(Color[] colors)
         {
             if (colors.Length != _pixels.Length) throw new ArgumentException("Array size must be at least width*height");
@@ -80,12 +68,6 @@ namespace UnityEngine
         {
             for (int j = 0; j < blockHeight; j++)
                 for (int i = 0; i < blockWidth; i++) SetPixel(x + i, y + j, colors[j * blockWidth + i]);
-        }
-
-        public void SetPixels32(Color32[] colors)
-        {
-            if (colors.Length != _pixels.Length) throw new ArgumentException("Array size must be at least width*height");
-            for (int i = 0; i < colors.Length; i++) _pixels[i] = colors[i];
         }
 
         public void Apply() { Apply(true, false); }

@@ -8,7 +8,6 @@ namespace UnityEngine.EventSystems
         internal EventSystem currentInputModule { get; private set; }
 
         public bool used { get; private set; }
-        public GameObject selectedObject { get; set; }
 
         public void Use() { used = true; }
         public void Reset() { used = false; }

@@ -10,7 +10,6 @@ namespace UnityEngine.Rendering
         internal readonly List<string> Commands = new List<string>();
 
         public string name { get; set; } = "";
-        public int sizeInBytes { get { return Commands.Count * 16; } }
 
         private void Add(string command) { Commands.Add(command); }
 

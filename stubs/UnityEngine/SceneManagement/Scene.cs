@@ -21,7 +21,6 @@ namespace UnityEngine.SceneManagement
         public string path { get { return name; } }
         public int buildIndex { get { return _handle == 0 ? -1 : _buildIndex; } }
         public bool isLoaded { get { return _handle != 0 && SceneManager.IsLoaded(_handle); } }
-        public int rootCount { get { return GetRootGameObjects().Length; } }
 
         public bool IsValid() { return _handle != 0; }
 

@@ -43,9 +43,6 @@ namespace UnityEngine.SceneManagement
             BuildingScene = default(Scene);
         }
 
-        public static int sceneCount { get { return Loaded.Count; } }
-        public static int sceneCountInBuildSettings { get { return Registered.Count; } }
-
         public static Scene GetActiveScene() { return _active; }
 
         public static bool SetActiveScene(Scene scene)
@@ -57,10 +54,6 @@ namespace UnityEngine.SceneManagement
             activeSceneChanged?.Invoke(old, scene);
             return true;
         }
-
-        public static Scene GetSceneAt(int index) { return Loaded[index]; }
-        public static Scene GetSceneByName(string name) { return Loaded.FirstOrDefault(s => s.name == name); }
-        public static Scene GetSceneByBuildIndex(int buildIndex) { return Loaded.FirstOrDefault(s => s.buildIndex == buildIndex); }
 
         internal static bool IsLoaded(int handle) { return Loaded.Any(s => s.handle == handle); }
 

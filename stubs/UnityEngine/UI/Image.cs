@@ -24,16 +24,6 @@ namespace UnityEngine.UI
         public Sprite overrideSprite { get { return _overrideSprite != null ? _overrideSprite : m_Sprite; } set { _overrideSprite = value; SetAllDirty(); } }
         public Type type { get { return m_Type; } set { m_Type = value; SetVerticesDirty(); } }
         public float fillAmount { get { return m_FillAmount; } set { m_FillAmount = Mathf.Clamp01(value); SetVerticesDirty(); } }
-        public FillMethod fillMethod { get; set; }
-        public bool preserveAspect { get { return m_PreserveAspect; } set { m_PreserveAspect = value; SetVerticesDirty(); } }
         public Texture mainTexture { get { return overrideSprite != null ? overrideSprite.texture : null; } }
-
-        public void SetNativeSize()
-        {
-            var s = overrideSprite;
-            if (s == null || rectTransform == null) return;
-            rectTransform.anchorMax = rectTransform.anchorMin;
-            rectTransform.sizeDelta = s.rect.size;
-        }
     }
 }

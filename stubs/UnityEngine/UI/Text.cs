@@ -15,12 +15,6 @@ namespace UnityEngine.UI
         public virtual string text { get { return m_Text; } set { if (m_Text != (value ?? "")) { m_Text = value ?? ""; SetVerticesDirty(); } } }
         public Font font { get { return m_Font; } set { m_Font = value; SetAllDirty(); } }
         public int fontSize { get { return m_FontSize; } set { m_FontSize = value; SetVerticesDirty(); } }
-        public TextAnchor alignment { get; set; }
-        public FontStyle fontStyle { get; set; }
-        public bool supportRichText { get; set; } = true;
-        public bool resizeTextForBestFit { get; set; }
         public float lineSpacing { get; set; } = 1f;
-        public float preferredWidth { get { return m_Text.Length * m_FontSize * 0.5f; } }
-        public float preferredHeight { get { return m_FontSize * lineSpacing * (1 + m_Text.Split('\n').Length - 1); } }
     }
 }

@@ -11,9 +11,6 @@ namespace UnityEngine.UI
         private readonly List<Vector2> _uv0 = new List<Vector2>();
         private readonly List<int> _indices = new List<int>();
 
-        public int currentVertCount { get { return _positions.Count; } }
-        public int currentIndexCount { get { return _indices.Count; } }
-
         public void Clear()
         {
             _positions.Clear();

@@ -12,7 +12,6 @@ namespace UnityEngine.UI.Extensions
 
         private int _currentPage;
 
-        public int CurrentPage { get { return _currentPage; } }
         public int ChildObjectsCount { get; private set; }
 
         protected override void Start()

@@ -1,5 +1,0 @@
-// Stand-in for the game engine's UnityEngine.LineTextureMode (no registry serves the engine).
-namespace UnityEngine
-{
-    public enum LineTextureMode { Stretch, Tile, DistributePerSegment, RepeatPerSegment }
-}
