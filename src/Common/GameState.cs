@@ -3,7 +3,6 @@ using Aftermath.Common.Score;
 using Aftermath.Common.WorldState;
 using Aftermath.Common.RuleBook;
 using Aftermath.Common.Extensions.ArrayExtensions;
-using UnityEngine;
 using System.Linq;
 using Aftermath.Common.Input;
 

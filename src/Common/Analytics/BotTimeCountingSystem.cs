@@ -1,5 +1,4 @@
 using Aftermath.Common.ECS;
-using Aftermath.Common.GameMode.Score;
 using Aftermath.Common.RuleBook;
 using Aftermath.Common.WorldState;
 

@@ -11,6 +11,6 @@ namespace Aftermath.Common.Analytics
         /// </summary>
         public void TrackKill(GameState gs, Kill kill) { }
         
-        public void TrackMatchFinish(GameState gs, IDictionary<uint, Client> clients) { }
+        public void TrackMatchFinish(GameState gs, IDictionary<uint, Match.Client> clients) { }
     }
 }

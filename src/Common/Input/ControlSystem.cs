@@ -131,7 +131,7 @@ namespace Aftermath.Common.Input
 
 			{
 
-				if (input.MovementMagnitude == MovementMagnitude.Off)
+				if (input.MovementMagnitude == MovementMagnitude.Stop)
 
 				{
 
@@ -482,7 +482,7 @@ namespace Aftermath.Common.Input
 
 
 
-			if (input.MovementMagnitude != MovementMagnitude.Off)
+			if (input.MovementMagnitude != MovementMagnitude.Stop)
 
 			{
 

@@ -97,7 +97,7 @@ namespace Aftermath.Common.Input
 
 				packer.PackByte((byte)sample.MovementMagnitude, 2);
 
-				if (sample.MovementMagnitude != MovementMagnitude.Off)
+				if (sample.MovementMagnitude != MovementMagnitude.Stop)
 
 				{
 

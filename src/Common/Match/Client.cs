@@ -1,5 +1,6 @@
 using Aftermath.Common.Input;
 using Aftermath.Common.WorldState;
+using TableSet = Aftermath.Common.WorldState.TableSet;
 
 
 namespace Aftermath.Common.Match

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using Aftermath.Common.Input;
 using Aftermath.Common.Logging;
 using Aftermath.Common.WorldState;
+using TableSet = Aftermath.Common.WorldState.TableSet;
 
 
 namespace Aftermath.Common.Match

@@ -8,9 +8,9 @@ namespace Aftermath.Common.Physics
         public GameState State;
         public CollisionLayer ColliderLayers;
 
-        public CollisionFilter(bool collideStatic, CollisionLayer colliderLayers)
+        public CollisionFilter(bool checkWalls, CollisionLayer colliderLayers)
         {
-            CollideStatic = collideStatic;
+            CollideStatic = checkWalls;
             ColliderLayers = colliderLayers;
         }
 

@@ -36,7 +36,7 @@ namespace Aftermath.Common.Physics
             return result;
         }
 
-        public VoltRayResult RayCast(Vector2 origin, Vector2 direction, float distance, VoltBodyFilter filter, int ticksBehind)
+        public VoltRayResult RayCast(Vector2 origin, Vector2 direction, float distance, VoltBodyFilter filter, int ticksBehind = 0)
         {
             var rayCast = new VoltRayCast(origin, direction.normalized, distance);
             var result = new VoltRayResult();
@@ -44,7 +44,7 @@ namespace Aftermath.Common.Physics
             return result;
         }
 
-        public VoltRayResult CircleCast(Vector2 origin, Vector2 direction, float distance, float radius, VoltBodyFilter filter, int ticksBehind)
+        public VoltRayResult CircleCast(Vector2 origin, Vector2 direction, float distance, float radius, VoltBodyFilter filter, int ticksBehind = 0)
         {
             var rayCast = new VoltRayCast(origin, direction.normalized, distance);
             var result = new VoltRayResult();

@@ -1,4 +1,3 @@
-using Aftermath.Common.Utility;
 
 namespace Aftermath.Common.RuleBook {
 	/// <summary>

@@ -39,7 +39,7 @@ namespace Aftermath.Common.RuleBook {
     /// deleted so no stale value survives. Otherwise the target's component is reused or added,
     /// then overwritten field by field.
     /// </summary>
-    public static void Copy(global::Aftermath.Common.ECS.TableSet from, global::Aftermath.Common.ECS.TableSet to, uint id) {
+    public static void Copy(global::Aftermath.Common.RuleBook.TableSet from, global::Aftermath.Common.RuleBook.TableSet to, uint id) {
       DebugCharacterInfo fromComponent = from[id].DebugCharacterInfo;
       if (fromComponent == null) {
         to[id].DelDebugCharacterInfo();

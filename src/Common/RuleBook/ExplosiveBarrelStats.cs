@@ -49,7 +49,7 @@ namespace Aftermath.Common.RuleBook {
     /// A missing source removes the target's component. Otherwise every field, Center included, is
     /// overwritten in the target.
     /// </summary>
-    public static void Copy(global::Aftermath.Common.ECS.TableSet from, global::Aftermath.Common.ECS.TableSet to, uint id) {
+    public static void Copy(global::Aftermath.Common.RuleBook.TableSet from, global::Aftermath.Common.RuleBook.TableSet to, uint id) {
       ExplosiveBarrelStats fromComponent = from[id].ExplosiveBarrelStats;
       if (fromComponent == null) {
         to[id].DelExplosiveBarrelStats();

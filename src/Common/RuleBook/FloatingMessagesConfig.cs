@@ -23,7 +23,7 @@ namespace Aftermath.Common.RuleBook {
     /// A missing source deletes the target's component. Otherwise the target is created if needed
     /// and overwritten.
     /// </summary>
-    public static void Copy(global::Aftermath.Common.ECS.TableSet from, global::Aftermath.Common.ECS.TableSet to, uint id) {
+    public static void Copy(global::Aftermath.Common.RuleBook.TableSet from, global::Aftermath.Common.RuleBook.TableSet to, uint id) {
       FloatingMessagesConfig fromComponent = from[id].FloatingMessagesConfig;
       if (fromComponent == null) {
         to[id].DelFloatingMessagesConfig();

@@ -69,7 +69,7 @@ namespace Aftermath.Common.RuleBook {
     /// A missing source deletes the target's component. Otherwise all fourteen fields are
     /// overwritten in the target, and none keep their old values.
     /// </summary>
-    public static void Copy(global::Aftermath.Common.ECS.TableSet from, global::Aftermath.Common.ECS.TableSet to, uint id) {
+    public static void Copy(global::Aftermath.Common.RuleBook.TableSet from, global::Aftermath.Common.RuleBook.TableSet to, uint id) {
       GrenadeConfig fromComponent = from[id].GrenadeConfig;
       if (fromComponent == null) {
         to[id].DelGrenadeConfig();

@@ -26,7 +26,7 @@ namespace Aftermath.Common.RuleBook {
     /// A missing source deletes the target's component. Otherwise Center and CollideRadius are
     /// overwritten.
     /// </summary>
-    public static void Copy(global::Aftermath.Common.ECS.TableSet from, global::Aftermath.Common.ECS.TableSet to, uint id) {
+    public static void Copy(global::Aftermath.Common.RuleBook.TableSet from, global::Aftermath.Common.RuleBook.TableSet to, uint id) {
       InvisibilitySpotStats fromComponent = from[id].InvisibilitySpotStats;
       if (fromComponent == null) {
         to[id].DelInvisibilitySpotStats();

@@ -4,17 +4,17 @@ namespace Aftermath.Common.RuleBook {
   /// </summary>
   public sealed class ItemInstance : global::Aftermath.Common.ECS.IComponent {
     public global::System.String Icon;
-    public global::Aftermath.Common.ECS.Entity ItemType;
+    public global::Aftermath.Common.RuleBook.Entity ItemType;
     public global::System.Int32 Level;
-    public global::Aftermath.Common.ECS.Entity Owner;
+    public global::Aftermath.Common.RuleBook.Entity Owner;
     public global::Aftermath.Common.WorldState.Weapons.ItemPerks Perks;
     public global::System.Int32 Power;
     public global::System.String Rarity;
     public void Reset() {
       this.Icon = default(global::System.String);
-      this.ItemType = default(global::Aftermath.Common.ECS.Entity);
+      this.ItemType = default(global::Aftermath.Common.RuleBook.Entity);
       this.Level = 0;
-      this.Owner = default(global::Aftermath.Common.ECS.Entity);
+      this.Owner = default(global::Aftermath.Common.RuleBook.Entity);
       this.Perks = default(global::Aftermath.Common.WorldState.Weapons.ItemPerks);
       this.Power = 0;
       this.Rarity = default(global::System.String);
@@ -50,7 +50,7 @@ namespace Aftermath.Common.RuleBook {
     /// A missing source deletes the target's component. Otherwise the fields are overwritten in the
     /// target.
     /// </summary>
-    public static void Copy(global::Aftermath.Common.ECS.TableSet from, global::Aftermath.Common.ECS.TableSet to, uint id) {
+    public static void Copy(global::Aftermath.Common.RuleBook.TableSet from, global::Aftermath.Common.RuleBook.TableSet to, uint id) {
       ItemInstance fromComponent = from[id].ItemInstance;
       if (fromComponent == null) {
         to[id].DelItemInstance();

@@ -24,7 +24,7 @@ namespace Aftermath.Common.RuleBook {
     /// <summary>
     /// A missing source deletes the target's component. Otherwise both strings are overwritten.
     /// </summary>
-    public static void Copy(global::Aftermath.Common.ECS.TableSet from, global::Aftermath.Common.ECS.TableSet to, uint id) {
+    public static void Copy(global::Aftermath.Common.RuleBook.TableSet from, global::Aftermath.Common.RuleBook.TableSet to, uint id) {
       ItemType fromComponent = from[id].ItemType;
       if (fromComponent == null) {
         to[id].DelItemType();

@@ -3,11 +3,11 @@ namespace Aftermath.Common.RuleBook {
   /// Display data for an item. The ItemInstance reference compares by entity Id.
   /// </summary>
   public sealed class ItemViewComponent : global::Aftermath.Common.ECS.IComponent {
-    public global::Aftermath.Common.ECS.Entity ItemInstance;
+    public global::Aftermath.Common.RuleBook.Entity ItemInstance;
     public global::System.String Model;
     public global::System.String Name;
     public void Reset() {
-      this.ItemInstance = default(global::Aftermath.Common.ECS.Entity);
+      this.ItemInstance = default(global::Aftermath.Common.RuleBook.Entity);
       this.Model = default(global::System.String);
       this.Name = default(global::System.String);
     }
@@ -34,7 +34,7 @@ namespace Aftermath.Common.RuleBook {
     /// A missing source deletes the target's component. Otherwise the fields are overwritten in the
     /// target.
     /// </summary>
-    public static void Copy(global::Aftermath.Common.ECS.TableSet from, global::Aftermath.Common.ECS.TableSet to, uint id) {
+    public static void Copy(global::Aftermath.Common.RuleBook.TableSet from, global::Aftermath.Common.RuleBook.TableSet to, uint id) {
       ItemViewComponent fromComponent = from[id].ItemViewComponent;
       if (fromComponent == null) {
         to[id].DelItemViewComponent();

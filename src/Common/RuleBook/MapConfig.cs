@@ -30,7 +30,7 @@ namespace Aftermath.Common.RuleBook {
     /// A missing source deletes the target's component. Otherwise all four fields are copied,
     /// including those that are never compared.
     /// </summary>
-    public static void Copy(global::Aftermath.Common.ECS.TableSet from, global::Aftermath.Common.ECS.TableSet to, uint id) {
+    public static void Copy(global::Aftermath.Common.RuleBook.TableSet from, global::Aftermath.Common.RuleBook.TableSet to, uint id) {
       MapConfig fromComponent = from[id].MapConfig;
       if (fromComponent == null) {
         to[id].DelMapConfig();

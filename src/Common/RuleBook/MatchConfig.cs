@@ -27,7 +27,7 @@ namespace Aftermath.Common.RuleBook {
     /// <summary>
     /// A missing source deletes the target's component. Otherwise all three fields are overwritten.
     /// </summary>
-    public static void Copy(global::Aftermath.Common.ECS.TableSet from, global::Aftermath.Common.ECS.TableSet to, uint id) {
+    public static void Copy(global::Aftermath.Common.RuleBook.TableSet from, global::Aftermath.Common.RuleBook.TableSet to, uint id) {
       MatchConfig fromComponent = from[id].MatchConfig;
       if (fromComponent == null) {
         to[id].DelMatchConfig();

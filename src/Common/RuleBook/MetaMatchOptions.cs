@@ -21,7 +21,7 @@ namespace Aftermath.Common.RuleBook {
     /// <summary>
     /// A missing source deletes the target's component, rather than leaving the flag as it was.
     /// </summary>
-    public static void Copy(global::Aftermath.Common.ECS.TableSet from, global::Aftermath.Common.ECS.TableSet to, uint id) {
+    public static void Copy(global::Aftermath.Common.RuleBook.TableSet from, global::Aftermath.Common.RuleBook.TableSet to, uint id) {
       MetaMatchOptions fromComponent = from[id].MetaMatchOptions;
       if (fromComponent == null) {
         to[id].DelMetaMatchOptions();

@@ -42,7 +42,7 @@ namespace Aftermath.Common.RuleBook
                             // an update.
                             if (kvp1.Key == kvp2.Key)
                             {
-                                if (AmmoPowerUpStats.DifferForPack(kvp1.Value, kvp2.Value))
+                                if (Aftermath.Common.RuleBook.AmmoPowerUpStats.DifferForPack(kvp1.Value, kvp2.Value))
                                 {
                                     // This is the old-table position, not the key. The reader must
                                     // hold the old table in the same order to apply it.
@@ -223,7 +223,7 @@ namespace Aftermath.Common.RuleBook
                             var kvp2 = e2.Current;
                             if (kvp1.Key == kvp2.Key)
                             {
-                                if (BeaconStats.DifferForPack(kvp1.Value, kvp2.Value))
+                                if (Aftermath.Common.RuleBook.BeaconStats.DifferForPack(kvp1.Value, kvp2.Value))
                                 {
                                     _updIndices.Add(i);
                                 }
@@ -376,7 +376,7 @@ namespace Aftermath.Common.RuleBook
                             var kvp2 = e2.Current;
                             if (kvp1.Key == kvp2.Key)
                             {
-                                if (CharacterConfig.DifferForPack(kvp1.Value, kvp2.Value))
+                                if (Aftermath.Common.RuleBook.CharacterConfig.DifferForPack(kvp1.Value, kvp2.Value))
                                 {
                                     _updIndices.Add(i);
                                 }
@@ -526,7 +526,7 @@ namespace Aftermath.Common.RuleBook
                             var kvp2 = e2.Current;
                             if (kvp1.Key == kvp2.Key)
                             {
-                                if (CharacterModifier.DifferForPack(kvp1.Value, kvp2.Value))
+                                if (Aftermath.Common.RuleBook.CharacterModifier.DifferForPack(kvp1.Value, kvp2.Value))
                                 {
                                     _updIndices.Add(i);
                                 }
@@ -676,7 +676,7 @@ namespace Aftermath.Common.RuleBook
                             var kvp2 = e2.Current;
                             if (kvp1.Key == kvp2.Key)
                             {
-                                if (Class.DifferForPack(kvp1.Value, kvp2.Value))
+                                if (Aftermath.Common.RuleBook.Class.DifferForPack(kvp1.Value, kvp2.Value))
                                 {
                                     _updIndices.Add(i);
                                 }
@@ -824,7 +824,7 @@ namespace Aftermath.Common.RuleBook
                             var kvp2 = e2.Current;
                             if (kvp1.Key == kvp2.Key)
                             {
-                                if (Client.DifferForPack(kvp1.Value, kvp2.Value))
+                                if (Aftermath.Common.RuleBook.Client.DifferForPack(kvp1.Value, kvp2.Value))
                                 {
                                     _updIndices.Add(i);
                                 }
@@ -972,7 +972,7 @@ namespace Aftermath.Common.RuleBook
                             var kvp2 = e2.Current;
                             if (kvp1.Key == kvp2.Key)
                             {
-                                if (EffectsConfig.DifferForPack(kvp1.Value, kvp2.Value))
+                                if (Aftermath.Common.RuleBook.EffectsConfig.DifferForPack(kvp1.Value, kvp2.Value))
                                 {
                                     _updIndices.Add(i);
                                 }

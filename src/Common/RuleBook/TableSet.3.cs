@@ -1,8 +1,6 @@
 using Aftermath.Common.Packer;
 using Aftermath.Common.WorldState;
 using Aftermath.Common.WorldState.Weapons;
-using Aftermath.Common.WorldState.Rating;
-using UnityEngine;
 
 namespace Aftermath.Common.RuleBook
 {
@@ -720,12 +718,6 @@ namespace Aftermath.Common.RuleBook
 			{
 				Pack(ts, p, ref dummyStat, stringIntMap);
 			}
-
-			/// <summary>
-			/// Receives statistics from the overload taking a ref Stats. It is shared by all calls
-			/// on this Packer, so it is overwritten on each call and is not meant to be read.
-			/// </summary>
-			private TableSet.Packer.Stats dummyStat;
 		}
 	}
 }

@@ -1,7 +1,5 @@
 using Aftermath.Common.Packer;
 using Aftermath.Common.WorldState;
-using Aftermath.Common.WorldState.Items;
-using Aftermath.Common.WorldState.Modifiers;
 using Aftermath.Common.WorldState.Weapons;
 
 using BoxCollider = Aftermath.Common.WorldState.BoxCollider;
@@ -14,7 +12,6 @@ namespace Aftermath.Common.RuleBook
     {
         public sealed partial class Packer
         {
-            private Stats dummyStat;
 
             public void Unpack(TableSet ts, BitUnpacker p, StringIntMap stringIntMap = null)
             {

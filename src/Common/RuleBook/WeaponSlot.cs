@@ -5,6 +5,10 @@ namespace Aftermath.Common.RuleBook {
         /// </summary>
         Default,
         Primary,
-        Secondary
+        Secondary,
+        /// <summary>
+        /// No slot chosen; last, so it still fits the 2 bits a slot is packed in.
+        /// </summary>
+        None
     }
 }

@@ -1,7 +1,6 @@
 namespace Aftermath.Common.Score
 {
     using Aftermath.Common.ECS;
-    using Aftermath.Common.ScorePlayData;
     using Aftermath.Common.WorldState;
     using Aftermath.Common.WorldState.FloatingMessages;
 

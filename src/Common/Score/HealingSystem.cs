@@ -1,7 +1,6 @@
 namespace Aftermath.Common.Score
 {
     using Aftermath.Common.ECS;
-    using Aftermath.Common.ScorePlayData;
 
     /// <summary>
     /// Adds each heal's Hp to the target's received total and to the source's provided total.

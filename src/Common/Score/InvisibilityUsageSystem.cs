@@ -1,7 +1,6 @@
 namespace Aftermath.Common.Score
 {
     using Aftermath.Common.ECS;
-    using Aftermath.Common.ScorePlayData;
 
     /// <summary>
     /// Counts the ticks each entity spends invisible.

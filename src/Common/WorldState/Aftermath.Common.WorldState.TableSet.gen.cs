@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using UnityEngine;
 
 using Aftermath.Common.Extensions;
 using Aftermath.Common.Packer;
@@ -9,24 +8,7 @@ using Aftermath.Common.Packer;
 namespace Aftermath.Common.WorldState {
 	public sealed partial class TableSet {
 		public sealed partial class Packer {
-			/// <summary>
-			/// Receives bit counts from the overloads that take no Stats; its contents are never
-			/// read here.
-			/// </summary>
-			Stats dummyStat;
-			/// <summary>
-			/// Bit width of every entity count, position and entity reference in the current diff.
-			/// PackDiff and UnpackDiff set it before any table is written or read, so the Pack
-			/// methods below depend on that order.
-			/// </summary>
-			int _entityBits;
 
-			/// <summary>
-			/// Reused between calls to avoid allocating per diff. Both lists are cleared at the
-			/// start of PackDiff and UnpackDiff.
-			/// </summary>
-			List<uint> _addIds = new List<uint>();
-			List<int> _delIndices = new List<int>();
 
 			/// <summary>
 			/// Writes all of ts2 with Pack and ignores ts1. The stream it produces must be read

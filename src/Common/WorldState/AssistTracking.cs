@@ -1,7 +1,6 @@
 using Aftermath.Common;
 using Aftermath.Common.ECS;
 using Aftermath.Common.Score;
-using Aftermath.Utility;
 using Volatile;
 
 namespace Aftermath.Common.WorldState

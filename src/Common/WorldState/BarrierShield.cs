@@ -2,7 +2,6 @@ using System;
 using Aftermath.Common;
 using Aftermath.Common.ECS;
 using Aftermath.Common.Score;
-using Aftermath.Utility;
 using Volatile;
 
 namespace Aftermath.Common.WorldState

@@ -1,6 +1,5 @@
 using System;
 using Aftermath.Common.ECS;
-using Aftermath.Common.ECS.Ids;
 using Volatile;
 
 namespace Aftermath.Common.WorldState

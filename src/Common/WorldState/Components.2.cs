@@ -1,10 +1,6 @@
 using System;
 using System.Runtime.CompilerServices;
 using Aftermath.Common.ECS;
-using Aftermath.Common.Math;
-using Aftermath.Common.Collections;
-using Aftermath.Common.Abilities;
-using Aftermath.Common.Content;
 using Aftermath.Common.Physics;
 using Aftermath.Common.RuleBook;
 namespace Aftermath.Common.WorldState {

@@ -1,6 +1,5 @@
 using System;
 using Aftermath.Common.ECS;
-using Aftermath.Common.ECS.Ids;
 using Aftermath.Common.WorldState.DamageSystems;
 using Volatile;
 

@@ -1,5 +1,4 @@
 using Aftermath.Common.ECS;
-using Aftermath.Common.ECS.Ids;
 using Volatile;
 
 namespace Aftermath.Common.WorldState

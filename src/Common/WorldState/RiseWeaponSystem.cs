@@ -1,6 +1,5 @@
 using Aftermath.Common.ECS;
 using Aftermath.Common.Input;
-using Aftermath.Common.Time;
 using Volatile;
 
 namespace Aftermath.Common.WorldState

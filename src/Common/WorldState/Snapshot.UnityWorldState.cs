@@ -9,25 +9,6 @@ namespace Aftermath.Common.WorldState
     {
         public sealed partial class Packer
         {
-            /// <summary>
-            /// Width in bits of every count and index written in a delta. Each value must fit, so
-            /// with 7 bits the range is 0 to 127.
-            /// </summary>
-            private int _entityBits;
-            /// <summary>
-            /// Scratch lists shared by every PackDiff method. Each method clears them first, so
-            /// their contents last only until the next call.
-            /// </summary>
-            private List<uint> _addIds;
-            /// <summary>
-            /// Old-table positions of entries missing from the new table, in ascending order.
-            /// </summary>
-            private List<int> _delIndices;
-            /// <summary>
-            /// Old-table positions of entries present in both tables whose packed values differ, in
-            /// ascending order.
-            /// </summary>
-            private List<int> _updIndices;
 
             /// <summary>
             /// Writes the SelectedWeaponSlot changes from ts1 (old) to ts2 (new) into p. Both

@@ -8,25 +8,7 @@ namespace Aftermath.Common.WorldState
     {
         public sealed partial class Packer
         {
-            /// <summary>
-            /// Every count and index in the diff is written with this many bits, so the reader must
-            /// use the same width.
-            /// </summary>
-            private int _entityBits;
 
-            /// <summary>
-            /// Keys of entries present only in ts2, collected in ascending key order.
-            /// </summary>
-            private readonly List<uint>    _addIds     = new List<uint>();
-            /// <summary>
-            /// Positions within ts1's table of entries missing from ts2, in ascending order.
-            /// </summary>
-            private readonly List<int>     _delIndices = new List<int>();
-            /// <summary>
-            /// Positions within ts1's table of entries whose key is in both tables and whose value
-            /// differs for packing, in ascending order.
-            /// </summary>
-            private readonly List<int>     _updIndices = new List<int>();
 
             /// <summary>
             /// Writes the change between the old (ts1) and new (ts2) collider tables. The stream is
@@ -62,7 +44,7 @@ namespace Aftermath.Common.WorldState
                         // difference. Otherwise it produces nothing in the stream.
                         if (a.Key == b.Key)
                         {
-                            if (CircleCollider.DifferForPack(a.Value, b.Value))
+                            if (Aftermath.Common.WorldState.CircleCollider.DifferForPack(a.Value, b.Value))
                             {
                                 _updIndices.Add(index1);
                             }

@@ -6,11 +6,6 @@ namespace Aftermath.Common.WorldState
     {
         public sealed partial class Packer
         {
-            /// <summary>
-            /// Scratch sink for packing statistics this overload discards; shared, so concurrent
-            /// packs overwrite it.
-            /// </summary>
-            private Stats dummyStat;
 
             /// <summary>
             /// Null stringIntMap is passed through unchanged to the full overload.

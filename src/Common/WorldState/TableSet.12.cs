@@ -6,11 +6,6 @@ namespace Aftermath.Common.WorldState
     {
         public sealed partial class Packer
         {
-            /// <summary>
-            /// Scratch stats target so callers of the short overload need not supply or see a Stats
-            /// record.
-            /// </summary>
-            Stats dummyStat;
             public void Pack(TableSet ts, BitPacker p, StringIntMap stringIntMap = null)
             {
                 // Stats from each call go into the shared field and are never returned.

@@ -1,8 +1,5 @@
-using Aftermath.Common.Entity;
 using Aftermath.Common.Extensions;
 using Aftermath.Common.Packer;
-using Aftermath.Common.Protocol.SyncMessage;
-using Aftermath.Common.Voxeland;
 
 namespace Aftermath.Common.WorldState
 {

@@ -10,19 +10,7 @@ namespace Aftermath.Common.WorldState {
         /// a BitPacker. Field order and bit widths here form the wire format, so any change must be
         /// matched on the reading side.
         /// </summary>
-        public sealed class Packer {
-            /// <summary>
-            /// Width of every entity reference, table index and entry count in this stream. A count
-            /// or index that needs more bits than this is cut short when packed.
-            /// </summary>
-            int _entityBits;
-            /// <summary>
-            /// Scratch lists reused by every PackDiff method. Each diff clears them before use, so
-            /// one Packer must not run two diffs at once.
-            /// </summary>
-            List<uint> _addIds;
-            List<int> _delIndices;
-            List<int> _updIndices;
+        public sealed partial class Packer {
 
             void PackDynamicCircleCollider(TableSet ts, CircleCollider c, BitPacker p, StringIntMap stringIntMap) {
                 // Quantized in steps of 0.01 and truncated toward zero, so a radius of 0.257 is

@@ -12,21 +12,6 @@ namespace Aftermath.Common.WorldState
         public sealed partial class Packer
         {
             /// <summary>
-            /// Width in bits of every count and index written below; each value must fit, because
-            /// anything wider than this is cut off by the bit packer.
-            /// </summary>
-            private int _entityBits;
-            /// <summary>
-            /// Scratch lists shared by every PackDiff method and cleared at the start of each one,
-            /// so they hold one table's diff at a time and must not be read after another PackDiff
-            /// call.
-            /// </summary>
-            private List<uint> _addIds;
-            /// <summary>
-            /// Both lists hold positions in the old table's enumeration order, not entity ids.
-            /// </summary>
-            private List<int> _delIndices, _updIndices;
-            /// <summary>
             /// Writes the diff of the AmmoPowerUp table from ts1 (old) to ts2 (new). The layout is
             /// a change bit, then an optional add/remove block, then the update count, then the
             /// index lists, then the values. The reader must consume the fields in this same order.

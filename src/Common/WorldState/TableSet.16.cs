@@ -9,25 +9,6 @@ namespace Aftermath.Common.WorldState
   {
     public sealed partial class Packer
     {
-      /// <summary>
-      /// Bit width used for every count and index written below, so each count and index must fit
-      /// in it.
-      /// </summary>
-      int _entityBits;
-      /// <summary>
-      /// These three lists are reused by every PackDiff method and cleared at the start of each
-      /// call, so two calls must not run at the same time on one Packer.
-      /// </summary>
-      List<uint> _addIds = new List<uint>();
-      /// <summary>
-      /// Positions in ts1's enumeration order of entries present only in ts1, ascending.
-      /// </summary>
-      List<int> _delIndices = new List<int>();
-      /// <summary>
-      /// Positions in ts1's enumeration order of entries present in both tables whose values differ
-      /// for packing, ascending.
-      /// </summary>
-      List<int> _updIndices = new List<int>();
 
       /// <summary>
       /// Writes the Movement difference from ts1 to ts2. Layout: one bit for any change; if set,

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using UnityEngine;
 
 using Aftermath.Common.Packer;
 using Aftermath.Common.Extensions;
@@ -12,27 +11,9 @@ namespace Aftermath.Common.WorldState
     {
         public sealed partial class Packer
         {
-            /// <summary>
-            /// The bit width used for every count and index in these records. Any table size or
-            /// index must be below 2 to the power of this width.
-            /// </summary>
-            int _entityBits;
 
-            /// <summary>
-            /// Entity ids present only in the new snapshot, in ascending order. This list is shared
-            /// by all tables and rebuilt on each call.
-            /// </summary>
-            List<uint> _addIds = new List<uint>();
 
-            /// <summary>
-            /// Old-table positions of removed entries, in ascending order.
-            /// </summary>
-            List<int> _delIndices = new List<int>();
 
-            /// <summary>
-            /// Old-table positions of entries whose values changed, in ascending order.
-            /// </summary>
-            List<int> _updIndices = new List<int>();
 
             #region WeaponDamageChanging
 

@@ -8,10 +8,6 @@ namespace Aftermath.Common.WorldState
         // Pack
         public sealed partial class Packer
         {
-            private int _entityBits;
-            private List<uint> _addIds;
-            private List<int> _delIndices;
-            private List<int> _updIndices;
 
             //Pack Diff WeaponReloading
             private void PackDiffWeaponReloading(TableSet ts1, TableSet ts2, Aftermath.Common.Packer.BitPacker p, Aftermath.Common.Packer.StringIntMap stringIntMap)
@@ -39,7 +35,7 @@ namespace Aftermath.Common.WorldState
                         // table, not the key.
                         if (current1.Key == current2.Key)
                         {
-                            if (WeaponReloading.DifferForPack(current1.Value, current2.Value))
+                            if (Aftermath.Common.WorldState.WeaponReloading.DifferForPack(current1.Value, current2.Value))
                             {
                                 _updIndices.Add(i1);
                             }
@@ -213,7 +209,7 @@ namespace Aftermath.Common.WorldState
                         var current2 = e2.Current;
                         if (current1.Key == current2.Key)
                         {
-                            if (WeaponRising.DifferForPack(current1.Value, current2.Value))
+                            if (Aftermath.Common.WorldState.WeaponRising.DifferForPack(current1.Value, current2.Value))
                             {
                                 _updIndices.Add(i1);
                             }
@@ -355,7 +351,7 @@ namespace Aftermath.Common.WorldState
                         var current2 = e2.Current;
                         if (current1.Key == current2.Key)
                         {
-                            if (WeaponShooting.DifferForPack(current1.Value, current2.Value))
+                            if (Aftermath.Common.WorldState.WeaponShooting.DifferForPack(current1.Value, current2.Value))
                             {
                                 _updIndices.Add(i1);
                             }
@@ -497,7 +493,7 @@ namespace Aftermath.Common.WorldState
                         var current2 = e2.Current;
                         if (current1.Key == current2.Key)
                         {
-                            if (WeaponStats.DifferForPack(current1.Value, current2.Value))
+                            if (Aftermath.Common.WorldState.WeaponStats.DifferForPack(current1.Value, current2.Value))
                             {
                                 _updIndices.Add(i1);
                             }
@@ -596,7 +592,7 @@ namespace Aftermath.Common.WorldState
                         var current2 = e2.Current;
                         if (current1.Key == current2.Key)
                         {
-                            if (WeaponUnholstering.DifferForPack(current1.Value, current2.Value))
+                            if (Aftermath.Common.WorldState.WeaponUnholstering.DifferForPack(current1.Value, current2.Value))
                             {
                                 _updIndices.Add(i1);
                             }

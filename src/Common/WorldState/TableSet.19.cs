@@ -8,16 +8,7 @@ namespace Aftermath.Common.WorldState
 	{
 		public sealed partial class Packer
 		{
-			private int _entityBits;
-			private List<uint> _addIds = new List<uint>();
-			private List<int> _delIndices = new List<int>();
-			private List<int> _updIndices = new List<int>();
 
-			private static void CheckDiffCounts(int count, int delCount, int addCount, int updCount)
-			{
-				if (delCount < 0 || addCount < 0 || updCount < 0 || delCount > count || (long)count + addCount - delCount > int.MaxValue)
-					throw new InvalidDataException("Invalid table diff counts");
-			}
 
 			private void UnpackDelIndices(BitUnpacker p, int delCount, int count)
 			{

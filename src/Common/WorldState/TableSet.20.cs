@@ -1,20 +1,13 @@
 namespace Aftermath.Common.WorldState
 {
-    using PS.Collections;
     using System.Collections.Generic;
     using Aftermath.Common;
-    using Aftermath.Common.Math;
     using Aftermath.Common.Packer;
-    using ZENRIVAN.Logs;
 
     public sealed partial class TableSet
     {
         public sealed partial class Packer
         {
-            private int _entityBits;
-            private List<uint> _addIds;
-            private List<int> _delIndices;
-            private List<int> _updIndices;
 
             private void UnpackDiffTimerBurningEffect(TableSet ts1, TableSet ts2, BitUnpacker p, Aftermath.Common.Packer.StringIntMap stringIntMap)
             {

@@ -8,10 +8,6 @@ namespace Aftermath.Common.WorldState
   {
     public sealed partial class Packer
     {
-      private int _entityBits;
-      private List<uint> _addIds;
-      private List<int> _delIndices;
-      private List<int> _updIndices;
 
       public struct Stats
       {

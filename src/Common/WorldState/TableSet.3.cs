@@ -1,9 +1,4 @@
 using System;
-using Aftermath.Common.Geometry;
-using Aftermath.Common.Serialization;
-using Aftermath.Common.Weapon;
-using PS.Common;
-using UnityEngine;
 
 namespace Aftermath.Common.WorldState
 {

@@ -1,7 +1,5 @@
 using System;
 using Aftermath.Common.Extensions;
-using PS.Common.DeterministicPhysics3D;
-using UnityEngine;
 
 namespace Aftermath.Common.WorldState
 {

@@ -1,5 +1,4 @@
 using Aftermath.Common.ECS;
-using Aftermath.Common.Collections;
 
 namespace Aftermath.Common.WorldState
 {

@@ -1,6 +1,4 @@
 using System;
-using ZENRIVAN.ResourceSystem.Common;
-using UnityEngine;
 
 namespace Aftermath.Common.WorldState
 {

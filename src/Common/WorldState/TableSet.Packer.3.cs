@@ -8,23 +8,7 @@ namespace Aftermath.Common.WorldState
     {
         public sealed partial class Packer
         {
-            /// <summary>
-            /// Bit width of every count and index written by the PackDiff methods.
-            /// </summary>
-            private int _entityBits;
 
-            /// <summary>
-            /// Entity ids present only in the new snapshot, in ascending order.
-            /// </summary>
-            private List<uint> _addIds;
-            /// <summary>
-            /// Positions in the old table of entries missing from the new one, in ascending order.
-            /// </summary>
-            private List<int>  _delIndices;
-            /// <summary>
-            /// Positions in the old table of entries whose values differ, in ascending order.
-            /// </summary>
-            private List<int>  _updIndices;
             
             /// <summary>
             /// Writes the diff of the GrenadeCooldown table from ts1 (old) to ts2 (new). The layout
@@ -63,7 +47,7 @@ namespace Aftermath.Common.WorldState
                         // DifferForPack makes it an update.
                         if (c1.Key == c2.Key)
                         {
-                            if (GrenadeCooldown.DifferForPack(c1.Value, c2.Value))
+                            if (Aftermath.Common.WorldState.GrenadeCooldown.DifferForPack(c1.Value, c2.Value))
                             {
                                 // Updates are recorded by position in the old table, not by id,
                                 // which keeps the index bounded by that table's size.
@@ -258,7 +242,7 @@ namespace Aftermath.Common.WorldState
 
                         if (c1.Key == c2.Key)
                         {
-                            if (GrenadeExplosingTimer.DifferForPack(c1.Value, c2.Value))
+                            if (Aftermath.Common.WorldState.GrenadeExplosingTimer.DifferForPack(c1.Value, c2.Value))
                             {
                                 _updIndices.Add(ind1);
                             }
@@ -419,7 +403,7 @@ namespace Aftermath.Common.WorldState
 
                         if (c1.Key == c2.Key)
                         {
-                            if (GrenadeInHand.DifferForPack(c1.Value, c2.Value))
+                            if (Aftermath.Common.WorldState.GrenadeInHand.DifferForPack(c1.Value, c2.Value))
                             {
                                 _updIndices.Add(ind1);
                             }
@@ -526,7 +510,7 @@ namespace Aftermath.Common.WorldState
 
                         if (c1.Key == c2.Key)
                         {
-                            if (GrenadeMovement.DifferForPack(c1.Value, c2.Value))
+                            if (Aftermath.Common.WorldState.GrenadeMovement.DifferForPack(c1.Value, c2.Value))
                             {
                                 _updIndices.Add(ind1);
                             }
@@ -685,7 +669,7 @@ namespace Aftermath.Common.WorldState
 
                         if (c1.Key == c2.Key)
                         {
-                            if (GrenadeStats.DifferForPack(c1.Value, c2.Value))
+                            if (Aftermath.Common.WorldState.GrenadeStats.DifferForPack(c1.Value, c2.Value))
                             {
                                 _updIndices.Add(ind1);
                             }
@@ -844,7 +828,7 @@ namespace Aftermath.Common.WorldState
 
                         if (c1.Key == c2.Key)
                         {
-                            if (Heal.DifferForPack(c1.Value, c2.Value))
+                            if (Aftermath.Common.WorldState.Heal.DifferForPack(c1.Value, c2.Value))
                             {
                                 _updIndices.Add(ind1);
                             }
@@ -1004,7 +988,7 @@ namespace Aftermath.Common.WorldState
 
                         if (c1.Key == c2.Key)
                         {
-                            if (Healer.DifferForPack(c1.Value, c2.Value))
+                            if (Aftermath.Common.WorldState.Healer.DifferForPack(c1.Value, c2.Value))
                             {
                                 _updIndices.Add(ind1);
                             }

@@ -8,18 +8,6 @@ namespace Aftermath.Common.WorldState
     {
         public sealed partial class Packer
         {
-            /// <summary>
-            /// Bit width used for every count and index written in these diffs, so each value must
-            /// fit in this many bits.
-            /// </summary>
-            int _entityBits;
-            /// <summary>
-            /// Scratch lists shared by every PackDiff method; they are cleared at the start of each
-            /// call, so the methods must not run concurrently or nest on one Packer.
-            /// </summary>
-            List<uint> _addIds = new List<uint>();
-            List<int> _delIndices = new List<int>();
-            List<int> _updIndices = new List<int>();
 
             /// <summary>
             /// Writes the HealingPool delta from ts1 (old) to ts2 (new). Both tables must enumerate

@@ -14,24 +14,8 @@ namespace Aftermath.Common.WorldState
         /// </summary>
         public sealed partial class Packer
         {
-            /// <summary>
-            /// Bit width used for every count and index written to the stream. Each count and index
-            /// must fit in this many bits, or the reader will decode a different value.
-            /// </summary>
-            private int _entityBits;
 
             //–––––––––––– Fields –––––––––––––
-            private List<uint> _addIds;
-            /// <summary>
-            /// Positions of removed entries, counted in the enumeration order of the old table
-            /// (ts1), not entity ids.
-            /// </summary>
-            private List<int> _delIndices;
-            /// <summary>
-            /// Positions, in ts1 order, of entities found in both tables whose values DifferForPack
-            /// reports as changed.
-            /// </summary>
-            private List<int> _updIndices;
 
             //–––––––––– Pack methods –––––––––
             /// <summary>

@@ -11,10 +11,6 @@ namespace Aftermath.Common.WorldState
     {
         public sealed partial class Packer
         {
-            private int _entityBits;
-            private List<uint> _addIds;
-            private List<int> _delIndices;
-            private List<int> _updIndices;
 
             void UnpackGrenade(TableSet ts, Grenade c, BitUnpacker p, StringIntMap stringIntMap)
             {

@@ -7,18 +7,6 @@ namespace Aftermath.Common.WorldState
     {
         public sealed partial class Packer
         {
-            /// <summary>
-            /// Bit width for every count and index in a table diff. The largest count or index it
-            /// can hold is 2^_entityBits - 1; with 10 bits that is 1023.
-            /// </summary>
-            private int _entityBits;
-            /// <summary>
-            /// Scratch lists shared by every UnpackDiff method. Each method clears them on entry,
-            /// so only one table diff can be decoded at a time on this Packer.
-            /// </summary>
-            private List<uint> _addIds;
-            private List<int> _delIndices;
-            private List<int> _updIndices;
 
             /// <summary>
             /// Rebuilds ts2.DynamicBoxCollider from ts1.DynamicBoxCollider plus a diff read from p.

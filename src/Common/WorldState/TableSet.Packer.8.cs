@@ -8,18 +8,7 @@ namespace Aftermath.Common.WorldState
 	{
 		public sealed partial class Packer
 		{
-			private int _entityBits;
-			private List<uint> _addIds;
-			private List<int> _delIndices;
-			private List<int> _updIndices;
 
-			private static void CheckDiffCounts(int count, int numDel, int numAdd, int numUpd)
-			{
-				if (numDel < 0 || numAdd < 0 || numUpd < 0 || numDel > count || numUpd > count || numAdd > int.MaxValue - count)
-				{
-					throw new FormatException("Table diff counts do not match the previous state.");
-				}
-			}
 
 			private static int CheckRowIndex(int index, List<int> indices, int count)
 			{

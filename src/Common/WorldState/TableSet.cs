@@ -1,8 +1,4 @@
-using Aftermath.Common.Database;
 using Aftermath.Common.ECS;
-using Aftermath.Common.Joats;
-using Aftermath.Common.Utilities;
-using PhotonClient;
 
 namespace Aftermath.Common.WorldState
 {

@@ -21,9 +21,9 @@ namespace Aftermath.Common.WorldState
             // The destination is walked by hand through an enumerator while foreach walks the
             // source, so both advance in step. The using block disposes the destination enumerator
             // even if a copy call throws partway through.
-            using (IEnumerator<Aftermath.Common.AssistByKilling> it1 = AssistByKilling.ComponentValues.GetEnumerator())
+            using (IEnumerator<Aftermath.Common.WorldState.AssistByKilling> it1 = AssistByKilling.ComponentValues.GetEnumerator())
             {
-                foreach (Aftermath.Common.AssistByKilling ws2 in ts2.AssistByKilling.ComponentValues)
+                foreach (Aftermath.Common.WorldState.AssistByKilling ws2 in ts2.AssistByKilling.ComponentValues)
                 {
                     // The return value of MoveNext is not checked. The loop relies on the
                     // destination holding at least as many values as the source, which CopyIds is
@@ -56,9 +56,9 @@ namespace Aftermath.Common.WorldState
         {
             AssistTracking.CopyIds(ts2.AssistTracking);
 
-            using (IEnumerator<Aftermath.Common.AssistTracking> it1 = AssistTracking.ComponentValues.GetEnumerator())
+            using (IEnumerator<Aftermath.Common.WorldState.AssistTracking> it1 = AssistTracking.ComponentValues.GetEnumerator())
             {
-                foreach (Aftermath.Common.AssistTracking ws2 in ts2.AssistTracking.ComponentValues)
+                foreach (Aftermath.Common.WorldState.AssistTracking ws2 in ts2.AssistTracking.ComponentValues)
                 {
                     it1.MoveNext();
                     CopyAssistTracking(it1.Current, ws2);
@@ -74,9 +74,9 @@ namespace Aftermath.Common.WorldState
         {
             Avatar.CopyIds(ts2.Avatar);
 
-            using (IEnumerator<Aftermath.Common.Avatar> it1 = Avatar.ComponentValues.GetEnumerator())
+            using (IEnumerator<Aftermath.Common.WorldState.Avatar> it1 = Avatar.ComponentValues.GetEnumerator())
             {
-                foreach (Aftermath.Common.Avatar ws2 in ts2.Avatar.ComponentValues)
+                foreach (Aftermath.Common.WorldState.Avatar ws2 in ts2.Avatar.ComponentValues)
                 {
                     it1.MoveNext();
                     CopyAvatar(it1.Current, ws2);
@@ -91,9 +91,9 @@ namespace Aftermath.Common.WorldState
         {
             BarrierShield.CopyIds(ts2.BarrierShield);
 
-            using (IEnumerator<Aftermath.Common.BarrierShield> it1 = BarrierShield.ComponentValues.GetEnumerator())
+            using (IEnumerator<Aftermath.Common.WorldState.BarrierShield> it1 = BarrierShield.ComponentValues.GetEnumerator())
             {
-                foreach (Aftermath.Common.BarrierShield ws2 in ts2.BarrierShield.ComponentValues)
+                foreach (Aftermath.Common.WorldState.BarrierShield ws2 in ts2.BarrierShield.ComponentValues)
                 {
                     it1.MoveNext();
                     CopyBarrierShield(it1.Current, ws2);
@@ -108,9 +108,9 @@ namespace Aftermath.Common.WorldState
         {
             Beacon.CopyIds(ts2.Beacon);
 
-            using (IEnumerator<Aftermath.Common.Beacon> it1 = Beacon.ComponentValues.GetEnumerator())
+            using (IEnumerator<Aftermath.Common.WorldState.Beacon> it1 = Beacon.ComponentValues.GetEnumerator())
             {
-                foreach (Aftermath.Common.Beacon ws2 in ts2.Beacon.ComponentValues)
+                foreach (Aftermath.Common.WorldState.Beacon ws2 in ts2.Beacon.ComponentValues)
                 {
                     it1.MoveNext();
                     CopyBeacon(it1.Current, ws2);
@@ -125,9 +125,9 @@ namespace Aftermath.Common.WorldState
         {
             BeaconInvader.CopyIds(ts2.BeaconInvader);
 
-            using (IEnumerator<Aftermath.Common.BeaconInvader> it1 = BeaconInvader.ComponentValues.GetEnumerator())
+            using (IEnumerator<Aftermath.Common.WorldState.BeaconInvader> it1 = BeaconInvader.ComponentValues.GetEnumerator())
             {
-                foreach (Aftermath.Common.BeaconInvader ws2 in ts2.BeaconInvader.ComponentValues)
+                foreach (Aftermath.Common.WorldState.BeaconInvader ws2 in ts2.BeaconInvader.ComponentValues)
                 {
                     it1.MoveNext();
                     CopyBeaconInvader(it1.Current, ws2);
@@ -150,9 +150,9 @@ namespace Aftermath.Common.WorldState
         {
             ChangeWeapon.CopyIds(ts2.ChangeWeapon);
 
-            using (IEnumerator<Aftermath.Common.ChangeWeapon> it1 = ChangeWeapon.ComponentValues.GetEnumerator())
+            using (IEnumerator<Aftermath.Common.WorldState.ChangeWeapon> it1 = ChangeWeapon.ComponentValues.GetEnumerator())
             {
-                foreach (Aftermath.Common.ChangeWeapon ws2 in ts2.ChangeWeapon.ComponentValues)
+                foreach (Aftermath.Common.WorldState.ChangeWeapon ws2 in ts2.ChangeWeapon.ComponentValues)
                 {
                     it1.MoveNext();
                     CopyChangeWeapon(it1.Current, ws2);
@@ -167,9 +167,9 @@ namespace Aftermath.Common.WorldState
         {
             CharacterRotation.CopyIds(ts2.CharacterRotation);
 
-            using (IEnumerator<Aftermath.Common.CharacterRotation> it1 = CharacterRotation.ComponentValues.GetEnumerator())
+            using (IEnumerator<Aftermath.Common.WorldState.CharacterRotation> it1 = CharacterRotation.ComponentValues.GetEnumerator())
             {
-                foreach (Aftermath.Common.CharacterRotation ws2 in ts2.CharacterRotation.ComponentValues)
+                foreach (Aftermath.Common.WorldState.CharacterRotation ws2 in ts2.CharacterRotation.ComponentValues)
                 {
                     it1.MoveNext();
                     CopyCharacterRotation(it1.Current, ws2);
@@ -184,9 +184,9 @@ namespace Aftermath.Common.WorldState
         {
             CharacterStats.CopyIds(ts2.CharacterStats);
 
-            using (IEnumerator<Aftermath.Common.CharacterStats> it1 = CharacterStats.ComponentValues.GetEnumerator())
+            using (IEnumerator<Aftermath.Common.WorldState.CharacterStats> it1 = CharacterStats.ComponentValues.GetEnumerator())
             {
-                foreach (Aftermath.Common.CharacterStats ws2 in ts2.CharacterStats.ComponentValues)
+                foreach (Aftermath.Common.WorldState.CharacterStats ws2 in ts2.CharacterStats.ComponentValues)
                 {
                     it1.MoveNext();
                     CopyCharacterStats(it1.Current, ws2);
@@ -201,9 +201,9 @@ namespace Aftermath.Common.WorldState
         {
             ClientWeaponChargeProgress.CopyIds(ts2.ClientWeaponChargeProgress);
 
-            using (IEnumerator<Aftermath.Common.ClientWeaponChargeProgress> it1 = ClientWeaponChargeProgress.ComponentValues.GetEnumerator())
+            using (IEnumerator<Aftermath.Common.WorldState.ClientWeaponChargeProgress> it1 = ClientWeaponChargeProgress.ComponentValues.GetEnumerator())
             {
-                foreach (Aftermath.Common.ClientWeaponChargeProgress ws2 in ts2.ClientWeaponChargeProgress.ComponentValues)
+                foreach (Aftermath.Common.WorldState.ClientWeaponChargeProgress ws2 in ts2.ClientWeaponChargeProgress.ComponentValues)
                 {
                     it1.MoveNext();
                     CopyClientWeaponChargeProgress(it1.Current, ws2);
@@ -218,9 +218,9 @@ namespace Aftermath.Common.WorldState
         {
             CurrentTarget.CopyIds(ts2.CurrentTarget);
 
-            using (IEnumerator<Aftermath.Common.CurrentTarget> it1 = CurrentTarget.ComponentValues.GetEnumerator())
+            using (IEnumerator<Aftermath.Common.WorldState.CurrentTarget> it1 = CurrentTarget.ComponentValues.GetEnumerator())
             {
-                foreach (Aftermath.Common.CurrentTarget ws2 in ts2.CurrentTarget.ComponentValues)
+                foreach (Aftermath.Common.WorldState.CurrentTarget ws2 in ts2.CurrentTarget.ComponentValues)
                 {
                     it1.MoveNext();
                     CopyCurrentTarget(it1.Current, ws2);
@@ -235,9 +235,9 @@ namespace Aftermath.Common.WorldState
         {
             CurrentWeapon.CopyIds(ts2.CurrentWeapon);
 
-            using (IEnumerator<Aftermath.Common.CurrentWeapon> it1 = CurrentWeapon.ComponentValues.GetEnumerator())
+            using (IEnumerator<Aftermath.Common.WorldState.CurrentWeapon> it1 = CurrentWeapon.ComponentValues.GetEnumerator())
             {
-                foreach (Aftermath.Common.CurrentWeapon ws2 in ts2.CurrentWeapon.ComponentValues)
+                foreach (Aftermath.Common.WorldState.CurrentWeapon ws2 in ts2.CurrentWeapon.ComponentValues)
                 {
                     it1.MoveNext();
                     CopyCurrentWeapon(it1.Current, ws2);
@@ -252,9 +252,9 @@ namespace Aftermath.Common.WorldState
         {
             Damage.CopyIds(ts2.Damage);
 
-            using (IEnumerator<Aftermath.Common.Damage> it1 = Damage.ComponentValues.GetEnumerator())
+            using (IEnumerator<Aftermath.Common.WorldState.Damage> it1 = Damage.ComponentValues.GetEnumerator())
             {
-                foreach (Aftermath.Common.Damage ws2 in ts2.Damage.ComponentValues)
+                foreach (Aftermath.Common.WorldState.Damage ws2 in ts2.Damage.ComponentValues)
                 {
                     it1.MoveNext();
                     CopyDamage(it1.Current, ws2);
@@ -269,9 +269,9 @@ namespace Aftermath.Common.WorldState
         {
             DamageAiInfo.CopyIds(ts2.DamageAiInfo);
 
-            using (IEnumerator<Aftermath.Common.DamageAiInfo> it1 = DamageAiInfo.ComponentValues.GetEnumerator())
+            using (IEnumerator<Aftermath.Common.WorldState.DamageAiInfo> it1 = DamageAiInfo.ComponentValues.GetEnumerator())
             {
-                foreach (Aftermath.Common.DamageAiInfo ws2 in ts2.DamageAiInfo.ComponentValues)
+                foreach (Aftermath.Common.WorldState.DamageAiInfo ws2 in ts2.DamageAiInfo.ComponentValues)
                 {
                     it1.MoveNext();
                     CopyDamageAiInfo(it1.Current, ws2);
@@ -286,9 +286,9 @@ namespace Aftermath.Common.WorldState
         {
             DamageMarker.CopyIds(ts2.DamageMarker);
 
-            using (IEnumerator<Aftermath.Common.DamageMarker> it1 = DamageMarker.ComponentValues.GetEnumerator())
+            using (IEnumerator<Aftermath.Common.WorldState.DamageMarker> it1 = DamageMarker.ComponentValues.GetEnumerator())
             {
-                foreach (Aftermath.Common.DamageMarker ws2 in ts2.DamageMarker.ComponentValues)
+                foreach (Aftermath.Common.WorldState.DamageMarker ws2 in ts2.DamageMarker.ComponentValues)
                 {
                     it1.MoveNext();
                     CopyDamageMarker(it1.Current, ws2);
@@ -303,9 +303,9 @@ namespace Aftermath.Common.WorldState
         {
             DamageNumber.CopyIds(ts2.DamageNumber);
 
-            using (IEnumerator<Aftermath.Common.DamageNumber> it1 = DamageNumber.ComponentValues.GetEnumerator())
+            using (IEnumerator<Aftermath.Common.WorldState.DamageNumber> it1 = DamageNumber.ComponentValues.GetEnumerator())
             {
-                foreach (Aftermath.Common.DamageNumber ws2 in ts2.DamageNumber.ComponentValues)
+                foreach (Aftermath.Common.WorldState.DamageNumber ws2 in ts2.DamageNumber.ComponentValues)
                 {
                     it1.MoveNext();
                     CopyDamageNumber(it1.Current, ws2);
@@ -346,7 +346,7 @@ namespace Aftermath.Common.WorldState
         }
 
         /// <summary>
-        /// The values of this table are PS.Common.Core.GameUnity.BoxCollider rather than a type of
+        /// The values of this table are Aftermath.Common.WorldState.BoxCollider rather than a type of
         /// their own. The table name and the value type differ, so the per-value overload takes
         /// BoxCollider arguments.
         /// </summary>
@@ -356,9 +356,9 @@ namespace Aftermath.Common.WorldState
 
             // Same positional pairing as the other tables, with the enumerator typed to
             // BoxCollider.
-            using (IEnumerator<PS.Common.Core.GameUnity.BoxCollider> it1 = DynamicBoxCollider.ComponentValues.GetEnumerator())
+            using (IEnumerator<Aftermath.Common.WorldState.BoxCollider> it1 = DynamicBoxCollider.ComponentValues.GetEnumerator())
             {
-                foreach (PS.Common.Core.GameUnity.BoxCollider ws2 in ts2.DynamicBoxCollider.ComponentValues)
+                foreach (Aftermath.Common.WorldState.BoxCollider ws2 in ts2.DynamicBoxCollider.ComponentValues)
                 {
                     it1.MoveNext();
                     CopyDynamicBoxCollider(it1.Current, ws2);
@@ -367,16 +367,16 @@ namespace Aftermath.Common.WorldState
         }
 
         /// <summary>
-        /// The values are PS.Common.Core.GameUnity.CircleCollider. Ids are copied first, then the
+        /// The values are Aftermath.Common.WorldState.CircleCollider. Ids are copied first, then the
         /// values are paired by position.
         /// </summary>
         private void CopyDynamicCircleCollider(TableSet ts2)
         {
             DynamicCircleCollider.CopyIds(ts2.DynamicCircleCollider);
 
-            using (IEnumerator<PS.Common.Core.GameUnity.CircleCollider> it1 = DynamicCircleCollider.ComponentValues.GetEnumerator())
+            using (IEnumerator<Aftermath.Common.WorldState.CircleCollider> it1 = DynamicCircleCollider.ComponentValues.GetEnumerator())
             {
-                foreach (PS.Common.Core.GameUnity.CircleCollider ws2 in ts2.DynamicCircleCollider.ComponentValues)
+                foreach (Aftermath.Common.WorldState.CircleCollider ws2 in ts2.DynamicCircleCollider.ComponentValues)
                 {
                     it1.MoveNext();
                     CopyDynamicCircleCollider(it1.Current, ws2);
@@ -399,9 +399,9 @@ namespace Aftermath.Common.WorldState
         {
             ExtinguishBurning.CopyIds(ts2.ExtinguishBurning);
 
-            using (IEnumerator<Aftermath.Common.ExtinguishBurning> it1 = ExtinguishBurning.ComponentValues.GetEnumerator())
+            using (IEnumerator<Aftermath.Common.WorldState.ExtinguishBurning> it1 = ExtinguishBurning.ComponentValues.GetEnumerator())
             {
-                foreach (Aftermath.Common.ExtinguishBurning ws2 in ts2.ExtinguishBurning.ComponentValues)
+                foreach (Aftermath.Common.WorldState.ExtinguishBurning ws2 in ts2.ExtinguishBurning.ComponentValues)
                 {
                     it1.MoveNext();
                     CopyExtinguishBurning(it1.Current, ws2);
@@ -416,9 +416,9 @@ namespace Aftermath.Common.WorldState
         {
             FloatingMessage.CopyIds(ts2.FloatingMessage);
 
-            using (IEnumerator<Aftermath.Common.FloatingMessage> it1 = FloatingMessage.ComponentValues.GetEnumerator())
+            using (IEnumerator<Aftermath.Common.WorldState.FloatingMessage> it1 = FloatingMessage.ComponentValues.GetEnumerator())
             {
-                foreach (Aftermath.Common.FloatingMessage ws2 in ts2.FloatingMessage.ComponentValues)
+                foreach (Aftermath.Common.WorldState.FloatingMessage ws2 in ts2.FloatingMessage.ComponentValues)
                 {
                     it1.MoveNext();
                     CopyFloatingMessage(it1.Current, ws2);
@@ -433,9 +433,9 @@ namespace Aftermath.Common.WorldState
         {
             GameplayEvent.CopyIds(ts2.GameplayEvent);
 
-            using (IEnumerator<Aftermath.Common.GameplayEvent> it1 = GameplayEvent.ComponentValues.GetEnumerator())
+            using (IEnumerator<Aftermath.Common.WorldState.GameplayEvent> it1 = GameplayEvent.ComponentValues.GetEnumerator())
             {
-                foreach (Aftermath.Common.GameplayEvent ws2 in ts2.GameplayEvent.ComponentValues)
+                foreach (Aftermath.Common.WorldState.GameplayEvent ws2 in ts2.GameplayEvent.ComponentValues)
                 {
                     it1.MoveNext();
                     CopyGameplayEvent(it1.Current, ws2);
@@ -450,9 +450,9 @@ namespace Aftermath.Common.WorldState
         {
             Ghost.CopyIds(ts2.Ghost);
 
-            using (IEnumerator<Aftermath.Common.Ghost> it1 = Ghost.ComponentValues.GetEnumerator())
+            using (IEnumerator<Aftermath.Common.WorldState.Ghost> it1 = Ghost.ComponentValues.GetEnumerator())
             {
-                foreach (Aftermath.Common.Ghost ws2 in ts2.Ghost.ComponentValues)
+                foreach (Aftermath.Common.WorldState.Ghost ws2 in ts2.Ghost.ComponentValues)
                 {
                     it1.MoveNext();
                     CopyGhost(it1.Current, ws2);
@@ -467,9 +467,9 @@ namespace Aftermath.Common.WorldState
         {
             GhostAbilityLock.CopyIds(ts2.GhostAbilityLock);
 
-            using (IEnumerator<Aftermath.Common.GhostAbilityLock> it1 = GhostAbilityLock.ComponentValues.GetEnumerator())
+            using (IEnumerator<Aftermath.Common.WorldState.GhostAbilityLock> it1 = GhostAbilityLock.ComponentValues.GetEnumerator())
             {
-                foreach (Aftermath.Common.GhostAbilityLock ws2 in ts2.GhostAbilityLock.ComponentValues)
+                foreach (Aftermath.Common.WorldState.GhostAbilityLock ws2 in ts2.GhostAbilityLock.ComponentValues)
                 {
                     it1.MoveNext();
                     CopyGhostAbilityLock(it1.Current, ws2);
@@ -484,9 +484,9 @@ namespace Aftermath.Common.WorldState
         {
             Grenade.CopyIds(ts2.Grenade);
 
-            using (IEnumerator<Aftermath.Common.Grenade> it1 = Grenade.ComponentValues.GetEnumerator())
+            using (IEnumerator<Aftermath.Common.WorldState.Grenade> it1 = Grenade.ComponentValues.GetEnumerator())
             {
-                foreach (Aftermath.Common.Grenade ws2 in ts2.Grenade.ComponentValues)
+                foreach (Aftermath.Common.WorldState.Grenade ws2 in ts2.Grenade.ComponentValues)
                 {
                     it1.MoveNext();
                     CopyGrenade(it1.Current, ws2);
@@ -501,9 +501,9 @@ namespace Aftermath.Common.WorldState
         {
             GrenadeCollision.CopyIds(ts2.GrenadeCollision);
 
-            using (IEnumerator<Aftermath.Common.GrenadeCollision> it1 = GrenadeCollision.ComponentValues.GetEnumerator())
+            using (IEnumerator<Aftermath.Common.WorldState.GrenadeCollision> it1 = GrenadeCollision.ComponentValues.GetEnumerator())
             {
-                foreach (Aftermath.Common.GrenadeCollision ws2 in ts2.GrenadeCollision.ComponentValues)
+                foreach (Aftermath.Common.WorldState.GrenadeCollision ws2 in ts2.GrenadeCollision.ComponentValues)
                 {
                     it1.MoveNext();
                     CopyGrenadeCollision(it1.Current, ws2);
@@ -518,9 +518,9 @@ namespace Aftermath.Common.WorldState
         {
             GrenadeCooldown.CopyIds(ts2.GrenadeCooldown);
 
-            using (IEnumerator<Aftermath.Common.GrenadeCooldown> it1 = GrenadeCooldown.ComponentValues.GetEnumerator())
+            using (IEnumerator<Aftermath.Common.WorldState.GrenadeCooldown> it1 = GrenadeCooldown.ComponentValues.GetEnumerator())
             {
-                foreach (Aftermath.Common.GrenadeCooldown ws2 in ts2.GrenadeCooldown.ComponentValues)
+                foreach (Aftermath.Common.WorldState.GrenadeCooldown ws2 in ts2.GrenadeCooldown.ComponentValues)
                 {
                     it1.MoveNext();
                     CopyGrenadeCooldown(it1.Current, ws2);
@@ -535,9 +535,9 @@ namespace Aftermath.Common.WorldState
         {
             GrenadeExplosing.CopyIds(ts2.GrenadeExplosing);
 
-            using (IEnumerator<Aftermath.Common.GrenadeExplosing> it1 = GrenadeExplosing.ComponentValues.GetEnumerator())
+            using (IEnumerator<Aftermath.Common.WorldState.GrenadeExplosing> it1 = GrenadeExplosing.ComponentValues.GetEnumerator())
             {
-                foreach (Aftermath.Common.GrenadeExplosing ws2 in ts2.GrenadeExplosing.ComponentValues)
+                foreach (Aftermath.Common.WorldState.GrenadeExplosing ws2 in ts2.GrenadeExplosing.ComponentValues)
                 {
                     it1.MoveNext();
                     CopyGrenadeExplosing(it1.Current, ws2);
@@ -552,9 +552,9 @@ namespace Aftermath.Common.WorldState
         {
             GrenadeExplosingTimer.CopyIds(ts2.GrenadeExplosingTimer);
 
-            using (IEnumerator<Aftermath.Common.GrenadeExplosingTimer> it1 = GrenadeExplosingTimer.ComponentValues.GetEnumerator())
+            using (IEnumerator<Aftermath.Common.WorldState.GrenadeExplosingTimer> it1 = GrenadeExplosingTimer.ComponentValues.GetEnumerator())
             {
-                foreach (Aftermath.Common.GrenadeExplosingTimer ws2 in ts2.GrenadeExplosingTimer.ComponentValues)
+                foreach (Aftermath.Common.WorldState.GrenadeExplosingTimer ws2 in ts2.GrenadeExplosingTimer.ComponentValues)
                 {
                     it1.MoveNext();
                     CopyGrenadeExplosingTimer(it1.Current, ws2);
@@ -569,9 +569,9 @@ namespace Aftermath.Common.WorldState
         {
             GrenadeInHand.CopyIds(ts2.GrenadeInHand);
 
-            using (IEnumerator<Aftermath.Common.GrenadeInHand> it1 = GrenadeInHand.ComponentValues.GetEnumerator())
+            using (IEnumerator<Aftermath.Common.WorldState.GrenadeInHand> it1 = GrenadeInHand.ComponentValues.GetEnumerator())
             {
-                foreach (Aftermath.Common.GrenadeInHand ws2 in ts2.GrenadeInHand.ComponentValues)
+                foreach (Aftermath.Common.WorldState.GrenadeInHand ws2 in ts2.GrenadeInHand.ComponentValues)
                 {
                     it1.MoveNext();
                     CopyGrenadeInHand(it1.Current, ws2);
@@ -586,9 +586,9 @@ namespace Aftermath.Common.WorldState
         {
             GrenadeMovement.CopyIds(ts2.GrenadeMovement);
 
-            using (IEnumerator<Aftermath.Common.GrenadeMovement> it1 = GrenadeMovement.ComponentValues.GetEnumerator())
+            using (IEnumerator<Aftermath.Common.WorldState.GrenadeMovement> it1 = GrenadeMovement.ComponentValues.GetEnumerator())
             {
-                foreach (Aftermath.Common.GrenadeMovement ws2 in ts2.GrenadeMovement.ComponentValues)
+                foreach (Aftermath.Common.WorldState.GrenadeMovement ws2 in ts2.GrenadeMovement.ComponentValues)
                 {
                     it1.MoveNext();
                     CopyGrenadeMovement(it1.Current, ws2);
@@ -603,9 +603,9 @@ namespace Aftermath.Common.WorldState
         {
             GrenadeStats.CopyIds(ts2.GrenadeStats);
 
-            using (IEnumerator<Aftermath.Common.GrenadeStats> it1 = GrenadeStats.ComponentValues.GetEnumerator())
+            using (IEnumerator<Aftermath.Common.WorldState.GrenadeStats> it1 = GrenadeStats.ComponentValues.GetEnumerator())
             {
-                foreach (Aftermath.Common.GrenadeStats ws2 in ts2.GrenadeStats.ComponentValues)
+                foreach (Aftermath.Common.WorldState.GrenadeStats ws2 in ts2.GrenadeStats.ComponentValues)
                 {
                     it1.MoveNext();
                     CopyGrenadeStats(it1.Current, ws2);
@@ -620,9 +620,9 @@ namespace Aftermath.Common.WorldState
         {
             Heal.CopyIds(ts2.Heal);
 
-            using (IEnumerator<Aftermath.Common.Heal> it1 = Heal.ComponentValues.GetEnumerator())
+            using (IEnumerator<Aftermath.Common.WorldState.Heal> it1 = Heal.ComponentValues.GetEnumerator())
             {
-                foreach (Aftermath.Common.Heal ws2 in ts2.Heal.ComponentValues)
+                foreach (Aftermath.Common.WorldState.Heal ws2 in ts2.Heal.ComponentValues)
                 {
                     it1.MoveNext();
                     CopyHeal(it1.Current, ws2);
@@ -645,9 +645,9 @@ namespace Aftermath.Common.WorldState
         {
             Healer.CopyIds(ts2.Healer);
 
-            using (IEnumerator<Aftermath.Common.Healer> it1 = Healer.ComponentValues.GetEnumerator())
+            using (IEnumerator<Aftermath.Common.WorldState.Healer> it1 = Healer.ComponentValues.GetEnumerator())
             {
-                foreach (Aftermath.Common.Healer ws2 in ts2.Healer.ComponentValues)
+                foreach (Aftermath.Common.WorldState.Healer ws2 in ts2.Healer.ComponentValues)
                 {
                     it1.MoveNext();
                     CopyHealer(it1.Current, ws2);
@@ -662,9 +662,9 @@ namespace Aftermath.Common.WorldState
         {
             HealingPool.CopyIds(ts2.HealingPool);
 
-            using (IEnumerator<Aftermath.Common.HealingPool> it1 = HealingPool.ComponentValues.GetEnumerator())
+            using (IEnumerator<Aftermath.Common.WorldState.HealingPool> it1 = HealingPool.ComponentValues.GetEnumerator())
             {
-                foreach (Aftermath.Common.HealingPool ws2 in ts2.HealingPool.ComponentValues)
+                foreach (Aftermath.Common.WorldState.HealingPool ws2 in ts2.HealingPool.ComponentValues)
                 {
                     it1.MoveNext();
                     CopyHealingPool(it1.Current, ws2);
@@ -681,9 +681,9 @@ namespace Aftermath.Common.WorldState
         {
             Health.CopyIds(ts2.Health);
 
-            using (IEnumerator<Aftermath.Common.Health> it1 = Health.ComponentValues.GetEnumerator())
+            using (IEnumerator<Aftermath.Common.WorldState.Health> it1 = Health.ComponentValues.GetEnumerator())
             {
-                foreach (Aftermath.Common.Health ws2 in ts2.Health.ComponentValues)
+                foreach (Aftermath.Common.WorldState.Health ws2 in ts2.Health.ComponentValues)
                 {
                     it1.MoveNext();
                     CopyHealth(it1.Current, ws2);
@@ -698,9 +698,9 @@ namespace Aftermath.Common.WorldState
         {
             HostilityGroup.CopyIds(ts2.HostilityGroup);
 
-            using (IEnumerator<Aftermath.Common.HostilityGroup> it1 = HostilityGroup.ComponentValues.GetEnumerator())
+            using (IEnumerator<Aftermath.Common.WorldState.HostilityGroup> it1 = HostilityGroup.ComponentValues.GetEnumerator())
             {
-                foreach (Aftermath.Common.HostilityGroup ws2 in ts2.HostilityGroup.ComponentValues)
+                foreach (Aftermath.Common.WorldState.HostilityGroup ws2 in ts2.HostilityGroup.ComponentValues)
                 {
                     it1.MoveNext();
                     CopyHostilityGroup(it1.Current, ws2);
@@ -723,9 +723,9 @@ namespace Aftermath.Common.WorldState
         {
             Invincibility.CopyIds(ts2.Invincibility);
 
-            using (IEnumerator<Aftermath.Common.Invincibility> it1 = Invincibility.ComponentValues.GetEnumerator())
+            using (IEnumerator<Aftermath.Common.WorldState.Invincibility> it1 = Invincibility.ComponentValues.GetEnumerator())
             {
-                foreach (Aftermath.Common.Invincibility ws2 in ts2.Invincibility.ComponentValues)
+                foreach (Aftermath.Common.WorldState.Invincibility ws2 in ts2.Invincibility.ComponentValues)
                 {
                     it1.MoveNext();
                     CopyInvincibility(it1.Current, ws2);
@@ -748,9 +748,9 @@ namespace Aftermath.Common.WorldState
         {
             Kill.CopyIds(ts2.Kill);
 
-            using (IEnumerator<Aftermath.Common.Kill> it1 = Kill.ComponentValues.GetEnumerator())
+            using (IEnumerator<Aftermath.Common.WorldState.Kill> it1 = Kill.ComponentValues.GetEnumerator())
             {
-                foreach (Aftermath.Common.Kill ws2 in ts2.Kill.ComponentValues)
+                foreach (Aftermath.Common.WorldState.Kill ws2 in ts2.Kill.ComponentValues)
                 {
                     it1.MoveNext();
                     CopyKill(it1.Current, ws2);
@@ -765,9 +765,9 @@ namespace Aftermath.Common.WorldState
         {
             LastDamageDirection.CopyIds(ts2.LastDamageDirection);
 
-            using (IEnumerator<Aftermath.Common.LastDamageDirection> it1 = LastDamageDirection.ComponentValues.GetEnumerator())
+            using (IEnumerator<Aftermath.Common.WorldState.LastDamageDirection> it1 = LastDamageDirection.ComponentValues.GetEnumerator())
             {
-                foreach (Aftermath.Common.LastDamageDirection ws2 in ts2.LastDamageDirection.ComponentValues)
+                foreach (Aftermath.Common.WorldState.LastDamageDirection ws2 in ts2.LastDamageDirection.ComponentValues)
                 {
                     it1.MoveNext();
                     CopyLastDamageDirection(it1.Current, ws2);
@@ -782,9 +782,9 @@ namespace Aftermath.Common.WorldState
         {
             LineOfSight.CopyIds(ts2.LineOfSight);
 
-            using (IEnumerator<Aftermath.Common.LineOfSight> it1 = LineOfSight.ComponentValues.GetEnumerator())
+            using (IEnumerator<Aftermath.Common.WorldState.LineOfSight> it1 = LineOfSight.ComponentValues.GetEnumerator())
             {
-                foreach (Aftermath.Common.LineOfSight ws2 in ts2.LineOfSight.ComponentValues)
+                foreach (Aftermath.Common.WorldState.LineOfSight ws2 in ts2.LineOfSight.ComponentValues)
                 {
                     it1.MoveNext();
                     CopyLineOfSight(it1.Current, ws2);
@@ -808,9 +808,9 @@ namespace Aftermath.Common.WorldState
         {
             Movement.CopyIds(ts2.Movement);
 
-            using (IEnumerator<Aftermath.Common.Movement> it1 = Movement.ComponentValues.GetEnumerator())
+            using (IEnumerator<Aftermath.Common.WorldState.Movement> it1 = Movement.ComponentValues.GetEnumerator())
             {
-                foreach (Aftermath.Common.Movement ws2 in ts2.Movement.ComponentValues)
+                foreach (Aftermath.Common.WorldState.Movement ws2 in ts2.Movement.ComponentValues)
                 {
                     it1.MoveNext();
                     CopyMovement(it1.Current, ws2);
@@ -826,9 +826,9 @@ namespace Aftermath.Common.WorldState
         {
             MovementExact.CopyIds(ts2.MovementExact);
 
-            using (IEnumerator<Aftermath.Common.MovementExact> it1 = MovementExact.ComponentValues.GetEnumerator())
+            using (IEnumerator<Aftermath.Common.WorldState.MovementExact> it1 = MovementExact.ComponentValues.GetEnumerator())
             {
-                foreach (Aftermath.Common.MovementExact ws2 in ts2.MovementExact.ComponentValues)
+                foreach (Aftermath.Common.WorldState.MovementExact ws2 in ts2.MovementExact.ComponentValues)
                 {
                     it1.MoveNext();
                     CopyMovementExact(it1.Current, ws2);
@@ -843,9 +843,9 @@ namespace Aftermath.Common.WorldState
         {
             PhysicsDynamicBody.CopyIds(ts2.PhysicsDynamicBody);
 
-            using (IEnumerator<Aftermath.Common.PhysicsDynamicBody> it1 = PhysicsDynamicBody.ComponentValues.GetEnumerator())
+            using (IEnumerator<Aftermath.Common.WorldState.PhysicsDynamicBody> it1 = PhysicsDynamicBody.ComponentValues.GetEnumerator())
             {
-                foreach (Aftermath.Common.PhysicsDynamicBody ws2 in ts2.PhysicsDynamicBody.ComponentValues)
+                foreach (Aftermath.Common.WorldState.PhysicsDynamicBody ws2 in ts2.PhysicsDynamicBody.ComponentValues)
                 {
                     it1.MoveNext();
                     CopyPhysicsDynamicBody(it1.Current, ws2);
@@ -869,9 +869,9 @@ namespace Aftermath.Common.WorldState
         {
             Random.CopyIds(ts2.Random);
 
-            using (IEnumerator<Aftermath.Common.Random> it1 = Random.ComponentValues.GetEnumerator())
+            using (IEnumerator<Aftermath.Common.WorldState.Random> it1 = Random.ComponentValues.GetEnumerator())
             {
-                foreach (Aftermath.Common.Random ws2 in ts2.Random.ComponentValues)
+                foreach (Aftermath.Common.WorldState.Random ws2 in ts2.Random.ComponentValues)
                 {
                     it1.MoveNext();
                     CopyRandom(it1.Current, ws2);
@@ -894,9 +894,9 @@ namespace Aftermath.Common.WorldState
         {
             RequestAvatarSpawn.CopyIds(ts2.RequestAvatarSpawn);
 
-            using (IEnumerator<Aftermath.Common.RequestAvatarSpawn> it1 = RequestAvatarSpawn.ComponentValues.GetEnumerator())
+            using (IEnumerator<Aftermath.Common.WorldState.RequestAvatarSpawn> it1 = RequestAvatarSpawn.ComponentValues.GetEnumerator())
             {
-                foreach (Aftermath.Common.RequestAvatarSpawn ws2 in ts2.RequestAvatarSpawn.ComponentValues)
+                foreach (Aftermath.Common.WorldState.RequestAvatarSpawn ws2 in ts2.RequestAvatarSpawn.ComponentValues)
                 {
                     it1.MoveNext();
                     CopyRequestAvatarSpawn(it1.Current, ws2);
@@ -911,9 +911,9 @@ namespace Aftermath.Common.WorldState
         {
             RequestSpawnAmmoPowerUp.CopyIds(ts2.RequestSpawnAmmoPowerUp);
 
-            using (IEnumerator<Aftermath.Common.RequestSpawnAmmoPowerUp> it1 = RequestSpawnAmmoPowerUp.ComponentValues.GetEnumerator())
+            using (IEnumerator<Aftermath.Common.WorldState.RequestSpawnAmmoPowerUp> it1 = RequestSpawnAmmoPowerUp.ComponentValues.GetEnumerator())
             {
-                foreach (Aftermath.Common.RequestSpawnAmmoPowerUp ws2 in ts2.RequestSpawnAmmoPowerUp.ComponentValues)
+                foreach (Aftermath.Common.WorldState.RequestSpawnAmmoPowerUp ws2 in ts2.RequestSpawnAmmoPowerUp.ComponentValues)
                 {
                     it1.MoveNext();
                     CopyRequestSpawnAmmoPowerUp(it1.Current, ws2);
@@ -928,9 +928,9 @@ namespace Aftermath.Common.WorldState
         {
             RequestSpawnBarrel.CopyIds(ts2.RequestSpawnBarrel);
 
-            using (IEnumerator<Aftermath.Common.RequestSpawnBarrel> it1 = RequestSpawnBarrel.ComponentValues.GetEnumerator())
+            using (IEnumerator<Aftermath.Common.WorldState.RequestSpawnBarrel> it1 = RequestSpawnBarrel.ComponentValues.GetEnumerator())
             {
-                foreach (Aftermath.Common.RequestSpawnBarrel ws2 in ts2.RequestSpawnBarrel.ComponentValues)
+                foreach (Aftermath.Common.WorldState.RequestSpawnBarrel ws2 in ts2.RequestSpawnBarrel.ComponentValues)
                 {
                     it1.MoveNext();
                     CopyRequestSpawnBarrel(it1.Current, ws2);
@@ -945,9 +945,9 @@ namespace Aftermath.Common.WorldState
         {
             Score.CopyIds(ts2.Score);
 
-            using (IEnumerator<Aftermath.Common.Score> it1 = Score.ComponentValues.GetEnumerator())
+            using (IEnumerator<Aftermath.Common.WorldState.Score> it1 = Score.ComponentValues.GetEnumerator())
             {
-                foreach (Aftermath.Common.Score ws2 in ts2.Score.ComponentValues)
+                foreach (Aftermath.Common.WorldState.Score ws2 in ts2.Score.ComponentValues)
                 {
                     it1.MoveNext();
                     CopyScore(it1.Current, ws2);
@@ -962,9 +962,9 @@ namespace Aftermath.Common.WorldState
         {
             SelectedWeaponSlot.CopyIds(ts2.SelectedWeaponSlot);
 
-            using (IEnumerator<Aftermath.Common.SelectedWeaponSlot> it1 = SelectedWeaponSlot.ComponentValues.GetEnumerator())
+            using (IEnumerator<Aftermath.Common.WorldState.SelectedWeaponSlot> it1 = SelectedWeaponSlot.ComponentValues.GetEnumerator())
             {
-                foreach (Aftermath.Common.SelectedWeaponSlot ws2 in ts2.SelectedWeaponSlot.ComponentValues)
+                foreach (Aftermath.Common.WorldState.SelectedWeaponSlot ws2 in ts2.SelectedWeaponSlot.ComponentValues)
                 {
                     it1.MoveNext();
                     CopySelectedWeaponSlot(it1.Current, ws2);
@@ -987,9 +987,9 @@ namespace Aftermath.Common.WorldState
         {
             Shield.CopyIds(ts2.Shield);
 
-            using (IEnumerator<Aftermath.Common.Shield> it1 = Shield.ComponentValues.GetEnumerator())
+            using (IEnumerator<Aftermath.Common.WorldState.Shield> it1 = Shield.ComponentValues.GetEnumerator())
             {
-                foreach (Aftermath.Common.Shield ws2 in ts2.Shield.ComponentValues)
+                foreach (Aftermath.Common.WorldState.Shield ws2 in ts2.Shield.ComponentValues)
                 {
                     it1.MoveNext();
                     CopyShield(it1.Current, ws2);
@@ -1004,9 +1004,9 @@ namespace Aftermath.Common.WorldState
         {
             ShieldRegenerationEvent.CopyIds(ts2.ShieldRegenerationEvent);
 
-            using (IEnumerator<Aftermath.Common.ShieldRegenerationEvent> it1 = ShieldRegenerationEvent.ComponentValues.GetEnumerator())
+            using (IEnumerator<Aftermath.Common.WorldState.ShieldRegenerationEvent> it1 = ShieldRegenerationEvent.ComponentValues.GetEnumerator())
             {
-                foreach (Aftermath.Common.ShieldRegenerationEvent ws2 in ts2.ShieldRegenerationEvent.ComponentValues)
+                foreach (Aftermath.Common.WorldState.ShieldRegenerationEvent ws2 in ts2.ShieldRegenerationEvent.ComponentValues)
                 {
                     it1.MoveNext();
                     CopyShieldRegenerationEvent(it1.Current, ws2);
@@ -1029,9 +1029,9 @@ namespace Aftermath.Common.WorldState
         {
             Shot.CopyIds(ts2.Shot);
 
-            using (IEnumerator<Aftermath.Common.Shot> it1 = Shot.ComponentValues.GetEnumerator())
+            using (IEnumerator<Aftermath.Common.WorldState.Shot> it1 = Shot.ComponentValues.GetEnumerator())
             {
-                foreach (Aftermath.Common.Shot ws2 in ts2.Shot.ComponentValues)
+                foreach (Aftermath.Common.WorldState.Shot ws2 in ts2.Shot.ComponentValues)
                 {
                     it1.MoveNext();
                     CopyShot(it1.Current, ws2);
@@ -1046,9 +1046,9 @@ namespace Aftermath.Common.WorldState
         {
             ShotDamage.CopyIds(ts2.ShotDamage);
 
-            using (IEnumerator<Aftermath.Common.ShotDamage> it1 = ShotDamage.ComponentValues.GetEnumerator())
+            using (IEnumerator<Aftermath.Common.WorldState.ShotDamage> it1 = ShotDamage.ComponentValues.GetEnumerator())
             {
-                foreach (Aftermath.Common.ShotDamage ws2 in ts2.ShotDamage.ComponentValues)
+                foreach (Aftermath.Common.WorldState.ShotDamage ws2 in ts2.ShotDamage.ComponentValues)
                 {
                     it1.MoveNext();
                     CopyShotDamage(it1.Current, ws2);
@@ -1063,9 +1063,9 @@ namespace Aftermath.Common.WorldState
         {
             ShotDamageAfflicted.CopyIds(ts2.ShotDamageAfflicted);
 
-            using (IEnumerator<Aftermath.Common.ShotDamageAfflicted> it1 = ShotDamageAfflicted.ComponentValues.GetEnumerator())
+            using (IEnumerator<Aftermath.Common.WorldState.ShotDamageAfflicted> it1 = ShotDamageAfflicted.ComponentValues.GetEnumerator())
             {
-                foreach (Aftermath.Common.ShotDamageAfflicted ws2 in ts2.ShotDamageAfflicted.ComponentValues)
+                foreach (Aftermath.Common.WorldState.ShotDamageAfflicted ws2 in ts2.ShotDamageAfflicted.ComponentValues)
                 {
                     it1.MoveNext();
                     CopyShotDamageAfflicted(it1.Current, ws2);
@@ -1080,9 +1080,9 @@ namespace Aftermath.Common.WorldState
         {
             ShotTarget.CopyIds(ts2.ShotTarget);
 
-            using (IEnumerator<Aftermath.Common.ShotTarget> it1 = ShotTarget.ComponentValues.GetEnumerator())
+            using (IEnumerator<Aftermath.Common.WorldState.ShotTarget> it1 = ShotTarget.ComponentValues.GetEnumerator())
             {
-                foreach (Aftermath.Common.ShotTarget ws2 in ts2.ShotTarget.ComponentValues)
+                foreach (Aftermath.Common.WorldState.ShotTarget ws2 in ts2.ShotTarget.ComponentValues)
                 {
                     it1.MoveNext();
                     CopyShotTarget(it1.Current, ws2);
@@ -1105,9 +1105,9 @@ namespace Aftermath.Common.WorldState
         {
             SpawnInZone.CopyIds(ts2.SpawnInZone);
 
-            using (IEnumerator<Aftermath.Common.SpawnInZone> it1 = SpawnInZone.ComponentValues.GetEnumerator())
+            using (IEnumerator<Aftermath.Common.WorldState.SpawnInZone> it1 = SpawnInZone.ComponentValues.GetEnumerator())
             {
-                foreach (Aftermath.Common.SpawnInZone ws2 in ts2.SpawnInZone.ComponentValues)
+                foreach (Aftermath.Common.WorldState.SpawnInZone ws2 in ts2.SpawnInZone.ComponentValues)
                 {
                     it1.MoveNext();
                     CopySpawnInZone(it1.Current, ws2);
@@ -1122,9 +1122,9 @@ namespace Aftermath.Common.WorldState
         {
             StaticBurningEffect.CopyIds(ts2.StaticBurningEffect);
 
-            using (IEnumerator<Aftermath.Common.StaticBurningEffect> it1 = StaticBurningEffect.ComponentValues.GetEnumerator())
+            using (IEnumerator<Aftermath.Common.WorldState.StaticBurningEffect> it1 = StaticBurningEffect.ComponentValues.GetEnumerator())
             {
-                foreach (Aftermath.Common.StaticBurningEffect ws2 in ts2.StaticBurningEffect.ComponentValues)
+                foreach (Aftermath.Common.WorldState.StaticBurningEffect ws2 in ts2.StaticBurningEffect.ComponentValues)
                 {
                     it1.MoveNext();
                     CopyStaticBurningEffect(it1.Current, ws2);
@@ -1139,9 +1139,9 @@ namespace Aftermath.Common.WorldState
         {
             StaticSlowingEffect.CopyIds(ts2.StaticSlowingEffect);
 
-            using (IEnumerator<Aftermath.Common.StaticSlowingEffect> it1 = StaticSlowingEffect.ComponentValues.GetEnumerator())
+            using (IEnumerator<Aftermath.Common.WorldState.StaticSlowingEffect> it1 = StaticSlowingEffect.ComponentValues.GetEnumerator())
             {
-                foreach (Aftermath.Common.StaticSlowingEffect ws2 in ts2.StaticSlowingEffect.ComponentValues)
+                foreach (Aftermath.Common.WorldState.StaticSlowingEffect ws2 in ts2.StaticSlowingEffect.ComponentValues)
                 {
                     it1.MoveNext();
                     CopyStaticSlowingEffect(it1.Current, ws2);
@@ -1156,9 +1156,9 @@ namespace Aftermath.Common.WorldState
         {
             ThrowingGrenade.CopyIds(ts2.ThrowingGrenade);
 
-            using (IEnumerator<Aftermath.Common.ThrowingGrenade> it1 = ThrowingGrenade.ComponentValues.GetEnumerator())
+            using (IEnumerator<Aftermath.Common.WorldState.ThrowingGrenade> it1 = ThrowingGrenade.ComponentValues.GetEnumerator())
             {
-                foreach (Aftermath.Common.ThrowingGrenade ws2 in ts2.ThrowingGrenade.ComponentValues)
+                foreach (Aftermath.Common.WorldState.ThrowingGrenade ws2 in ts2.ThrowingGrenade.ComponentValues)
                 {
                     it1.MoveNext();
                     CopyThrowingGrenade(it1.Current, ws2);
@@ -1181,9 +1181,9 @@ namespace Aftermath.Common.WorldState
         {
             TimerBurningEffect.CopyIds(ts2.TimerBurningEffect);
 
-            using (IEnumerator<Aftermath.Common.TimerBurningEffect> it1 = TimerBurningEffect.ComponentValues.GetEnumerator())
+            using (IEnumerator<Aftermath.Common.WorldState.TimerBurningEffect> it1 = TimerBurningEffect.ComponentValues.GetEnumerator())
             {
-                foreach (Aftermath.Common.TimerBurningEffect ws2 in ts2.TimerBurningEffect.ComponentValues)
+                foreach (Aftermath.Common.WorldState.TimerBurningEffect ws2 in ts2.TimerBurningEffect.ComponentValues)
                 {
                     it1.MoveNext();
                     CopyTimerBurningEffect(it1.Current, ws2);

@@ -5,20 +5,6 @@ namespace Aftermath.Common.WorldState {
   public sealed partial class TableSet {
     public sealed partial class Packer {
       // Fields
-      private int _entityBits;
-      /// <summary>
-      /// _addIds holds entity ids, not positions. The stream sends an index into ts2._entityIds and
-      /// the id found there is what gets stored. All three lists are shared by every table method,
-      /// and each method clears them at its start, so their contents are only valid until the next
-      /// table is unpacked.
-      /// </summary>
-      private readonly List<uint> _addIds = new List<uint>();
-      /// <summary>
-      /// _delIndices and _updIndices are positions in the previous snapshot's table, in iteration
-      /// order. They are not entity ids.
-      /// </summary>
-      private readonly List<int> _delIndices = new List<int>();
-      private readonly List<int> _updIndices = new List<int>();
 
       // Methods
       // 差分のカウントが前のスナップショットと整合しているか確認

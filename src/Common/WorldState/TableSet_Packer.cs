@@ -377,7 +377,7 @@ namespace Aftermath.Common.WorldState
                         var ptrCW = ts.CurrentWeapon.SetAtIndex(i, id);
                         // The trigger state is sent as a full 32-bit value and cast back to the
                         // enum without checking it.
-                        ptrCW.Trigger = (Common.InputModule.TriggerState) p.UnpackUInt32();
+                        ptrCW.Trigger = (Common.WorldState.TriggerState) p.UnpackUInt32();
                         var WeaponId = p.UnpackUInt32();
                         if (WeaponId == 0) ptrCW.Weapon = null;
                         else ptrCW.Weapon = ts[WeaponId];

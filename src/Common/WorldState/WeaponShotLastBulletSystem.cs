@@ -1,6 +1,5 @@
 using Aftermath.Common.Analytics;
 using Aftermath.Common.ECS;
-using Aftermath.Common.WorldState.Avatars;
 
 namespace Aftermath.Common.WorldState
 {

@@ -5,19 +5,7 @@ namespace Aftermath.Common.WorldState {
 	
 	partial class TableSet {
 		public sealed partial class Packer {
-			/// <summary>
-			/// Bit width used for every entity count and position in the diff. Values must stay
-			/// below 2^_entityBits.
-			/// </summary>
-			int _entityBits;
 
-			/// <summary>
-			/// Scratch lists are reused by every PackDiff method and cleared at the start of each
-			/// one. This makes the Packer unusable for two diffs at the same time.
-			/// </summary>
-			private List<uint> _addIds;
-			private List<int> _delIndices;
-			private List<int> _updIndices;
 
 			/// <summary>
 			/// Both tables are walked in step by ascending key, so the merge relies on each table
@@ -40,7 +28,7 @@ namespace Aftermath.Common.WorldState {
 						// Keys 3,5,8 in the first table and 3,6,8 in the second, with only 8's
 						// value changed, give deletions [1], additions [6] and updates [2].
 						if (e1.Key == e2.Key) {
-							if (CharacterRotation.DifferForPack(e1.Value, e2.Value)) {
+							if (Aftermath.Common.WorldState.CharacterRotation.DifferForPack(e1.Value, e2.Value)) {
 								// Update positions are taken from the first table's order, so the
 								// receiver applies them against its previous snapshot.
 								_updIndices.Add(index1);
@@ -183,7 +171,7 @@ namespace Aftermath.Common.WorldState {
 							// Which fields count as a change is decided by
 							// CharacterStats.DifferForPack, so a difference it ignores produces no
 							// update entry.
-							if (CharacterStats.DifferForPack(e1.Value, e2.Value)) {
+							if (Aftermath.Common.WorldState.CharacterStats.DifferForPack(e1.Value, e2.Value)) {
 								_updIndices.Add(index1);
 							}
 							++index1;
@@ -260,7 +248,7 @@ namespace Aftermath.Common.WorldState {
 						var e1 = it1.Current;
 						var e2 = it2.Current;
 						if (e1.Key == e2.Key) {
-							if (CurrentTarget.DifferForPack(e1.Value, e2.Value)) {
+							if (Aftermath.Common.WorldState.CurrentTarget.DifferForPack(e1.Value, e2.Value)) {
 								_updIndices.Add(index1);
 							}
 							++index1;
@@ -374,7 +362,7 @@ namespace Aftermath.Common.WorldState {
 						var e1 = it1.Current;
 						var e2 = it2.Current;
 						if (e1.Key == e2.Key) {
-							if (CurrentWeapon.DifferForPack(e1.Value, e2.Value)) {
+							if (Aftermath.Common.WorldState.CurrentWeapon.DifferForPack(e1.Value, e2.Value)) {
 								_updIndices.Add(index1);
 							}
 							++index1;
@@ -488,7 +476,7 @@ namespace Aftermath.Common.WorldState {
 						var e1 = it1.Current;
 						var e2 = it2.Current;
 						if (e1.Key == e2.Key) {
-							if (DamageMarker.DifferForPack(e1.Value, e2.Value)) {
+							if (Aftermath.Common.WorldState.DamageMarker.DifferForPack(e1.Value, e2.Value)) {
 								_updIndices.Add(index1);
 							}
 							++index1;
@@ -602,7 +590,7 @@ namespace Aftermath.Common.WorldState {
 						var e1 = it1.Current;
 						var e2 = it2.Current;
 						if (e1.Key == e2.Key) {
-							if (DamageNumber.DifferForPack(e1.Value, e2.Value)) {
+							if (Aftermath.Common.WorldState.DamageNumber.DifferForPack(e1.Value, e2.Value)) {
 								_updIndices.Add(index1);
 							}
 							++index1;
@@ -717,7 +705,7 @@ namespace Aftermath.Common.WorldState {
 						var e1 = it1.Current;
 						var e2 = it2.Current;
 						if (e1.Key == e2.Key) {
-							if (BoxCollider.DifferForPack(e1.Value, e2.Value)) {
+							if (Aftermath.Common.WorldState.BoxCollider.DifferForPack(e1.Value, e2.Value)) {
 								_updIndices.Add(index1);
 							}
 							++index1;

@@ -1,7 +1,6 @@
 using Aftermath.Client.GamePlay.Inputs;
 using Aftermath.Common.ECS;
 using Aftermath.Common.Input;
-using Aftermath.Common.Possession;
 using Aftermath.Common.RuleBook;
 using Volatile;
 

@@ -1,7 +1,6 @@
 using Aftermath.Common.ECS;
 using Aftermath.Common.Extensions;
 using Aftermath.Common.Input;
-using Aftermath.Common.Possession;
 using Aftermath.Common.RuleBook;
 using Volatile;
 
