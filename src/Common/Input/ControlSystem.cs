@@ -498,7 +498,7 @@ namespace Aftermath.Common.Input
 
 
 
-		private static void HandleShotTargetId(GameState gs, Entity avatarEntity, Input input, bool isServer)
+		private static void HandleShotTargetId(GameState gs, WorldState.Entity avatarEntity, Input input, bool isServer)
 		{
 			if (!isServer)
 			{

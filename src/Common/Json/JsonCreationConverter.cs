@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Aftermath.Common.ConfigParams.Map.Packing.Json;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 

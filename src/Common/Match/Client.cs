@@ -55,7 +55,11 @@ namespace Aftermath.Common.Match
 		public enum ConnectionState
 		{
 			Joining,
-			Playing
+			Playing,
+			/// <summary>
+			/// A joined client waiting for the welcome data; the same state as Joining.
+			/// </summary>
+			Waiting = Joining
 		}
 
 		

@@ -8,6 +8,13 @@ namespace Aftermath.Common.Net {
         /// </summary>
         Auth = 0b_000_00000001,
         Ready = 0b_000_00000010,
-        GamePlay = 0b_000_00000100
+        GamePlay = 0b_000_00000100,
+        /// <summary>
+        /// The names the server and client read the same bits by: the client acknowledges the rules
+        /// (ready to present) with Ready, and its input packets carry GamePlay.
+        /// </summary>
+        Rules = Ready,
+        HasPresentationReady = Ready,
+        HasInput = GamePlay
     }
 }

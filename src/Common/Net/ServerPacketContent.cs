@@ -9,6 +9,13 @@ namespace Aftermath.Common.Net {
         Meta = 0b_0000_00000001,
         StringIntMap = 0b_0000_00000010,
         RuleBook = 0b_0000_00000100,
-        GamePlay = 0b_0000_00001000
+        GamePlay = 0b_0000_00001000,
+        /// <summary>
+        /// The names the client reads the same bits by.
+        /// </summary>
+        BookOnNumbers = StringIntMap,
+        Rules = RuleBook,
+        Gameplay = GamePlay,
+        Replication = GamePlay
     }
 }

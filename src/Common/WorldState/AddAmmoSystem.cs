@@ -48,7 +48,7 @@ namespace Aftermath.Common.WorldState
             var weapon = gs.WorldState.Weapon[weaponId];
             // When the owner holds a pistol, the pistol is holstered and a switch to the weapon
             // that received ammo is queued.
-            if (weapon.Owner.CurrentWeapon.Weapon.Weapon.Slot == WeaponRuleBook.Pistol)
+            if (weapon.Owner.CurrentWeapon.Weapon.Weapon.Slot == RuleBook.WeaponSlot.Default)
             {
                 var pistol = weapon.Owner.CurrentWeapon.Weapon;
                 pistol.AddWeaponHolstering();

@@ -1,5 +1,6 @@
 using Aftermath.Common.Analytics;
 using Aftermath.Common.ECS;
+using Aftermath.Common.RuleBook;
 
 namespace Aftermath.Common.WorldState
 {

@@ -1,5 +1,5 @@
 using Aftermath.Common;
-using Aftermath.Common.GameState;
+using static Aftermath.Common.GameState;
 using Aftermath.Common.Logging;
 using Zenject;
 

@@ -4,7 +4,7 @@ using Aftermath.Common;
 using Aftermath.Common.Net;
 using Aftermath.Common.Packer;
 using Aftermath.Common.WorldState;
-using Aftermath.Common.WorldState.TableSet;
+using static Aftermath.Common.WorldState.TableSet;
 using System;
 using Zenject;
 using UnityEngine;

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Aftermath.Common;
-using Aftermath.Common.GameState;
+using static Aftermath.Common.GameState;
 using Aftermath.Common.Logging;
 using Aftermath.Common.Packer;
 using Aftermath.Common.RuleBook;
