@@ -6,7 +6,6 @@ using Aftermath.Client.Services;
 using Aftermath.Client.Services.Localization;
 using Aftermath.ClientConfigs;
 using Aftermath.IoC.View;
-using JalbeLix.Core;
 using UnityEngine;
 
 namespace Aftermath.Client.Presentation.ViewModels.Windows

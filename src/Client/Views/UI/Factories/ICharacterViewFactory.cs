@@ -1,6 +1,5 @@
 using Aftermath.Client.Core.Presentation;
 using Aftermath.Client.Presentation.ViewModels;
-using UniRx.Async;
 
 namespace Aftermath.Client.Views.UI.Factories {
     public interface ICharacterViewFactory {
