@@ -1,6 +1,6 @@
 using UnityEngine;
 using Aftermath.Graphics;
-using Assets.Aftermath.Code.Graphics.RenderingPipeline;
+using static Assets.Aftermath.Code.Graphics.RenderingPipeline;
 
 /// <summary>
 /// ScriptableObject holding the quality tables and presets; the chosen preset index lives in

@@ -1,4 +1,3 @@
-using Aftermath.Client.Core.Extensions;
 using Aftermath.Client.GamePlay.Views;
 using Aftermath.Client.Models;
 using UnityEngine;

@@ -1,12 +1,9 @@
-using Aftermath.Client.Core.AssetManagement;
 using Aftermath.Client.GamePlay.Views;
 using System.Collections.Generic;
-using Aftermath.Client.Animations;
 using Aftermath.Client.GamePlay.Presentation.KillLog;
 using Aftermath.Client.Models;
 using UnityEngine;
 using UnityEngine.Serialization;
-using Cursor = Aftermath.Client.Core.Common.Cursor;
 
 namespace Aftermath.ClientConfigs
 {

@@ -1,4 +1,3 @@
-using Aftermath.Client.Core.AssetManagement;
 using Aftermath.Client.Models;
 using Aftermath.Client.Views.Chests;
 using System;

@@ -1,7 +1,8 @@
 using System;
 using ZENRIVAN.ResourceSystem.Common;
+using ZENRIVAN.ResourceSystem.Infrastructure;
 
-namespace ZENRIVAN.ResourceSystem.Infrastructure
+namespace ZENRIVAN.ResourceSystem
 {
     /// <summary>
     /// One load queued in a ResourceSystem: waiting, then in progress, then finished with success,
