@@ -229,6 +229,7 @@ namespace Aftermath.Client.Di.Installers
                 // target.
                 foreach (ILogTarget target in Container.ResolveAll<ILogTarget>())
                 {
+                    LogManager.AddLogTarget(target);
                 }
 
                 void OnLoadingLevelChanged(LoadingNotifier.LoadingLevel level)
