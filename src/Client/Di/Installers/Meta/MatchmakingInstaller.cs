@@ -1,6 +1,5 @@
 using JetBrains.Annotations;
 using Aftermath.Client.Commands;
-using Aftermath.Client.Controllers.Common;
 using Aftermath.Client.Di.Installers.Project;
 using Aftermath.Client.GamePlay.LocalSimulation;
 using Aftermath.Client.GamePlay.Models;
@@ -18,7 +17,7 @@ using Zenject;
 
 namespace Aftermath.Client.Di.Installers.Meta
 {
-    public sealed class MatchmakingInstaller : MonoInstaller<MetaConnectionInstaller>
+    public sealed class MatchmakingInstaller : MonoInstaller<MatchmakingInstaller>
     {
         /// <summary>
         /// Both configs are assigned in the inspector, and InstallBindings reads them directly.
@@ -43,6 +42,7 @@ namespace Aftermath.Client.Di.Installers.Meta
             Container.Bind<bool>().FromInstance(_localSimulationConfig.HardLoadMap).WhenInjectedInto<FindMatchService>();
             Container.Bind<string>().FromInstance(_matchmakingConfig.MapName).WhenInjectedInto<FindMatchService>();
             Container.Bind<MatchmakingConfig>().FromInstance(_matchmakingConfig).AsSingle();
+            Container.Bind<LocalSimulationConfig>().FromInstance(_localSimulationConfig).AsSingle();
         }
         
         [UsedImplicitly]
