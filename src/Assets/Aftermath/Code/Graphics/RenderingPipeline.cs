@@ -66,6 +66,9 @@ namespace Assets.Aftermath.Code.Graphics
 			}
 		}
 
+		public int TextureSizeReduction { get; private set; }
+		public AnisotropicFiltering AnisotropicFiltering { get; private set; }
+		public int AntiAliasing { get; private set; }
 		public bool ShadowsEnabled { get; private set; }
 		public ShadowsRenderingPath CurrentShadowsRenderingPath { get; private set; }
 		public int ShadowMapSize { get; private set; }
@@ -107,8 +110,8 @@ namespace Assets.Aftermath.Code.Graphics
 			var preset = _graphicsQualityDb.qualityPresets[presetIndex];
 
 			var textures = _graphicsQualityDb.texturesQuality[Mathf.Clamp(preset.texturesQuality, 0, _graphicsQualityDb.texturesQuality.Length - 1)];
-			QualitySettings.masterTextureLimit = textures.textureSizeReduction;
-			QualitySettings.anisotropicFiltering = textures.anisotropicFiltering;
+			TextureSizeReduction = textures.textureSizeReduction;
+			AnisotropicFiltering = textures.anisotropicFiltering;
 
 			var shaders = _graphicsQualityDb.shadersQuality[Mathf.Clamp(preset.shadersQuality, 0, _graphicsQualityDb.shadersQuality.Length - 1)];
 			Shader.globalMaximumLOD = shaders.globalMaximumLOD;
@@ -125,7 +128,7 @@ namespace Assets.Aftermath.Code.Graphics
 			TrueReflectionMapResolution = reflections.trueReflectionMapResolution;
 
 			var presentation = _graphicsQualityDb.presentationQuality[Mathf.Clamp(preset.presentationQuality, 0, _graphicsQualityDb.presentationQuality.Length - 1)];
-			QualitySettings.antiAliasing = presentation.antiAliasing;
+			AntiAliasing = presentation.antiAliasing;
 
 			AppliedQualityPresetIndex = presetIndex;
 		}
@@ -291,19 +294,18 @@ namespace Assets.Aftermath.Code.Graphics
 			}
 		}
 
+		/// <summary>
+		/// Set through property blocks, so the shared materials of other objects stay untouched.
+		/// </summary>
 		private static void SetHitColor(GameObject target, Color color)
 		{
+			var block = new MaterialPropertyBlock();
 			var renderers = target.GetComponentsInChildren<Renderer>();
 			for (var i = 0; i < renderers.Length; ++i)
 			{
-				var materials = renderers[i].sharedMaterials;
-				for (var j = 0; j < materials.Length; ++j)
-				{
-					if (materials[j] != null)
-					{
-						materials[j].SetColor(Uniforms._HitColor, color);
-					}
-				}
+				renderers[i].GetPropertyBlock(block);
+				block.SetColor(Uniforms._HitColor, color);
+				renderers[i].SetPropertyBlock(block);
 			}
 		}
 
