@@ -131,7 +131,7 @@ namespace Aftermath.Common.Input
 
 			{
 
-				if (input.MovementMagnitude == MovementMagnitude.Off)
+				if (input.MovementMagnitude == MovementMagnitude.Stop)
 
 				{
 
@@ -482,7 +482,7 @@ namespace Aftermath.Common.Input
 
 
 
-			if (input.MovementMagnitude != MovementMagnitude.Off)
+			if (input.MovementMagnitude != MovementMagnitude.Stop)
 
 			{
 
@@ -498,7 +498,7 @@ namespace Aftermath.Common.Input
 
 
 
-		private static void HandleShotTargetId(GameState gs, Entity avatarEntity, Input input, bool isServer)
+		private static void HandleShotTargetId(GameState gs, WorldState.Entity avatarEntity, Input input, bool isServer)
 		{
 			if (!isServer)
 			{
