@@ -76,7 +76,7 @@ namespace Tests.Common
             AssertSame(ts, result);
         }
 
-        [Fact(Skip = "Fault found, not yet mended: after PackDiff/UnpackDiff of the world state, updated, deleted and added rows are not applied (Transform, Health), so the stream of some table before them is out of step")]
+        [Fact]
         public void DiffAgainstAnOlderStateRebuildsTheNewOne()
         {
             var older = SampleState();
@@ -97,6 +97,7 @@ namespace Tests.Common
             AssertSame(newer, result);
             Assert.Null(result[3]);
             Assert.NotNull(result[d.Id]);
+            Assert.Equal(newer.NextId, result.NextId);
         }
 
         [Fact]

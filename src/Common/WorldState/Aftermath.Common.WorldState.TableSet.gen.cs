@@ -40,7 +40,7 @@ namespace Aftermath.Common.WorldState {
 			/// exactly this order.
 			/// </summary>
 			public void PackDiff(TableSet ts1, TableSet ts2, BitPacker p, ref Stats stats, StringIntMap stringIntMap = null) {
-				p.PackUInt32(ts1.NextId, 32);
+				p.PackUInt32(ts2.NextId, 32);
 				// Each stats field starts at minus the current bit count and has the later bit
 				// count added, so it ends up holding the bits that section used. For example, 120
 				// before and 185 after gives 65.

@@ -88,21 +88,21 @@ namespace Aftermath.Common.WorldState
                 // An unchanged table costs a single zero flag byte, and nothing else follows.
                 if (_delIndices.Count + _addIds.Count + _updIndices.Count == 0)
                 {
-                    p.PackByte(0);
+                    p.PackByte(0, 1);
                     return;
                 }
 
-                p.PackByte(1);
+                p.PackByte(1, 1);
 
                 // When there are only updates, the zero flag lets the writer skip both structural
                 // counts.
                 if (_delIndices.Count + _addIds.Count == 0)
                 {
-                    p.PackByte(0);
+                    p.PackByte(0, 1);
                 }
                 else
                 {
-                    p.PackByte(1);
+                    p.PackByte(1, 1);
                     p.PackUInt32((uint)_delIndices.Count, _entityBits);
                     p.PackUInt32((uint)_addIds.Count, _entityBits);
                 }
@@ -267,19 +267,19 @@ namespace Aftermath.Common.WorldState
 
                 if (_delIndices.Count + _addIds.Count + _updIndices.Count == 0)
                 {
-                    p.PackByte(0);
+                    p.PackByte(0, 1);
                     return;
                 }
 
-                p.PackByte(1);
+                p.PackByte(1, 1);
 
                 if (_delIndices.Count + _addIds.Count == 0)
                 {
-                    p.PackByte(0);
+                    p.PackByte(0, 1);
                 }
                 else
                 {
-                    p.PackByte(1);
+                    p.PackByte(1, 1);
                     p.PackUInt32((uint)_delIndices.Count, _entityBits);
                     p.PackUInt32((uint)_addIds.Count, _entityBits);
                 }
@@ -372,19 +372,19 @@ namespace Aftermath.Common.WorldState
 
                 if (_delIndices.Count + _addIds.Count + _updIndices.Count == 0)
                 {
-                    p.PackByte(0);
+                    p.PackByte(0, 1);
                     return;
                 }
 
-                p.PackByte(1);
+                p.PackByte(1, 1);
 
                 if (_delIndices.Count + _addIds.Count == 0)
                 {
-                    p.PackByte(0);
+                    p.PackByte(0, 1);
                 }
                 else
                 {
-                    p.PackByte(1);
+                    p.PackByte(1, 1);
                     p.PackUInt32((uint)_delIndices.Count, _entityBits);
                     p.PackUInt32((uint)_addIds.Count, _entityBits);
                 }
@@ -528,19 +528,19 @@ namespace Aftermath.Common.WorldState
 
                 if (_delIndices.Count + _addIds.Count + _updIndices.Count == 0)
                 {
-                    p.PackByte(0);
+                    p.PackByte(0, 1);
                     return;
                 }
 
-                p.PackByte(1);
+                p.PackByte(1, 1);
 
                 if (_delIndices.Count + _addIds.Count == 0)
                 {
-                    p.PackByte(0);
+                    p.PackByte(0, 1);
                 }
                 else
                 {
-                    p.PackByte(1);
+                    p.PackByte(1, 1);
                     p.PackUInt32((uint)_delIndices.Count, _entityBits);
                     p.PackUInt32((uint)_addIds.Count, _entityBits);
                 }
@@ -684,19 +684,19 @@ namespace Aftermath.Common.WorldState
 
                 if (_delIndices.Count + _addIds.Count + _updIndices.Count == 0)
                 {
-                    p.PackByte(0);
+                    p.PackByte(0, 1);
                     return;
                 }
 
-                p.PackByte(1);
+                p.PackByte(1, 1);
 
                 if (_delIndices.Count + _addIds.Count == 0)
                 {
-                    p.PackByte(0);
+                    p.PackByte(0, 1);
                 }
                 else
                 {
-                    p.PackByte(1);
+                    p.PackByte(1, 1);
                     p.PackUInt32((uint)_delIndices.Count, _entityBits);
                     p.PackUInt32((uint)_addIds.Count, _entityBits);
                 }
@@ -840,19 +840,19 @@ namespace Aftermath.Common.WorldState
 
                 if (_delIndices.Count + _addIds.Count + _updIndices.Count == 0)
                 {
-                    p.PackByte(0);
+                    p.PackByte(0, 1);
                     return;
                 }
 
-                p.PackByte(1);
+                p.PackByte(1, 1);
 
                 if (_delIndices.Count + _addIds.Count == 0)
                 {
-                    p.PackByte(0);
+                    p.PackByte(0, 1);
                 }
                 else
                 {
-                    p.PackByte(1);
+                    p.PackByte(1, 1);
                     p.PackUInt32((uint)_delIndices.Count, _entityBits);
                     p.PackUInt32((uint)_addIds.Count, _entityBits);
                 }
@@ -996,19 +996,19 @@ namespace Aftermath.Common.WorldState
 
                 if (_delIndices.Count + _addIds.Count + _updIndices.Count == 0)
                 {
-                    p.PackByte(0);
+                    p.PackByte(0, 1);
                     return;
                 }
 
-                p.PackByte(1);
+                p.PackByte(1, 1);
 
                 if (_delIndices.Count + _addIds.Count == 0)
                 {
-                    p.PackByte(0);
+                    p.PackByte(0, 1);
                 }
                 else
                 {
-                    p.PackByte(1);
+                    p.PackByte(1, 1);
                     p.PackUInt32((uint)_delIndices.Count, _entityBits);
                     p.PackUInt32((uint)_addIds.Count, _entityBits);
                 }
