@@ -1,4 +1,5 @@
 using System;
+using ExitGames.Client.Photon;
 using Aftermath.Client.Services.Network.Gameplay;
 using Aftermath.Client.Core.Utilities;
 

@@ -57,7 +57,7 @@ namespace Aftermath.Client.Services.Network
                                                   });
         }
 
-        private void OnErrorInternal(object sender, ErrorEventArgs e)
+        private void OnErrorInternal(object sender, WebSocketSharp.ErrorEventArgs e)
         {
             UnityThreadHelper.Dispatcher.Dispatch(() =>
                                                   {
