@@ -1,5 +1,4 @@
 using System.Runtime.CompilerServices;
-using Aftermath.Client.Attributes;
 using Aftermath.Client.Commands;
 using Aftermath.Client.Di.Installers.Meta;
 using Aftermath.Client.Signals.ApplicationSignals;
@@ -53,6 +52,12 @@ namespace Aftermath.Client.Di.Installers
             PostCombatInstaller.Install(Container);
             MetaGameSettingsInstaller.Install(Container);
             HintInstaller.Install(Container);
+
+            // The console cheats only exist in debug builds.
+            if (UnityEngine.Debug.isDebugBuild)
+            {
+                CheatsInstaller.Install(Container);
+            }
         }
     }
 

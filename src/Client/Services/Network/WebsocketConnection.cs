@@ -123,7 +123,8 @@ namespace Aftermath.Client.Services.Network
                 return;
             }
 
-            _websocket.SendAsync(payload, result => { });
+            // websocket-sharp's *Async calls use delegate BeginInvoke, which .NET does not run.
+            _websocket.Send(payload);
             // Each send restarts the single timeout window, so only the time since the most recent
             // send is measured.
             StartRequestTimeout( );
@@ -136,7 +137,8 @@ namespace Aftermath.Client.Services.Network
 
         public void ConnectAsync()
         {
-            _websocket.ConnectAsync();
+            var websocket = _websocket;
+            System.Threading.Tasks.Task.Run(() => websocket.Connect());
         }
 
         /// <summary>
@@ -147,7 +149,7 @@ namespace Aftermath.Client.Services.Network
         {
             var websocket = _websocket;
             SetWebSocket(new WebSocket(_endpoint));
-            websocket.CloseAsync();
+            System.Threading.Tasks.Task.Run(() => websocket.Close());
             OnDisconnect?.SafeInvoke();
         }
 
@@ -248,7 +250,8 @@ namespace Aftermath.Client.Services.Network
             _websocket.OnOpen    -= OnOpen;
             _websocket.OnError   -= OnErrorInternal;
             _websocket.OnClose   -= OnClose;
-            _websocket.CloseAsync();
+            var websocket = _websocket;
+            System.Threading.Tasks.Task.Run(() => websocket.Close());
         }
     }
 }
