@@ -125,7 +125,7 @@ namespace Aftermath.Client.Services.Localization
         /// </summary>
         private void InitializeFileCache(Holder holder, System.Action onFinish)
         {
-            var fileCache = new FileCache(Application.streamingAssetsPath, UnityEngine.ThreadPriority.Normal, FileCache.FileCacheMode.Automatic);
+            var fileCache = new FileCache(UnityEngine.Application.streamingAssetsPath, UnityEngine.ThreadPriority.Normal, FileCache.FileCacheMode.Automatic);
 
             new Thread(() =>
             {
@@ -258,7 +258,7 @@ namespace Aftermath.Client.Services.Localization
         /// </summary>
         private string GetCurrentLanguage()
         {
-            switch (Application.systemLanguage)
+            switch (UnityEngine.Application.systemLanguage)
             {
                 case SystemLanguage.Afrikaans:
                     return "af";

@@ -40,7 +40,7 @@ namespace ZENRIVAN.ResourceSystem.Extensions.LanguageProvider {
           if (mainProviderInitializationResponse.HasErrors) {
             // A failed main init is reset through the null-content path, leaving IsInitialized
             // false so every lookup goes to the default provider.
-            MainLanguageProvider.Initialize(null, response => {
+            MainLanguageProvider.Initialize((CustomLoadableContent) null, response => {
               // no action needed
             });
             string error = string.Format("Main provider initialization error. Main language provider reseted. Error : {0}", mainProviderInitializationResponse.Error);
