@@ -115,7 +115,9 @@ namespace Aftermath.Client.Di.Installers.Match
                 Container.Bind<IFactory<GameState>>().To<GameStateFactory>().AsSingle();
 
                 Container.Bind<GameStateHistory>().AsSingle();
-                Container.Bind<int>().FromInstance(_parameters.HistorySize).WhenInjectedInto<GameStateHistory>();
+                // The local match's server logic keeps a history of the same length.
+                Container.Bind<int>().FromInstance(_parameters.HistorySize)
+                    .WhenInjectedInto(typeof(GameStateHistory), typeof(GameLogic));
 
                 Container.Bind<IGameStateInterpolator>().To<GameStateInterpolator>().AsSingle();
                 Container.BindInterfacesTo<GameStateDataBuffer>().AsSingle();

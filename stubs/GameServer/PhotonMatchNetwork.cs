@@ -1,0 +1,143 @@
+// Stand-in game server (no registry serves one): carries the match server's traffic (IMatchNetwork)
+// over the Photon stand-in's UDP server. A client becomes a match connection once its first packet
+// names its account; the server answers that packet with Meta.
+using System.Collections.Generic;
+using Aftermath.Common.Match;
+using Aftermath.Common.Net;
+using Aftermath.Common.Packer;
+using ExitGames.Client.Photon;
+
+namespace GameServer
+{
+    public sealed class PhotonMatchNetwork : IMatchNetwork
+    {
+        private const byte GameplayCode = 0;
+
+        private readonly Dictionary<PhotonServerPeer, int> _addrByPeer = new Dictionary<PhotonServerPeer, int>();
+        private readonly Dictionary<int, PhotonServerPeer> _peerByAddr = new Dictionary<int, PhotonServerPeer>();
+        private readonly Queue<ClientConnectionInfo> _newConnections = new Queue<ClientConnectionInfo>();
+        private readonly Queue<int> _lostConnections = new Queue<int>();
+        private readonly Queue<KeyValuePair<int, byte[]>> _incoming = new Queue<KeyValuePair<int, byte[]>>();
+        private readonly byte[] _sendBuffer = new byte[16 * 1024];
+        private readonly byte[] _metaPacket;
+        private readonly BitUnpacker _unpacker = new BitUnpacker();
+        private int _nextAddr = 1;
+
+        public PhotonMatchNetwork(PhotonServer server)
+        {
+            server.OperationReceived += OnOperation;
+            server.PeerDisconnected += OnPeerDisconnected;
+
+            var packer = new BitPacker();
+            var buffer = new byte[8];
+            packer.Reset(buffer, 0, buffer.Length);
+            packer.PackByte((byte) ServerPacketContent.Meta, 8);
+            _metaPacket = new byte[packer.ByteCount];
+            System.Buffer.BlockCopy(buffer, 0, _metaPacket, 0, _metaPacket.Length);
+        }
+
+        public int ConnectionCount => _peerByAddr.Count;
+
+        private void OnOperation(PhotonServerPeer peer, byte operationCode, byte[] payload)
+        {
+            if (operationCode != GameplayCode || payload == null || payload.Length == 0)
+                return;
+
+            var content = (ClientPacketContent) payload[0];
+            if ((content & ClientPacketContent.Auth) != 0)
+            {
+                if (!_addrByPeer.ContainsKey(peer))
+                {
+                    _unpacker.Reset(payload, 0, payload.Length);
+                    _unpacker.UnpackByte(8);
+                    var accountId = _unpacker.UnpackString();
+                    var addr = _nextAddr++;
+                    _addrByPeer.Add(peer, addr);
+                    _peerByAddr.Add(addr, peer);
+                    _newConnections.Enqueue(new ClientConnectionInfo
+                    {
+                        Addr = addr,
+                        AccountId = accountId,
+                        Ip = peer.EndPoint.Address
+                    });
+                }
+
+                // The client repeats its account packet until Meta and the rules arrive.
+                peer.SendEvent(GameplayCode, _metaPacket);
+                return;
+            }
+
+            if (_addrByPeer.TryGetValue(peer, out var from))
+            {
+                _incoming.Enqueue(new KeyValuePair<int, byte[]>(from, payload));
+            }
+        }
+
+        private void OnPeerDisconnected(PhotonServerPeer peer)
+        {
+            if (!_addrByPeer.TryGetValue(peer, out var addr))
+                return;
+
+            _addrByPeer.Remove(peer);
+            _peerByAddr.Remove(addr);
+            _lostConnections.Enqueue(addr);
+        }
+
+        ClientConnectionInfo IMatchNetwork.GetNewConnection()
+        {
+            return _newConnections.Count > 0 ? _newConnections.Dequeue() : null;
+        }
+
+        int IMatchNetwork.GetLostConnection()
+        {
+            return _lostConnections.Count > 0 ? _lostConnections.Dequeue() : 0;
+        }
+
+        int IMatchNetwork.Recv(out byte[] buf, out int offset, out int len)
+        {
+            offset = 0;
+            if (_incoming.Count == 0)
+            {
+                buf = null;
+                len = 0;
+                return 0;
+            }
+
+            var item = _incoming.Dequeue();
+            buf = item.Value;
+            len = item.Value.Length;
+            return item.Key;
+        }
+
+        void IMatchNetwork.ReleaseRecv()
+        {
+        }
+
+        void IMatchNetwork.PrepareToSend(out byte[] buf, out int offset, out int len)
+        {
+            buf = _sendBuffer;
+            offset = 0;
+            len = _sendBuffer.Length;
+        }
+
+        void IMatchNetwork.SendPrepared(int addr, int len)
+        {
+            if (!_peerByAddr.TryGetValue(addr, out var peer))
+                return;
+
+            var payload = new byte[len];
+            System.Buffer.BlockCopy(_sendBuffer, 0, payload, 0, len);
+            peer.SendEvent(GameplayCode, payload);
+        }
+
+        void IMatchNetwork.Disconnect(int addr)
+        {
+            if (!_peerByAddr.TryGetValue(addr, out var peer))
+                return;
+
+            _peerByAddr.Remove(addr);
+            _addrByPeer.Remove(peer);
+            peer.Disconnect();
+        }
+    }
+}
