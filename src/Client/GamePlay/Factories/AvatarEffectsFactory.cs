@@ -11,7 +11,7 @@ namespace Aftermath.Client.GamePlay.Factories
     /// Builds an effect from the high-quality prefab only when the VFX quality setting is Hight,
     /// and from the low-quality prefab otherwise.
     /// </summary>
-    public sealed class AvatarEffectsFactory : IFactory<EffectTypes, Views.Effects.Effect>
+    public sealed class AvatarEffectsFactory : IFactory<EffectTypes, Client.Views.Effects.Effect>
     {
         private readonly AvatarEffectsConfig _avatarEffectsConfig;
         private readonly IProvider<VfxQualityType> _vfxQualityProvider;
@@ -22,7 +22,7 @@ namespace Aftermath.Client.GamePlay.Factories
             _vfxQualityProvider = vfxQualityProvider;
         }
 
-        public Views.Effects.Effect Create(EffectTypes type)
+        public Client.Views.Effects.Effect Create(EffectTypes type)
         {
             var isHighGraphics = _vfxQualityProvider.Get() == VfxQualityType.Hight;
             var result = isHighGraphics

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Aftermath.Client.ConfigParams.Settings;
 using Aftermath.Client.Core.Utilities;
-using Aftermath.Client.GamePlay.Entities;
 using Aftermath.Client.GamePlay.LocalSimulation.Models;
 using Aftermath.Client.Services;
 using Aftermath.Common;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Aftermath.Client.GamePlay.Core;
-using Aftermath.Client.GamePlay.Presentation.ViewContainers;
 using Aftermath.Client.GamePlay.Views;
 using Aftermath.Common.ECS;
 

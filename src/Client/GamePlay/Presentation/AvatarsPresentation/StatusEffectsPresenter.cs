@@ -4,7 +4,6 @@ using Aftermath.Client.GamePlay.Presentation.Processors;
 using Aftermath.Client.GamePlay.Presentation.ViewModels;
 using Aftermath.Client.GamePlay.Presentation.Utilities;
 using Aftermath.Client.GamePlay.Providers;
-using Aftermath.Client.GamePlay.Providers.RuleBook;
 using Aftermath.Client.GamePlay.Views;
 using Aftermath.Client.Models;
 using System.Collections.Generic;

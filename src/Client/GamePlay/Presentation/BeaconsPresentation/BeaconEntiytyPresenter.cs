@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Aftermath.Client.GamePlay.Core;
-using Aftermath.Client.GamePlay.Providers.RuleBook;
 using Aftermath.Client.GamePlay.Views;
 using Aftermath.Common.RuleBook;
 using Aftermath.Common.Utils;

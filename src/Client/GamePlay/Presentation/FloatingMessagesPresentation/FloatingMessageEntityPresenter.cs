@@ -1,5 +1,4 @@
 using Aftermath.Client.GamePlay.Core;
-using Aftermath.Client.GamePlay.Presentation.ViewContainers;
 using Aftermath.Client.GamePlay.Providers;
 using Aftermath.Client.GamePlay.Views;
 using Aftermath.Common.WorldState.FloatingMessages;

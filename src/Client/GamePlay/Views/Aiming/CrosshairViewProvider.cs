@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using Aftermath.Client.GamePlay.Presentation.Aiming;
-using Aftermath.Client.GamePlay.Views.UI.Aiming;
 using UnityEngine;
 using Zenject;
 

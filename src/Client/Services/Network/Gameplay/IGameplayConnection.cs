@@ -1,4 +1,5 @@
 using System;
+using ExitGames.Client.Photon;
 
 namespace Aftermath.Client.Services.Network.Gameplay {
     public interface IGameplayConnection : IDisposable {

@@ -1,4 +1,3 @@
-using Aftermath.Client.GamePlay.Models.ExplosiveBarrel;
 using Aftermath.Client.GamePlay.Presentation;
 using Aftermath.Client.GamePlay.Presentation.ExplosiveBarrelsPresentation;
 using Aftermath.Client.GamePlay.Presentation.Processors;
