@@ -47,6 +47,7 @@ namespace UnityEngine
         public static string dataPath { get { return AppContext.BaseDirectory.TrimEnd('/', '\\'); } }
 
         public static bool isPlaying { get { return true; } }
+        public static int targetFrameRate { get; set; } = -1;
         public static string version { get; set; } = "1.0";
         public static string identifier { get; set; } = "com.game.client";
         public static string productName { get; set; } = "Game";
