@@ -12,6 +12,7 @@ namespace UnityEngine
         public bool enabled { get { return _enabled; } set { _enabled = value; } }
         public bool isVisible { get { return _enabled && gameObject.activeInHierarchy; } }
         public int sortingOrder { get; set; }
+        public Rendering.ShadowCastingMode shadowCastingMode { get; set; } = Rendering.ShadowCastingMode.On;
         public int lightmapIndex { get; set; } = -1;
         public Vector4 lightmapScaleOffset { get; set; } = new Vector4(1f, 1f, 0f, 0f);
         public int realtimeLightmapIndex { get; set; } = -1;
@@ -54,6 +55,17 @@ namespace UnityEngine
                 return (Material[])_sharedMaterials.Clone();
             }
             set { sharedMaterials = value; _instanced = true; }
+        }
+
+        [System.NonSerialized]
+        private MaterialPropertyBlock _block;
+
+        public void SetPropertyBlock(MaterialPropertyBlock properties) { _block = properties == null ? null : properties.Copy(); }
+
+        public void GetPropertyBlock(MaterialPropertyBlock dest)
+        {
+            dest.Clear();
+            if (_block != null) dest.CopyFrom(_block);
         }
     }
 }
