@@ -3,9 +3,12 @@ using Aftermath.Client.Core.Presentation;
 using Aftermath.Client.Di;
 using Aftermath.Client.Presentation;
 using Aftermath.Client.Presentation.Binding;
-using Aftermath.IoC.View;
+using Aftermath.Client.Models;
+using Aftermath.Client.Presentation.Binding.Unity;
+using Aftermath.Client.Presentation.ViewModels.Windows;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using UnityWeld.Binding;
 using Xunit;
 using Zenject;
 
@@ -15,36 +18,30 @@ namespace Tests.Di
     /// A scene's installer binds a window with BindViewModel: the scene context installs on Awake,
     /// the window gets the View and binding of one instance of the prefab resource named after it,
     /// and unloading the scene disposes the window (BindViewModel registers it as IDisposable).
-    /// No real window compiles yet (they wait for the UnityWeld stand-in), so the window and its
-    /// binding component are minimal doubles; the View is the project's own.
+    /// The window is a minimal Window&lt;EmptyModel&gt; (no real window compiles yet: their [Binding]
+    /// attributes resolve to the Aftermath.Client.Presentation.Binding namespace); the View and
+    /// ViewModelBinding components are the project's own.
     /// </summary>
     [Collection(DiEngineCollection.Name)]
     public class SceneViewModelTests
     {
-        public sealed class ProbeWindow : ViewModel
+        public sealed class ProbeWindow : Window<EmptyModel>
         {
-            public readonly IView View;
             public bool Disposed;
 
-            public ProbeWindow(IView view, IViewModelBinding binding)
+            public ProbeWindow(IView view, IViewModelBinding binding) : base(view, binding)
             {
-                View = view;
-                binding.ViewModel = this;
+            }
+
+            public IView ShownView
+            {
+                get { return View; }
             }
 
             protected override void Dispose()
             {
+                base.Dispose();
                 Disposed = true;
-            }
-        }
-
-        public sealed class ProbeBinding : MonoBehaviour, IViewModelBinding
-        {
-            public object Bound;
-
-            public object ViewModel
-            {
-                set { Bound = value; }
             }
         }
 
@@ -63,7 +60,7 @@ namespace Tests.Di
             Directory.CreateDirectory(root);
             File.WriteAllText(Path.Combine(root, "ProbeWindow.prefab.json"),
                 "{\"name\": \"ProbeWindow\", \"active\": false, \"components\": [" +
-                "{\"type\": \"" + typeof(View).FullName + "\"}, {\"type\": \"" + typeof(ProbeBinding).FullName + "\"}]}");
+                "{\"type\": \"" + typeof(View).FullName + "\"}, {\"type\": \"" + typeof(ViewModelBinding).FullName + "\"}]}");
             Application.SetDataPaths(Path.Combine(root, "data"), null, root);
             EngineLoop.Reset();
             SceneManager.Clear();
@@ -80,11 +77,12 @@ namespace Tests.Di
             EngineLoop.RunFrames(2);
 
             var window = context.Container.Resolve<ProbeWindow>();
-            var view = (View) window.View;
-            Assert.Same(window, view.GetComponent<ProbeBinding>().Bound);
+            var view = (View) window.ShownView;
+            IViewModelProvider binding = view.GetComponent<ViewModelBinding>();
+            Assert.Same(window, binding.GetViewModel());
             Assert.Equal("Windows", view.transform.parent.name);
             Assert.False(view.gameObject.activeSelf);
-            window.View.Show();
+            window.Show();
             Assert.True(view.gameObject.activeSelf);
             Assert.False(window.Disposed);
 
@@ -92,6 +90,7 @@ namespace Tests.Di
             EngineLoop.RunFrames(1);
 
             Assert.True(window.Disposed);
+            Assert.Null(binding.GetViewModel());
             SceneManager.Clear();
             EngineLoop.Reset();
         }

@@ -1,5 +1,6 @@
 using Aftermath.Common.Input;
 using Aftermath.Common.WorldState;
+using TableSet = Aftermath.Common.WorldState.TableSet;
 
 
 namespace Aftermath.Common.Match
@@ -54,7 +55,11 @@ namespace Aftermath.Common.Match
 		public enum ConnectionState
 		{
 			Joining,
-			Playing
+			Playing,
+			/// <summary>
+			/// A joined client waiting for the welcome data; the same state as Joining.
+			/// </summary>
+			Waiting = Joining
 		}
 
 		
