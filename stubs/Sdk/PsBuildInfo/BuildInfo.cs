@@ -1,32 +1,30 @@
-// Stand-in for the build-info library's PS.BuildInfo.Infrastructure.BuildInfo (the branch, build
-// number and commit a build was made from). The build writes them to buildinfo.json beside the
-// program; a run without that file has no build info.
+// Stand-in for the build-info package's PS.BuildInfo.Infrastructure.BuildInfo: the branch, build
+// number and commit a build was made from, read from the "BuildInfo" text resource (JSON).
 using System;
-using System.IO;
-using System.Text.Json;
+using UnityEngine;
 
 namespace PS.BuildInfo.Infrastructure
 {
-    public sealed class BuildInfo
+    [Serializable]
+    public class BuildInfo
     {
-        private const string FileName = "buildinfo.json";
+        public const string ResourcePath = "BuildInfo";
 
-        public string BranchName { get; set; }
-        public long BuildNumber { get; set; }
-        public string Commit { get; set; }
+        public string BranchName;
+        public long BuildNumber;
+        public string Commit;
 
         /// <summary>
-        /// Null when the program holds no build info.
+        /// Null when the build carries no build-info resource.
         /// </summary>
         public static BuildInfo Load()
         {
-            var path = Path.Combine(AppContext.BaseDirectory, FileName);
-            if (!File.Exists(path))
+            var asset = Resources.Load<TextAsset>(ResourcePath);
+            if (asset == null || string.IsNullOrEmpty(asset.text))
             {
                 return null;
             }
-
-            return JsonSerializer.Deserialize<BuildInfo>(File.ReadAllText(path));
+            return JsonUtility.FromJson<BuildInfo>(asset.text);
         }
     }
 }
