@@ -8,7 +8,6 @@ using Aftermath.Client.Services.Localization;
 using Aftermath.Client.Signals.GameSettings;
 using Aftermath.ClientConfigs;
 using UnityWeld.Binding;
-using Binding = UnityWeld.Binding.Binding;
 
 namespace Aftermath.Client.Presentation.ViewModels.Windows
 {
