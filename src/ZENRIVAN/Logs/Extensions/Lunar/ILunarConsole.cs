@@ -4,8 +4,8 @@ using LunarConsolePlugin;
 namespace ZENRIVAN.Logs.Extensions.Lunar
 {
     /// <summary>
-    /// The in-game debug console as game code sees it: actions to run from it, variables to show,
-    /// and its window.
+    /// What game code asks of the Lunar console: its open and close hooks, console actions, variable
+    /// updates and showing, hiding and clearing the console.
     /// </summary>
     public interface ILunarConsole
     {
@@ -16,6 +16,7 @@ namespace ZENRIVAN.Logs.Extensions.Lunar
         void UnregisterConsoleAction(Action actionDelegate);
         void UnregisterConsoleAction(string name);
         void UnregisterAllConsoleActions(object target);
+
         void UpdateVariable(CVar cVar);
 
         bool ShowConsole();
