@@ -1,13 +1,21 @@
-// Stand-in for UnityWeld's [Binding] attribute (UnityWeld.Binding.Binding): marks view-model
-// classes and the properties and methods that views may bind to. The class carries this short
-// name (no "Attribute" suffix) because callers also write `using Binding = UnityWeld.Binding.Binding;`.
+// Stand-in for UnityWeld's [Binding] attribute (UnityWeld.Binding.BindingAttribute): marks view-model
+// classes and the properties and methods that views may bind to. Callers write [Binding] inside
+// namespaces that hold a namespace named Binding, which the compiler passes over for the
+// BindingAttribute name; others write `using Binding = UnityWeld.Binding.Binding;`, hence the
+// short-named class as well.
 using System;
 
 namespace UnityWeld.Binding
 {
     [AttributeUsage(AttributeTargets.Class | AttributeTargets.Interface | AttributeTargets.Property |
                     AttributeTargets.Method | AttributeTargets.Event)]
-    public class Binding : Attribute
+    public class BindingAttribute : Attribute
+    {
+    }
+
+    [AttributeUsage(AttributeTargets.Class | AttributeTargets.Interface | AttributeTargets.Property |
+                    AttributeTargets.Method | AttributeTargets.Event)]
+    public class Binding : BindingAttribute
     {
     }
 }

@@ -10,6 +10,7 @@ using Aftermath.Client.Services.Localization;
 using Aftermath.Client.Signals.GameSettings;
 using Aftermath.Common.Input;
 using UnityEngine;
+using UnityWeld.Binding;
 
 namespace Aftermath.Client.Presentation.ViewModels.Windows
 {

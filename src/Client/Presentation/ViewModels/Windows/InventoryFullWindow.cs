@@ -3,6 +3,7 @@ using Aftermath.Client.Presentation.Binding;
 using Aftermath.Client.Services.Localization;
 using Aftermath.Client.Signals;
 using Aftermath.ClientConfigs;
+using UnityWeld.Binding;
 
 namespace Aftermath.Client.Presentation.ViewModels.Windows
 {

@@ -11,6 +11,7 @@ using Aftermath.ClientConfigs;
 using ModestTree;
 using UnityEngine;
 using Zenject;
+using UnityWeld.Binding;
 
 namespace Aftermath.Client.Presentation.ViewModels.Windows
 {

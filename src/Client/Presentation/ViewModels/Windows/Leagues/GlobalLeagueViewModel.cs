@@ -3,6 +3,7 @@ using Aftermath.Client.Models.Leagues;
 using Aftermath.Client.Services.Localization;
 using Aftermath.IoC.View;
 using UnityEngine;
+using UnityWeld.Binding;
 
 namespace Aftermath.Client.Presentation.ViewModels.Windows.Leagues
 {
