@@ -69,6 +69,7 @@ namespace Tests.Meta
             });
             Character character = created.Success.CreateCharacter.Character;
             Assert.Equal("Assault", character.ClassId.Value);
+            Assert.Contains("\"Assault\"", character.ToString());
 
             ResponseEnvelope bought = Send(new RequestEnvelope { BuyLootBox = new BuyLootBoxRequest { LootBoxId = new LootBoxId { Value = "Common" } } });
             Assert.NotNull(bought.Success);
@@ -88,6 +89,66 @@ namespace Tests.Meta
             ResponseEnvelope named = Send(new RequestEnvelope { SetAccountName = new SetAccountNameRequest { Name = "" } });
             Assert.Null(named.Success);
             Assert.NotNull(named.Error.ServerError);
+        }
+
+        private Character NewCharacter()
+        {
+            Send(new RequestEnvelope { AuthAccount = new AuthAccountRequest { Factors = new AuthAccountRequest.Types.Factors() } });
+            return Send(new RequestEnvelope
+            {
+                CreateCharacter = new CreateCharacterRequest { ClassId = new CharacterClassId { Value = "Sniper" } }
+            }).Success.CreateCharacter.Character;
+        }
+
+        [Fact]
+        public void RequestBeforeAuthenticationIsAnError()
+        {
+            ResponseEnvelope answer = Send(new RequestEnvelope { GetAccount = new GetAccountRequest() });
+            Assert.NotNull(answer.Error.ServerError);
+        }
+
+        [Fact]
+        public void MatchmakingPushesTheGameAndItsResultIsGivenOnce()
+        {
+            Character character = NewCharacter();
+            ServerToClient pushed = null;
+            _service.Notification += message => pushed = message;
+            var join = new JoinMatchmakingRequest
+            {
+                CharacterId = character.Id,
+                TeamSize = 1,
+                MapPreference = new JoinMatchmakingRequest.Types.MapPreference()
+            };
+            join.MapPreference.Preferred.Add(new MapId { Value = "Map02" });
+            Assert.NotNull(Send(new RequestEnvelope { JoinMatchmaking = join }).Success.JoinMatchmaking);
+            Assert.True(Pump(() => pushed != null), "no MatchedToGame");
+            MatchedToGame matched = pushed.Notification.MatchedToGame;
+            Assert.Equal("127.0.0.1", matched.GameServer.Host);
+            Assert.Equal(7777, matched.GameServer.Port);
+            Assert.Equal("Map02", matched.MapId.Value);
+            Assert.Contains("matchedToGame", pushed.ToString());
+
+            var resultRequest = new RequestEnvelope { GetGameResult = new GetGameResultRequest { GameId = matched.GameId } };
+            var first = Send(resultRequest).Success.GetGameResult.GamePlayed;
+            var again = Send(resultRequest.Clone()).Success.GetGameResult.GamePlayed;
+            Assert.Equal(40, first.Snapshot.LevelProgress.Experience.Value);
+            Assert.Equal(first, again);
+            var account = Send(new RequestEnvelope { GetAccount = new GetAccountRequest() }).Success.GetAccount;
+            Assert.Equal(1, account.GrenadesState.PlayedGames);
+            Assert.Equal(525, account.Wallet.Amounts.Single(a => a.Currency.Value == "Soft").Amount);
+        }
+
+        [Fact]
+        public void ConfigComesAsClientMetaConfigAndNotAgainForTheSameHash()
+        {
+            NewCharacter();
+            var update = Send(new RequestEnvelope { GetConfig = new GetConfigRequest() }).Success.GetConfig.Update;
+            var config = com.solvovel.aftermath.gameconfig.model.client.transport.ClientMetaConfig.Parser.ParseFrom(update.Config);
+            Assert.Equal(new[] { "Assault", "Sniper" }, config.Characters.Select(c => c.Id.Value));
+            Assert.Equal(100, config.CharacterLevelConfig.LevelDefinitions[1].RequiredExperience.Value);
+            Assert.Contains("\"Common\"", config.ToString());
+            var repeat = Send(new RequestEnvelope { GetConfig = new GetConfigRequest { CurrentHash = update.Hash } }).Success.GetConfig;
+            Assert.Null(repeat.Update);
         }
 
         public void Dispose()
