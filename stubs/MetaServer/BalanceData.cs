@@ -22,6 +22,7 @@ namespace MetaServer
             public List<StatData> stats = new List<StatData>();
         }
         public sealed class Amount { public string currency; public int amount; }
+        public sealed class BoxAmount { public string id; public int amount; }
         public sealed class LootBoxData { public string id, visual; public int items; public Amount price; }
         public sealed class LevelData { public int level, experience; public string rewardLootBox; }
         public sealed class RankData { public string id; public int points; public string rewardLootBox; }
@@ -39,7 +40,7 @@ namespace MetaServer
         public List<LevelData> levels = new List<LevelData>();
         public List<RankData> ranks = new List<RankData>();
         public List<Amount> startWallet = new List<Amount>();
-        public List<Amount> startLootBoxes = new List<Amount>();
+        public List<BoxAmount> startLootBoxes = new List<BoxAmount>();
         public Dictionary<string, int> scrapRewards = new Dictionary<string, int>();
         public string scrapCurrency;
         public RewardData gameReward;

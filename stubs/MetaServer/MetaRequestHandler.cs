@@ -426,18 +426,16 @@ namespace MetaServer
         private LevelUpAcknowledgeResponse LevelUpAcknowledge(MetaState state, MetaState.Account account, LevelUpAcknowledgeRequest request)
         {
             MetaState.CharacterState character = FindCharacter(account, request.CharacterId);
-            int seen = request.LevelSeen == null ? 0 : request.LevelSeen.Value;
-            if (character.PendingLevelUp.HasValue && character.PendingLevelUp.Value <= seen)
+            int seen = Math.Min(request.LevelSeen == null ? 0 : request.LevelSeen.Value, character.Level);
+            foreach (BalanceData.LevelData level in state.Balance.levels)
             {
-                foreach (BalanceData.LevelData level in state.Balance.levels)
+                if (level.level > character.AcknowledgedLevel && level.level <= seen && level.rewardLootBox != null)
                 {
-                    if (level.level <= character.PendingLevelUp.Value && level.level > seen - 1 && level.rewardLootBox != null && level.level <= character.Level)
-                    {
-                        Add(account.LootBoxes, level.rewardLootBox, 1);
-                    }
+                    Add(account.LootBoxes, level.rewardLootBox, 1);
                 }
-                character.PendingLevelUp = character.Level > seen ? character.Level : (int?) null;
             }
+            character.AcknowledgedLevel = Math.Max(character.AcknowledgedLevel, seen);
+            character.PendingLevelUp = character.Level > character.AcknowledgedLevel ? character.AcknowledgedLevel + 1 : (int?) null;
             return new LevelUpAcknowledgeResponse
             {
                 NextLevelUp = character.PendingLevelUp.HasValue ? new CharacterLevelUp { GainedLevel = new CharacterLevel { Value = character.PendingLevelUp.Value } } : null,
@@ -493,7 +491,7 @@ namespace MetaServer
                 {
                     character.Level = level.level;
                     experience.GainedLevels.Add(new CharacterLevel { Value = level.level });
-                    character.PendingLevelUp = character.PendingLevelUp ?? level.level;
+                    character.PendingLevelUp = character.AcknowledgedLevel + 1;
                 }
             }
 

@@ -12,7 +12,9 @@ namespace MetaServer
             public string ClassId;
             public int Level = 1;
             public int Experience;
+            /// <summary>The first gained level not yet acknowledged; its reward waits for the acknowledgement.</summary>
             public int? PendingLevelUp;
+            public int AcknowledgedLevel = 1;
             public readonly List<Item> Inventory = new List<Item>();
             /// <summary>Slot id to the id of the item in it.</summary>
             public readonly Dictionary<string, string> Equipped = new Dictionary<string, string>();
@@ -76,9 +78,9 @@ namespace MetaServer
             {
                 account.Wallet[amount.currency] = amount.amount;
             }
-            foreach (BalanceData.Amount amount in Balance.startLootBoxes)
+            foreach (BalanceData.BoxAmount boxes in Balance.startLootBoxes)
             {
-                account.LootBoxes[amount.currency] = amount.amount;
+                account.LootBoxes[boxes.id] = boxes.amount;
             }
             Accounts[account.Id] = account;
             AccountsByToken[account.InstallToken] = account.Id;

@@ -139,6 +139,36 @@ namespace Tests.Meta
         }
 
         [Fact]
+        public void LevelUpRewardComesOnceOnAcknowledgement()
+        {
+            Character character = NewCharacter();
+            ServerToClient pushed = null;
+            _service.Notification += message => pushed = message;
+            GetGameResultResponse.Types.GamePlayedResult result = null;
+            for (int game = 0; game < 3; game++)
+            {
+                pushed = null;
+                Send(new RequestEnvelope { JoinMatchmaking = new JoinMatchmakingRequest { CharacterId = character.Id, TeamSize = 1 } });
+                Assert.True(Pump(() => pushed != null), "no MatchedToGame");
+                result = Send(new RequestEnvelope { GetGameResult = new GetGameResultRequest { GameId = pushed.Notification.MatchedToGame.GameId } })
+                    .Success.GetGameResult.GamePlayed;
+            }
+            Assert.Equal(2, result.GameReward.ExperienceReward.GainedLevels.Single().Value);
+            Assert.Equal(2, result.Snapshot.LevelUp.GainedLevel.Value);
+
+            var acknowledge = new RequestEnvelope
+            {
+                LevelUpAcknowledge = new LevelUpAcknowledgeRequest { CharacterId = character.Id, LevelSeen = new CharacterLevel { Value = 2 } }
+            };
+            var first = Send(acknowledge).Success.LevelUpAcknowledge;
+            var again = Send(acknowledge.Clone()).Success.LevelUpAcknowledge;
+            Assert.Null(first.NextLevelUp);
+            // One box from the start, one for the third daily game, one for reaching level 2.
+            Assert.Equal(3, first.LootBoxes.Available.Single(b => b.Id.Value == "Common").Amount);
+            Assert.Equal(first.LootBoxes, again.LootBoxes);
+        }
+
+        [Fact]
         public void ConfigComesAsClientMetaConfigAndNotAgainForTheSameHash()
         {
             NewCharacter();
