@@ -391,7 +391,7 @@ namespace Aftermath.Common.RuleBook
             public void PackDiff(TableSet ts1, TableSet ts2, Aftermath.Common.Packer.BitPacker p, 
                     ref Stats stats, Aftermath.Common.Packer.StringIntMap stringIntMap = null)
             {
-                var NextId = ts1.NextId;
+                var NextId = ts2.NextId;
                 p.PackUInt32((uint)NextId, 32);
                 // Each stats field starts at the negative bit count and then has the bit count
                 // after its section added, leaving the bits that section used. Entities does not
