@@ -15,6 +15,11 @@ namespace Aftermath.Common.ConfigParams.Map.Convert
                 var entity = ruleBook.CreateEntity();
                 switch (mapObject)
                 {
+                    case SpawnPointObject o:
+                        // The team entity may not hold its Team yet; CreateEntity gives the one
+                        // with that id, new or existing.
+                        entity.AddSpawnZone(ruleBook.CreateEntity(o.TeamId), o.Position, o.Size);
+                        break;
                     case AmmoPowerUpObject o:
                         entity.AddAmmoPowerUpStats(o.AmmoPowerUpType, o.AmmoCountPercent, o.Position, o.Radius,
                             o.StartSpawnTime, o.RespawnTime);

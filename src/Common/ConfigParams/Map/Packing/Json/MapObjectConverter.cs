@@ -15,6 +15,8 @@ namespace Aftermath.Common.ConfigParams.Map.Packing.Json
             var type = jObject["Type"].ToObject<MapObjectType>();
             switch (type)
             {
+                case MapObjectType.SpawnPoint:
+                    return new SpawnPointObject(Vector2.zero, 0, Vector2.zero);
                 case MapObjectType.AmmoPowerUp:
                     return new AmmoPowerUpObject(Vector2.zero, 0f, default, 0f, 0f, 0f);
                 case MapObjectType.Beacon:
