@@ -10,7 +10,7 @@ namespace Aftermath.Common.Extensions
         /// Relative comparison: 100 and 100.00001 are equal at 1e-6. With both values 0, 0/0 is
         /// NaN, so they count as equal; a NaN input also counts as equal.
         /// </summary>
-        public static bool NearlyEqual(this float a, float b, float epsilon)
+        public static bool NearlyEqual(this float a, float b, float epsilon = DefaultCompareEpsilon)
         {
             var absA = Math.Abs(a);
             var absB = Math.Abs(b);

@@ -13,7 +13,7 @@ namespace Aftermath.Common.WorldState
         public MovePhysicsSystem(PhysicsWorld physicsWorld)
         {
             _physicsWorld = physicsWorld;
-            _moveFilter = new CollisionFilter(collideStatic: true, CollisionLayer.ExplosiveBarrel);
+            _moveFilter = new CollisionFilter(checkWalls: true, CollisionLayer.ExplosiveBarrel);
             _collisionFilterDelegate = _moveFilter.Filter;
         }
 
@@ -125,7 +125,7 @@ namespace Aftermath.Common.WorldState
             Vector2 source = targetBody.Position;
             Vector2 targetEnd = source + movementVelocity * deltaSeconds;
             Vector2 targetDir = targetEnd - source;
-            VoltRayResult checkHitResult = _physicsWorld.CircleCast(source, targetDir, targetDir.magnitude, rayCastRadius, _collisionFilterDelegate, 0);
+            VoltRayResult checkHitResult = _physicsWorld.CircleCast(source, targetDir, targetDir.magnitude, rayCastRadius, _collisionFilterDelegate);
             if (checkHitResult.Body == null)
                 return;
 
@@ -153,7 +153,7 @@ namespace Aftermath.Common.WorldState
                 // body is pushed along the normal toward the hit body's centre.
                 targetEnd = checkHitResult.Body.Position;
                 targetDir = targetEnd - source;
-                var rayCastHitResult = _physicsWorld.RayCast(source, targetDir, targetDir.magnitude, _collisionFilterDelegate, 0);
+                var rayCastHitResult = _physicsWorld.RayCast(source, targetDir, targetDir.magnitude, _collisionFilterDelegate);
                 if (rayCastHitResult.IsValid)
                 {
                     // The speed here is already multiplied by deltaSeconds, so it is far smaller

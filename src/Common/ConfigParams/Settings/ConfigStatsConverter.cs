@@ -5,6 +5,8 @@ using com.solvovel.aftermath.gameconfig.model.transport;
 
 namespace Aftermath.Common.ConfigParams.Settings
 {
+    using Stat = com.solvovel.aftermath.gameconfig.model.transport.Stat;
+
     /// <summary>
     /// Turns config stats into modifier components, filling the first modifier type that has a
     /// field named after the stat.

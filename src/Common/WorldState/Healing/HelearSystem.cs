@@ -28,7 +28,7 @@ namespace Aftermath.Common.WorldState.Healing
         {
             _immutableHistory = immutableHistory;
             _physics = physics;
-            _collisionFilter = new CollisionFilter(collideStatic: true, CollisionLayer.None);
+            _collisionFilter = new CollisionFilter(checkWalls: true, CollisionLayer.None);
             _collisionFilterDelegate = _collisionFilter.Filter;
         }
 
@@ -157,7 +157,7 @@ namespace Aftermath.Common.WorldState.Healing
         {
             var sightDir = source.Position - target.Position;
             // The ray goes from the target toward the healer, for the full distance between them.
-            var rayCastResult = _physics.RayCast(target.Position, sightDir.normalized, sightDir.magnitude, _collisionFilterDelegate, 0);
+            var rayCastResult = _physics.RayCast(target.Position, sightDir.normalized, sightDir.magnitude, _collisionFilterDelegate);
             return rayCastResult.Body != null;
         }
 
