@@ -1,0 +1,51 @@
+using System.Linq;
+using Aftermath.Common.Input;
+using Volatile;
+using Xunit;
+
+namespace Tests.Rules
+{
+    public class ShootingAndDeathTests
+    {
+        [Fact]
+        public void ShotsLowerTheEnemysHealthTheKillIsScoredAndTheDeadRespawnsAfterTheReviveTime()
+        {
+            var m = new SmallMatch();
+            Assert.True(m.TickUntil(() => m[SmallMatch.Human].CurrentWeapon?.Weapon?.WeaponReady != null, 60));
+            var enemy = m[SmallMatch.Enemy];
+            enemy.Transform.Position = new Vector2(-3f, 0f);
+            var input = m.Input(SmallMatch.Human);
+            input.AimMagnitude = AimMagnitude.On;
+            input.AimAngle = 0f;
+            input.Buttons = Buttons.Shoot;
+            input.ShotTargetId = SmallMatch.Enemy;
+
+            Assert.True(m.TickUntil(() => enemy.Health == null || enemy.Health.Hp < 100, 15));
+            Assert.Equal(60, enemy.Health.Hp);
+
+            // The third shot of 40 kills: the kill goes to the shooter, the death to the victim.
+            Assert.True(m.TickUntil(() => enemy.Health == null, 30));
+            int deathTick = m.Gs.Time;
+            var kill = m.Gs.WorldState.Kill.ComponentValues.Single();
+            Assert.Equal(SmallMatch.Human, kill.Source.Id);
+            Assert.Equal(SmallMatch.Enemy, kill.Target.Id);
+            Assert.Equal(1u, m[SmallMatch.Human].Score.Kills);
+            Assert.Equal(1u, enemy.Score.Deaths);
+
+            // Destroyed at once: no body, no weapon; a spawn is requested for after the revive time.
+            Assert.Null(enemy.Transform);
+            Assert.Null(enemy.CurrentWeapon);
+            Assert.Null(m.Gs.WorldState.Weapon[SmallMatch.Enemy + 100]);
+            Assert.Equal(deathTick + 30, enemy.RequestAvatarSpawn.Time);
+
+            input.Buttons = 0;
+            m.Tick(29);
+            Assert.Null(enemy.Transform);
+            Assert.True(m.TickUntil(() => enemy.Health != null, 3));
+            Assert.Equal(100, enemy.Health.Hp);
+            Assert.Equal(new Vector2(6f, 0f), enemy.Transform.Position);
+            Assert.True(m.TickUntil(() => enemy.CurrentWeapon?.Weapon?.WeaponReady != null, 30));
+            Assert.Equal(1u, enemy.Score.Deaths);
+        }
+    }
+}
