@@ -72,8 +72,9 @@ namespace Tests.Rules
             grenade.Gravity = 10f;
             grenade.MinThrowDistance = 1f;
             grenade.MaxThrowDistance = 8f;
-            grenade.MinThrowAngle = 0.3f;
-            grenade.MaxThrowAngle = 0.8f;
+            grenade.MinThrowAngle = 30f;
+            grenade.MaxThrowAngle = 60f;
+            grenade.GrenadeCancelTreshold = 0.1f;
             grenade.StartingHeight = 1.5f;
             grenade.R = 0.2f;
             grenade.FloorRestitution = 0.3f;
@@ -117,7 +118,7 @@ namespace Tests.Rules
             Set(cm, "RegenerationDelay", 100);
             Set(cm, "GrenadeCooldownTime", 1);
             Set(cm, "GrenadeThrowingTime", 0.2f);
-            Set(cm, "GrenadeExplosingTime", 0.5f);
+            Set(cm, "GrenadeExplosingTime", 2f);
             Set(cm, "GrenadeExplosingRadius", 3);
             Set(cm, "GrenadeExplosingMaxDamage", 30);
             Set(cm, "GrenadeExplosingMinDamage", 10);

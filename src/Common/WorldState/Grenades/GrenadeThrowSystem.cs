@@ -57,12 +57,11 @@ namespace Aftermath.Common.WorldState.Grenades
                 return true;
             }
 
+            // The arc lands the grenade, thrown from the hand's height, at the aimed distance.
             var strength = Mathf.Clamp(throwing.AimMagnitude, 0f, 1f);
-            var distance = config.MinThrowDistance + (config.MaxThrowDistance - config.MinThrowDistance) * strength;
-            var angle = (config.MinThrowAngle + (config.MaxThrowAngle - config.MinThrowAngle) * strength) * Mathf.PI / 180f;
-            // Range of a throw from the ground: distance = v^2 sin(2a) / g.
-            var sin2 = Mathf.Sin(2f * angle);
-            var speed = sin2 > 0f ? (float) System.Math.Sqrt(distance * config.Gravity / sin2) : 0f;
+            var distance = GrenadeUtils.GetThrowDistance(config.MinThrowDistance, config.MaxThrowDistance, strength);
+            var velocity = GrenadeUtils.GetGrenadeInitialVelocity(config.MinThrowDistance, config.MaxThrowDistance,
+                distance, config.MinThrowAngle, config.MaxThrowAngle, config.Gravity, config.StartingHeight);
             var direction = throwing.ThrowAngle.GetDirection();
             var forward = owner.Transform.Angle.GetDirection();
             var side = owner.Transform.Angle.GetRhtDirection();
@@ -70,7 +69,7 @@ namespace Aftermath.Common.WorldState.Grenades
             var grenade = gs.WorldState.CreateEntity();
             grenade.AddGrenade(owner);
             grenade.AddTransform(owner.Transform.Position + forward * config.StartingLocalY + side * config.StartingLocalX, throwing.ThrowAngle);
-            grenade.AddGrenadeMovement(config.StartingHeight, direction * (speed * Mathf.Cos(angle)), speed * Mathf.Sin(angle));
+            grenade.AddGrenadeMovement(config.StartingHeight, direction * velocity.x, velocity.y);
             var grenadeStats = grenade.AddGrenadeStats();
             grenadeStats.GrenadeBarrierDamageReduction = stats.GrenadeBarrierDamageReduction;
             grenadeStats.GrenadeBarrierLifetime = stats.GrenadeBarrierLifetime;
