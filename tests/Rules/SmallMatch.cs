@@ -130,6 +130,17 @@ namespace Tests.Rules
             rifle.AddItemType("rifle", "primary_weapon");
             var wm = rifle.AddWeaponModifier();
             wm.Stage = StatModifier.Stage.EquipmentType;
+            ArmRifle(wm);
+
+            AddClient(rb, Human, teamA, false, rifle);
+            AddClient(rb, Enemy, teamB, false, rifle);
+            AddClient(rb, Bot, teamB, true, rifle);
+            tune?.Invoke(rb);
+        }
+
+        /// <summary>The rifle's stats: 40 a shot, 5 shots a second, 20 m.</summary>
+        public static void ArmRifle(WeaponModifier wm)
+        {
             Set(wm, "ShotDamage", 40);
             Set(wm, "ShotDistance", 20);
             Set(wm, "ShotDelay", 0.2f);
@@ -142,11 +153,6 @@ namespace Tests.Rules
             Set(wm, "ShowWeaponDuration", 0.1f);
             Set(wm, "HideWeaponDuration", 0.1f);
             Set(wm, "BurstSize", 1);
-
-            AddClient(rb, Human, teamA, false, rifle);
-            AddClient(rb, Enemy, teamB, false, rifle);
-            AddClient(rb, Bot, teamB, true, rifle);
-            tune?.Invoke(rb);
         }
 
         private static void AddClient(TableSet rb, uint id, Entity team, bool bot, Entity weaponType)
