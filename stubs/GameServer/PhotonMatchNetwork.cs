@@ -1,6 +1,6 @@
 // Stand-in game server (no registry serves one): carries the match server's traffic (IMatchNetwork)
 // over the Photon stand-in's UDP server. A client becomes a match connection once its first packet
-// names its account; the server answers that packet with Meta.
+// (Meta) names its account; the match server's welcome answers it.
 using System.Collections.Generic;
 using Aftermath.Common.Match;
 using Aftermath.Common.Net;
@@ -19,7 +19,6 @@ namespace GameServer
         private readonly Queue<int> _lostConnections = new Queue<int>();
         private readonly Queue<KeyValuePair<int, byte[]>> _incoming = new Queue<KeyValuePair<int, byte[]>>();
         private readonly byte[] _sendBuffer = new byte[16 * 1024];
-        private readonly byte[] _metaPacket;
         private readonly BitUnpacker _unpacker = new BitUnpacker();
         private int _nextAddr = 1;
 
@@ -27,13 +26,6 @@ namespace GameServer
         {
             server.OperationReceived += OnOperation;
             server.PeerDisconnected += OnPeerDisconnected;
-
-            var packer = new BitPacker();
-            var buffer = new byte[8];
-            packer.Reset(buffer, 0, buffer.Length);
-            packer.PackByte((byte) ServerPacketContent.Meta, 8);
-            _metaPacket = new byte[packer.ByteCount];
-            System.Buffer.BlockCopy(buffer, 0, _metaPacket, 0, _metaPacket.Length);
         }
 
         public int ConnectionCount => _peerByAddr.Count;
@@ -44,26 +36,20 @@ namespace GameServer
                 return;
 
             var content = (ClientPacketContent) payload[0];
-            if ((content & ClientPacketContent.Auth) != 0)
+            if ((content & ClientPacketContent.Auth) != 0 && !_addrByPeer.ContainsKey(peer))
             {
-                if (!_addrByPeer.ContainsKey(peer))
+                _unpacker.Reset(payload, 0, payload.Length);
+                _unpacker.UnpackByte(8);
+                var accountId = _unpacker.UnpackString();
+                var addr = _nextAddr++;
+                _addrByPeer.Add(peer, addr);
+                _peerByAddr.Add(addr, peer);
+                _newConnections.Enqueue(new ClientConnectionInfo
                 {
-                    _unpacker.Reset(payload, 0, payload.Length);
-                    _unpacker.UnpackByte(8);
-                    var accountId = _unpacker.UnpackString();
-                    var addr = _nextAddr++;
-                    _addrByPeer.Add(peer, addr);
-                    _peerByAddr.Add(addr, peer);
-                    _newConnections.Enqueue(new ClientConnectionInfo
-                    {
-                        Addr = addr,
-                        AccountId = accountId,
-                        Ip = peer.EndPoint.Address
-                    });
-                }
-
-                // The client repeats its account packet until Meta and the rules arrive.
-                peer.SendEvent(GameplayCode, _metaPacket);
+                    Addr = addr,
+                    AccountId = accountId,
+                    Ip = peer.EndPoint.Address
+                });
                 return;
             }
 

@@ -4,7 +4,7 @@ using Aftermath.Common;
 using Aftermath.Common.Net;
 using Aftermath.Common.Packer;
 using Aftermath.Common.WorldState;
-using Aftermath.Common.WorldState.TableSet;
+using static Aftermath.Common.WorldState.TableSet;
 using System;
 using Zenject;
 using UnityEngine;
@@ -109,7 +109,7 @@ namespace Aftermath.Client.GamePlay.Providers
                     // are dropped silently.
                     if (time % 2u != 0)
                     {
-                        Debug.LogWarning("no base state for " + (time - diffSize));
+                        UnityEngine.Debug.LogWarning("no base state for " + (time - diffSize));
                         ConfirmedState = 0;
                     }
 
