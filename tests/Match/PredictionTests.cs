@@ -1,0 +1,123 @@
+using System.Collections.Generic;
+using Aftermath.Client.GamePlay.Core;
+using Aftermath.Client.GamePlay.ECS;
+using Aftermath.Client.GamePlay.Factories;
+using Aftermath.Client.GamePlay.Inputs;
+using Aftermath.Client.GamePlay.Predictions;
+using Aftermath.Client.GamePlay.Providers;
+using Aftermath.Client.GamePlay.Reconciliation;
+using Aftermath.Client.GamePlay.Views;
+using Aftermath.Client.Models;
+using Aftermath.Common;
+using Aftermath.Common.ECS;
+using Aftermath.Common.Input;
+using Aftermath.Common.Logging;
+using Aftermath.Common.Match;
+using Aftermath.Common.RuleBook;
+using Aftermath.Common.WorldState;
+using Xunit;
+using RuleBookTableSet = Aftermath.Common.RuleBook.TableSet;
+
+namespace Tests.Match
+{
+    /// <summary>
+    /// Client prediction of the local player: the stick input sampled for a tick drives the avatar in
+    /// the predicted state, and a server state that disagrees with the history is replayed up to the
+    /// current tick.
+    /// </summary>
+    public class PredictionTests
+    {
+        private const uint AvatarId = 5;
+        private const uint WeaponId = 6;
+        private const float RunSpeed = 6f;
+
+        private readonly GameState.GameStatePools _pools = new GameState.GameStatePools();
+        private readonly GameStateHistory _history;
+        private readonly GameStateFactory _factory;
+        private readonly IInputSampler _sampler;
+        private readonly IGameStateReconciliation _reconciliation;
+
+        public PredictionTests()
+        {
+            _history = new GameStateHistory(_pools, 64);
+            _factory = new GameStateFactory(NullLog.Instance, _pools);
+            var avatar = new PlayerAvatarService();
+            avatar.Set(AvatarId);
+            var camera = new UnityEngine.GameObject("camera").AddComponent<CameraController>();
+            // Stick fully to the right: run along +x.
+            var inputData = new InputData {MoveDirection = new UnityEngine.Vector2(1f, 0f)};
+            _sampler = new InputSampler(inputData, camera, 64);
+            var ecs = new EcsExecutor(new List<ExecutableSystem> {new ControlSystem()});
+            var prediction = new GameStatePrediction(_history, _sampler, ecs, avatar);
+            _reconciliation = new GameStateReconciliation(_history, prediction, new GameStateComparer(),
+                new GameStateCopier(), _factory);
+        }
+
+        private GameState State(int time, float x)
+        {
+            var gs = _factory.Create();
+            gs.RuleBook = new RuleBookTableSet(_pools.RuleBook);
+            gs.Time = time;
+            var avatar = gs.WorldState.CreateEntity(AvatarId);
+            var weapon = gs.WorldState.CreateEntity(WeaponId);
+            avatar.AddAvatar();
+            var transform = avatar.AddTransform();
+            transform.Position = new Volatile.Vector2(x, 0f);
+            avatar.AddMovement();
+            var stats = avatar.AddCharacterStats();
+            stats.RunSpeed = RunSpeed;
+            stats.WalkSpeed = RunSpeed / 2;
+            avatar.AddCharacterRotation();
+            var weaponComponent = weapon.AddWeapon();
+            weaponComponent.Owner = avatar;
+            weaponComponent.Slot = WeaponSlot.Default;
+            avatar.AddCurrentWeapon().Weapon = weapon;
+            gs.Input.CreateEntity(AvatarId).AddInput();
+            return gs;
+        }
+
+        [Fact]
+        public void MispredictedServerStateIsReplayedWithTheSampledInput()
+        {
+            _history.Put(State(10, 3f));
+            for (var tick = 10; tick < 13; tick++)
+            {
+                _sampler.MarkSample(tick - 6, tick);
+            }
+
+            var result = _reconciliation.Reconcile(13, new ServerGameStateData {GameState = State(10, 0f)},
+                State(13, 3f), AvatarId, out var wrongPrediction);
+
+            Assert.True(wrongPrediction);
+            Assert.Equal(13, result.Time);
+            // The stick ran the avatar in every replayed tick.
+            Assert.Equal(RunSpeed, result.WorldState.Movement[AvatarId].Velocity.x, 3);
+            Assert.Equal(0f, result.WorldState.Movement[AvatarId].Velocity.y, 3);
+            // The server's word replaced the history at its tick.
+            Assert.Equal(0f, _history.Get(10).WorldState.Transform[AvatarId].Position.x, 3);
+        }
+
+        [Fact]
+        public void AgreeingServerStateKeepsTheLocalPrediction()
+        {
+            _history.Put(State(10, 0f));
+            _reconciliation.Reconcile(13, new ServerGameStateData {GameState = State(10, 0f)},
+                State(13, 3f), AvatarId, out var wrongPrediction);
+
+            Assert.False(wrongPrediction);
+        }
+
+        [Fact]
+        public void InputSampledForAnotherTickIsNotApplied()
+        {
+            // Tick 74 shares tick 10's slot of the input ring; its sample must not be replayed at 10.
+            _sampler.MarkSample(68, 74);
+            _history.Put(State(10, 3f));
+
+            var result = _reconciliation.Reconcile(13, new ServerGameStateData {GameState = State(10, 0f)},
+                State(13, 3f), AvatarId, out _);
+
+            Assert.Equal(0f, result.WorldState.Movement[AvatarId].Velocity.x, 3);
+        }
+    }
+}
