@@ -1,9 +1,10 @@
 // Stand-in for the game engine's UnityEngine.Resources (no registry serves the engine): loads the game's data from
 // the Resources folder (Application.ResourcesRoot, by default "Resources" beside the running program):
 //   <path>.prefab.json  a prefab: {"name", "active", "layer", "tag", "rect", "position", "rotation" (euler), "scale",
-//                       "components": [{"type": "Full.Type.Name", "enabled": true, <serialized fields>...}],
+//                       "components": [{"$type": "Full.Type.Name", "$enabled": true, <serialized fields>...}],
 //                       "children": [<same form>...]}
-//   <path>.json         a ScriptableObject of the asked type (or the one named by "$type"), its serialized fields
+//   <path>.json         a ScriptableObject (or other asset, e.g. a RuntimeAnimatorController) of the asked type
+//                       (or the one named by "$type"), its serialized fields
 //   <path>.txt/.bytes   a TextAsset
 // A missing sprite, texture, material, shader, mesh, clip or font is a blank placeholder named after the path.
 using System;
@@ -46,44 +47,6 @@ namespace UnityEngine
             return found;
         }
 
-        public static ResourceRequest LoadAsync(string path) { return LoadAsync(path, typeof(Object)); }
-
-        public static ResourceRequest LoadAsync<T>(string path) where T : Object { return LoadAsync(path, typeof(T)); }
-
-        public static ResourceRequest LoadAsync(string path, Type type)
-        {
-            var request = new ResourceRequest(Load(path, type));
-            EngineLoop.Track(request, () => true);
-            return request;
-        }
-
-        public static T[] LoadAll<T>(string path) where T : Object { return LoadAll(path, typeof(T)).Cast<T>().ToArray(); }
-
-        public static Object[] LoadAll(string path, Type type)
-        {
-            var dir = Path.Combine(Application.ResourcesRoot, path);
-            if (!Directory.Exists(dir)) return new Object[0];
-            return Directory.GetFiles(dir)
-                .Select(f => Path.GetFileName(f))
-                .Select(f => f.EndsWith(".prefab.json") ? f.Substring(0, f.Length - 12) : Path.GetFileNameWithoutExtension(f))
-                .Distinct()
-                .Select(n => Load(path.TrimEnd('/') + "/" + n, type))
-                .Where(o => o != null)
-                .ToArray();
-        }
-
-        public static void UnloadAsset(Object assetToUnload)
-        {
-            foreach (var k in Loaded.Where(p => ReferenceEquals(p.Value, assetToUnload)).Select(p => p.Key).ToArray()) Loaded.Remove(k);
-        }
-
-        public static AsyncOperation UnloadUnusedAssets()
-        {
-            var op = new AsyncOperation();
-            EngineLoop.Track(op, () => true);
-            return op;
-        }
-
         private static string File(string path, string ext)
         {
             var full = Path.Combine(Application.ResourcesRoot, path + ext);
@@ -105,21 +68,21 @@ namespace UnityEngine
                     if ((file = File(path, ext)) != null && (type == typeof(TextAsset) || ext != ".json"))
                         return new TextAsset(System.IO.File.ReadAllBytes(file)) { name = Path.GetFileName(path) };
             }
-            if ((file = File(path, ".json")) != null && (typeof(ScriptableObject).IsAssignableFrom(type) || type == typeof(Object)))
+            if ((file = File(path, ".json")) != null && !typeof(Component).IsAssignableFrom(type) && type != typeof(GameObject) && type != typeof(TextAsset))
             {
                 using (var doc = JsonDocument.Parse(System.IO.File.ReadAllText(file), new JsonDocumentOptions { CommentHandling = JsonCommentHandling.Skip, AllowTrailingCommas = true }))
                 {
                     var actual = type;
                     JsonElement named;
                     if (doc.RootElement.TryGetProperty("$type", out named)) actual = TypeByName(named.GetString()) ?? type;
-                    if (actual.IsAbstract || !typeof(ScriptableObject).IsAssignableFrom(actual)) return null;
-                    var so = (ScriptableObject)SerializedData.New(actual);
-                    so.name = Path.GetFileName(path);
-                    so.ResourcePath = path;
-                    Loaded[path + "|" + type.FullName] = so;
-                    SerializedData.Fill(so, doc.RootElement, new SerializedData.Context());
-                    so.Enable();
-                    return so;
+                    if (actual.IsAbstract || !typeof(Object).IsAssignableFrom(actual) || actual == typeof(Object)) return null;
+                    var asset = (Object)SerializedData.New(actual);
+                    asset.name = Path.GetFileName(path);
+                    asset.ResourcePath = path;
+                    Loaded[path + "|" + type.FullName] = asset;
+                    SerializedData.Fill(asset, doc.RootElement, new SerializedData.Context());
+                    if (asset is ScriptableObject so) so.Enable();
+                    return asset;
                 }
             }
             foreach (var p in Placeholders)

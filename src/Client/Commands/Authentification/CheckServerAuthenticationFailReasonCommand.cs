@@ -1,6 +1,6 @@
 using Aftermath.Client.Signals.ApplicationSignals;
 using Aftermath.IoC.Commands;
-using ResponseEnvelope.Types;
+using static ResponseEnvelope.Types;
 
 namespace Aftermath.Client.Commands.Authentification
 {
