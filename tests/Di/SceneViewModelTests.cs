@@ -63,7 +63,7 @@ namespace Tests.Di
             Directory.CreateDirectory(root);
             File.WriteAllText(Path.Combine(root, "ProbeWindow.prefab.json"),
                 "{\"name\": \"ProbeWindow\", \"active\": false, \"components\": [" +
-                "{\"type\": \"" + typeof(View).FullName + "\"}, {\"type\": \"" + typeof(ProbeBinding).FullName + "\"}]}");
+                "{\"$type\": \"" + typeof(View).FullName + "\"}, {\"$type\": \"" + typeof(ProbeBinding).FullName + "\"}]}");
             Application.SetDataPaths(Path.Combine(root, "data"), null, root);
             EngineLoop.Reset();
             SceneManager.Clear();
