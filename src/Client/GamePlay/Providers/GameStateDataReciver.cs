@@ -109,7 +109,7 @@ namespace Aftermath.Client.GamePlay.Providers
                     // are dropped silently.
                     if (time % 2u != 0)
                     {
-                        Debug.LogWarning("no base state for " + (time - diffSize));
+                        UnityEngine.Debug.LogWarning("no base state for " + (time - diffSize));
                         ConfirmedState = 0;
                     }
 
