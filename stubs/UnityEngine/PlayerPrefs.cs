@@ -79,6 +79,14 @@ namespace UnityEngine
 
         public static bool HasKey(string key) { lock (Sync) return Values.ContainsKey(key); }
 
+        public static void DeleteKey(string key)
+        {
+            lock (Sync)
+            {
+                if (Values.Remove(key)) Save();
+            }
+        }
+
         public static void DeleteAll()
         {
             lock (Sync)
