@@ -28,5 +28,23 @@ namespace Tests.Rules
             Assert.True(human.Health.Hp < 100);
             Assert.Equal(100, m[SmallMatch.Enemy].Health.Hp);
         }
+
+        [Fact]
+        public void BotsOnBothSidesFightOnThroughDeathsAndRespawnsAndTheScoresAgree()
+        {
+            var m = new SmallMatch(botsEnabled: true, tune: rb =>
+            {
+                rb.Client[SmallMatch.Human].IsBot = true;
+                rb.Client[SmallMatch.Enemy].IsBot = true;
+            });
+            m.Tick(900);
+
+            var a = m[SmallMatch.Human].Score;
+            var b1 = m[SmallMatch.Enemy].Score;
+            var b2 = m[SmallMatch.Bot].Score;
+            Assert.True(a.Kills > 0 && b1.Kills + b2.Kills > 0);
+            Assert.Equal(a.Kills, b1.Deaths + b2.Deaths);
+            Assert.Equal(a.Deaths, b1.Kills + b2.Kills);
+        }
     }
 }

@@ -53,6 +53,7 @@ namespace Aftermath.Common.WorldState
                 e.DelCurrentTarget();
                 e.DelShootRequest();
                 e.DelAimable();
+                e.DelAiBattleData();
                 e.DelTransform();
                 e.AddDeleteActiveModifiers();
                 e.AddRequestAvatarSpawn(gs.Time, gs.Time + reviveTicks);
