@@ -5,7 +5,8 @@ namespace Aftermath.Common.WorldState
 {
     /// <summary>
     /// A beacon held alone by living invaders of one team for CaptureTime seconds goes to that
-    /// team; a contested or empty beacon keeps its progress.
+    /// team; a contested or empty beacon keeps its progress. The map's beacons are put in the
+    /// world here, unheld, before the first capture check.
     /// </summary>
     public sealed class BeaconSystem : ExecutableSystem
     {
@@ -13,6 +14,15 @@ namespace Aftermath.Common.WorldState
 
         public override void Execute(GameState gs)
         {
+            // Each beacon of the map stands in the world under its rule-book id, held by no team.
+            foreach (var id in gs.RuleBook.BeaconStats.ComponentIds)
+            {
+                if (gs.WorldState.Beacon[id] == null)
+                {
+                    gs.WorldState.CreateEntity(id).AddBeacon(id, NoTeam);
+                }
+            }
+
             foreach (var beacon in gs.WorldState.Beacon.ComponentValues)
             {
                 var stats = gs.RuleBook.BeaconStats[beacon.StatsId];
