@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Aftermath.Common;
 using Aftermath.Common.ECS;
-using Aftermath.Common.ECS.Systems;
 using Zenject;
 
 namespace Aftermath.Client.GamePlay.ECS
