@@ -47,5 +47,37 @@ namespace Tests.Rules
             Assert.Equal(100, human.Health.Hp);
             Assert.True(human.GrenadeCooldown.EndTime > 0);
         }
+
+        [Fact]
+        public void AHealingGrenadeLeavesAPoolThatHealsTheThrowerEachSecondButNotTheEnemyThenGoes()
+        {
+            var m = new SmallMatch(tune: rb =>
+            {
+                var cm = rb.CharacterModifier[30];
+                SmallMatch.Set(cm, "GrenadeExplosingDamageMode", 0);
+                SmallMatch.Set(cm, "GrenadeHealMode", 1);
+                SmallMatch.Set(cm, "GrenadeHealLifetime", 2);
+                SmallMatch.Set(cm, "GrenadeHealStrength", 20);
+            });
+            Assert.True(m.TickUntil(() => m[SmallMatch.Human].CurrentWeapon?.Weapon?.WeaponReady != null, 60));
+            var human = m[SmallMatch.Human];
+            var enemy = m[SmallMatch.Enemy];
+            human.Health.Hp = 40;
+            enemy.Health.Hp = 40;
+            enemy.Transform.Position = new Vector2(-5f, 1.5f);
+            var input = m.Input(SmallMatch.Human);
+            input.AimMagnitude = AimMagnitude.On;
+            input.AimAngle = 0f;
+            input.AimMagnitudeCompressed = 0.15f;
+            input.Buttons = Buttons.Grenade;
+            Assert.True(m.TickUntil(() => human.GrenadeInHand != null, 30));
+            input.Buttons = Buttons.ThrowingGrenade;
+            Assert.True(m.TickUntil(() => m.Gs.WorldState.HealingPool.Count > 0, 120));
+            input.Buttons = 0;
+
+            Assert.True(m.TickUntil(() => m.Gs.WorldState.HealingPool.Count == 0, 70));
+            Assert.Equal(80, human.Health.Hp);
+            Assert.Equal(40, enemy.Health.Hp);
+        }
     }
 }
