@@ -6,6 +6,7 @@ namespace Aftermath.Common.WorldState
     /// <summary>
     /// A ghost hides while it can: shooting or being hit shows it for ExitFromInvisibilityTime
     /// and locks the ability for InvisibilityCooldownTime; when the lock is gone it hides again.
+    /// While spawn protection lasts it stays as it is: the end of the protection makes it aimable.
     /// </summary>
     public sealed class GhostSystem : ExecutableSystem
     {
@@ -38,7 +39,7 @@ namespace Aftermath.Common.WorldState
                     kvp.Value.InvisibilityEndTime = 0;
                 }
 
-                if (e.Invisible == null && e.GhostAbilityLock == null && !revealed)
+                if (e.Invisible == null && e.GhostAbilityLock == null && !revealed && e.Invincibility == null)
                 {
                     e.AddInvisible();
                     e.DelAimable();
