@@ -157,7 +157,7 @@ namespace Aftermath.Common.Match
 
         private void InitClients()
         {
-            foreach (KeyValuePair<uint, Client> kvp in GameState.RuleBook.Client)
+            foreach (KeyValuePair<uint, RuleBook.Client> kvp in GameState.RuleBook.Client)
             {
                 // Avatar entities reuse the client id as entity id, which is what lets
                 // ApplyInputToGameState look up input and clients by the avatar key.

@@ -11,6 +11,7 @@ using Aftermath.Common.Match;
 using Aftermath.Common.RuleBook;
 using Aftermath.Common.Utils;
 using Aftermath.Common.Input;
+using TableSet = Aftermath.Common.RuleBook.TableSet;
 
 using Zenject;
 

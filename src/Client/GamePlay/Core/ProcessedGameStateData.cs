@@ -80,8 +80,8 @@ namespace Aftermath.Client.GamePlay.Core
                 packer.PackSInt32(ProcessedState.Time);
                 // The world and input tables are packed without a string map, so strings inside
                 // them are not mapped through the shared one.
-                processedStatePacker.NaiveFullPack(ProcessedState.WorldState, packer: packer, stringIntMap: null);
-                inputPacker.NaiveFullPack(ProcessedState.Input, packer: packer, stringIntMap: null);
+                processedStatePacker.NaiveFullPack(ProcessedState.WorldState, p: packer, stringIntMap: null);
+                inputPacker.NaiveFullPack(ProcessedState.Input, p: packer, stringIntMap: null);
             }
         }
 
