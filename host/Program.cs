@@ -8,7 +8,7 @@
 //   dotnet run --project host -- [--meta ws://127.0.0.1:PORT/api/v1] [--local | --online] [--frames N]
 //                                [--input FILE] [--until WINDOW] [--data DIR]
 //
-// Input file, one tap a line ('#' starts a comment):
+// Input file, one tap a line ('#' starts a comment), played in order, each at FRAME or later once its window is open:
 //   FRAME Window.Method            calls the [Binding] method of the open window's view model (a button)
 //   FRAME Window.Property=value    sets a [Binding] property of the open window's view model (a text field)
 //   FRAME signal SignalType        dispatches the signal of that type (no argument) from the scene's container
@@ -84,7 +84,8 @@ namespace Host
 
             var metaConfig = Resources.Load<MetaConnectionConfig>("Configs/MetaConnectionConfig");
             if (options.Meta != null) metaConfig._endpoint = options.Meta;
-            var localConfig = Resources.Load("LocalSimulationConfig", FindType(LocalSimulationConfigType) ?? typeof(ScriptableObject));
+            var localType = FindType(LocalSimulationConfigType);
+            var localConfig = localType != null ? Resources.Load("LocalSimulationConfig", localType) : null;
             var enabled = localConfig != null ? localConfig.GetType().GetField("Enabled") : null;
             if (options.Local.HasValue && enabled != null) enabled.SetValue(localConfig, options.Local.Value);
             bool local = enabled != null && (bool)enabled.GetValue(localConfig);
@@ -109,7 +110,7 @@ namespace Host
             EngineLoop.Paced = true;
             while (screen.Frames < options.Frames && !EngineLoop.QuitRequested)
             {
-                foreach (var tap in taps.Where(t => t.Key == screen.Frames)) Tap(tap.Value, output);
+                if (taps.Count > 0 && taps[0].Key <= screen.Frames && Tap(taps[0].Value, screen.Frames, output)) taps.RemoveAt(0);
                 EngineLoop.Frame();
                 screen.Frames++;
                 Report(screen, shown, output);
@@ -158,32 +159,31 @@ namespace Host
             return view.gameObject.name.Replace("(Clone)", "");
         }
 
-        private static void Tap(string tap, TextWriter output)
+        /// <summary>Plays a tap once its window is open (false: not yet), as a player taps what the screen shows.</summary>
+        private static bool Tap(string tap, int frame, TextWriter output)
         {
-            output.WriteLine("frame " + Time.frameCount + ": tap " + tap);
             if (tap.StartsWith("signal "))
             {
+                output.WriteLine("frame " + frame + ": tap " + tap);
                 var type = AppDomain.CurrentDomain.GetAssemblies().SelectMany(a => a.GetTypes()).First(t => t.Name == tap.Substring(7).Trim());
                 var context = Object.FindObjectsOfType<SceneContext>().Select(c => c.Container).FirstOrDefault() ?? ProjectContext.Instance.Container;
                 var signal = context.Resolve(type);
                 var dispatch = type.GetMethod("Dispatch", Type.EmptyTypes) ?? type.GetMethod("Fire", Type.EmptyTypes);
                 dispatch.Invoke(signal, null);
-                return;
+                return true;
             }
             int dot = tap.IndexOf('.');
             var window = Object.FindObjectsOfType<View>().FirstOrDefault(v => WindowName(v) == tap.Substring(0, dot));
             var viewModel = window != null ? ViewModelOf(window) : null;
-            if (viewModel == null)
-            {
-                output.WriteLine("  no open window " + tap.Substring(0, dot));
-                return;
-            }
+            if (viewModel == null) return false;
+            output.WriteLine("frame " + frame + ": tap " + tap);
             var member = tap.Substring(dot + 1);
             int eq = member.IndexOf('=');
             if (eq >= 0)
                 viewModel.GetType().GetProperty(member.Substring(0, eq)).SetValue(viewModel, member.Substring(eq + 1));
             else
                 viewModel.GetType().GetMethod(member, Type.EmptyTypes).Invoke(viewModel, null);
+            return true;
         }
 
         private static object ViewModelOf(View view)
