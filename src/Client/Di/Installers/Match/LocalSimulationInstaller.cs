@@ -89,7 +89,7 @@ namespace Aftermath.Client.Di.Installers.Match
           using (var gZipStream = new GZipStream(memoryStream, CompressionMode.Decompress))
           {
             gameServerConfig = GameServerConfig.Parser.ParseFrom(gZipStream);
-            Debug.Log($"Using server config version {gameServerConfig.BuildVersion}");
+            UnityEngine.Debug.Log($"Using server config version {gameServerConfig.BuildVersion}");
           }
         }
 
