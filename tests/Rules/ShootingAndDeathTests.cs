@@ -47,5 +47,47 @@ namespace Tests.Rules
             Assert.True(m.TickUntil(() => enemy.CurrentWeapon?.Weapon?.WeaponReady != null, 30));
             Assert.Equal(1u, enemy.Score.Deaths);
         }
+
+        [Fact]
+        public void WhoHurtTheVictimBeforeAnotherKilledItGetsOneAssist()
+        {
+            // The bot's seat is a second human of the first team, standing beside the first.
+            var m = new SmallMatch(tune: rb =>
+            {
+                rb.Client[SmallMatch.Bot].Team = rb[10];
+                rb.Client[SmallMatch.Bot].IsBot = false;
+            });
+            Assert.True(m.TickUntil(() => m[SmallMatch.Bot].CurrentWeapon?.Weapon?.WeaponReady != null
+                                          && m[SmallMatch.Human].CurrentWeapon?.Weapon?.WeaponReady != null, 60));
+            m[SmallMatch.Bot].Transform.Position = new Vector2(-6f, 1.2f);
+            var enemy = m[SmallMatch.Enemy];
+            enemy.Transform.Position = new Vector2(-3f, 0.6f);
+
+            Shoot(m, SmallMatch.Bot, 2);
+            Assert.Equal(20, enemy.Health.Hp);
+            Shoot(m, SmallMatch.Human, 1);
+            Assert.Null(enemy.Health);
+            m.Tick();
+
+            Assert.Equal(1u, m[SmallMatch.Human].Score.Kills);
+            Assert.Equal(0u, m[SmallMatch.Human].Score.Assists);
+            Assert.Equal(0u, m[SmallMatch.Bot].Score.Kills);
+            Assert.Equal(1u, m[SmallMatch.Bot].Score.Assists);
+        }
+
+        private static void Shoot(SmallMatch m, uint shooter, int shots)
+        {
+            var enemy = m[SmallMatch.Enemy];
+            var input = m.Input(shooter);
+            var aim = m[shooter].Transform.Position;
+            input.AimMagnitude = AimMagnitude.On;
+            input.AimAngle = (float) System.Math.Atan2(enemy.Transform.Position.y - aim.y, enemy.Transform.Position.x - aim.x);
+            input.ShotTargetId = SmallMatch.Enemy;
+            input.Buttons = Buttons.Shoot;
+            int hp = enemy.Health.Hp;
+            Assert.True(m.TickUntil(() => enemy.Health == null || enemy.Health.Hp <= hp - 40 * shots, 30));
+            input.Buttons = 0;
+            input.AimMagnitude = AimMagnitude.Off;
+        }
     }
 }

@@ -31,7 +31,7 @@ namespace Tests.Rules
             for (var i = 0; i < n; i++)
             {
                 // A client's sample names the world tick it saw last.
-                foreach (var id in new[] { Human, Enemy })
+                foreach (var id in new[] { Human, Enemy, Bot })
                     Gs.Input.Input[id].WorldTime = (uint) Gs.Time;
                 Logic.AdvanceOneTick();
                 Logic.SaveToHistory();

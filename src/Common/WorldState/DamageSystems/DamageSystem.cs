@@ -66,10 +66,27 @@ namespace Aftermath.Common.WorldState.DamageSystems
                     gs.WorldState.CreateEntity().AddDamageMarker(gs.Time, source, victim);
                     if (source.Avatar != null)
                     {
-                        gs.WorldState.CreateEntity().AddAssistTracking(source, victim, gs.Time);
+                        Track(gs, source, victim);
                     }
                 }
             }
+        }
+
+        /// <summary>
+        /// One tracking a source and victim pair: a later hit only moves its time on.
+        /// </summary>
+        private static void Track(GameState gs, Entity source, Entity victim)
+        {
+            foreach (var tracking in gs.WorldState.AssistTracking.ComponentValues)
+            {
+                if (tracking.Source.Id == source.Id && tracking.Target.Id == victim.Id)
+                {
+                    tracking.Time = gs.Time;
+                    return;
+                }
+            }
+
+            gs.WorldState.CreateEntity().AddAssistTracking(source, victim, gs.Time);
         }
 
         private static void ReduceByBarriers(GameState gs, Damage damage)
