@@ -6,7 +6,7 @@ namespace Tests.Rules
 {
     public class MapObjectTests
     {
-        private const uint Barrel = 60, Beacon = 62;
+        private const uint Barrel = 60, PowerUp = 61, Beacon = 62;
 
         [Fact]
         public void AShotBarrelExplodesDamagingWhoStandsNearAndComesBackAfterItsRespawnTime()
@@ -57,6 +57,36 @@ namespace Tests.Rules
             m[SmallMatch.Enemy].Transform.Position = new Vector2(6f, 5f);
             Assert.True(m.TickUntil(() => beacon.TeamId != 0, 40));
             Assert.Equal(10u, beacon.TeamId);
+        }
+
+        [Fact]
+        public void WhoRunsOverAnAmmoPowerUpGetsItsShareOfReserveAndItComesBackAfterItsRespawnTime()
+        {
+            var m = new SmallMatch(tune: rb =>
+            {
+                SmallMatch.Set(rb.WeaponModifier[40], "InitialAmmoReserve", 10);
+                rb.CreateEntity(PowerUp).AddAmmoPowerUpStats(Aftermath.Common.RuleBook.WeaponSlot.Primary, 0.5f,
+                    new Vector2(-4f, 0f), 0.5f, 0f, 2f);
+            });
+            var human = m[SmallMatch.Human];
+            Assert.True(m.TickUntil(() => human.CurrentWeapon?.Weapon?.WeaponReady != null, 60));
+            var ammo = human.CurrentWeapon.Weapon.WeaponAmmo;
+            Assert.Equal(10, ammo.AmmoInReserve);
+            Assert.NotNull(m.Gs.WorldState.AmmoPowerUp[PowerUp]);
+
+            var input = m.Input(SmallMatch.Human);
+            input.MovementMagnitude = MovementMagnitude.Run;
+            input.MovementAngle = 0f;
+            Assert.True(m.TickUntil(() => m.Gs.WorldState.AmmoPowerUp[PowerUp] == null, 30));
+            int pickTick = m.Gs.Time;
+            input.MovementMagnitude = MovementMagnitude.Stop;
+            m.Tick(2);
+            human.Transform.Position = new Vector2(-6f, 3f);
+            // Half of the 30 reserve at most.
+            Assert.Equal(25, ammo.AmmoInReserve);
+
+            Assert.True(m.TickUntil(() => m.Gs.WorldState.AmmoPowerUp[PowerUp] != null, 70));
+            Assert.InRange(m.Gs.Time - pickTick, 59, 62);
         }
     }
 }
