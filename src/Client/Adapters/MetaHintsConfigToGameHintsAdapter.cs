@@ -8,6 +8,7 @@ using Aftermath.ClientConfigs.Hints;
 using com.solvovel.aftermath.gameconfig.model.client.transport;
 using HintExpression = com.solvovel.aftermath.gameconfig.model.client.transport.HintExpression;
 using Hint = Aftermath.Client.GamePlay.Hints.Hint;
+using HintsConfig = Aftermath.ClientConfigs.Hints.HintsConfig;
 
 namespace Aftermath.Client.Adapters
 {

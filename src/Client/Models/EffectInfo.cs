@@ -1,4 +1,4 @@
-using Aftermath.Client.GamePlay.Presentation;
+using AvatarsPresentation = Aftermath.Client.GamePlay.Presentation.AvatarsPresentation;
 
 namespace Aftermath.Client.Models
 {

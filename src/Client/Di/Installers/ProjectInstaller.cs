@@ -6,7 +6,6 @@ using Aftermath.Client.Di.Installers.Project;
 using Aftermath.Client.GamePlay.Hints;
 using Aftermath.Client.GamePlay.Hints.ConfigParser;
 using Aftermath.Client.GamePlay.Hints.ConfigParser.Converters;
-using Aftermath.Client.GamePlay.Models.Abilities;
 using Aftermath.Client.GamePlay.Presentation;
 using Aftermath.Client.Models.PostCombat;
 using Aftermath.Client.Models.Rewards;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Aftermath.Client.Core.Utilities;
 using Aftermath.Client.Services.Network;
-using Aftermath.Common.Models.Client;
 
 namespace Aftermath.Client.Services.Repositories
 {

@@ -1,7 +1,6 @@
 using System;
 using Aftermath.Client.Core.Utilities;
 using Aftermath.Client.Services.Network;
-using Aftermath.Common.Models.Client;
 using Google.Protobuf;
 
 namespace Aftermath.Client.Services.ServerConfigs

@@ -29,7 +29,7 @@ namespace Aftermath.Client.Presentation.ViewModels.Rewards
             _localizationService = localizationService;
         }
 
-        [UnityWeld.Binding.Binding]
+        [UnityWeld.Binding.BindingAttribute]
         public int Level
         {
             get => _level;
@@ -47,7 +47,7 @@ namespace Aftermath.Client.Presentation.ViewModels.Rewards
             }
         }
 
-        [UnityWeld.Binding.Binding]
+        [UnityWeld.Binding.BindingAttribute]
         public bool LevelUp
         {
             get => _levelUp;
@@ -61,7 +61,7 @@ namespace Aftermath.Client.Presentation.ViewModels.Rewards
             }
         }
 
-        [UnityWeld.Binding.Binding]
+        [UnityWeld.Binding.BindingAttribute]
         public float MainProgress
         {
             get => _mainProgress;
@@ -75,7 +75,7 @@ namespace Aftermath.Client.Presentation.ViewModels.Rewards
             }
         }
 
-        [UnityWeld.Binding.Binding]
+        [UnityWeld.Binding.BindingAttribute]
         public float BackProgress
         {
             get => _backProgress;
@@ -89,10 +89,10 @@ namespace Aftermath.Client.Presentation.ViewModels.Rewards
             }
         }
 
-        [UnityWeld.Binding.Binding]
+        [UnityWeld.Binding.BindingAttribute]
         public bool MaxLevel { get; private set; }
 
-        [UnityWeld.Binding.Binding]
+        [UnityWeld.Binding.BindingAttribute]
         public ProgressionInfo ProgressionInfo { get; private set; }
 
         /// <summary>
@@ -101,7 +101,7 @@ namespace Aftermath.Client.Presentation.ViewModels.Rewards
         /// </summary>
         private Dictionary<int, int> Levels => _levels ?? (_levels = _serverConfigModel.ClientMetaConfig.CharacterLevelConfig.LevelDefinitions.ToDictionary(i => i.Level.Value, i => i.RequiredExperience.Value));
 
-        [UnityWeld.Binding.Binding]
+        [UnityWeld.Binding.BindingAttribute]
         public ILocalizationService LocalizationService => _localizationService;
 
         /// <summary>
