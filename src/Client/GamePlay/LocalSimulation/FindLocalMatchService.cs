@@ -14,7 +14,7 @@ namespace Aftermath.Client.GamePlay.LocalSimulation
     /// Fakes matchmaking: after a fixed delay it fills the player and match models from the session
     /// and reports success. It never fails.
     /// </summary>
-    public sealed class FindLocalMatchService : IFindMatchService
+    public sealed class FindLocalMatchService : IFindMatchService, IDisposable
     {
         private readonly IAsyncProcessor _asyncProcessor;
         private readonly MatchInfo _matchInfo;

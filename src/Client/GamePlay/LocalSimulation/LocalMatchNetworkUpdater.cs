@@ -16,8 +16,6 @@ using Aftermath.Client.GamePlay.Models;
 using com.solvovel.aftermath.gameconfig.model.game.debug.transport;
 using UnityEngine;
 using Zenject;
-using Item = com.solvovel.aftermath.gameconfig.model.game.apb.equipment.Item;
-using Stat = com.solvovel.aftermath.gameconfig.model.game.apb.equipment.Stat;
 
 namespace Aftermath.Client.GamePlay.LocalSimulation {
     /// <summary>

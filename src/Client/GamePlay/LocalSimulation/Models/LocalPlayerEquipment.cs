@@ -1,5 +1,4 @@
 using System;
-using Item = com.solvovel.aftermath.gameconfig.model.game.apb.equipment.Item;
  
 namespace Aftermath.Client.GamePlay.LocalSimulation.Models {
     /// <summary>

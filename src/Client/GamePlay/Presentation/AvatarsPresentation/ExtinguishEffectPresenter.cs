@@ -2,7 +2,6 @@ using Aftermath.Client.GamePlay.Core;
 using Aftermath.Client.GamePlay.Models;
 using Aftermath.Client.GamePlay.Views;
 using Aftermath.Common.WorldState;
-using Assets.Aftermath.Code.Views.Effects;
 using UnityEngine;
 using Aftermath.Client.Views.Effects;
 

@@ -9,7 +9,6 @@ using Aftermath.Client.Models;
 using System.Collections.Generic;
 using Aftermath.Common;
 using Aftermath.Common.WorldState;
-using ILogger = ZENRIVAN.Logs.ILogger;
 using UnityEngine;
 
 namespace Aftermath.Client.GamePlay.Presentation.AvatarsPresentation

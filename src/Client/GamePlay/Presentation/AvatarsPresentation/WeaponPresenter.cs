@@ -10,7 +10,7 @@ using Aftermath.Client.Models;
 using Aftermath.Common;
 using Aftermath.Common.WorldState;
 using System.Collections.Generic;
-using ILogger = ZENRIVAN.Logs.ILogger;
+using Entity = Aftermath.Common.WorldState.Entity;
 using WeaponLowered = Aftermath.Common.WorldState.WeaponLowered;
 using WeaponLowering = Aftermath.Common.WorldState.WeaponLowering;
 

@@ -1,4 +1,3 @@
-using Aftermath.Client.Utilities.Extensions;
 using UnityEngine;
 
 namespace Aftermath.Client.GamePlay.Views.Grenades

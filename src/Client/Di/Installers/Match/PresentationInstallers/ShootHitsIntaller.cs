@@ -3,7 +3,6 @@ using Aftermath.Client.GamePlay.Presentation;
 using Aftermath.Client.GamePlay.Presentation.AvatarsPresentation;
 using Aftermath.Client.GamePlay.Views.Shots;
 using Aftermath.ClientConfigs;
-using Aftermath.Common.Directional;
 using UnityEngine;
 using Zenject;
 
