@@ -107,14 +107,25 @@ namespace Host
             var shown = new Dictionary<View, string>();
             output.WriteLine("meta " + metaConfig._endpoint + ", " + (local ? "local" : "online") + " matches");
             SceneManager.LoadScene(0);
+            bool paced = EngineLoop.Paced;
+            float step = EngineLoop.FixedStep;
             EngineLoop.Paced = true;
-            while (screen.Frames < options.Frames && !EngineLoop.QuitRequested)
+            EngineLoop.FixedStep = 1f / 60f;
+            try
             {
-                if (taps.Count > 0 && taps[0].Key <= screen.Frames && Tap(taps[0].Value, screen.Frames, output)) taps.RemoveAt(0);
-                EngineLoop.Frame();
-                screen.Frames++;
-                Report(screen, shown, output);
-                if (options.Until != null && screen.Open.Contains(options.Until)) break;
+                while (screen.Frames < options.Frames && !EngineLoop.QuitRequested)
+                {
+                    if (taps.Count > 0 && taps[0].Key <= screen.Frames && Tap(taps[0].Value, screen.Frames, output)) taps.RemoveAt(0);
+                    EngineLoop.Frame();
+                    screen.Frames++;
+                    Report(screen, shown, output);
+                    if (options.Until != null && screen.Open.Contains(options.Until)) break;
+                }
+            }
+            finally
+            {
+                EngineLoop.Paced = paced;
+                EngineLoop.FixedStep = step;
             }
             return screen;
         }
