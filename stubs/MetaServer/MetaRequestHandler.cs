@@ -246,7 +246,7 @@ namespace MetaServer
             }
             var character = new MetaState.CharacterState
             {
-                Id = state.NewId("character"),
+                Id = state.NewNumber(),
                 ClassId = classId,
                 DailyReset = DateTime.UtcNow.Date.AddDays(1),
             };

@@ -8,7 +8,7 @@ namespace MetaServer
     {
         public sealed class CharacterState
         {
-            public string Id;
+            public int Id;
             public string ClassId;
             public int Level = 1;
             public int Experience;
@@ -33,7 +33,7 @@ namespace MetaServer
             public readonly Dictionary<string, int> Wallet = new Dictionary<string, int>();
             public readonly Dictionary<string, int> LootBoxes = new Dictionary<string, int>();
             public readonly List<CharacterState> Characters = new List<CharacterState>();
-            public string ActiveCharacterId;
+            public int ActiveCharacterId;
             public string TutorialData;
             public int PlayedGames;
             public bool InMatchmaking;
@@ -43,7 +43,7 @@ namespace MetaServer
         {
             public string Id;
             public string AccountId;
-            public string CharacterId;
+            public int CharacterId;
             public string MapId;
             /// <summary>Filled on the first GetGameResult, then answered again as it is.</summary>
             public GetGameResultResponse Result;
@@ -67,8 +67,13 @@ namespace MetaServer
 
         public string NewId(string prefix)
         {
-            _nextId++;
-            return prefix + "-" + _nextId;
+            return prefix + "-" + NewNumber();
+        }
+
+        /// <summary>A numeric id (character ids are numbers in the protocol), from the same counter.</summary>
+        public int NewNumber()
+        {
+            return ++_nextId;
         }
 
         public Account CreateAccount()

@@ -45,11 +45,11 @@ namespace Aftermath.Client.Adapters
                 _storageHintData.Hints.Add( 
                     new Hint
                     (
-                        conditionAppearance: GetConditions(clientHint.Appearance, null),
-                        conditionDisappearance: GetConditions(clientHint.Disappearance, null),
-                        conditionMastered: GetConditions(clientHint.Mastery, null),
-                        place: _hintsConfig.GetHintPlace(clientHint.Id.Value),
-                        configId: clientHint.Id.Value
+                        appearanceConditions: GetConditions(clientHint.Appearance, null),
+                        disappearanceConditions: GetConditions(clientHint.Disappearance, null),
+                        masteryConditions: GetConditions(clientHint.Mastery, null),
+                        hintPlace: _hintsConfig.GetHintPlace(clientHint.Id.Value),
+                        id: clientHint.Id.Value
                     ));
             }
             

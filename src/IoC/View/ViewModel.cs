@@ -12,7 +12,7 @@ namespace Aftermath.IoC.View
         public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged;
 
         [NotifyPropertyChangedInvocator]
-        protected void OnPropertyChanged(string propertyName)
+        protected void OnPropertyChanged([System.Runtime.CompilerServices.CallerMemberName] string propertyName = null)
         {
             // Does nothing when no one has subscribed.
             PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));

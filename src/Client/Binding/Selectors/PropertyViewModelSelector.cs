@@ -28,7 +28,7 @@ namespace Aftermath.Client.Binding.Selectors
             {
                 // The missing property is logged once per item checked, and the item does not
                 // match.
-                Debug.LogErrorFormat("Property not found {0}", parameters.PropertyName);
+                UnityEngine.Debug.LogErrorFormat("Property not found {0}", parameters.PropertyName);
                 return false;
             }
 

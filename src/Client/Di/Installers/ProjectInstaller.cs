@@ -181,7 +181,7 @@ namespace Aftermath.Client.Di.Installers
             {
                 // The Lunar console target is only created in debug builds, and Create may return
                 // null, in which case no target is bound.
-                if (Debug.isDebugBuild)
+                if (UnityEngine.Debug.isDebugBuild)
                 {
                     LunarTargetContainer targetContainer = LunarLogTargetFactory.Create(4096, 512);
                     if (targetContainer != null)

@@ -248,7 +248,7 @@ namespace Aftermath.Client.Views.UI
             var animator = this.CharacterView.CharacterAnimationController;
             switch (animation)
             {
-                case CharacterAnimation.LvlUp:
+                case CharacterAnimation.LevelUp:
                     animator.LevelUp();
                     return; 
             }

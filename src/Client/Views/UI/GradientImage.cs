@@ -55,7 +55,7 @@ namespace Aftermath.Client.Views.UI
             // drawn and a warning is logged.
             if (colorKeys.Length != alphaKeys.Length)
             {
-                Debug.LogWarning("Color keys not equal alpha keys");
+                UnityEngine.Debug.LogWarning("Color keys not equal alpha keys");
                 return;
             }
             var index = 0;

@@ -25,15 +25,15 @@ namespace Aftermath.Client.Di.Installers.Meta
         {
             // Each nested installer runs against the same container, so everything bound here
             // shares one scope with the rest of the meta screens.
-            Install<ConfigsInstaller>(Container);
+            Container.Install<ConfigsInstaller>();
 
-            Install<ModelInstaller>(Container);
+            Container.Install<ModelInstaller>();
 
-            Install<SignalsInstaller>(Container);
+            Container.Install<SignalsInstaller>();
 
-            Install<FactoriesInstaller>(Container);
+            Container.Install<FactoriesInstaller>();
 
-            Install<PresentationInstaller>(Container);
+            Container.Install<PresentationInstaller>();
         }
 
         /// <summary>

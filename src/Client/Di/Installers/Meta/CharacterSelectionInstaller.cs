@@ -19,13 +19,13 @@ namespace Aftermath.Client.Di.Installers.Meta
     {
         public override void InstallBindings()
         {
-            Install<ModelInstaller>(Container);
+            Container.Install<ModelInstaller>();
 
-            Install<SignalsInstaller>(Container);
+            Container.Install<SignalsInstaller>();
             
-            Install<PresentationInstaller>(Container);
+            Container.Install<PresentationInstaller>();
             
-            Install<FactoriesInstaller>(Container);
+            Container.Install<FactoriesInstaller>();
         }
 
         [UsedImplicitly]

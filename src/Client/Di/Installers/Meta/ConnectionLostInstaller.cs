@@ -14,9 +14,9 @@ namespace Aftermath.Client.Di.Installers.Meta
     {
         public override void InstallBindings()
         {
-            Install<SignalsInstaller>(Container);
+            Container.Install<SignalsInstaller>();
 
-            Install<PresentationInstaller>(Container);
+            Container.Install<PresentationInstaller>();
         }
 
         [UsedImplicitly]

@@ -21,17 +21,17 @@ namespace Aftermath.Client.Di.Installers.Meta
     {
         public override void InstallBindings()
         {
-            Install<ConfigsInstaller>(Container);
+            Container.Install<ConfigsInstaller>();
 
-            Install<ModelInstaller>(Container);
+            Container.Install<ModelInstaller>();
 
-            Install<SignalsInstaller>(Container);
+            Container.Install<SignalsInstaller>();
             
-            Install<ServicesInstaller>(Container);
+            Container.Install<ServicesInstaller>();
             
-            Install<FactoriesInstaller>(Container);
+            Container.Install<FactoriesInstaller>();
 
-            Install<PresentationInstaller>(Container);
+            Container.Install<PresentationInstaller>();
         }
 
         [UsedImplicitly]

@@ -37,7 +37,7 @@ namespace Aftermath.Client.Di.Installers.Meta
 			// This binding uses a delegate, so the music state is read from _soundsConfig each
 			// time the signal fires.
 			Container.BindSignalToCommand<Signals.MainWindow.OnOpenedMainWindowSignal, PlayMusicCommand, PlayMusicCommand.MusicParameters>(
-				delegate
+				delegate()
 				{
 					return new PlayMusicCommand.MusicParameters
 					{
@@ -76,7 +76,7 @@ namespace Aftermath.Client.Di.Installers.Meta
 			// Leaving matchmaking returns the lobby music to its main loop, with the same
 			// parameters used when the main window opens.
 			Container.BindSignalToCommand<LeaveMatchMakingSignal, PlayMusicCommand, PlayMusicCommand.MusicParameters>(
-				delegate
+				delegate()
 				{
 					return new PlayMusicCommand.MusicParameters
 					{

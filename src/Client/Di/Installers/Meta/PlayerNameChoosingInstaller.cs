@@ -4,6 +4,7 @@ using Aftermath.Client.Core.Presentation;
 using Aftermath.Client.Models;
 using Aftermath.Client.Presentation.ViewModels.Windows;
 using Aftermath.Client.Signals;
+using ViewUpdateSignals = Aftermath.Client.Signals.ViewUpdateSignals;
 using JetBrains.Annotations;
 using Zenject;
 

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using Aftermath.Client.Core.Utilities;
+using Aftermat.Client.Core.Utilities;
 using Aftermath.Client.Core.Presentation;
 using Aftermath.Client.Models;
 using Aftermath.Client.Models.LevelUp;
