@@ -194,18 +194,19 @@ namespace MetaServer
 
         private SetAccountNameResponse SetAccountName(MetaState.Account account, string name)
         {
+            // The rule names are the ones the client's PlayerNameChoosingWindow reads.
+            var violated = new List<string>();
             if (string.IsNullOrWhiteSpace(name))
             {
-                throw new RequestError("account name is empty");
+                violated.Add("MinLength");
             }
-            var violated = new List<string>();
-            if (name.Length > MaxNameLength)
+            else if (name.Length > MaxNameLength)
             {
-                violated.Add("max_length");
+                violated.Add("MaxLength");
             }
-            if (!name.All(ch => char.IsLetterOrDigit(ch) || ch == '_' || ch == ' '))
+            if (name != null && !name.All(ch => char.IsLetterOrDigit(ch) || ch == '_' || ch == ' '))
             {
-                violated.Add("allowed_characters");
+                violated.Add("OnlyAllowedCharacters");
             }
             if (violated.Count > 0)
             {

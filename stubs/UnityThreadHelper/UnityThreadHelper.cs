@@ -6,9 +6,11 @@ using UnityThreading;
 public static class UnityThreadHelper
 {
     private static Dispatcher _dispatcher;
+    private static DispatcherRunner _runner;
 
     /// <summary>
-    /// Made on first use, with a hidden object that runs the queued actions in its Update.
+    /// Made on first use, with a hidden object that runs the queued actions in its Update (made
+    /// again if the engine's objects were cleared since).
     /// </summary>
     public static Dispatcher Dispatcher
     {
@@ -19,9 +21,13 @@ public static class UnityThreadHelper
                 if (_dispatcher == null)
                 {
                     _dispatcher = new Dispatcher();
+                }
+                if (_runner == null)
+                {
                     var host = new GameObject("[UnityThreadHelper]");
                     Object.DontDestroyOnLoad(host);
-                    host.AddComponent<DispatcherRunner>().Dispatcher = _dispatcher;
+                    _runner = host.AddComponent<DispatcherRunner>();
+                    _runner.Dispatcher = _dispatcher;
                 }
                 return _dispatcher;
             }

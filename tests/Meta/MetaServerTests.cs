@@ -55,7 +55,7 @@ namespace Tests.Meta
         }
 
         [Fact]
-        public void NewInstallCreatesCharacterEquipsAndEmptyNameIsAnError()
+        public void NewInstallCreatesCharacterEquipsAndEmptyNameIsRejected()
         {
             ResponseEnvelope auth = Send(new RequestEnvelope
             {
@@ -87,8 +87,7 @@ namespace Tests.Meta
             Assert.Equal(dropped.Id.Value, equipped.Success.EquipItem.Equipment.Slots.Single(s => s.Id.Value == slot).Equipped.Id.Value);
 
             ResponseEnvelope named = Send(new RequestEnvelope { SetAccountName = new SetAccountNameRequest { Name = "" } });
-            Assert.Null(named.Success);
-            Assert.NotNull(named.Error.ServerError);
+            Assert.Contains("MinLength", named.Success.SetAccountName.Reject.ValidationReason.ViolatedRules);
         }
 
         private Character NewCharacter()
