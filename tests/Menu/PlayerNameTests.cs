@@ -31,7 +31,8 @@ namespace Tests.Menu
         public PlayerNameTests()
         {
             EngineLoop.Reset();
-            Application.SetDataPaths(Path.Combine(Path.GetTempPath(), "menu-tests-" + Path.GetRandomFileName()));
+            Application.SetDataPaths(Path.Combine(Path.GetTempPath(), "menu-tests-" + Path.GetRandomFileName()), null,
+                Path.Combine(AppContext.BaseDirectory, "Resources"));
             _server.Start();
         }
 
