@@ -7,7 +7,7 @@ namespace Aftermath.Client.Models
     /// </summary>
     public sealed class EffectInfo
     {
-		public AvatarsPresentation.EffectTypes Type;
+		public GamePlay.Presentation.AvatarsPresentation.EffectTypes Type;
 		public float FactorToFinish;
 		public int CountStacks;
 		public int StartTime;

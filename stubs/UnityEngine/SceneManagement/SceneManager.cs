@@ -81,6 +81,9 @@ namespace UnityEngine.SceneManagement
             Loaded.Add(scene);
             var previous = BuildingScene;
             BuildingScene = scene;
+            // A scene loaded alone is the active one by the time its objects awake.
+            bool activate = mode == LoadSceneMode.Single || !_active.IsValid();
+            if (activate) SetActiveScene(scene);
             EngineLoop.BeginDefer();
             try
             {
@@ -90,8 +93,7 @@ namespace UnityEngine.SceneManagement
             {
                 EngineLoop.EndDefer();
             }
-            if (mode == LoadSceneMode.Single || !_active.IsValid()) SetActiveScene(scene);
-            else BuildingScene = previous;
+            if (!activate) BuildingScene = previous;
             Time.LevelLoadTime = Time.time;
             sceneLoaded?.Invoke(scene, mode);
         }

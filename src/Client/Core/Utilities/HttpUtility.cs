@@ -18,7 +18,7 @@ namespace Aftermath.Client.Core.Utilities
 
                 if (webRequest.isNetworkError || webRequest.isHttpError)
                 {
-                    Debug.LogError(webRequest.error);
+                    UnityEngine.Debug.LogError(webRequest.error);
                     return null;
                 }
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using com.solvovel.aftermath.gameplay.configs;
 
 using Aftermath.Client.Core.Presentation;
 using Aftermath.Client.Models;

@@ -1,6 +1,5 @@
 using Aftermath.Client.Analytics;
 using Aftermath.Client.Core.Presentation;
-using Aftermath.Client.GamePlay.Models.Info;
 using Aftermath.Client.GamePlay.Presentation.ViewModels;
 using Aftermath.Client.GamePlay.Services;
 using Aftermath.Client.GamePlay.Signals;

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Aftermath.Client.GamePlay.Models.Info;
 using Aftermath.Client.GamePlay.Signals;
 using Aftermath.Client.Services;
 using Aftermath.Client.Services.Localization;
