@@ -3,13 +3,15 @@ namespace PS.Auth
 {
     public class LocalUser
     {
-        public LocalUser(string id, string name)
+        public LocalUser(string id, string name, string idToken = null)
         {
             Id = id;
             Name = name;
+            GpgsCredentials = new GpgsCredentials(idToken);
         }
 
         public string Id { get; private set; }
         public string Name { get; private set; }
+        public GpgsCredentials GpgsCredentials { get; private set; }
     }
 }

@@ -4,7 +4,7 @@ using UnityEngine.Rendering;
 
 namespace Assets.Aftermath.Code.Graphics
 {
-	public class MaterialUtils
+	public static class MaterialUtils
 	{
 		public static class Uniforms
 		{
@@ -134,7 +134,7 @@ namespace Assets.Aftermath.Code.Graphics
 		/// its shader's default. When disabled, -1 restores the shader's own queue and the blend
 		/// becomes opaque One/Zero.
 		/// </summary>
-		public static void EnableTransparency(Material material, bool flag)
+		public static void EnableTransparency(this Material material, bool flag)
 		{
 			if (!IsUberMaterial(material))
 			{
@@ -155,7 +155,7 @@ namespace Assets.Aftermath.Code.Graphics
 			}
 		}
 
-		public static void SetTransparency(Material material, float transparency)
+		public static void SetTransparency(this Material material, float transparency)
 		{
 			if (!IsUberMaterial(material))
 			{
@@ -168,7 +168,7 @@ namespace Assets.Aftermath.Code.Graphics
 		/// <summary>
 		/// Unlike the other setters, this one does not check for an uber material.
 		/// </summary>
-		public static void EnableFresnel(Material material, bool flag)
+		public static void EnableFresnel(this Material material, bool flag)
 		{
 			if (flag)
 			{
@@ -180,7 +180,7 @@ namespace Assets.Aftermath.Code.Graphics
 			}
 		}
 
-		public static void SetFresnel(Material material, float strength, float power, Color color)
+		public static void SetFresnel(this Material material, float strength, float power, Color color)
 		{
 			if (!IsUberMaterial(material))
 			{
@@ -196,7 +196,7 @@ namespace Assets.Aftermath.Code.Graphics
 			material.SetColor(Uniforms._FresnelColor, color);
 		}
 
-		public static void SetEmissionColor(Material material, Color color)
+		public static void SetEmissionColor(this Material material, Color color)
 		{
 			if (!IsUberMaterial(material))
 			{
