@@ -9,7 +9,7 @@ namespace Aftermath.Client.Services
     /// <summary>
     /// Plays one-shot sounds and one music track through FMOD, and exposes a volume per mixer bus.
     /// </summary>
-    public sealed class SoundManager : ISoundManager
+    public sealed class SoundManager : ISoundManager, IDisposable
     {
         private readonly SoundsConfig _soundsConfig;
 

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Aftermath.Client.Core.Views.Pools;
 using Aftermath.Client.Views.Effects;
 using Aftermath.ClientConfigs;
 using Aftermath.Common.Utils;
