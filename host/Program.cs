@@ -106,13 +106,15 @@ namespace Host
             var screen = new Screen();
             var shown = new Dictionary<View, string>();
             output.WriteLine("meta " + metaConfig._endpoint + ", " + (local ? "local" : "online") + " matches");
-            SceneManager.LoadScene(0);
-            bool paced = EngineLoop.Paced;
+            bool paced = EngineLoop.Paced, debugBuild = UnityEngine.Debug.isDebugBuild;
             float step = EngineLoop.FixedStep;
+            // A release player: the debug-only installers (console, cheats, debug window) stay out.
+            UnityEngine.Debug.isDebugBuild = false;
             EngineLoop.Paced = true;
             EngineLoop.FixedStep = 1f / 60f;
             try
             {
+                SceneManager.LoadScene(0);
                 while (screen.Frames < options.Frames && !EngineLoop.QuitRequested)
                 {
                     if (taps.Count > 0 && taps[0].Key <= screen.Frames && Tap(taps[0].Value, screen.Frames, output)) taps.RemoveAt(0);
@@ -126,6 +128,7 @@ namespace Host
             {
                 EngineLoop.Paced = paced;
                 EngineLoop.FixedStep = step;
+                UnityEngine.Debug.isDebugBuild = debugBuild;
             }
             return screen;
         }

@@ -39,10 +39,13 @@ namespace Tests.Host
                 DataFolder = _data
             }, output);
 
+            // The prelauncher shows the splash and loads the launcher scene; its startup shows the loader once the
+            // localization tables are read, and connects to the meta server.
             Assert.Contains("meta " + _server.Endpoint, output.ToString());
             Assert.True(ProjectContext.HasInstance, "no project context from the ProjectContext prefab");
-            Assert.Equal("Prelauncher", SceneManager.GetActiveScene().name);
-            Assert.Equal(300, screen.Frames);
+            Assert.Equal("LauncherScene", SceneManager.GetActiveScene().name);
+            Assert.Equal("SplashWindow", screen.Opened[0]);
+            Assert.Contains("LoaderWindow", screen.Opened);
         }
     }
 }

@@ -29,6 +29,7 @@ namespace Zenject
                 var component = gameObject.AddComponent(concreteType);
                 InjectMembers(component, concreteType, args);
                 gameObject.SetActive(true);
+                if (_parent == null) Object.DontDestroyOnLoad(gameObject); // the project context's objects outlive the scenes
                 instance = component;
             }
         }
@@ -59,6 +60,7 @@ namespace Zenject
                 prefab.SetActive(wasActive);
             }
             instance.name = prefab.name;
+            if (parent == null && _parent == null) Object.DontDestroyOnLoad(instance); // as under the project context
             InjectGameObject(instance);
             instance.SetActive(wasActive);
             return instance;
