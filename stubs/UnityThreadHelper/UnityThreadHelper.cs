@@ -10,7 +10,7 @@ public static class UnityThreadHelper
 
     /// <summary>
     /// Made on first use, with a hidden object that runs the queued actions in its Update (made
-    /// again if the engine's objects were cleared since).
+    /// again if that object was destroyed, e.g. by an engine reset).
     /// </summary>
     public static Dispatcher Dispatcher
     {
