@@ -75,5 +75,28 @@ namespace Tests.Menu
             Assert.NotNull(container.Resolve<IFactory<Aftermath.Client.Services.Network.MetaConnectionParameters, Aftermath.Client.Services.Network.IMetaConnection>>()
                 .Create(new Aftermath.Client.Services.Network.MetaConnectionParameters { Endpoint = "ws://127.0.0.1:1/", PingInterval = 1000, Timeout = 1 }));
         }
+
+        [Fact]
+        public void TheMenuSceneResolvesAllItBinds()
+        {
+            var errors = new System.Collections.Generic.List<string>();
+            Application.LogCallback listener = (message, trace, type) =>
+            {
+                if (type == LogType.Exception || type == LogType.Error) errors.Add(message);
+            };
+            Application.logMessageReceived += listener;
+            var scene = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Scenes/LauncherScene"));
+            var context = scene.GetComponent<SceneContext>();
+            EngineLoop.RunFrames(1);
+            Application.logMessageReceived -= listener;
+            Assert.True(errors.Count == 0, string.Join("\n", errors));
+            var container = context.Container;
+            Assert.NotNull(container);
+            var contracts = PlainContracts(container);
+
+            Assert.Contains(typeof(Aftermath.Client.Presentation.ViewModels.Windows.MainWindow), contracts);
+            Assert.Contains(typeof(Aftermath.Client.Services.Match.IFindMatchService), contracts);
+            ResolveEach(container, contracts);
+        }
     }
 }

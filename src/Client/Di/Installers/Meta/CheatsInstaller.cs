@@ -12,6 +12,8 @@ namespace Aftermath.Client.Di.Installers.Meta
     {
         public override void InstallBindings()
         {
+            // The connection settings asset the project context's installers are given.
+            Container.Bind<Aftermath.ClientConfigs.MetaConnectionConfig>().FromScriptableObjectResource("Configs/MetaConnectionConfig").AsSingle();
             Container.BindInterfacesAndSelfTo<Cheats>().AsSingle().NonLazy();
             Container.BindSignalToCommand<SetDebugWindowVisibilitySignal, SetDebugWindowVisibilityCommand, SetDebugWindowVisibilityParameters>();
         }
