@@ -106,6 +106,11 @@ namespace FMODUnity
             ListenerPositions[listenerIndex] = gameObject.transform.position;
         }
 
+        public static void SetListenerLocation(int listenerIndex, GameObject gameObject, Rigidbody2D rigidBody2D)
+        {
+            ListenerPositions[listenerIndex] = gameObject.transform.position;
+        }
+
         public static Vector3 GetListenerLocation(int listenerIndex)
         {
             return ListenerPositions[listenerIndex];

@@ -185,7 +185,7 @@ namespace Aftermath.Client.Views
         /// </summary>
         protected void UpdateIkTarget()
         {
-            var target = _context == CharacterAnimationContext.PrepareForCombat
+            var target = _context == CharacterAnimationContext.Default
                 ? Weapon.LftHandPoint
                 : Weapon.LftHandLobbyPoint;
             CharacterView.LimbIk.solver.target = target;

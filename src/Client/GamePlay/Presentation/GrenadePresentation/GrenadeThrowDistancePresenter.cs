@@ -67,9 +67,9 @@ namespace Aftermath.Client.GamePlay.Presentation.GrenadePresentation
                     var characterStats = gs.ProcessedState.WorldState.CharacterStats[id];
                     var explosingRadius = characterStats.GrenadeExplosingRadius;
                     // Heal wins over barrier when both modes are set; neither gives damage.
-                    var grenadeEffect = characterStats.GrenadeHealMode ? GrenadeThrowDistanceView.GrenadeEffect.Heal :
+                    var grenadeEffect = characterStats.GrenadeHealMode ? GrenadeThrowDistanceView.GrenadeEffect.Healing :
                                         characterStats.GrenadeBarrierMode ? GrenadeThrowDistanceView.GrenadeEffect.Barrier :
-                                        GrenadeThrowDistanceView.GrenadeEffect.Damage;
+                                        GrenadeThrowDistanceView.GrenadeEffect.Explosive;
                     var startPointR = grenadeConfig.R;
                     var startingPoint = new Vector3(grenadeConfig.StartingLocalX, grenadeConfig.StartingHeight, grenadeConfig.StartingLocalY);
 

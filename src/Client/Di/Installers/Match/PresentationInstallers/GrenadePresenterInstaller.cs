@@ -58,7 +58,7 @@ namespace Aftermath.Client.Di.Installers.Match.PresentationInstallers
 			// AsSingle makes the throw system, the animation presenter and the bad-network
 			// presenter read one shared lead time.
 			Container.Bind<IProvider<float>> ().To<LeadTimeProvider> ().AsSingle ()
-				.WhenInjectedInto (typeof (GrenadeThrowSystem), typeof (CharacterGrenadeAnimationPresenter), typeof (BadNerworkPresentation.BadNetworkPresenter));
+				.WhenInjectedInto (typeof (GrenadeThrowSystem), typeof (CharacterGrenadeAnimationPresenter), typeof (GamePlay.Presentation.BadNerworkPresentation.BadNetworkPresenter));
 
 			Container.Bind<GrenadeViewModel>().ToSelf().AsTransient();
 			Container.Bind<IProvider<string, Sprite>>().To<GrenadeIconProvider>().AsSingle().WhenInjectedInto<GrenadeViewModel>();
