@@ -39,7 +39,7 @@ namespace Aftermath.Client.GamePlay.Views
             // colours.
             if (_model)
             {
-                _model.material.SetEmissionColor(Color.Lerp(teamColor, captureTeamColor, captureProgress));
+                MaterialUtils.SetEmissionColor(_model.material, Color.Lerp(teamColor, captureTeamColor, captureProgress));
             }
         }
 

@@ -146,17 +146,17 @@ namespace Aftermath.Client.GamePlay.Views.ExplosiveBarrels
                     float time = (Time.time - _teleportationStartTime.Value - _clipStartTime) * k;
 
                     float transparency = Mathf.Clamp01(_barrelTransparency.Evaluate(time));
-                    _barrelModel.material.EnableTransparency(transparency < 1f);
-                    _barrelIndicator.material.EnableTransparency(transparency < 1f);
+                    MaterialUtils.EnableTransparency(_barrelModel.material, transparency < 1f);
+                    MaterialUtils.EnableTransparency(_barrelIndicator.material, transparency < 1f);
 
                     float fresnel = Mathf.Clamp01(_barrelFresnel.Evaluate(time));
-                    _barrelModel.material.EnableFresnel(true);
-                    _barrelIndicator.material.EnableFresnel(true);
+                    MaterialUtils.EnableFresnel(_barrelModel.material, true);
+                    MaterialUtils.EnableFresnel(_barrelIndicator.material, true);
 
-                    _barrelModel.material.SetTransparency(transparency);
-                    _barrelIndicator.material.SetTransparency(transparency);
-                    _barrelModel.material.SetFresnel(fresnel, 1f, _barrelFresnelColor);
-                    _barrelIndicator.material.SetFresnel(fresnel, 1f, _barrelFresnelColor);
+                    MaterialUtils.SetTransparency(_barrelModel.material, transparency);
+                    MaterialUtils.SetTransparency(_barrelIndicator.material, transparency);
+                    MaterialUtils.SetFresnel(_barrelModel.material, fresnel, 1f, _barrelFresnelColor);
+                    MaterialUtils.SetFresnel(_barrelIndicator.material, fresnel, 1f, _barrelFresnelColor);
                     
                     if (_spawnMarkEffect)
                     {
