@@ -85,10 +85,20 @@ namespace Tests.Match
                     EngineLoop.Frame();
                     System.Threading.Thread.Sleep(5);
                 }
-                System.Console.WriteLine("moved after " + clock.ElapsedMilliseconds + " ms, tick " + gs.Time);
-
+                
                 Assert.True(gs.Time > startTime);
                 Assert.True(moved());
+
+                // Then they close in and shoot: someone is hurt within 10 s more.
+                var everyone = clients.Select(c => c.Key).ToList();
+                System.Func<bool> hurt = () => everyone.Any(id => gs.WorldState[id]?.Health != null && gs.WorldState[id].Health.Hp < 100);
+                clock.Restart();
+                while (!hurt() && clock.ElapsedMilliseconds < 10000)
+                {
+                    EngineLoop.Frame();
+                    System.Threading.Thread.Sleep(5);
+                }
+                Assert.True(hurt());
             }
             finally
             {
