@@ -20,6 +20,7 @@ namespace Tests.Match
     /// The match scene in local mode with the shipped local-simulation data: the config bytes unpack, the map
     /// of the scene's name loads, the player and the bots join, and the server loop runs in the client.
     /// </summary>
+    [Collection("Engine")]
     public class LocalMatchTests
     {
         private sealed class FixedAccount : IAccountIdService
@@ -45,10 +46,14 @@ namespace Tests.Match
         [Fact]
         public void TheLocalMatchLoadsItsMapAndTheBotsMoveAndFight()
         {
-            Application.SetDataPaths(Path.Combine(Path.GetTempPath(), "match-tests-" + Path.GetRandomFileName()));
+            Application.SetDataPaths(Path.Combine(Path.GetTempPath(), "match-tests-" + Path.GetRandomFileName()), null,
+                Path.Combine(System.AppContext.BaseDirectory, "Resources"));
             EngineLoop.Reset();
             SceneManager.Clear();
             SceneContext context = null;
+            // A copy in local mode: the loaded asset is shared with other runs that may switch it.
+            var config = Object.Instantiate(Resources.Load<LocalSimulationConfig>("LocalSimulationConfig"));
+            config.Enabled = true;
             SceneManager.RegisterScene("Map01", () =>
             {
                 var go = new GameObject("SceneContext");
@@ -56,7 +61,7 @@ namespace Tests.Match
                 go.AddComponent<OuterInstaller>();
                 var local = go.AddComponent<LocalSimulationInstaller>();
                 typeof(LocalSimulationInstaller).GetField("_config", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
-                    .SetValue(local, Resources.Load<LocalSimulationConfig>("LocalSimulationConfig"));
+                    .SetValue(local, config);
             });
             try
             {
