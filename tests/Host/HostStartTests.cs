@@ -41,7 +41,7 @@ namespace Tests.Host
 
             Assert.Contains("meta " + _server.Endpoint, output.ToString());
             Assert.True(ProjectContext.HasInstance, "no project context from the ProjectContext prefab");
-            Assert.Equal("Prelauncher", SceneManager.GetActiveScene().name);
+            Assert.Equal("LauncherScene", SceneManager.GetActiveScene().name);
             Assert.Equal(300, screen.Frames);
         }
     }
