@@ -369,7 +369,7 @@ namespace MetaServer
             }
             return new GetConfigResponse
             {
-                Update = new GetConfigResponse.Types.ConfigUpdate { Hash = new ConfigHash { Value = hash }, Config = ByteString.CopyFrom(config) }
+                Update = new GetConfigResponse.Types.ConfigUpdate { Hash = new ConfigHash { Value = hash }, Config = ByteString.CopyFrom(Ionic.Zlib.GZipStream.CompressBuffer(config)) }
             };
         }
 

@@ -78,7 +78,7 @@ namespace Tests.Meta
                 OpenLootBox = new OpenLootBoxRequest { CharacterId = character.Id, LootBoxId = new LootBoxId { Value = "Common" } }
             });
             Item dropped = opened.Success.OpenLootBox.Drop.Items[0];
-            string slot = dropped.Type.Value == "Vest" ? "Armor" : dropped.Type.Value == "Helmet" ? "Helmet" : "Weapon";
+            string slot = dropped.Type.Value == "Vest" ? "vest" : dropped.Type.Value == "Helmet" ? "helmet" : "primary_weapon";
 
             ResponseEnvelope equipped = Send(new RequestEnvelope
             {
@@ -172,7 +172,7 @@ namespace Tests.Meta
         {
             NewCharacter();
             var update = Send(new RequestEnvelope { GetConfig = new GetConfigRequest() }).Success.GetConfig.Update;
-            var config = com.solvovel.aftermath.gameconfig.model.client.transport.ClientMetaConfig.Parser.ParseFrom(update.Config);
+            var config = com.solvovel.aftermath.gameconfig.model.client.transport.ClientMetaConfig.Parser.ParseFrom(Ionic.Zlib.GZipStream.UncompressBuffer(update.Config.ToByteArray()));
             Assert.Equal(new[] { "Assault", "Sniper" }, config.Characters.Select(c => c.Id.Value));
             Assert.Equal(100, config.CharacterLevelConfig.LevelDefinitions[1].RequiredExperience.Value);
             Assert.Contains("\"Common\"", config.ToString());
