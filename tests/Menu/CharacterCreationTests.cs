@@ -44,7 +44,7 @@ namespace Tests.Menu
             Assert.True(MenuServer.Pump(() => nameMissed + signedIn > 0), "the creation came to no end");
             var session = project.Resolve<SessionModel>();
             Assert.Equal("Assault", session.Character.ClassId.Value);
-            Assert.Contains(session.Character.Equipment.Slots, slot => slot.Id.Value == "Weapon" && slot.Equipped != null);
+            Assert.Contains(session.Character.Equipment.Slots, slot => slot.Id.Value == "primary_weapon" && slot.Equipped != null);
             Assert.Equal(1, nameMissed);
             Assert.Equal(0, signedIn);
         }

@@ -41,7 +41,7 @@ namespace Tests.Menu
             account.OpenLootBox(session.Character.Id.Value, "Common", (opened, dropped) => drop = dropped, null);
             Assert.True(MenuServer.Pump(() => drop != null), "no loot box opened");
             var item = drop.Items[0];
-            var slotId = item.Type.Value == "Vest" ? "Armor" : item.Type.Value == "Helmet" ? "Helmet" : "Weapon";
+            var slotId = item.Type.Value == "Vest" ? "vest" : item.Type.Value == "Helmet" ? "helmet" : "primary_weapon";
 
             var scene = MenuServer.InventoryScene(project);
             var model = scene.Resolve<InventoryModel>();
