@@ -31,11 +31,21 @@ namespace Tests.Host
         public void StartsFromTheFirstSceneTowardsTheMainWindow()
         {
             var output = new StringWriter();
+            Directory.CreateDirectory(_data);
+            var input = Path.Combine(_data, "first-start.txt");
+            File.WriteAllLines(input, new[]
+            {
+                "1 CharacterSelectionWindow.Confirm",
+                "1 PlayerNameChoosingWindow.PlayerName=Tester",
+                "1 PlayerNameChoosingWindow.OnTextChanged",
+                "1 PlayerNameChoosingWindow.ConfirmPlayerName"
+            });
             var screen = global::Host.Program.Run(new global::Host.Program.Options
             {
                 Meta = _server.Endpoint,
-                Frames = 300,
+                Frames = 900,
                 Until = "MainWindow",
+                InputFile = input,
                 DataFolder = _data
             }, output);
 
@@ -46,6 +56,10 @@ namespace Tests.Host
             Assert.Equal("LauncherScene", SceneManager.GetActiveScene().name);
             Assert.Equal("SplashWindow", screen.Opened[0]);
             Assert.Contains("LoaderWindow", screen.Opened);
+            // A first start chooses a character and a name, then the main window shows the player.
+            Assert.Equal(new[] { "CharacterSelectionWindow", "PlayerNameChoosingWindow", "MainWindow" },
+                screen.Opened.GetRange(screen.Opened.Count - 3, 3));
+            Assert.Contains("PlayerName=\"Tester\"", output.ToString().Substring(output.ToString().LastIndexOf("open  MainWindow")));
         }
     }
 }
