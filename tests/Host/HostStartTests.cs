@@ -28,7 +28,7 @@ namespace Tests.Host
         }
 
         [Fact]
-        public void StartsFromTheFirstSceneTowardsTheMainWindow()
+        public void FirstStartReachesTheMainWindowAndMatchmakingFindsAMatch()
         {
             var output = new StringWriter();
             Directory.CreateDirectory(_data);
@@ -38,13 +38,14 @@ namespace Tests.Host
                 "1 CharacterSelectionWindow.Confirm",
                 "1 PlayerNameChoosingWindow.PlayerName=Tester",
                 "1 PlayerNameChoosingWindow.OnTextChanged",
-                "1 PlayerNameChoosingWindow.ConfirmPlayerName"
+                "1 PlayerNameChoosingWindow.ConfirmPlayerName",
+                "1 MainWindow.FindMatch"
             });
             var screen = global::Host.Program.Run(new global::Host.Program.Options
             {
                 Meta = _server.Endpoint,
-                Frames = 900,
-                Until = "MainWindow",
+                Frames = 1200,
+                Until = "MatchFoundScreen",
                 InputFile = input,
                 DataFolder = _data
             }, output);
@@ -53,12 +54,13 @@ namespace Tests.Host
             // localization tables are read, and connects to the meta server.
             Assert.Contains("meta " + _server.Endpoint, output.ToString());
             Assert.True(ProjectContext.HasInstance, "no project context from the ProjectContext prefab");
-            Assert.Equal("LauncherScene", SceneManager.GetActiveScene().name);
+            Assert.Equal("Map01", SceneManager.GetActiveScene().name); // the match found loads the match scene
             Assert.Equal("SplashWindow", screen.Opened[0]);
             Assert.Contains("LoaderWindow", screen.Opened);
             // A first start chooses a character and a name, then the main window shows the player.
-            Assert.Equal(new[] { "CharacterSelectionWindow", "PlayerNameChoosingWindow", "MainWindow" },
-                screen.Opened.GetRange(screen.Opened.Count - 3, 3));
+            // Then the main window's FindMatch goes through matchmaking to the match found screen.
+            Assert.Equal(new[] { "CharacterSelectionWindow", "PlayerNameChoosingWindow", "MainWindow", "MatchmakingWindow", "MatchFoundScreen" },
+                screen.Opened.GetRange(screen.Opened.Count - 5, 5));
             Assert.Contains("PlayerName=\"Tester\"", output.ToString().Substring(output.ToString().LastIndexOf("open  MainWindow")));
         }
     }
