@@ -3,7 +3,7 @@
 using System.Collections.Generic;
 using Aftermath.Client.Services;
 
-namespace GameServer
+namespace GameServerStandIn
 {
     public sealed class MatchAccount : IAccountIdService
     {

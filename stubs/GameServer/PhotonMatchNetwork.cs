@@ -1,13 +1,14 @@
-// Stand-in game server (no registry serves one): carries the match server's traffic (IMatchNetwork)
-// over the Photon stand-in's UDP server. A client becomes a match connection once its first packet
-// (Meta) names its account; the match server's welcome answers it.
+// Stand-in game server (no registry serves one): carries one match's traffic (IMatchNetwork) over the
+// Photon stand-in's UDP server; GameServerHost hands it the operations of the peers that joined this
+// match. A client becomes a match connection once its first packet (Meta) names its account; the match
+// server's welcome answers it.
 using System.Collections.Generic;
 using Aftermath.Common.Match;
 using Aftermath.Common.Net;
 using Aftermath.Common.Packer;
 using ExitGames.Client.Photon;
 
-namespace GameServer
+namespace GameServerStandIn
 {
     public sealed class PhotonMatchNetwork : IMatchNetwork
     {
@@ -19,18 +20,26 @@ namespace GameServer
         private readonly Queue<int> _lostConnections = new Queue<int>();
         private readonly Queue<KeyValuePair<int, byte[]>> _incoming = new Queue<KeyValuePair<int, byte[]>>();
         private readonly byte[] _sendBuffer = new byte[16 * 1024];
-        private readonly BitUnpacker _unpacker = new BitUnpacker();
         private int _nextAddr = 1;
-
-        public PhotonMatchNetwork(PhotonServer server)
-        {
-            server.OperationReceived += OnOperation;
-            server.PeerDisconnected += OnPeerDisconnected;
-        }
 
         public int ConnectionCount => _peerByAddr.Count;
 
-        private void OnOperation(PhotonServerPeer peer, byte operationCode, byte[] payload)
+        /// <summary>
+        /// The account a client's Meta packet names, or null when the payload is no Meta packet.
+        /// </summary>
+        public static string AuthAccount(byte operationCode, byte[] payload)
+        {
+            if (operationCode != GameplayCode || payload == null || payload.Length == 0 ||
+                ((ClientPacketContent) payload[0] & ClientPacketContent.Auth) == 0)
+                return null;
+
+            var unpacker = new BitUnpacker();
+            unpacker.Reset(payload, 0, payload.Length);
+            unpacker.UnpackByte(8);
+            return unpacker.UnpackString();
+        }
+
+        public void OnOperation(PhotonServerPeer peer, byte operationCode, byte[] payload)
         {
             if (operationCode != GameplayCode || payload == null || payload.Length == 0)
                 return;
@@ -38,9 +47,7 @@ namespace GameServer
             var content = (ClientPacketContent) payload[0];
             if ((content & ClientPacketContent.Auth) != 0 && !_addrByPeer.ContainsKey(peer))
             {
-                _unpacker.Reset(payload, 0, payload.Length);
-                _unpacker.UnpackByte(8);
-                var accountId = _unpacker.UnpackString();
+                var accountId = AuthAccount(operationCode, payload);
                 var addr = _nextAddr++;
                 _addrByPeer.Add(peer, addr);
                 _peerByAddr.Add(addr, peer);
@@ -59,7 +66,12 @@ namespace GameServer
             }
         }
 
-        private void OnPeerDisconnected(PhotonServerPeer peer)
+        public bool Has(PhotonServerPeer peer)
+        {
+            return _addrByPeer.ContainsKey(peer);
+        }
+
+        public void OnPeerDisconnected(PhotonServerPeer peer)
         {
             if (!_addrByPeer.TryGetValue(peer, out var addr))
                 return;
@@ -114,6 +126,17 @@ namespace GameServer
             var payload = new byte[len];
             System.Buffer.BlockCopy(_sendBuffer, 0, payload, 0, len);
             peer.SendEvent(GameplayCode, payload);
+        }
+
+        /// <summary>Ends every connection of the match (when it is over).</summary>
+        public void DisconnectAll()
+        {
+            foreach (var peer in new List<PhotonServerPeer>(_addrByPeer.Keys))
+            {
+                peer.Disconnect();
+            }
+            _addrByPeer.Clear();
+            _peerByAddr.Clear();
         }
 
         void IMatchNetwork.Disconnect(int addr)

@@ -81,9 +81,12 @@ namespace Aftermath.Common.WorldState
             var transform = avatar.Transform;
             // The exact transform goes into a separate component and the shared one is zeroed. The
             // avatar's position is kept only in TransformExact.
-            avatar.AddTransformExact(transform.Position, transform.Angle);
-            transform.Position = Volatile.Vector2.zero;
-            transform.Angle = 0;
+            if (transform != null)
+            {
+                avatar.AddTransformExact(transform.Position, transform.Angle);
+                transform.Position = Volatile.Vector2.zero;
+                transform.Angle = 0;
+            }
 
             var movement = avatar.Movement;
             if (movement != null)
