@@ -1,7 +1,8 @@
 // Stand-in game server: listens on 127.0.0.1 (the Photon stand-in's UDP server) and runs a match for each
 // game a client joins (the application name it connects with, the game id the meta server handed out), on
 // a thread of its own. A match is set up when its first player's Meta packet arrives, with that player in
-// the human slot (or the --account one) and bots in the others; it ends some seconds after its result.
+// the human slot (or the --account one) and bots in the others; it ends some seconds after its result, and
+// its game id is not played again.
 using System;
 using System.Collections.Generic;
 using System.Threading;
@@ -16,6 +17,7 @@ namespace GameServerStandIn
         private readonly LocalSimulationConfig _config;
         private readonly GameServerOptions _options;
         private readonly Dictionary<string, MatchRoom> _rooms = new Dictionary<string, MatchRoom>();
+        private readonly HashSet<string> _finished = new HashSet<string>();
         private Thread _thread;
         private volatile bool _stopping;
         private int _matchesFinished;
@@ -76,6 +78,7 @@ namespace GameServerStandIn
                 {
                     var room = _rooms[gameId];
                     _rooms.Remove(gameId);
+                    _finished.Add(gameId);
                     room.Network.DisconnectAll();
                     Interlocked.Increment(ref _matchesFinished);
                     Console.WriteLine("GameServer: match " + gameId + " finished");
@@ -89,6 +92,12 @@ namespace GameServerStandIn
         {
             var gameId = peer.ApplicationName ?? string.Empty;
             MatchRoom room;
+            if (_finished.Contains(gameId))
+            {
+                // The game is over: a late (re)connect is turned away.
+                peer.Disconnect(StatusCode.DisconnectByServerLogic);
+                return;
+            }
             if (!_rooms.TryGetValue(gameId, out room))
             {
                 var accountId = PhotonMatchNetwork.AuthAccount(operationCode, payload);

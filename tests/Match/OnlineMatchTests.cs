@@ -1,6 +1,13 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
+using Aftermath.Client.Analytics;
+using Aftermath.Client.Core.Utilities;
+using Aftermath.Client.Debug;
+using Aftermath.Client.GamePlay.Packing;
+using Aftermath.Client.GamePlay.Services;
+using Aftermath.Client.Services.Network.Gameplay;
 using Aftermath.Client.Core.StateMachine;
 using Aftermath.Client.Di.Installers.Match;
 using Aftermath.Client.Di.Installers.Match.PresentationInstallers;
@@ -73,7 +80,8 @@ namespace Tests.Match
             }
         }
 
-        private readonly GameServerHost _server;
+        private GameServerHost _server;
+        private MatchRoom _room;
 
         public OnlineMatchTests()
         {
@@ -81,31 +89,35 @@ namespace Tests.Match
             SceneManager.Clear();
             Application.SetDataPaths(Path.Combine(Path.GetTempPath(), "online-match-" + Path.GetRandomFileName()), null,
                 Path.Combine(AppContext.BaseDirectory, "Resources"));
-            _server = new GameServerHost(0, new GameServerOptions { DurationSeconds = 3 });
-            _server.Start();
         }
 
         public void Dispose()
         {
             SceneManager.Clear();
             EngineLoop.Reset();
-            _server.Dispose();
+            if (_server != null) _server.Dispose();
         }
 
-        private static bool Pump(Func<bool> done, int seconds)
+        private static bool Pump(Func<bool> done, int seconds, Action each = null)
         {
             var clock = Stopwatch.StartNew();
             while (!done() && clock.Elapsed.TotalSeconds < seconds)
             {
                 EngineLoop.Frame();
+                if (each != null) each();
                 System.Threading.Thread.Sleep(5);
             }
             return done();
         }
 
-        [Fact]
-        public void TheClientJoinsPlaysByItsInputAndSeesTheMatchEnd()
+        /// <summary>
+        /// Loads the match scene for game-1 on the stand-in server, as a found match does, and plays until
+        /// InGameplayState; returns the scene's container.
+        /// </summary>
+        private DiContainer JoinMatch(int durationSeconds)
         {
+            _server = new GameServerHost(0, new GameServerOptions { DurationSeconds = durationSeconds });
+            _server.Start();
             var project = ProjectContext.Instance.Container;
             project.Resolve<IAccountIdService>().Set(Account, false);
             project.Bind<MatchInfo>().FromInstance(new MatchInfo
@@ -120,20 +132,27 @@ namespace Tests.Match
                 go.AddComponent<MatchCoreInstaller>();
                 new GameObject("CameraRig").AddComponent<CameraController>();
             });
-            MatchRoom room = null;
-            _server.MatchStarted += r => room = r;
+            _server.MatchStarted += r => _room = r;
 
             SceneManager.LoadScene("Map01");
-            var container = context.Container;
-            var machine = container.Resolve<IFiniteStateMachine>();
+            var machine = context.Container.Resolve<IFiniteStateMachine>();
             Assert.True(Pump(() => machine.CurrentState is InGameplayState, 10), "in state " + machine.CurrentState);
+            return context.Container;
+        }
+
+        [Fact]
+        public void TheClientJoinsPlaysByItsInputAndSeesTheMatchEnd()
+        {
+            var container = JoinMatch(6);
 
             // The game server made the match for this player's game: it, and five bots.
-            Assert.NotNull(room);
-            Assert.Equal("game-1", room.GameId);
-            Assert.Equal(Account, room.AccountId);
+            Assert.NotNull(_room);
+            Assert.Equal("game-1", _room.GameId);
+            Assert.Equal(Account, _room.AccountId);
+            var rules = container.Resolve<IRuleBookService>().Get();
             var avatar = container.Resolve<IPlayerAvatarIdService>().Get();
-            Assert.Equal(Account, container.Resolve<IRuleBookService>().Get().Client[avatar].AccountName);
+            Assert.Equal(Account, rules.Client[avatar].AccountName);
+            Assert.Equal(5, rules.Client.Count(c => c.Value.IsBot));
 
             // The stick pushes right: the server moves the avatar, as the states it sends show.
             var states = container.Resolve<IGameStateDataBuffer>();
@@ -144,8 +163,38 @@ namespace Tests.Match
             Assert.True(Pump(() => position().Value.x - start.x > 2f, 10),
                 "avatar stayed at " + start.x + " (now " + position().Value.x + ")");
 
-            // The match ends on the server (3 s after the countdown); the client receives the result.
+            // The match ends on the server (6 s after the 1 s countdown); the client receives the result.
             Assert.True(Pump(() => states.GetLast().GameState.WorldState.MatchResult[1] != null, 20), "no match result");
+        }
+
+        [Fact]
+        public void AnotherSessionOfTheAccountTakesThePlayersPlaceAndTheClientComesBack()
+        {
+            var container = JoinMatch(60);
+            var machine = container.Resolve<IFiniteStateMachine>();
+            var project = ProjectContext.Instance.Container;
+
+            // A second session of the same account joins the game: the server drops the first one.
+            IGameplayConnection other = new GameplayServerConnection(container.Resolve<IFactory<PhotonPeerListener>>(),
+                new GameplayTechnicalStatisticsCollector(new FpsCounter(0.1f)));
+            var otherService = new GameplayConnectService(other, project.Resolve<IAsyncProcessor>(),
+                project.Resolve<IAccountIdService>(), new RuleBookService(), new DeflateStreamProvider(), 10f,
+                project.Resolve<IMatchMakerFunnelCollector>());
+            var otherLost = 0;
+            other.OnDisconnect += () => otherLost++;
+            Action pumpOther = () =>
+            {
+                other.HandleIncomingTraffic();
+                other.SendOutgoingTraffic();
+            };
+            otherService.Connect(_server.Address, "game-1");
+            Assert.True(Pump(() => machine.CurrentState is ReconnectingToGameServerState, 10, pumpOther),
+                "in state " + machine.CurrentState);
+
+            // The client reconnects and takes its place back; the other session is dropped in turn.
+            Assert.True(Pump(() => machine.CurrentState is InGameplayState && otherLost > 0, 15, pumpOther),
+                "in state " + machine.CurrentState + ", other session lost " + otherLost);
+            other.Dispose();
         }
     }
 }
