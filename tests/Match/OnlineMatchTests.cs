@@ -160,8 +160,12 @@ namespace Tests.Match
             Assert.True(Pump(() => position() != null, 5), "no avatar in the server's states");
             var start = position().Value;
             container.Resolve<InputData>().MoveDirection = new Vector2(1f, 0f);
-            Assert.True(Pump(() => position().Value.x - start.x > 2f, 10),
-                "avatar stayed at " + start.x + " (now " + position().Value.x + ")");
+            // The client predicts its avatar ahead of the server's states, by the same input.
+            var local = container.Resolve<ILocalGameStateService>();
+            Func<Volatile.Vector2?> predicted = () => local.Get()?.ProcessedState?.WorldState.Transform[avatar]?.Position;
+            Assert.True(Pump(() => position().Value.x - start.x > 2f && predicted()?.x - start.x > 2f, 10),
+                "avatar stayed at " + start.x + " (now " + position().Value.x + ", predicted " + predicted()?.x + ")");
+            Assert.True(local.Get().ProcessedState.Time > states.GetLast().GameState.Time);
 
             // The match ends on the server (6 s after the 1 s countdown); the client receives the result.
             Assert.True(Pump(() => states.GetLast().GameState.WorldState.MatchResult[1] != null, 20), "no match result");
