@@ -41,6 +41,9 @@ namespace Aftermath.Client.Analytics.Helpers
             _battleStartData.SpawnEquipment.Clear();
             foreach (Equipment.Types.Slot slot in character.Equipment.Slots)
             {
+                if (slot.Equipped == null)
+                    continue;
+
                 _battleStartData.SpawnEquipment.Add(
                     string.Format(SpawnFormatStr, SlotConverter(slot.Id.Value)),
                     string.Format(ItemFormatStr,

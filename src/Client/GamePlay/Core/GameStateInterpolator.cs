@@ -20,6 +20,7 @@ namespace Aftermath.Client.GamePlay.Core
                 throw new ArgumentException(nameof(s1));
 
             interpolated.Time = interpolatedTick;
+            interpolated.RuleBook = s2.RuleBook;
 
             // Example: s1 at 10, s2 at 14, tick 11 gives t 0.25, so the result is 75% s1 and 25%
             // s2.
