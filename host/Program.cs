@@ -11,6 +11,7 @@
 // Input file, one tap a line ('#' starts a comment), played in order, each at FRAME or later once its window is open:
 //   FRAME Window.Method            calls the [Binding] method of the open window's view model (a button)
 //   FRAME Window.Property=value    sets a [Binding] property of the open window's view model (a text field)
+//   FRAME Window.A.B[2].Method     the same on a view model inside it, through [Binding] properties (a list's tile by index)
 //   FRAME signal SignalType        dispatches the signal of that type (no argument) from the scene's container
 using System;
 using System.Collections;
@@ -190,8 +191,18 @@ namespace Host
             var window = Object.FindObjectsOfType<View>().FirstOrDefault(v => WindowName(v) == tap.Substring(0, dot));
             var viewModel = window != null ? ViewModelOf(window) : null;
             if (viewModel == null) return false;
-            output.WriteLine("frame " + frame + ": tap " + tap);
             var member = tap.Substring(dot + 1);
+            // A path through bound view models first: "InventoryViewModel.InventoryItemViewModels[1].OnClick".
+            string[] path = member.Split('=')[0].Split('.');
+            for (int i = 0; i < path.Length - 1 && viewModel != null; i++)
+            {
+                string[] part = path[i].TrimEnd(']').Split('[');
+                viewModel = viewModel.GetType().GetProperty(part[0]).GetValue(viewModel);
+                if (part.Length > 1) viewModel = ((IEnumerable)viewModel).Cast<object>().ElementAtOrDefault(int.Parse(part[1], CultureInfo.InvariantCulture));
+            }
+            if (viewModel == null) return false;
+            member = member.Substring(member.Split('=')[0].LastIndexOf('.') + 1);
+            output.WriteLine("frame " + frame + ": tap " + tap);
             int eq = member.IndexOf('=');
             if (eq >= 0)
                 viewModel.GetType().GetProperty(member.Substring(0, eq)).SetValue(viewModel, member.Substring(eq + 1));

@@ -15,10 +15,13 @@ namespace MetaServer
         public sealed class LevelStats { public int level; public List<StatData> stats = new List<StatData>(); }
         public sealed class ClassData { public string id; public List<LevelStats> levels = new List<LevelStats>(); }
         public sealed class SlotData { public string id; public List<string> itemTypes = new List<string>(); }
+        /// <summary>A part of an item's look: the client reads "body" (icon, model), weapons also "barrel" and "butt".</summary>
+        public sealed class ViewData { public string id, model; }
         public sealed class ItemData
         {
-            public string id, type, rarity, name, icon, model;
+            public string id, type, rarity, name, icon;
             public int level, power;
+            public List<ViewData> view = new List<ViewData>();
             public List<StatData> stats = new List<StatData>();
         }
         public sealed class Amount { public string currency; public int amount; }

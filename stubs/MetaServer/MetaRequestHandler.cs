@@ -583,11 +583,14 @@ namespace MetaServer
                 item.Stats.Stats_.Add(new Stat { Id = new Stat.Types.Id { Value = stat.id }, Op = BalanceData.ParseOp<Stat.Types.Op>(stat.op), Value = stat.value });
             }
             item.Visuals.Name.Parts.Add(new Item.Types.Visuals.Types.Name.Types.Part { TextId = prototype.name });
-            item.Visuals.View.Components.Add(new Item.Types.Visuals.Types.View.Types.Component
+            foreach (BalanceData.ViewData part in prototype.view)
             {
-                Id = new Item.Types.Visuals.Types.View.Types.Component.Types.Id { Value = prototype.type },
-                Model = new Item.Types.Visuals.Types.View.Types.Component.Types.Model { Id = prototype.model },
-            });
+                item.Visuals.View.Components.Add(new Item.Types.Visuals.Types.View.Types.Component
+                {
+                    Id = new Item.Types.Visuals.Types.View.Types.Component.Types.Id { Value = part.id },
+                    Model = new Item.Types.Visuals.Types.View.Types.Component.Types.Model { Id = part.model },
+                });
+            }
             return item;
         }
 
@@ -634,7 +637,10 @@ namespace MetaServer
             foreach (BalanceData.SlotData slot in state.Balance.slots)
             {
                 var entry = new EquippableItems.Types.Slot { Id = new SlotId { Value = slot.id } };
-                entry.Equippable.Add(character.Inventory.Where(i => slot.itemTypes.Contains(i.Type.Value)).Select(i => new ItemId { Value = i.Id.Value }));
+                // The item in the slot is not offered for it again (the client lists it beside these).
+                string equipped;
+                character.Equipped.TryGetValue(slot.id, out equipped);
+                entry.Equippable.Add(character.Inventory.Where(i => slot.itemTypes.Contains(i.Type.Value) && i.Id.Value != equipped).Select(i => new ItemId { Value = i.Id.Value }));
                 result.Slots.Add(entry);
             }
             return result;

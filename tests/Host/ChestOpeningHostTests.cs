@@ -1,0 +1,108 @@
+using System;
+using System.IO;
+using System.Linq;
+using Aftermath.Client.Models;
+using MetaServer;
+using Xunit;
+using Zenject;
+
+namespace Tests.Host
+{
+    /// <summary>
+    /// Loot boxes through the host program, against the stand-in meta server run in-process: a first start, then the
+    /// chest opening window opens the Common box the server gives at the start.
+    /// </summary>
+    public sealed class ChestOpeningHostTests : IDisposable
+    {
+        private static readonly string[] FirstStart =
+        {
+            "1 CharacterSelectionWindow.Confirm",
+            "1 PlayerNameChoosingWindow.PlayerName=Tester",
+            "1 PlayerNameChoosingWindow.OnTextChanged",
+            "1 PlayerNameChoosingWindow.ConfirmPlayerName",
+            "1 MainWindow.OpenChestOpeningWindow",
+            "1 ChestOpeningWindow.OpenChest",
+        };
+
+        private readonly BalanceData _balance = BalanceData.LoadDefault();
+        private readonly string _data = Path.Combine(Path.GetTempPath(), "host-chest-" + Guid.NewGuid().ToString("N"));
+        private MetaServerHost _server;
+
+        public ChestOpeningHostTests()
+        {
+            Directory.CreateDirectory(_data);
+        }
+
+        public void Dispose()
+        {
+            if (_server != null) _server.Dispose();
+            UnityEngine.EngineLoop.Reset();
+            if (Directory.Exists(_data)) Directory.Delete(_data, true);
+        }
+
+        private string Play(params string[] taps)
+        {
+            _server = new MetaServerHost(0, 7777, _balance);
+            _server.Start();
+            var output = new StringWriter();
+            var input = Path.Combine(_data, "chest.txt");
+            File.WriteAllLines(input, FirstStart.Concat(taps));
+            global::Host.Program.Run(new global::Host.Program.Options
+            {
+                Meta = _server.Endpoint,
+                Frames = 600,
+                Until = "InventoryWindow",
+                InputFile = input,
+                DataFolder = _data
+            }, output);
+            return output.ToString();
+        }
+
+        [Fact]
+        public void TheOpenedBoxShowsItsRewardsAndTheInventoryHoldsThem()
+        {
+            // The first reward tile is tapped once the rewards show; then back to the main window and the inventory.
+            string output = Play("1 ChestOpeningWindow.ChestItemViewModels[0].OnClick", "1 ChestOpeningWindow.Close", "1 MainWindow.OpenInventoryWindow");
+
+            var account = _server.State.Accounts.Values.Single();
+            var character = account.Characters.Single();
+            var dropped = character.Inventory.Where(i => i.IsNew).ToList();
+            Assert.Equal(_balance.FindLootBox("Common").items, dropped.Count);
+            Assert.Equal(0, account.LootBoxes["Common"]);
+
+            // The chest window showed the open chest with one tile a dropped item, in the server's order.
+            var shown = output.Split('\n').Last(l => l.Contains("shows ChestOpeningWindow") && l.Contains("Open=True"));
+            Assert.Contains("ChestCount=0", shown);
+            var tiles = shown.Split(new[] { "{AppearanceDelay=" }, StringSplitOptions.None).Skip(1).ToList();
+            Assert.Equal(dropped.Count, tiles.Count);
+            for (int i = 0; i < tiles.Count; i++)
+            {
+                Assert.Contains("Level=" + dropped[i].Level.Value + ", ", tiles[i]);
+                Assert.Contains("Rarity=\"" + dropped[i].Rarity.Value + "\"", tiles[i]);
+            }
+
+            // The inventory window opened on an inventory that holds them, marked new.
+            var opened = output.Substring(output.LastIndexOf("open  InventoryWindow"));
+            Assert.Contains("InventoryCurrentSize=" + character.Inventory.Count + ",", opened);
+            Assert.Contains("HasNewItems=True, InventoryVisible", opened);
+            var scene = UnityEngine.Object.FindObjectsOfType<SceneContext>().Single().Container;
+            var inventory = scene.Resolve<InventoryModel>();
+            Assert.All(dropped, item => Assert.Contains(inventory.Inventory.Items, i => i.Id.Value == item.Id.Value && i.IsNew));
+        }
+
+        [Fact]
+        public void ABoxThatMayNotFitTheInventoryIsNotOpened()
+        {
+            // An Assault starts with three items; a Common box drops two more.
+            _balance.inventoryCapacity = 4;
+            string output = Play("1 InventoryFullWindow.OpenInventory");
+
+            Assert.Contains("open  InventoryFullWindow {InventorySize=4, InventoryItemCount=3", output);
+            var account = _server.State.Accounts.Values.Single();
+            Assert.Equal(1, account.LootBoxes["Common"]);
+            Assert.Equal(3, account.Characters.Single().Inventory.Count);
+            // Its button leads to the inventory, to scrap something first.
+            Assert.Contains("open  InventoryWindow", output);
+        }
+    }
+}

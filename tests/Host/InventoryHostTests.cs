@@ -1,0 +1,89 @@
+using System;
+using System.IO;
+using System.Linq;
+using Aftermath.Client.Presentation;
+using Aftermath.Client.Presentation.ViewModels.Windows;
+using MetaServer;
+using UnityWeld.Binding;
+using Xunit;
+
+namespace Tests.Host
+{
+    /// <summary>
+    /// The inventory through the host program, against the stand-in meta server run in-process: a first start, then the
+    /// inventory window, where a player equips the spare rifle the server gives an Assault and scraps the one taken off.
+    /// </summary>
+    public sealed class InventoryHostTests : IDisposable
+    {
+        private static readonly string[] FirstStart =
+        {
+            "1 CharacterSelectionWindow.Confirm",
+            "1 PlayerNameChoosingWindow.PlayerName=Tester",
+            "1 PlayerNameChoosingWindow.OnTextChanged",
+            "1 PlayerNameChoosingWindow.ConfirmPlayerName",
+        };
+
+        private readonly MetaServerHost _server = new MetaServerHost(0, 7777, BalanceData.LoadDefault());
+        private readonly string _data = Path.Combine(Path.GetTempPath(), "host-inventory-" + Guid.NewGuid().ToString("N"));
+
+        public InventoryHostTests()
+        {
+            _server.Start();
+            Directory.CreateDirectory(_data);
+        }
+
+        public void Dispose()
+        {
+            _server.Dispose();
+            UnityEngine.EngineLoop.Reset();
+            if (Directory.Exists(_data)) Directory.Delete(_data, true);
+        }
+
+        [Fact]
+        public void EquippingTheSpareRifleAndScrappingTheOldOne()
+        {
+            var output = new StringWriter();
+            var input = Path.Combine(_data, "inventory.txt");
+            File.WriteAllLines(input, FirstStart.Concat(new[]
+            {
+                "1 MainWindow.OpenInventoryWindow",
+                "1 InventoryWindow.EquipmenSlotViewModels[0].OnClick",
+                // The slot's list is strongest first: the spare rare rifle, then the equipped common one.
+                "1 InventoryWindow.InventoryViewModel.InventoryItemViewModels[0].OnClick",
+                "1 InventoryWindow.InventoryItemHintViewModel.EquipInventoryItem",
+                "1 InventoryWindow.InventoryViewModel.InventoryItemViewModels[1].OnClick",
+                "1 InventoryWindow.InventoryItemHintViewModel.ScrapInventoryItem",
+                "1 ScrapInventoryItemWindow.ScrapItem",
+            }));
+            var screen = global::Host.Program.Run(new global::Host.Program.Options
+            {
+                Meta = _server.Endpoint,
+                Frames = 300,
+                InputFile = input,
+                DataFolder = _data
+            }, output);
+
+            Assert.Contains("tap ScrapInventoryItemWindow.ScrapItem", output.ToString());
+            var account = _server.State.Accounts.Values.Single();
+            var character = account.Characters.Single();
+            // The server holds the rare rifle in the primary weapon slot; the common one is gone, its scrap reward paid.
+            var equipped = character.Inventory.Single(i => i.Id.Value == character.Equipped["primary_weapon"]);
+            Assert.Equal("Rare", equipped.Rarity.Value);
+            Assert.DoesNotContain(character.Inventory, i => i.Type.Value == "Rifle" && i.Rarity.Value == "Common");
+            Assert.Equal(500 + 10, account.Wallet["Soft"]);
+
+            // The window shows it: the slot holds the rare rifle, the slot's list has only it left, marked equipped.
+            Assert.Equal(new[] { "MainWindow", "InventoryWindow", "ScrapInventoryItemWindow" }, screen.Opened.Skip(screen.Opened.Count - 3));
+            Assert.Contains("InventoryWindow", screen.Open);
+            var window = (InventoryWindow) UnityEngine.Object.FindObjectsOfType<View>().Single(v => v.name.StartsWith("InventoryWindow"))
+                .GetComponent<IViewModelProvider>().GetViewModel();
+            var slot = window.EquipmenSlotViewModels.Single(s => s.SlotId == "primary_weapon");
+            Assert.Equal(equipped.Id.Value, slot.InventoryItemId);
+            Assert.Equal("Rare", slot.Rarity);
+            var tile = window.InventoryViewModel.InventoryItemViewModels.Single();
+            Assert.Equal(equipped.Id.Value, tile.InventoryItemId);
+            Assert.True(tile.Equipped);
+            Assert.Equal(character.Inventory.Count, window.InventoryCurrentSize);
+        }
+    }
+}
