@@ -257,11 +257,12 @@ namespace MetaServer
                 foreach (string prototype in starter)
                 {
                     Item item = NewItem(state, state.Balance.FindItem(prototype));
-                    item.IsNew = false;
                     character.Inventory.Add(item);
                     BalanceData.SlotData slot = state.Balance.SlotForType(item.Type.Value);
                     if (slot != null && !character.Equipped.ContainsKey(slot.id))
                     {
+                        // What the character starts wearing is not new; a spare in the bag is, until looked at.
+                        item.IsNew = false;
                         character.Equipped[slot.id] = item.Id.Value;
                     }
                 }

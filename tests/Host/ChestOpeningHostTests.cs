@@ -66,7 +66,8 @@ namespace Tests.Host
 
             var account = _server.State.Accounts.Values.Single();
             var character = account.Characters.Single();
-            var dropped = character.Inventory.Where(i => i.IsNew).ToList();
+            // The drop comes after the starter items.
+            var dropped = character.Inventory.Skip(_balance.starterItems["Assault"].Count).ToList();
             Assert.Equal(_balance.FindLootBox("Common").items, dropped.Count);
             Assert.Equal(0, account.LootBoxes["Common"]);
 

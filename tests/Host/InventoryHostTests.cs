@@ -69,6 +69,9 @@ namespace Tests.Host
             // The server holds the rare rifle in the primary weapon slot; the common one is gone, its scrap reward paid.
             var equipped = character.Inventory.Single(i => i.Id.Value == character.Equipped["primary_weapon"]);
             Assert.Equal("Rare", equipped.Rarity.Value);
+            // The spare rifle came new; selecting it marked it viewed, and equipping told the server so first.
+            Assert.False(equipped.IsNew);
+            Assert.Contains("HasNewInventoryItems=True", output.ToString().Substring(output.ToString().IndexOf("open  MainWindow")));
             Assert.DoesNotContain(character.Inventory, i => i.Type.Value == "Rifle" && i.Rarity.Value == "Common");
             Assert.Equal(500 + 10, account.Wallet["Soft"]);
 
