@@ -94,14 +94,14 @@ namespace Tests.Host
         [Fact]
         public void ABoxThatMayNotFitTheInventoryIsNotOpened()
         {
-            // An Assault starts with three items; a Common box drops two more.
-            _balance.inventoryCapacity = 4;
+            // An Assault starts with four items; a Common box drops two more.
+            _balance.inventoryCapacity = 5;
             string output = Play("1 InventoryFullWindow.OpenInventory");
 
-            Assert.Contains("open  InventoryFullWindow {InventorySize=4, InventoryItemCount=3", output);
+            Assert.Contains("open  InventoryFullWindow {InventorySize=5, InventoryItemCount=4", output);
             var account = _server.State.Accounts.Values.Single();
             Assert.Equal(1, account.LootBoxes["Common"]);
-            Assert.Equal(3, account.Characters.Single().Inventory.Count);
+            Assert.Equal(4, account.Characters.Single().Inventory.Count);
             // Its button leads to the inventory, to scrap something first.
             Assert.Contains("open  InventoryWindow", output);
         }
