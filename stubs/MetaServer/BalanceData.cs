@@ -115,10 +115,12 @@ namespace MetaServer
                 {
                     Level = new Model.CharacterLevel { Value = level.level },
                     RequiredExperience = new Client.CharacterLevelConfig.Types.CharacterExperience { Value = level.experience },
+                    // Every level has its reward entry (the level-up window reads it); a level without a box has none in it.
+                    LevelReward = new Client.CharacterLevelConfig.Types.LevelReward(),
                 };
                 if (level.rewardLootBox != null)
                 {
-                    definition.LevelReward = new Client.CharacterLevelConfig.Types.LevelReward { LootBoxId = new Client.LootBoxId { Value = level.rewardLootBox } };
+                    definition.LevelReward.LootBoxId = new Client.LootBoxId { Value = level.rewardLootBox };
                 }
                 config.CharacterLevelConfig.LevelDefinitions.Add(definition);
             }

@@ -181,6 +181,13 @@ namespace MetaServer
 
         private GetAccountResponse GetAccount(MetaState state, MetaState.Account account)
         {
+            // The client reads its account when the menu starts, which after a match is when it comes back from it: the
+            // stand-in game server reports no game end, so that is when the account's games count as played. The
+            // character read here then holds the match's experience and level up, as the post-combat flow reads them.
+            foreach (MetaState.GameRecord played in state.Games.Values.Where(g => g.AccountId == account.Id && g.Result == null).ToList())
+            {
+                GetGameResult(state, account, played.Id);
+            }
             MetaState.CharacterState active = account.Characters.Find(c => c.Id == account.ActiveCharacterId);
             return new GetAccountResponse
             {

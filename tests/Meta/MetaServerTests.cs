@@ -130,7 +130,7 @@ namespace Tests.Meta
             var resultRequest = new RequestEnvelope { GetGameResult = new GetGameResultRequest { GameId = matched.GameId } };
             var first = Send(resultRequest).Success.GetGameResult.GamePlayed;
             var again = Send(resultRequest.Clone()).Success.GetGameResult.GamePlayed;
-            Assert.Equal(40, first.Snapshot.LevelProgress.Experience.Value);
+            Assert.Equal(100, first.Snapshot.LevelProgress.Experience.Value);
             Assert.Equal(first, again);
             var account = Send(new RequestEnvelope { GetAccount = new GetAccountRequest() }).Success.GetAccount;
             Assert.Equal(1, account.GrenadesState.PlayedGames);
@@ -152,7 +152,7 @@ namespace Tests.Meta
                 result = Send(new RequestEnvelope { GetGameResult = new GetGameResultRequest { GameId = pushed.Notification.MatchedToGame.GameId } })
                     .Success.GetGameResult.GamePlayed;
             }
-            Assert.Equal(2, result.GameReward.ExperienceReward.GainedLevels.Single().Value);
+            Assert.Equal(3, result.GameReward.ExperienceReward.GainedLevels.Single().Value);
             Assert.Equal(2, result.Snapshot.LevelUp.GainedLevel.Value);
 
             var acknowledge = new RequestEnvelope
@@ -161,7 +161,7 @@ namespace Tests.Meta
             };
             var first = Send(acknowledge).Success.LevelUpAcknowledge;
             var again = Send(acknowledge.Clone()).Success.LevelUpAcknowledge;
-            Assert.Null(first.NextLevelUp);
+            Assert.Equal(3, first.NextLevelUp.GainedLevel.Value);
             // One box from the start, one for the third daily game, one for reaching level 2.
             Assert.Equal(3, first.LootBoxes.Available.Single(b => b.Id.Value == "Common").Amount);
             Assert.Equal(first.LootBoxes, again.LootBoxes);

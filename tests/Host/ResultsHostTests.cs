@@ -1,0 +1,150 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Aftermath.Client.GamePlay.Models;
+using Aftermath.Client.Models;
+using Aftermath.Client.Models.PostCombat;
+using MetaServer;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+using Zenject;
+
+namespace Tests.Host
+{
+    /// <summary>
+    /// The menu's post-combat flow through the host program, against the stand-in meta server run in-process: a first
+    /// start finds a match, the match's end is handed on as the match scene leaves it (results waiting in the project's
+    /// models, the launcher scene loaded again), and the menu shows the results, the level up and the main window.
+    /// </summary>
+    public sealed class ResultsHostTests : IDisposable
+    {
+        private readonly MetaServerHost _server = new MetaServerHost(0, 7777, BalanceData.LoadDefault());
+        private readonly string _data = Path.Combine(Path.GetTempPath(), "host-results-" + Guid.NewGuid().ToString("N"));
+
+        public ResultsHostTests()
+        {
+            _server.Start();
+            Directory.CreateDirectory(_data);
+        }
+
+        public void Dispose()
+        {
+            _server.Dispose();
+            EngineLoop.Reset();
+            if (Directory.Exists(_data)) Directory.Delete(_data, true);
+        }
+
+        /// <summary>
+        /// Stands in for the match's end (MatchResultsState, then LeaveMatchState's LeaveGameplay -> LeaveMatch ->
+        /// LoadLevelCommand): once the match scene is up, it leaves in the project's models what the results state
+        /// leaves and loads the launcher scene.
+        /// </summary>
+        private sealed class MatchEnd : MonoBehaviour
+        {
+            public string GameId;
+            private bool _done;
+
+            private void Update()
+            {
+                if (_done || SceneManager.GetActiveScene().name != "Map01") return;
+                _done = true;
+                DiContainer project = ProjectContext.Instance.Container;
+                var session = project.Resolve<SessionModel>();
+                var results = project.Resolve<MatchResultsModel>();
+                // The results state reads the game id from the game server's rule book; the meta server's id of the
+                // game is the one matchmaking gave the client (MatchInfo.ApplicationName).
+                results.GameId = GameId ?? project.Resolve<MatchInfo>().ApplicationName;
+                results.Score = new MatchScore
+                {
+                    Teammates = new Dictionary<uint, PlayerScore>(),
+                    Opponents = new Dictionary<uint, PlayerScore>(),
+                    Players = new Dictionary<uint, PlayerInfo>()
+                };
+                results.Character = session.Character;
+                session.MatchResultsWaiting = true;
+                SceneManager.LoadScene("LauncherScene");
+            }
+        }
+
+        private global::Host.Program.Screen Play(string gameId, string until, int frames, StringWriter output, params string[] afterMatch)
+        {
+            var matchEnd = new GameObject("MatchEnd");
+            UnityEngine.Object.DontDestroyOnLoad(matchEnd);
+            matchEnd.AddComponent<MatchEnd>().GameId = gameId;
+            var input = Path.Combine(_data, "results.txt");
+            File.WriteAllLines(input, new[]
+            {
+                "1 CharacterSelectionWindow.Confirm",
+                "1 PlayerNameChoosingWindow.PlayerName=Tester",
+                "1 PlayerNameChoosingWindow.OnTextChanged",
+                "1 PlayerNameChoosingWindow.ConfirmPlayerName",
+                "1 MainWindow.FindMatch"
+            }.Concat(afterMatch));
+            return global::Host.Program.Run(new global::Host.Program.Options
+            {
+                Meta = _server.Endpoint,
+                Local = false,
+                Frames = frames,
+                Until = until,
+                InputFile = input,
+                DataFolder = _data
+            }, output);
+        }
+
+        private static string Line(string output, string what)
+        {
+            return output.Split('\n').Last(l => l.Contains(what));
+        }
+
+        private static int Frame(string line)
+        {
+            return int.Parse(line.Substring(6, line.IndexOf(':') - 6));
+        }
+
+        [Fact]
+        public void FirstMatchShowsRewardsLevelsUpAndGoesBackToTheMainWindow()
+        {
+            var output = new StringWriter();
+            var screen = Play(null, "LeagueUpWindow", 1500, output, "300 MatchResultsWindow.OnClick", "1 LevelUpWindow.Accept");
+            string text = output.ToString();
+
+            Assert.Equal(new[] { "MatchFoundScreen", "MatchResultsWindow", "LevelUpWindow", "MainWindow", "LeagueUpWindow" },
+                screen.Opened.Where(w => w != "SplashWindow" && w != "LoaderWindow").SkipWhile(w => w != "MatchFoundScreen"));
+            // The results show the game's rewards as the balance sets them: experience from level 1 and league points.
+            string results = Line(text, "MatchResultsWindow {");
+            Assert.Contains("IsRewardsLoading=False", results);
+            Assert.Contains("IsRewardsUnavaliable=False", results);
+            Assert.Contains("Increment=100", results);
+            Assert.Contains("LeaguePoints=100", results);
+            // The level up shows level 2 and its stats; accepting it goes back to the main window at the new level.
+            Assert.Contains("Level=2", Line(text, "LevelUpWindow {"));
+            Assert.Contains("Value=110, Delta=10", Line(text, "LevelUpWindow {"));
+            Assert.Contains("Level=2, IsLastLevel=False, Experience=100, XpToNextLevel=250", Line(text, "MainWindow {"));
+            // A first match goes up a league as well: the main window shows it and opens the league-up window.
+            Assert.Contains("IsLeagueChanged=True", Line(text, "MainWindow {"));
+            Assert.Contains("LeagueName=\"league_Silver\"", Line(text, "LeagueUpWindow {"));
+            MetaState.CharacterState character = _server.State.AllCharacters().Single();
+            Assert.Equal(2, character.Level);
+            Assert.Equal(2, character.AcknowledgedLevel);
+            Assert.Equal(100, character.RankPoints);
+        }
+    
+        [Fact]
+        public void ResultsOfAGameTheMetaServerDoesNotKnowTimeOutAsUnavailableAndTheLevelUpStillFollows()
+        {
+            var output = new StringWriter();
+            // The results poll the meta server until the post-combat config's timeout, then show the rewards as
+            // unavailable; the player goes on, and the level up of the game the server did count still shows.
+            var screen = Play("game-unknown", "LevelUpWindow", 1500, output, "420 MatchResultsWindow.OnClick");
+            string text = output.ToString();
+
+            Assert.Equal("LevelUpWindow", screen.Opened.Last());
+            string results = Line(text, "MatchResultsWindow {");
+            Assert.Contains("IsRewardsLoading=False, IsRewardsUnavaliable=True, RewardViewModels=[]", results);
+            // PostCombatConfig: 3 s (180 frames) of polling, one attempt a second.
+            Assert.InRange(Frame(results) - Frame(Line(text, "open  MatchResultsWindow")), 170, 260);
+        }
+    }
+}
