@@ -10,7 +10,7 @@
 //
 // Input file, one tap a line ('#' starts a comment), played in order, each at FRAME or later once its window is open:
 //   FRAME Window.Method            calls the [Binding] method of the open window's view model (a button)
-//   FRAME Window.Property=value    sets a [Binding] property of the open window's view model (a text field)
+//   FRAME Window.Property=value    sets a [Binding] property of the open window's view model (a text field, a dropdown's index)
 //   FRAME signal SignalType        dispatches the signal of that type (no argument) from the scene's container
 using System;
 using System.Collections;
@@ -42,6 +42,8 @@ namespace Host
             public string InputFile;
             public string Until;
             public string DataFolder;
+            /// <summary>Called after each frame with what the screen shows (a test's hand on the world, e.g. stopping a server).</summary>
+            public Action<Screen> OnFrame;
         }
 
         /// <summary>What a run showed: every window opened (in order) and the one open at the end.</summary>
@@ -121,6 +123,7 @@ namespace Host
                     EngineLoop.Frame();
                     screen.Frames++;
                     Report(screen, shown, output);
+                    if (options.OnFrame != null) options.OnFrame(screen);
                     if (options.Until != null && screen.Open.Contains(options.Until)) break;
                 }
             }
@@ -194,7 +197,10 @@ namespace Host
             var member = tap.Substring(dot + 1);
             int eq = member.IndexOf('=');
             if (eq >= 0)
-                viewModel.GetType().GetProperty(member.Substring(0, eq)).SetValue(viewModel, member.Substring(eq + 1));
+            {
+                var property = viewModel.GetType().GetProperty(member.Substring(0, eq));
+                property.SetValue(viewModel, Convert.ChangeType(member.Substring(eq + 1), property.PropertyType, CultureInfo.InvariantCulture));
+            }
             else
                 viewModel.GetType().GetMethod(member, Type.EmptyTypes).Invoke(viewModel, null);
             return true;

@@ -22,6 +22,12 @@ namespace MetaServer
         {
             var pushed = new List<Notification>();
             var response = new ResponseEnvelope { RequestId = request.RequestId };
+            if (request.RequestCase == RequestEnvelope.RequestOneofCase.AuthAccount && !Supported(state, request.AuthAccount.ClientVersion?.Value))
+            {
+                response.Error = new ResponseEnvelope.Types.Error { UnsupportedClientVersion = new UnsupportedClientVersion() };
+                notifications = new Notification[0];
+                return response;
+            }
             try
             {
                 response.Success = Answer(state, request, pushed);
@@ -149,6 +155,14 @@ namespace MetaServer
                     throw new RequestError("unsupported request " + request.RequestCase);
             }
             return success;
+        }
+
+        /// <summary>A client older than the state's MinClientVersion (or with no readable version) is refused at sign-in.</summary>
+        private static bool Supported(MetaState state, string clientVersion)
+        {
+            Version client;
+            return state.MinClientVersion == null
+                || (Version.TryParse(clientVersion, out client) && client >= Version.Parse(state.MinClientVersion));
         }
 
         private AuthAccountResponse AuthAccount(MetaState state, AuthAccountRequest request)

@@ -15,9 +15,15 @@ namespace MetaServer
         private readonly HttpServer _server;
 
         public MetaServerHost(int port, int gamePort, BalanceData balance)
+            : this(port, new MetaState(balance, gamePort))
+        {
+        }
+
+        /// <summary>A server over a state kept from an earlier one (a restart that keeps its accounts).</summary>
+        public MetaServerHost(int port, MetaState state)
         {
             Port = port == 0 ? FreePort() : port;
-            State = new MetaState(balance, gamePort);
+            State = state;
             _server = new HttpServer(IPAddress.Loopback, Port);
             _server.AddWebSocketService<MetaSession>(ServicePath, session => session.State = State);
             _server.OnGet += OnGet;

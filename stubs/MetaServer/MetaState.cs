@@ -64,6 +64,8 @@ namespace MetaServer
         public BalanceData Balance { get; private set; }
         public int GameServerPort { get; private set; }
         public Random Random { get; private set; }
+        /// <summary>The oldest client version served (null: any version).</summary>
+        public string MinClientVersion { get; set; }
 
         public string NewId(string prefix)
         {

@@ -11,6 +11,7 @@ namespace MetaServer
         {
             int port = 8103;
             int gamePort = 5055;
+            string minClientVersion = null;
             for (int i = 0; i + 1 < args.Length; i++)
             {
                 if (args[i] == "--port")
@@ -21,10 +22,15 @@ namespace MetaServer
                 {
                     gamePort = int.Parse(args[i + 1]);
                 }
+                else if (args[i] == "--min-client-version")
+                {
+                    minClientVersion = args[i + 1];
+                }
             }
 
             using (var host = new MetaServerHost(port, gamePort, BalanceData.LoadDefault()))
             {
+                host.State.MinClientVersion = minClientVersion;
                 host.Start();
                 Console.WriteLine("meta server: " + host.Endpoint + " (funnels: " + host.FunnelsUrl + ")");
                 var stop = new ManualResetEventSlim();

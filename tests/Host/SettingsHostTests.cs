@@ -1,0 +1,130 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Aftermath.Client.GamePlay.Models;
+using Aftermath.Client.GamePlay.Services;
+using Aftermath.Client.Services;
+using MetaServer;
+using UnityEngine;
+using Xunit;
+using Zenject;
+
+namespace Tests.Host
+{
+    /// <summary>
+    /// The settings window opened from the main window, through the host program's own set-up, against the stand-in
+    /// meta server run in-process: what each setting changes, and that it holds after the game starts again.
+    /// </summary>
+    public sealed class SettingsHostTests : IDisposable
+    {
+        private static readonly string[] FirstStart =
+        {
+            "1 CharacterSelectionWindow.Confirm",
+            "1 PlayerNameChoosingWindow.PlayerName=Tester",
+            "1 PlayerNameChoosingWindow.OnTextChanged",
+            "1 PlayerNameChoosingWindow.ConfirmPlayerName"
+        };
+
+        private readonly MetaServerHost _server = new MetaServerHost(0, 7777, BalanceData.LoadDefault());
+        private readonly string _data = Path.Combine(Path.GetTempPath(), "host-settings-" + Guid.NewGuid().ToString("N"));
+
+        public SettingsHostTests()
+        {
+            _server.Start();
+            Directory.CreateDirectory(_data);
+        }
+
+        public void Dispose()
+        {
+            _server.Dispose();
+            PS.Auth.Auth.SetAvailableUser(null);
+            EngineLoop.Reset();
+            if (Directory.Exists(_data)) Directory.Delete(_data, true);
+        }
+
+        /// <summary>Runs the host from its start on the test's data folder; the run ends (the player quits) once
+        /// <paramref name="done"/> holds.</summary>
+        private global::Host.Program.Screen Run(StringWriter output, IEnumerable<string> taps, Func<global::Host.Program.Screen, bool> done)
+        {
+            var input = Path.Combine(_data, "input-" + Guid.NewGuid().ToString("N") + ".txt");
+            File.WriteAllLines(input, taps);
+            return global::Host.Program.Run(new global::Host.Program.Options
+            {
+                Meta = _server.Endpoint,
+                Frames = 1200,
+                InputFile = input,
+                DataFolder = _data,
+                OnFrame = screen =>
+                {
+                    if (done(screen)) Application.Quit();
+                }
+            }, output);
+        }
+
+        private static string LastShown(StringWriter output, string window)
+        {
+            var lines = output.ToString().Split('\n').Where(l => l.Contains("open  " + window + " ") || l.Contains("shows " + window + " "));
+            return lines.LastOrDefault() ?? "";
+        }
+
+        [Fact]
+        public void SettingsChangedInTheWindowHoldInTheSoundGraphicsAndStorageAndAfterARestart()
+        {
+            var output = new StringWriter();
+            var screen = Run(output, FirstStart.Concat(new[]
+            {
+                "1 MainWindow.ShowMetaSettingsWindow",
+                "1 MetaGameSettingsWindow.OnStaticClick",
+                "1 MetaGameSettingsWindow.MusicSelectedOption=0",
+                "1 MetaGameSettingsWindow.SfxSelectedOption=0",
+                "1 MetaGameSettingsWindow.GraphicsQualitySelectedOption=2",
+                "1 MetaGameSettingsWindow.HintsEnabledOption=0",
+                "1 MetaGameSettingsWindow.HideSettings"
+            }), s => s.Opened.Contains("MetaGameSettingsWindow") && !s.Open.Contains("MetaGameSettingsWindow"));
+
+            Assert.Contains("MetaGameSettingsWindow", screen.Opened);
+            Assert.Equal(new[] { "MainWindow" }, screen.Open);
+            // The window opened with the defaults (dynamic joystick, music and sound on) and showed each change.
+            Assert.Contains("open  MetaGameSettingsWindow", output.ToString());
+            var opened = output.ToString().Split('\n').First(l => l.Contains("open  MetaGameSettingsWindow"));
+            Assert.Contains("IsDynamic=True", opened);
+            Assert.Contains("MusicSelectedOption=1, SfxSelectedOption=1", opened);
+            // The hints change tells no one (ChangeShowingHintsCommand dispatches nothing): the open window keeps
+            // showing hints on until it is filled again.
+            var shown = LastShown(output, "MetaGameSettingsWindow");
+            Assert.Contains("IsDynamic=False", shown);
+            Assert.Contains("MusicSelectedOption=0, SfxSelectedOption=0, GraphicsQualitySelectedOption=2, HintsEnabledOption=1", shown);
+
+            // What the settings feed: the shared model, the sound buses and the graphics quality store.
+            var project = ProjectContext.Instance.Container;
+            var settings = project.Resolve<GameplaySettingsModel>();
+            Assert.Equal(JoystickType.Static, settings.JoystickType);
+            Assert.False(settings.MusicEnabled);
+            Assert.False(settings.SfxEnabled);
+            Assert.False(settings.HintsEnabled);
+            Assert.Equal(2, settings.CurrentGraphicsPreset);
+            var sound = project.Resolve<ISoundManager>();
+            Assert.Equal(0f, sound.MusicVolume);
+            Assert.Equal(0f, sound.SfxVolume);
+            Assert.Equal(0f, sound.VoiceVolume);
+            Assert.Equal(2, project.Resolve<GraphicsQualityDb>().QualityPresetIndex);
+
+            // The game starts again on the same data folder: no first start, and the settings window shows what was
+            // chosen; the start applies the stored sound settings to the buses.
+            EngineLoop.Reset();
+            output = new StringWriter();
+            screen = Run(output, new[] { "1 MainWindow.ShowMetaSettingsWindow" }, s => s.Open.Contains("MetaGameSettingsWindow"));
+
+            Assert.DoesNotContain("CharacterSelectionWindow", screen.Opened);
+            Assert.Contains("MetaGameSettingsWindow", screen.Open);
+            shown = LastShown(output, "MetaGameSettingsWindow");
+            Assert.Contains("IsDynamic=False", shown);
+            Assert.Contains("MusicSelectedOption=0, SfxSelectedOption=0, GraphicsQualitySelectedOption=2, HintsEnabledOption=0", shown);
+            project = ProjectContext.Instance.Container;
+            Assert.Equal(0f, project.Resolve<ISoundManager>().MusicVolume);
+            Assert.Equal(0f, project.Resolve<ISoundManager>().SfxVolume);
+            Assert.Equal(2, project.Resolve<GraphicsQualityDb>().QualityPresetIndex);
+        }
+    }
+}
