@@ -16,8 +16,6 @@ namespace Tests.Menu
     /// Equipping as InventoryInstaller binds it: EquipInventoryItemSignal runs
     /// EquipInventoryItemCommand (new items marked viewed first), the stand-in server equips the
     /// item and the inventory model's equipment holds it.
-    /// (The inventory window's refresh after it still fails on the stand-in server's item visuals,
-    /// which lack the \"body\" view component the window reads: see the report.)
     /// </summary>
     [Collection("Engine")]
     public sealed class EquipTests : IDisposable
