@@ -1,0 +1,96 @@
+using System;
+using System.IO;
+using System.Linq;
+using Aftermath.Client.Models.Leagues;
+using MetaServer;
+using UnityEngine;
+using Xunit;
+using Zenject;
+
+namespace Tests.Host
+{
+    /// <summary>
+    /// The leagues from the main window through the host program, against the stand-in meta server run in-process
+    /// that already holds other players: the player's league with its places, the global top, back to the main window.
+    /// </summary>
+    public sealed class LeaguesHostTests : IDisposable
+    {
+        private readonly MetaServerHost _server = new MetaServerHost(0, 7777, BalanceData.LoadDefault());
+        private readonly string _data = Path.Combine(Path.GetTempPath(), "host-leagues-" + Guid.NewGuid().ToString("N"));
+
+        public LeaguesHostTests()
+        {
+            _server.Start();
+            Directory.CreateDirectory(_data);
+            Player("Anna", "Sniper", 40);
+            Player("Boris", "Assault", 20);
+            Player("Clara", "Sniper", 150);
+        }
+
+        public void Dispose()
+        {
+            _server.Dispose();
+            EngineLoop.Reset();
+            if (Directory.Exists(_data)) Directory.Delete(_data, true);
+        }
+
+        private void Player(string name, string classId, int rankPoints)
+        {
+            MetaState.Account account = _server.State.CreateAccount();
+            account.Name = name;
+            account.Characters.Add(new MetaState.CharacterState { Id = _server.State.NewNumber(), ClassId = classId, RankPoints = rankPoints });
+        }
+
+        private static string[] Places(System.Collections.Generic.IEnumerable<LeaguePlayer> players)
+        {
+            return players.Select(p => p.Position + " " + p.Name + " " + p.ScorePoints + (p.IsCurrentPlayer ? " (you)" : "")).ToArray();
+        }
+
+        private static string Line(string output, string what)
+        {
+            return output.Split('\n').Last(l => l.Contains(what));
+        }
+
+        [Fact]
+        public void MainWindowShowsThePlayersLeagueWithItsPlacesAndTheGlobalTop()
+        {
+            var output = new StringWriter();
+            var input = Path.Combine(_data, "leagues.txt");
+            File.WriteAllLines(input, new[]
+            {
+                "1 CharacterSelectionWindow.Confirm",
+                "1 PlayerNameChoosingWindow.PlayerName=Tester",
+                "1 PlayerNameChoosingWindow.OnTextChanged",
+                "1 PlayerNameChoosingWindow.ConfirmPlayerName",
+                "1 MainWindow.ShowLeaguesWindow",
+                "1 LeaguesWindow.OpenGlobalLeague",
+                "1 LeaguesWindow.CloseWindow"
+            });
+            var screen = global::Host.Program.Run(new global::Host.Program.Options
+            {
+                Meta = _server.Endpoint,
+                Local = false,
+                Frames = 300,
+                InputFile = input,
+                DataFolder = _data
+            }, output);
+            string text = output.ToString();
+
+            // The main window opens the player's league, then the global top; closing goes back to the main window.
+            Assert.Equal(new[] { "MainWindow", "LeaguesWindow" }, screen.Opened.SkipWhile(w => w != "MainWindow"));
+            Assert.Contains("close LeaguesWindow", text);
+            Assert.Equal("MainWindow", screen.Open.Single());
+            string myLeague = Line(text, "open  LeaguesWindow");
+            Assert.Contains("CurrentLeagueTitle=\"league_Bronze\", CurrentPoints=0", myLeague);
+            Assert.Contains("IsNextLeagueExist=True, NextLeagueTitle=\"league_Silver\", NextLeaguePoints=100", myLeague);
+            Assert.Contains("IsMyLeagueActive=True", myLeague);
+            Assert.Contains("IsGlobalLeagueActive=True", Line(text, "shows LeaguesWindow"));
+            Assert.Contains("IsLeagueViewed=True", Line(text, "MainWindow {"));
+
+            // The places the windows list: the Bronze league's players, then everyone's top, by league points.
+            DiContainer scene = UnityEngine.Object.FindObjectsOfType<SceneContext>().Single().Container;
+            Assert.Equal(new[] { "1 Anna 40", "2 Boris 20", "3 Tester 0 (you)" }, Places(scene.Resolve<MyLeagueModel>().Players));
+            Assert.Equal(new[] { "1 Clara 150", "2 Anna 40", "3 Boris 20", "4 Tester 0 (you)" }, Places(scene.Resolve<GlobalLeagueModel>().Players));
+        }
+    }
+}
