@@ -5,6 +5,7 @@ using System.Linq;
 using Aftermath.Client.GamePlay.Models;
 using Aftermath.Client.Models;
 using Aftermath.Client.Models.PostCombat;
+using Aftermath.Client.Presentation.ViewModels.Windows.Matches;
 using MetaServer;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -37,7 +38,7 @@ namespace Tests.Host
         }
 
         /// <summary>
-        /// Stands in for the match's end (MatchResultsState, then LeaveMatchState's LeaveGameplay -> LeaveMatch ->
+        /// Stands in for the match (its start hides the match-found screen) and its end (MatchResultsState, then LeaveMatchState's LeaveGameplay -> LeaveMatch ->
         /// LoadLevelCommand): once the match scene is up, it leaves in the project's models what the results state
         /// leaves and loads the launcher scene.
         /// </summary>
@@ -51,6 +52,8 @@ namespace Tests.Host
                 if (_done || SceneManager.GetActiveScene().name != "Map01") return;
                 _done = true;
                 DiContainer project = ProjectContext.Instance.Container;
+                // The match's first game state hid the match-found screen (MatchFoundPresenter).
+                project.Resolve<MatchFoundScreen>().Hide();
                 var session = project.Resolve<SessionModel>();
                 var results = project.Resolve<MatchResultsModel>();
                 // The results state reads the game id from the game server's rule book; the meta server's id of the
@@ -107,12 +110,12 @@ namespace Tests.Host
         public void FirstMatchShowsRewardsLevelsUpAndGoesBackToTheMainWindow()
         {
             var output = new StringWriter();
-            var screen = Play(null, "LeagueUpWindow", 1500, output, "300 MatchResultsWindow.OnClick", "1 LevelUpWindow.Accept");
+            var screen = Play(null, null, 380, output, "300 MatchResultsWindow.OnClick", "1 LevelUpWindow.Accept", "1 LeagueUpWindow.Close");
             string text = output.ToString();
 
             Assert.Equal(new[] { "MatchFoundScreen", "MatchResultsWindow", "LevelUpWindow", "MainWindow", "LeagueUpWindow" },
                 screen.Opened.Where(w => w != "SplashWindow" && w != "LoaderWindow").SkipWhile(w => w != "MatchFoundScreen"));
-            // The results show the game's rewards as the balance sets them: experience from level 1 and league points.
+            // The results show the game's rewards as the balance sets them: experience and league points.
             string results = Line(text, "MatchResultsWindow {");
             Assert.Contains("IsRewardsLoading=False", results);
             Assert.Contains("IsRewardsUnavaliable=False", results);
@@ -121,16 +124,21 @@ namespace Tests.Host
             // The level up shows level 2 and its stats; accepting it goes back to the main window at the new level.
             Assert.Contains("Level=2", Line(text, "LevelUpWindow {"));
             Assert.Contains("Value=110, Delta=10", Line(text, "LevelUpWindow {"));
-            Assert.Contains("Level=2, IsLastLevel=False, Experience=100, XpToNextLevel=250", Line(text, "MainWindow {"));
+            Assert.Contains("Level=2, IsLastLevel=False, Experience=100, XpToNextLevel=250", Line(text, "open  MainWindow"));
             // A first match goes up a league as well: the main window shows it and opens the league-up window.
-            Assert.Contains("IsLeagueChanged=True", Line(text, "MainWindow {"));
+            Assert.Contains("IsLeagueChanged=True", Line(text, "open  MainWindow"));
             Assert.Contains("LeagueName=\"league_Silver\"", Line(text, "LeagueUpWindow {"));
+            // Closing it acknowledges the change: the new league's box joins the start box and the level's box.
+            Assert.Equal("MainWindow", screen.Open.Single());
+            Assert.Contains("LootBoxCount=3", Line(text, "MainWindow {"));
+            Assert.Contains("IsLeagueChanged=False", Line(text, "MainWindow {"));
+            Assert.Equal(3, _server.State.Accounts.Values.Single(a => a.Name == "Tester").LootBoxes["Common"]);
             MetaState.CharacterState character = _server.State.AllCharacters().Single();
             Assert.Equal(2, character.Level);
             Assert.Equal(2, character.AcknowledgedLevel);
             Assert.Equal(100, character.RankPoints);
         }
-    
+
         [Fact]
         public void ResultsOfAGameTheMetaServerDoesNotKnowTimeOutAsUnavailableAndTheLevelUpStillFollows()
         {
