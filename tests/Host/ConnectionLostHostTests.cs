@@ -1,0 +1,167 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Aftermath.Client.Services.Network;
+using Aftermath.ClientConfigs;
+using MetaServer;
+using UnityEngine;
+using Xunit;
+using Zenject;
+
+namespace Tests.Host
+{
+    /// <summary>
+    /// The meta server going away under a running client, and a server that refuses the client's version, through the
+    /// host program's own set-up against the stand-in meta server run in-process.
+    /// </summary>
+    public sealed class ConnectionLostHostTests : IDisposable
+    {
+        private static readonly string[] FirstStart =
+        {
+            "1 CharacterSelectionWindow.Confirm",
+            "1 PlayerNameChoosingWindow.PlayerName=Tester",
+            "1 PlayerNameChoosingWindow.OnTextChanged",
+            "1 PlayerNameChoosingWindow.ConfirmPlayerName"
+        };
+
+        private readonly MetaConnectionConfig _config = Resources.Load<MetaConnectionConfig>("Configs/MetaConnectionConfig");
+        private readonly float _timeout, _delay;
+        private readonly string _data = Path.Combine(Path.GetTempPath(), "host-conn-" + Guid.NewGuid().ToString("N"));
+        private MetaServerHost _server = new MetaServerHost(0, 7777, BalanceData.LoadDefault());
+
+        public ConnectionLostHostTests()
+        {
+            _timeout = _config._metaReconnectionTimeoutInSeconds;
+            _delay = _config._metaDelayBeforeReconnectionInSeconds;
+            _server.Start();
+            Directory.CreateDirectory(_data);
+        }
+
+        public void Dispose()
+        {
+            _server.Dispose();
+            _config._metaReconnectionTimeoutInSeconds = _timeout;
+            _config._metaDelayBeforeReconnectionInSeconds = _delay;
+            EngineLoop.Reset();
+            if (Directory.Exists(_data)) Directory.Delete(_data, true);
+        }
+
+        private global::Host.Program.Screen Run(StringWriter output, IEnumerable<string> taps, Action<global::Host.Program.Screen> onFrame)
+        {
+            var input = Path.Combine(_data, "input.txt");
+            File.WriteAllLines(input, taps);
+            return global::Host.Program.Run(new global::Host.Program.Options
+            {
+                Meta = _server.Endpoint,
+                Frames = 1500,
+                InputFile = input,
+                DataFolder = _data,
+                OnFrame = onFrame
+            }, output);
+        }
+
+        /// <summary>The same server again on its port, over the accounts it held (a restart of the service).</summary>
+        private void RestartServer()
+        {
+            _server = new MetaServerHost(_server.Port, _server.State);
+            _server.Start();
+        }
+
+        [Fact]
+        public void ServerStoppedAtTheMainWindowShowsConnectionLostAndReloadingWithTheServerBackReturnsToTheMainWindow()
+        {
+            // The client tries to reconnect for the configured time before it gives up; shortened for the test.
+            _config._metaReconnectionTimeoutInSeconds = 1.5f;
+            _config._metaDelayBeforeReconnectionInSeconds = 0.25f;
+            bool stopped = false, restarted = false;
+            var output = new StringWriter();
+            var screen = Run(output, FirstStart.Concat(new[] { "1 ConnectionLostScreen.OnReloadApp" }), s =>
+            {
+                if (!stopped && s.Open.Contains("MainWindow"))
+                {
+                    stopped = true;
+                    _server.Dispose();
+                }
+                else if (stopped && !restarted && s.Open.Contains("ConnectionLostScreen"))
+                {
+                    restarted = true;
+                    RestartServer();
+                }
+                else if (restarted && s.Opened.Count(w => w == "MainWindow") == 2)
+                {
+                    Application.Quit();
+                }
+            });
+
+            Assert.True(restarted, "no connection-lost window; opened: " + string.Join(", ", screen.Opened));
+            // After the main window: the connection-lost window, then its reload starts the game again from the
+            // splash, which signs in to the server that is back (the same account: no first start) to the main window.
+            var afterMain = screen.Opened.Skip(screen.Opened.IndexOf("MainWindow") + 1).ToList();
+            Assert.Equal(new[] { "ConnectionLostScreen", "SplashWindow", "LoaderWindow", "MainWindow" }, afterMain);
+            Assert.Equal(new[] { "MainWindow" }, screen.Open);
+            Assert.Contains("PlayerName=\"Tester\"", output.ToString().Substring(output.ToString().LastIndexOf("open  MainWindow")));
+            Assert.False(ProjectContext.Instance.Container.Resolve<IMetaNetworkService>().IsServiceDown);
+        }
+
+        [Fact]
+        public void ServerBackWithinTheReconnectionTimeSignsInAgainWithoutTheConnectionLostWindow()
+        {
+            _config._metaReconnectionTimeoutInSeconds = 20f;
+            _config._metaDelayBeforeReconnectionInSeconds = 0.25f;
+            int stoppedAt = -1, restartedAt = -1;
+            bool wentDown = false, cameBack = false;
+            var output = new StringWriter();
+            var screen = Run(output, FirstStart, s =>
+            {
+                var meta = ProjectContext.Instance.Container.Resolve<IMetaNetworkService>();
+                if (stoppedAt < 0 && s.Open.Contains("MainWindow"))
+                {
+                    stoppedAt = s.Frames;
+                    _server.Dispose();
+                }
+                else if (stoppedAt >= 0 && restartedAt < 0)
+                {
+                    wentDown |= meta.IsServiceDown;
+                    if (s.Frames == stoppedAt + 60)
+                    {
+                        restartedAt = s.Frames;
+                        RestartServer();
+                    }
+                }
+                else if (restartedAt >= 0 && !meta.IsServiceDown)
+                {
+                    cameBack = true;
+                    Application.Quit();
+                }
+            });
+
+            Assert.True(wentDown, "the meta service was not marked down when the server stopped");
+            Assert.True(cameBack, "the client did not sign in again; opened: " + string.Join(", ", screen.Opened));
+            Assert.DoesNotContain("ConnectionLostScreen", screen.Opened);
+            Assert.Equal(new[] { "MainWindow" }, screen.Open);
+            // Signed in again with the install token it holds: the server made no second account.
+            Assert.Single(_server.State.Accounts);
+        }
+
+        [Fact]
+        public void ServerRefusingTheClientVersionShowsTheUnsupportedVersionScreenThatLeadsToTheStore()
+        {
+            _server.State.MinClientVersion = "99.0";
+            Application.OpenedUrls.Clear();
+            var output = new StringWriter();
+            // The screen's one button opens the store page of the config.
+            var screen = Run(output, new[] { "1 UnsupportedClientVersionScreen.GoToStore" }, s =>
+            {
+                if (Application.OpenedUrls.Count > 0) Application.Quit();
+            });
+
+            Assert.Equal(new[] { "SplashWindow", "LoaderWindow", "UnsupportedClientVersionScreen" }, screen.Opened);
+            // The loader goes; the splash under it stays (only the way on to the menu closes it).
+            Assert.Equal(new[] { "SplashWindow", "UnsupportedClientVersionScreen" }, screen.Open);
+            Assert.Empty(_server.State.Accounts);
+            Assert.True(ProjectContext.Instance.Container.Resolve<IMetaNetworkService>().IsServiceDown);
+            Assert.Equal(new[] { Resources.Load<PublishStoreConfig>("PublishStoreConfig").AppStoreLink }, Application.OpenedUrls);
+        }
+    }
+}
