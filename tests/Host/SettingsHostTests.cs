@@ -126,5 +126,38 @@ namespace Tests.Host
             Assert.Equal(0f, project.Resolve<ISoundManager>().SfxVolume);
             Assert.Equal(2, project.Resolve<GraphicsQualityDb>().QualityPresetIndex);
         }
+
+        [Fact]
+        public void SigningInFromTheSettingsFirstTellsThereIsNoPlatformAccountThenRestartsSignedIn()
+        {
+            var output = new StringWriter();
+            var screen = Run(output, FirstStart.Concat(new[]
+            {
+                "1 MainWindow.ShowMetaSettingsWindow",
+                "1 MetaGameSettingsWindow.ConnectToNativeSocialNetwork",
+                "1 NativeSocialNetworkUnavaliableWindow.Close",
+                "1 MetaGameSettingsWindow.ConnectToNativeSocialNetwork",
+                "1 MainWindow.ShowMetaSettingsWindow"
+            }), s =>
+            {
+                // The device has no platform account until the player adds one while the message is up.
+                if (s.Open.Contains("NativeSocialNetworkUnavaliableWindow")) PS.Auth.Auth.SetAvailableUser(new PS.Auth.LocalUser("g-1", "Gamer", "id-token"));
+                return s.Opened.Count(w => w == "MetaGameSettingsWindow") == 2;
+            });
+
+            // No account: the settings say so in their own window, and the player stays signed out.
+            var text = output.ToString();
+            Assert.Contains("open  NativeSocialNetworkUnavaliableWindow {IsGc=False, IsGpgs=True}", text);
+            // Signed in, the game starts again from the splash (the same account: no first start), and the settings
+            // show the platform account.
+            var afterSignIn = screen.Opened.Skip(screen.Opened.IndexOf("NativeSocialNetworkUnavaliableWindow") + 1).ToList();
+            Assert.Equal(new[] { "SplashWindow", "LoaderWindow", "MainWindow", "MetaGameSettingsWindow" }, afterSignIn);
+            var first = text.Split('\n').First(l => l.Contains("open  MetaGameSettingsWindow"));
+            Assert.Contains("IsSignedInSocialNetwork=False, PlayerName=-", first);
+            var shown = LastShown(output, "MetaGameSettingsWindow");
+            Assert.Contains("ConnectSocialNetworkLocalizationKey=\"Connect\", ConnectedSocialNetworkLocalizationKey=\"Connected\"", shown);
+            Assert.Contains("IsSignedInSocialNetwork=True, PlayerName=\"Gamer\"", shown);
+            Assert.Single(_server.State.Accounts);
+        }
     }
 }
