@@ -1,0 +1,91 @@
+using System;
+using System.IO;
+using System.Linq;
+using Aftermath.Client.Models;
+using MetaServer;
+using UnityEngine;
+using Xunit;
+using Zenject;
+
+namespace Tests.Host
+{
+    /// <summary>
+    /// Choosing another character class from the main window after the first start, through the host program's own
+    /// set-up, against the stand-in meta server run in-process.
+    /// </summary>
+    public sealed class CharacterChangeHostTests : IDisposable
+    {
+        private readonly MetaServerHost _server = new MetaServerHost(0, 7777, BalanceData.LoadDefault());
+        private readonly string _data = Path.Combine(Path.GetTempPath(), "host-character-" + Guid.NewGuid().ToString("N"));
+
+        public CharacterChangeHostTests()
+        {
+            _server.Start();
+            Directory.CreateDirectory(_data);
+        }
+
+        public void Dispose()
+        {
+            _server.Dispose();
+            PS.Auth.Auth.SetAvailableUser(null);
+            EngineLoop.Reset();
+            if (Directory.Exists(_data)) Directory.Delete(_data, true);
+        }
+
+        [Fact]
+        public void TheMainWindowCreatesASecondClassAndChangesBackToTheFirst()
+        {
+            var output = new StringWriter();
+            var input = Path.Combine(_data, "change-character.txt");
+            File.WriteAllLines(input, new[]
+            {
+                "1 CharacterSelectionWindow.Confirm",
+                "1 PlayerNameChoosingWindow.PlayerName=Tester",
+                "1 PlayerNameChoosingWindow.OnTextChanged",
+                "1 PlayerNameChoosingWindow.ConfirmPlayerName",
+                // The Sniper has no character yet: the window asks for one (the name stays the account's).
+                "1 MainWindow.ChangeCharacter",
+                "1 CharacterSelectionWindow.ViewModels[1].Click",
+                "1 CharacterSelectionWindow.Confirm",
+                // The Assault has one: the window makes it the active character again.
+                "1 MainWindow.ChangeCharacter",
+                "1 CharacterSelectionWindow.ViewModels[0].Click",
+                "1 CharacterSelectionWindow.Confirm"
+            });
+            int mainWindows = 0;
+            var screen = global::Host.Program.Run(new global::Host.Program.Options
+            {
+                Meta = _server.Endpoint,
+                Frames = 1200,
+                InputFile = input,
+                DataFolder = _data,
+                OnFrame = s =>
+                {
+                    mainWindows = s.Opened.Count(w => w == "MainWindow");
+                    if (mainWindows == 3) Application.Quit();
+                }
+            }, output);
+
+            Assert.Equal(3, mainWindows);
+            Assert.Equal(new[]
+            {
+                "CharacterSelectionWindow", "PlayerNameChoosingWindow", "MainWindow",
+                "CharacterSelectionWindow", "MainWindow", "CharacterSelectionWindow", "MainWindow"
+            }, screen.Opened.SkipWhile(w => w != "CharacterSelectionWindow"));
+            // The main window shows the chosen class each time; the second opening of the selection window lists both
+            // characters at level 1.
+            var lines = output.ToString().Split('\n');
+            var classes = lines.Where(l => l.Contains("open  MainWindow")).Select(l => l.Contains("ClassName=\"Sniper\"") ? "Sniper" : "Assault");
+            Assert.Equal(new[] { "Assault", "Sniper", "Assault" }, classes);
+            var lastSelection = lines.Last(l => l.Contains("open  CharacterSelectionWindow"));
+            Assert.Matches("ClassName=\"Assault\".*Selected=False.*Level=1, LevelVisible=True.*ClassName=\"Sniper\".*Selected=True", lastSelection);
+
+            // The session and the server hold the Assault as the active character, beside the Sniper.
+            var session = ProjectContext.Instance.Container.Resolve<SessionModel>();
+            Assert.Equal("Assault", session.Character.ClassId.Value);
+            var account = _server.State.Accounts.Values.Single();
+            Assert.Equal(new[] { "Assault", "Sniper" }, account.Characters.Select(c => c.ClassId).OrderBy(c => c));
+            Assert.Equal("Assault", account.Characters.Single(c => c.Id == account.ActiveCharacterId).ClassId);
+        }
+    }
+}

@@ -1,0 +1,90 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using MetaServer;
+using UnityEngine;
+using Xunit;
+
+namespace Tests.Host
+{
+    /// <summary>
+    /// The daily matches window opened from the main window, through the host program's own set-up, against the
+    /// stand-in meta server run in-process: the day's progress towards the daily chest, and its reset at the time the
+    /// server names.
+    /// </summary>
+    public sealed class DailyMatchesHostTests : IDisposable
+    {
+        private readonly MetaServerHost _server = new MetaServerHost(0, 7777, BalanceData.LoadDefault());
+        private readonly string _data = Path.Combine(Path.GetTempPath(), "host-daily-" + Guid.NewGuid().ToString("N"));
+
+        public DailyMatchesHostTests()
+        {
+            _server.Start();
+            Directory.CreateDirectory(_data);
+        }
+
+        public void Dispose()
+        {
+            _server.Dispose();
+            PS.Auth.Auth.SetAvailableUser(null);
+            EngineLoop.Reset();
+            if (Directory.Exists(_data)) Directory.Delete(_data, true);
+        }
+
+        private global::Host.Program.Screen Run(StringWriter output, IEnumerable<string> taps, Func<global::Host.Program.Screen, bool> done)
+        {
+            var input = Path.Combine(_data, "input-" + Guid.NewGuid().ToString("N") + ".txt");
+            File.WriteAllLines(input, taps);
+            return global::Host.Program.Run(new global::Host.Program.Options
+            {
+                Meta = _server.Endpoint,
+                Frames = 1200,
+                InputFile = input,
+                DataFolder = _data,
+                OnFrame = screen =>
+                {
+                    if (done(screen)) Application.Quit();
+                }
+            }, output);
+        }
+
+        [Fact]
+        public void TheWindowShowsTheDaysMatchesAndStartsAgainWhenTheDayIsOver()
+        {
+            Run(new StringWriter(), new[]
+            {
+                "1 CharacterSelectionWindow.Confirm",
+                "1 PlayerNameChoosingWindow.PlayerName=Tester",
+                "1 PlayerNameChoosingWindow.OnTextChanged",
+                "1 PlayerNameChoosingWindow.ConfirmPlayerName"
+            }, s => s.Open.Contains("MainWindow"));
+            // The day's three matches are played (the balance's daily chest wants three).
+            var character = _server.State.Accounts.Values.Single().Characters.Single();
+            character.DailyGamesPlayed = 3;
+
+            // The game starts again, and the day ends three seconds after its loader shows: the window shows the day
+            // done, then, once the day is over, the account read back.
+            EngineLoop.Reset();
+            var output = new StringWriter();
+            var screen = Run(output, new[] { "1 MainWindow.OpenDailyMatchesWindow" }, s =>
+            {
+                if (s.Opened.Count == 2 && s.Opened[1] == "LoaderWindow") character.DailyReset = DateTime.UtcNow.AddSeconds(3);
+                return s.Open.Contains("DailyMatchesWindow") && output.ToString().Contains("shows DailyMatchesWindow");
+            });
+
+            Assert.Equal("DailyMatchesWindow", screen.Opened.Last());
+            Assert.DoesNotContain("MainWindow", screen.Open);
+            var lines = output.ToString().Split('\n');
+            var opened = lines.Single(l => l.Contains("open  DailyMatchesWindow"));
+            // One point a match up to the chest's three; the chest stands on the third, reached, and the account's
+            // starter chest of that kind can be opened from it.
+            Assert.Contains("ProgressMaxValue=3, Progress=3, LftBorderFilled=True, RhtBorderFilled=True", opened);
+            Assert.Matches(@"DayProgressViewModels=\[\{ContentVisible=False[^}]*\}, \{ContentVisible=False[^}]*\}, \{ContentVisible=True, ChestOpeningEnabled=True, NoChests=False, ChestIcon=box_common, ItemCount=2\}\]", opened);
+            var reset = lines.Last(l => l.Contains("shows DailyMatchesWindow"));
+            Assert.Contains("ProgressMaxValue=3, Progress=0, LftBorderFilled=False, RhtBorderFilled=False", reset);
+            Assert.Contains("ContentVisible=True, ChestOpeningEnabled=False, NoChests=False, ChestIcon=box_common, ItemCount=2", reset);
+            Assert.Equal(0, character.DailyGamesPlayed);
+        }
+    }
+}
