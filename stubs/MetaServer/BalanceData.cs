@@ -32,6 +32,15 @@ namespace MetaServer
         public sealed class RewardData { public int experience, amount, rankPoints; public string currency; }
         public sealed class DailyData { public int games; public string lootBox; }
         public sealed class RangeData { public string id; public float min, max; }
+        /// <summary>A hint's rule: one condition (by the client's condition id, with named params), or and/or of two, or not.</summary>
+        public sealed class HintExpressionData
+        {
+            public string condition;
+            public Dictionary<string, string> @params = new Dictionary<string, string>();
+            public List<HintExpressionData> and, or;
+            public HintExpressionData not;
+        }
+        public sealed class HintData { public string id; public HintExpressionData appearance, disappearance, mastery; }
 
         public int characterSlots, inventoryCapacity, grenadeGames;
         public List<string> maps = new List<string>();
@@ -49,6 +58,7 @@ namespace MetaServer
         public RewardData gameReward;
         public List<DailyData> dailyGames = new List<DailyData>();
         public List<RangeData> statRanges = new List<RangeData>();
+        public List<HintData> hints = new List<HintData>();
 
         public static BalanceData Load(string path)
         {
@@ -145,7 +155,39 @@ namespace MetaServer
             {
                 config.StatValueRanges.Add(new Client.StatValueRange { Id = new Model.Stat.Types.Id { Value = range.id }, Min = range.min, Max = range.max });
             }
+            foreach (HintData hint in hints)
+            {
+                config.HintsConfig.Hints.Add(new Client.Hint
+                {
+                    Id = new Client.HintId { Value = hint.id },
+                    Appearance = Expression(hint.appearance),
+                    Disappearance = Expression(hint.disappearance),
+                    Mastery = Expression(hint.mastery),
+                });
+            }
             return config.ToByteArray();
+        }
+
+        private static Client.HintExpression Expression(HintExpressionData data)
+        {
+            if (data.not != null)
+            {
+                return new Client.HintExpression { Not = new Client.HintExpression.Types.NotExpression { Expression = Expression(data.not) } };
+            }
+            if (data.and != null)
+            {
+                return new Client.HintExpression { And = new Client.HintExpression.Types.AndExpression { Left = Expression(data.and[0]), Right = Expression(data.and[1]) } };
+            }
+            if (data.or != null)
+            {
+                return new Client.HintExpression { Or = new Client.HintExpression.Types.OrExpression { Left = Expression(data.or[0]), Right = Expression(data.or[1]) } };
+            }
+            var condition = new Client.HintExpression.Types.HintCondition { Id = new Client.HintExpression.Types.HintConditionId { Value = data.condition } };
+            foreach (KeyValuePair<string, string> param in data.@params)
+            {
+                condition.Params.Add(new Client.HintExpression.Types.Param { Name = param.Key, Value = param.Value });
+            }
+            return new Client.HintExpression { Condition = condition };
         }
 
         public static T ParseOp<T>(string op) where T : struct

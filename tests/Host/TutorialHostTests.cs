@@ -1,0 +1,126 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Aftermath.Client.GamePlay.Hints;
+using Aftermath.Client.GamePlay.Hints.Conditions.AppearanceConditions;
+using Aftermath.Client.GamePlay.Hints.CondtionGroups;
+using Aftermath.Client.Services.LocalStorage;
+using Aftermath.Client.Services.Tutorial;
+using MetaServer;
+using Newtonsoft.Json;
+using UnityEngine;
+using Xunit;
+using Zenject;
+
+namespace Tests.Host
+{
+    /// <summary>
+    /// The tutorial window opened from the main window, and the hints the menu builds from the meta server's config and
+    /// keeps in the server's tutorial storage, through the host program's own set-up, against the stand-in meta server
+    /// run in-process.
+    /// </summary>
+    public sealed class TutorialHostTests : IDisposable
+    {
+        private static readonly string[] FirstStart =
+        {
+            "1 CharacterSelectionWindow.Confirm",
+            "1 PlayerNameChoosingWindow.PlayerName=Tester",
+            "1 PlayerNameChoosingWindow.OnTextChanged",
+            "1 PlayerNameChoosingWindow.ConfirmPlayerName"
+        };
+
+        private readonly MetaServerHost _server = new MetaServerHost(0, 7777, BalanceData.LoadDefault());
+        private readonly string _data = Path.Combine(Path.GetTempPath(), "host-tutorial-" + Guid.NewGuid().ToString("N"));
+
+        public TutorialHostTests()
+        {
+            _server.Start();
+            Directory.CreateDirectory(_data);
+        }
+
+        public void Dispose()
+        {
+            _server.Dispose();
+            PS.Auth.Auth.SetAvailableUser(null);
+            EngineLoop.Reset();
+            if (Directory.Exists(_data)) Directory.Delete(_data, true);
+        }
+
+        private global::Host.Program.Screen Run(StringWriter output, IEnumerable<string> taps, Func<global::Host.Program.Screen, bool> done)
+        {
+            var input = Path.Combine(_data, "input-" + Guid.NewGuid().ToString("N") + ".txt");
+            File.WriteAllLines(input, taps);
+            return global::Host.Program.Run(new global::Host.Program.Options
+            {
+                Meta = _server.Endpoint,
+                Frames = 1200,
+                InputFile = input,
+                DataFolder = _data,
+                OnFrame = screen =>
+                {
+                    if (done(screen)) Application.Quit();
+                }
+            }, output);
+        }
+
+        [Fact]
+        public void TheTutorialStepsThroughItsSlidesAndStaysViewed()
+        {
+            var output = new StringWriter();
+            var slides = new List<string>();
+            var screen = Run(output, FirstStart.Concat(new[]
+            {
+                "1 MainWindow.OpenTutorialWindow",
+                "1 TutorialWindow.ShowNextSlide",
+                "1 TutorialWindow.ShowNextSlide",
+                "1 TutorialWindow.ShowPrevSlide",
+                "1 TutorialWindow.Close"
+            }), s =>
+            {
+                // The slide the window mounts at its slide point.
+                var point = GameObject.Find("TutorialSlide");
+                var slide = point != null && point.transform.childCount > 0 ? point.transform.GetChild(point.transform.childCount - 1).name : null;
+                if (slide != null && (slides.Count == 0 || slides.Last() != slide)) slides.Add(slide);
+                return s.Opened.Contains("TutorialWindow") && s.Open.Contains("MainWindow");
+            });
+
+            Assert.Equal(new[] { "MainWindow", "TutorialWindow", "MainWindow" }, screen.Opened.Skip(screen.Opened.Count - 3));
+            var lines = output.ToString().Split('\n');
+            Assert.Contains("IsTutorialViewed=False", lines.First(l => l.Contains("open  MainWindow")));
+            // The slides in the config's order, round again from the last to the first, and back.
+            var shown = lines.Where(l => l.Contains(" TutorialWindow {")).Select(l => l.Substring(l.IndexOf('{')).Trim());
+            Assert.Equal(new[] { "{SlideIndex=1, SlideCount=2}", "{SlideIndex=2, SlideCount=2}", "{SlideIndex=1, SlideCount=2}", "{SlideIndex=2, SlideCount=2}" }, shown);
+            Assert.Equal(new[] { "aiming_assist(Clone)", "grenades(Clone)", "aiming_assist(Clone)", "grenades(Clone)" }, slides);
+            // Back on the main window the tutorial shows as viewed, and the storage keeps it for the next start.
+            Assert.Contains("IsTutorialViewed=True", lines.Last(l => l.Contains("open  MainWindow")));
+            var storage = new TutorialNotificationStorage(ProjectContext.Instance.Container.Resolve<IStorageService>());
+            Assert.True(storage.IsTutorialViewed);
+        }
+
+        [Fact]
+        public void TheMenuBuildsTheHintsFromTheServersConfigAndStartsTheTutorialStorage()
+        {
+            Run(new StringWriter(), FirstStart, s => s.Open.Contains("MainWindow"));
+
+            // Each hint of the config with its rules as the client's conditions: "move" shows 3 s into a match when
+            // the player has stood for 2 s; "reload" once the ammo is out or none is left in the primary slot.
+            var hints = ProjectContext.Instance.Container.Resolve<StorageHintData>().Hints;
+            Assert.Equal(new[] { "move", "reload" }, hints.Select(h => h.Id));
+            var move = hints[0].AppearanceConditions;
+            Assert.IsType<AndConditionsGroup>(move);
+            Assert.Equal(new[] { typeof(AfterTimeMatchStartedCondition), typeof(PlayerNotMoveTimeCondition) }, move.Conditions.Select(c => c.GetType()));
+            var reload = hints[1].AppearanceConditions;
+            Assert.IsType<OrConditionsGroup>(reload);
+            Assert.Equal(new[] { typeof(AfterTimeAmmoOutCondition), typeof(HasAmmoCondition) }, reload.Conditions.Select(c => c.GetType()));
+            Assert.Equal(new[] { false, true }, reload.Conditions.Select(c => c.IsRevert));
+
+            // A new account's tutorial storage is empty: the menu starts it afresh and stores it on the server.
+            var stored = _server.State.Accounts.Values.Single().TutorialData;
+            Assert.NotNull(stored);
+            var data = JsonConvert.DeserializeObject<StorageHintData>(stored);
+            Assert.Empty(data.MatchesPlayedByClass);
+            Assert.Equal(0, data.TotalGames);
+        }
+    }
+}
