@@ -22,6 +22,12 @@ namespace MetaServer
         {
             var pushed = new List<Notification>();
             var response = new ResponseEnvelope { RequestId = request.RequestId };
+            if (request.RequestCase == RequestEnvelope.RequestOneofCase.AuthAccount && !Supported(state, request.AuthAccount.ClientVersion?.Value))
+            {
+                response.Error = new ResponseEnvelope.Types.Error { UnsupportedClientVersion = new UnsupportedClientVersion() };
+                notifications = new Notification[0];
+                return response;
+            }
             try
             {
                 response.Success = Answer(state, request, pushed);
@@ -151,6 +157,14 @@ namespace MetaServer
             return success;
         }
 
+        /// <summary>A client older than the state's MinClientVersion (or with no readable version) is refused at sign-in.</summary>
+        private static bool Supported(MetaState state, string clientVersion)
+        {
+            Version client;
+            return state.MinClientVersion == null
+                || (Version.TryParse(clientVersion, out client) && client >= Version.Parse(state.MinClientVersion));
+        }
+
         private AuthAccountResponse AuthAccount(MetaState state, AuthAccountRequest request)
         {
             MetaState.Account account = null;
@@ -181,6 +195,13 @@ namespace MetaServer
 
         private GetAccountResponse GetAccount(MetaState state, MetaState.Account account)
         {
+            // The client reads its account when the menu starts, which after a match is when it comes back from it: the
+            // stand-in game server reports no game end, so that is when the account's games count as played. The
+            // character read here then holds the match's experience and level up, as the post-combat flow reads them.
+            foreach (MetaState.GameRecord played in state.Games.Values.Where(g => g.AccountId == account.Id && g.Result == null).ToList())
+            {
+                GetGameResult(state, account, played.Id);
+            }
             MetaState.CharacterState active = account.Characters.Find(c => c.Id == account.ActiveCharacterId);
             return new GetAccountResponse
             {
@@ -257,11 +278,12 @@ namespace MetaServer
                 foreach (string prototype in starter)
                 {
                     Item item = NewItem(state, state.Balance.FindItem(prototype));
-                    item.IsNew = false;
                     character.Inventory.Add(item);
                     BalanceData.SlotData slot = state.Balance.SlotForType(item.Type.Value);
                     if (slot != null && !character.Equipped.ContainsKey(slot.id))
                     {
+                        // What the character starts wearing is not new; a spare in the bag is, until looked at.
+                        item.IsNew = false;
                         character.Equipped[slot.id] = item.Id.Value;
                     }
                 }
@@ -583,11 +605,14 @@ namespace MetaServer
                 item.Stats.Stats_.Add(new Stat { Id = new Stat.Types.Id { Value = stat.id }, Op = BalanceData.ParseOp<Stat.Types.Op>(stat.op), Value = stat.value });
             }
             item.Visuals.Name.Parts.Add(new Item.Types.Visuals.Types.Name.Types.Part { TextId = prototype.name });
-            item.Visuals.View.Components.Add(new Item.Types.Visuals.Types.View.Types.Component
+            foreach (BalanceData.ViewData part in prototype.view)
             {
-                Id = new Item.Types.Visuals.Types.View.Types.Component.Types.Id { Value = prototype.type },
-                Model = new Item.Types.Visuals.Types.View.Types.Component.Types.Model { Id = prototype.model },
-            });
+                item.Visuals.View.Components.Add(new Item.Types.Visuals.Types.View.Types.Component
+                {
+                    Id = new Item.Types.Visuals.Types.View.Types.Component.Types.Id { Value = part.id },
+                    Model = new Item.Types.Visuals.Types.View.Types.Component.Types.Model { Id = part.model },
+                });
+            }
             return item;
         }
 
@@ -634,7 +659,10 @@ namespace MetaServer
             foreach (BalanceData.SlotData slot in state.Balance.slots)
             {
                 var entry = new EquippableItems.Types.Slot { Id = new SlotId { Value = slot.id } };
-                entry.Equippable.Add(character.Inventory.Where(i => slot.itemTypes.Contains(i.Type.Value)).Select(i => new ItemId { Value = i.Id.Value }));
+                // The item in the slot is not offered for it again (the client lists it beside these).
+                string equipped;
+                character.Equipped.TryGetValue(slot.id, out equipped);
+                entry.Equippable.Add(character.Inventory.Where(i => slot.itemTypes.Contains(i.Type.Value) && i.Id.Value != equipped).Select(i => new ItemId { Value = i.Id.Value }));
                 result.Slots.Add(entry);
             }
             return result;
