@@ -86,5 +86,25 @@ namespace Tests.Host
             Assert.Contains("ContentVisible=True, ChestOpeningEnabled=False, NoChests=False, ChestIcon=box_common, ItemCount=2", reset);
             Assert.Equal(0, character.DailyGamesPlayed);
         }
+
+        /// <summary>The main window's entry for what is not there yet (the coming soon window) opens over it and closes.</summary>
+        [Fact]
+        public void TheComingSoonWindowOpensOverTheMainWindowAndCloses()
+        {
+            var output = new StringWriter();
+            var screen = Run(output, new[]
+            {
+                "1 CharacterSelectionWindow.Confirm",
+                "1 PlayerNameChoosingWindow.PlayerName=Tester",
+                "1 PlayerNameChoosingWindow.OnTextChanged",
+                "1 PlayerNameChoosingWindow.ConfirmPlayerName",
+                "1 MainWindow.ComingSoon",
+                "1 ComingSoonWindow.Close"
+            }, s => s.Opened.Contains("ComingSoonWindow") && !s.Open.Contains("ComingSoonWindow"));
+
+            Assert.Equal(new[] { "MainWindow", "ComingSoonWindow" }, screen.Opened.Skip(screen.Opened.Count - 2));
+            Assert.Equal(new[] { "MainWindow" }, screen.Open);
+            Assert.DoesNotContain("close MainWindow", output.ToString());
+        }
     }
 }
