@@ -19,6 +19,8 @@ namespace Tests.Host
     {
         private readonly bool _debugBuild = UnityEngine.Debug.isDebugBuild;
         private readonly MetaServerHost _server = new MetaServerHost(0, 7777, BalanceData.LoadDefault());
+        private readonly Aftermath.ClientConfigs.MetaConnectionConfig _connection;
+        private readonly string _endpoint;
 
         public DebugWindowTests()
         {
@@ -26,13 +28,16 @@ namespace Tests.Host
             EngineLoop.Reset();
             Application.SetDataPaths(Path.Combine(Path.GetTempPath(), "host-debug-" + Path.GetRandomFileName()), null,
                 Path.Combine(AppContext.BaseDirectory, "Resources"));
-            Resources.Load<Aftermath.ClientConfigs.MetaConnectionConfig>("Configs/MetaConnectionConfig")._endpoint = _server.Endpoint;
+            _connection = Resources.Load<Aftermath.ClientConfigs.MetaConnectionConfig>("Configs/MetaConnectionConfig");
+            _endpoint = _connection._endpoint;
+            _connection._endpoint = _server.Endpoint;
             UnityEngine.Debug.isDebugBuild = true;
         }
 
         public void Dispose()
         {
             UnityEngine.Debug.isDebugBuild = _debugBuild;
+            _connection._endpoint = _endpoint;
             _server.Dispose();
             EngineLoop.Reset();
         }
