@@ -122,5 +122,33 @@ namespace Tests.Host
             Assert.Empty(data.MatchesPlayedByClass);
             Assert.Equal(0, data.TotalGames);
         }
+
+        [Fact]
+        public void TheMatchmakingWindowShowsTheBasisSlideOnTheSecondMatchAndCountsEachClassFromIt()
+        {
+            Run(new StringWriter(), FirstStart, s => s.Open.Contains("MainWindow"));
+            // The tutorial storage after a first match played with the Assault (a match keeps it on the server).
+            var account = _server.State.Accounts.Values.Single();
+            account.TutorialData = JsonConvert.SerializeObject(new StorageHintData { MatchesPlayedByClass = { ["Assault"] = 1 } });
+
+            // The game starts again and finds a match: no slide is forced any more, and of the slides only the aiming
+            // one is there before the grenades are; as it is the second match, the window records the matches each
+            // class has had when the slide was shown, this one counted for the Assault.
+            EngineLoop.Reset();
+            string slide = null;
+            var screen = Run(new StringWriter(), new[] { "1 MainWindow.FindMatch" }, s =>
+            {
+                var point = s.Open.Contains("MatchmakingWindow") ? GameObject.Find("TutorialSlide") : null;
+                slide = point != null && point.transform.childCount > 0 ? point.transform.GetChild(0).name : null;
+                return slide != null;
+            });
+
+            Assert.Contains("MatchmakingWindow", screen.Open);
+            Assert.Equal("aiming_assist(Clone)", slide);
+            var storage = ProjectContext.Instance.Container.Resolve<StorageHintData>();
+            Assert.Equal(1, storage.TotalGames);
+            Assert.Equal(2, storage.CountGamesWhenShownBasisSlides["Assault"]);
+            Assert.Equal(0, storage.CountGamesWhenShownBasisSlides["Sniper"]);
+        }
     }
 }
