@@ -32,6 +32,8 @@ namespace Tests.Host
 
         public ConnectionLostHostTests()
         {
+            // A world another test left (its project context, its endpoint) must not be the one this start joins.
+            EngineLoop.Reset();
             _timeout = _config._metaReconnectionTimeoutInSeconds;
             _delay = _config._metaDelayBeforeReconnectionInSeconds;
             _server.Start();
@@ -40,10 +42,10 @@ namespace Tests.Host
 
         public void Dispose()
         {
+            EngineLoop.Reset();
             _server.Dispose();
             _config._metaReconnectionTimeoutInSeconds = _timeout;
             _config._metaDelayBeforeReconnectionInSeconds = _delay;
-            EngineLoop.Reset();
             if (Directory.Exists(_data)) Directory.Delete(_data, true);
         }
 

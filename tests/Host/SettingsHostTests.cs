@@ -31,15 +31,17 @@ namespace Tests.Host
 
         public SettingsHostTests()
         {
+            // A world another test left (its project context, its endpoint) must not be the one this start joins.
+            EngineLoop.Reset();
             _server.Start();
             Directory.CreateDirectory(_data);
         }
 
         public void Dispose()
         {
+            EngineLoop.Reset();
             _server.Dispose();
             PS.Auth.Auth.SetAvailableUser(null);
-            EngineLoop.Reset();
             if (Directory.Exists(_data)) Directory.Delete(_data, true);
         }
 
