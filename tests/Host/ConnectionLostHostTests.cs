@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Aftermath.Client.Services.Network;
+using Aftermath.Client.Signals.MetaNetwork;
 using Aftermath.ClientConfigs;
 using MetaServer;
 using UnityEngine;
@@ -111,7 +112,7 @@ namespace Tests.Host
         {
             _config._metaReconnectionTimeoutInSeconds = 20f;
             _config._metaDelayBeforeReconnectionInSeconds = 0.25f;
-            int stoppedAt = -1, restartedAt = -1;
+            int stoppedAt = -1, restartedAt = -1, downs = 0;
             bool wentDown = false, cameBack = false;
             var output = new StringWriter();
             var screen = Run(output, FirstStart, s =>
@@ -120,6 +121,8 @@ namespace Tests.Host
                 if (stoppedAt < 0 && s.Open.Contains("MainWindow"))
                 {
                     stoppedAt = s.Frames;
+                    // Each connection that drops or fails to open reports the meta connection down once.
+                    ProjectContext.Instance.Container.Resolve<IOnMetaConnectionDownEvent>().AddListener(() => downs++);
                     _server.Dispose();
                 }
                 else if (stoppedAt >= 0 && restartedAt < 0)
@@ -142,6 +145,8 @@ namespace Tests.Host
             Assert.True(cameBack, "the client did not sign in again; opened: " + string.Join(", ", screen.Opened));
             Assert.DoesNotContain("ConnectionLostScreen", screen.Opened);
             Assert.Equal(new[] { "MainWindow" }, screen.Open);
+            // While the server is away (1 s), the attempts after the first wait the configured delay (0.25 s) each.
+            Assert.InRange(downs, 2, 7);
             // Signed in again with the install token it holds: the server made no second account.
             Assert.Single(_server.State.Accounts);
         }

@@ -157,6 +157,7 @@ namespace Aftermath.Client.Services.Network
 
                     _connecting = true;
                     _connection.ConnectAsync();
+                    connectAttempt++;
                 }
                 else
                 {
