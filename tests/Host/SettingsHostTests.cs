@@ -47,13 +47,15 @@ namespace Tests.Host
 
         /// <summary>Runs the host from its start on the test's data folder; the run ends (the player quits) once
         /// <paramref name="done"/> holds.</summary>
-        private global::Host.Program.Screen Run(StringWriter output, IEnumerable<string> taps, Func<global::Host.Program.Screen, bool> done)
+        private global::Host.Program.Screen Run(StringWriter output, IEnumerable<string> taps, Func<global::Host.Program.Screen, bool> done,
+            bool local = false)
         {
             var input = Path.Combine(_data, "input-" + Guid.NewGuid().ToString("N") + ".txt");
             File.WriteAllLines(input, taps);
             return global::Host.Program.Run(new global::Host.Program.Options
             {
                 Meta = _server.Endpoint,
+                Local = local,
                 Frames = 1200,
                 InputFile = input,
                 DataFolder = _data,
@@ -160,6 +162,32 @@ namespace Tests.Host
             Assert.Contains("ConnectSocialNetworkLocalizationKey=\"Connect\", ConnectedSocialNetworkLocalizationKey=\"Connected\"", shown);
             Assert.Contains("IsSignedInSocialNetwork=True, PlayerName=\"Gamer\"", shown);
             Assert.Single(_server.State.Accounts);
+        }
+
+        [Fact]
+        public void TheJoystickChosenInTheMenuIsTheMatchHudsAndTheMatchSettingsChangeIt()
+        {
+            var output = new StringWriter();
+            var screen = Run(output, FirstStart.Concat(new[]
+            {
+                "1 MainWindow.ShowMetaSettingsWindow",
+                "1 MetaGameSettingsWindow.OnStaticClick",
+                "1 MetaGameSettingsWindow.HideSettings",
+                "1 MainWindow.FindMatch",
+                "1 HudScreen.ShowSettings",
+                "1 GameplaySettingsWindow.OnDynamicClick",
+                "1 GameplaySettingsWindow.HideSettings"
+            }), s => s.Opened.Contains("GameplaySettingsWindow") && !s.Open.Contains("GameplaySettingsWindow"), true);
+
+            var text = output.ToString();
+            // The match's HUD starts with the static joystick chosen in the menu, and so does the match's settings window.
+            Assert.Contains("IsJoysticDynamic=False", text.Split('\n').First(l => l.Contains("open  HudScreen")));
+            Assert.Contains("IsDynamic=False", text.Split('\n').First(l => l.Contains("open  GameplaySettingsWindow")));
+            // Choosing the dynamic one there switches the HUD's joystick at once, and the choice is stored.
+            Assert.Contains("IsJoysticDynamic=True", LastShown(output, "HudScreen"));
+            Assert.Contains("IsDynamic=True", LastShown(output, "GameplaySettingsWindow"));
+            Assert.Contains("HudScreen", screen.Open);
+            Assert.Equal(JoystickType.Dynamic, ProjectContext.Instance.Container.Resolve<GameplaySettingsModel>().JoystickType);
         }
     }
 }
