@@ -32,15 +32,15 @@ namespace Tests.Rules
             Assert.Equal(1u, m[SmallMatch.Human].Score.Kills);
             Assert.Equal(1u, enemy.Score.Deaths);
 
-            // Destroyed at once: no body, no weapon; a spawn is requested for after the revive time.
-            Assert.Null(enemy.Transform);
+            // Destroyed at once: no body, no weapon (the position stays, where it fell); a spawn is requested for after the revive time.
+            Assert.Null(enemy.DynamicCircleCollider);
             Assert.Null(enemy.CurrentWeapon);
             Assert.Null(m.Gs.WorldState.Weapon[SmallMatch.Enemy + 100]);
             Assert.Equal(deathTick + 30, enemy.RequestAvatarSpawn.Time);
 
             input.Buttons = 0;
             m.Tick(29);
-            Assert.Null(enemy.Transform);
+            Assert.Null(enemy.DynamicCircleCollider);
             Assert.True(m.TickUntil(() => enemy.Health != null, 3));
             Assert.Equal(100, enemy.Health.Hp);
             Assert.Equal(new Vector2(6f, 0f), enemy.Transform.Position);

@@ -4,8 +4,8 @@ namespace Aftermath.Common.WorldState
 {
     /// <summary>
     /// Takes a dead avatar out of play: its body, movement, stats and weapons go, its modifiers
-    /// are marked for removal, and a respawn is requested after the revive time. Avatar, score,
-    /// team and the remembered weapon slot stay.
+    /// are marked for removal, and a respawn is requested after the revive time. Avatar, position,
+    /// score, team and the remembered weapon slot stay.
     /// </summary>
     public sealed class DestroyCharacterSystem : ExecutableSystem
     {
@@ -54,7 +54,6 @@ namespace Aftermath.Common.WorldState
                 e.DelShootRequest();
                 e.DelAimable();
                 e.DelAiBattleData();
-                e.DelTransform();
                 e.AddDeleteActiveModifiers();
                 e.AddRequestAvatarSpawn(gs.Time, gs.Time + reviveTicks);
                 deleter.Delete(id);
