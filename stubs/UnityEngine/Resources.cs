@@ -35,7 +35,7 @@ namespace UnityEngine
             if (string.IsNullOrEmpty(path)) return null;
             path = path.Replace('\\', '/').Trim('/');
             var type = systemTypeInstance ?? typeof(Object);
-            var key = path + "|" + type.FullName;
+            var key = Application.ResourcesRoot + "|" + path + "|" + type.FullName;
             Object found;
             if (Loaded.TryGetValue(key, out found) && found) return found;
             found = Find(path, type);

@@ -10,7 +10,7 @@ public static class UnityThreadHelper
 
     /// <summary>
     /// Made on first use, with a hidden object that runs the queued actions in its Update (made
-    /// again if that object was destroyed, e.g. by an engine reset).
+    /// again, with an empty queue, if that object was destroyed, e.g. by an engine reset).
     /// </summary>
     public static Dispatcher Dispatcher
     {
@@ -18,12 +18,9 @@ public static class UnityThreadHelper
         {
             lock (typeof(UnityThreadHelper))
             {
-                if (_dispatcher == null)
-                {
-                    _dispatcher = new Dispatcher();
-                }
                 if (_runner == null)
                 {
+                    _dispatcher = new Dispatcher();
                     var host = new GameObject("[UnityThreadHelper]");
                     Object.DontDestroyOnLoad(host);
                     _runner = host.AddComponent<DispatcherRunner>();
