@@ -26,7 +26,7 @@ namespace Tests.Host
             "1 PlayerNameChoosingWindow.ConfirmPlayerName"
         };
 
-        private readonly MetaConnectionConfig _config = Resources.Load<MetaConnectionConfig>("Configs/MetaConnectionConfig");
+        private readonly MetaConnectionConfig _config;
         private readonly float _timeout, _delay;
         private readonly string _data = Path.Combine(Path.GetTempPath(), "host-conn-" + Guid.NewGuid().ToString("N"));
         private MetaServerHost _server = new MetaServerHost(0, 7777, BalanceData.LoadDefault());
@@ -35,6 +35,10 @@ namespace Tests.Host
         {
             // A world another test left (its project context, its endpoint) must not be the one this start joins.
             EngineLoop.Reset();
+            // The game's own resources (another test may have pointed them elsewhere): the host reads this config
+            // object, so the test can shorten its reconnection timings before the start.
+            Application.SetDataPaths(null, null, Path.Combine(AppContext.BaseDirectory, "Resources"));
+            _config = Resources.Load<MetaConnectionConfig>("Configs/MetaConnectionConfig");
             _timeout = _config._metaReconnectionTimeoutInSeconds;
             _delay = _config._metaDelayBeforeReconnectionInSeconds;
             _server.Start();
