@@ -8,19 +8,12 @@ using Aftermath.Client.Debug;
 using Aftermath.Client.GamePlay.Packing;
 using Aftermath.Client.GamePlay.Services;
 using Aftermath.Client.Services.Network.Gameplay;
-using Aftermath.Client.Core.StateMachine;
-using Aftermath.Client.Di.Installers.Match;
-using Aftermath.Client.Di.Installers.Match.PresentationInstallers;
-using Aftermath.Client.Di.Installers.Match.UiInstallers;
 using Aftermath.Client.GamePlay.Core;
 using Aftermath.Client.GamePlay.Models;
 using Aftermath.Client.GamePlay.Providers;
-using Aftermath.Client.GamePlay.Signals;
 using Aftermath.Client.GamePlay.StateMachine;
-using Aftermath.Client.GamePlay.Views;
 using Aftermath.Client.Models;
 using Aftermath.Client.Services;
-using Aftermath.ClientConfigs;
 using Aftermath.Common.Utils.StateMachine;
 using GameServerStandIn;
 using UnityEngine;
@@ -31,54 +24,14 @@ using Zenject;
 namespace Tests.Match
 {
     /// <summary>
-    /// An online match against the stand-in game server run in-process on a free port: the match scene's
-    /// core installers (as MatchInstaller installs them) under the project context, the match info as the meta
-    /// server's MatchedToGame fills it.
+    /// An online match against the stand-in game server run in-process on a free port: the match scene as the host
+    /// builds it (the Match scene resource: MatchInstaller and the scene's objects) under the project context, the
+    /// match info as the meta server's MatchedToGame fills it.
     /// </summary>
     [Collection("Engine")]
     public sealed class OnlineMatchTests : IDisposable
     {
         private const string Account = "online-player";
-
-        /// <summary>MatchInstaller's installers but the presenters of the world's objects (they wait for their view prefabs).</summary>
-        public sealed class MatchCoreInstaller : MonoInstaller<MatchCoreInstaller>
-        {
-            public override void InstallBindings()
-            {
-                var config = Resources.Load<MatchConfig>("MatchConfig");
-                StartMatchInstaller.Install(Container, config.AuthorizationTimeout);
-                GamePlayInstaller.Install(Container, new GamePlayInstaller.Parameters
-                {
-                    BufferSize = config.ServerStatesBufferSize,
-                    HistorySize = config.GameHistorySize,
-                    ConnectingAttemps = config.ConnectingAttemps,
-                    MatchEndTime = config.MatchEndedShownTime,
-                    InitialBufferSize = config.InitialStatesCount,
-                    TimeToForceDisconnectWhenSkips = config.TimeToForceDisconnectWhenSkips,
-                    TimeToForceDisconnectWhenHighLatency = config.TimeToForceDisconnectWhenHighLatency,
-                });
-                Container.Install<PredictionInstaller>();
-                // As PresentersInstaller binds the scene's camera rig.
-                Container.Bind<CameraController>().FromComponentInHierarchy().AsSingle();
-                // From PresentersInstaller: the parts the match's states, HUD and hints read.
-                Container.Install<GrenadePresenterInstaller>();
-                Container.Install<ScoringInstaller>();
-                Container.Install<BadNetworkInstaller>();
-                Container.Install<GameHintsInstaller>();
-                HudInstaller.Install(Container, config.LeaveMatchScene);
-                Container.Install<MatchStatisticsScreenInstaller>();
-                Container.Install<ReconnectingScreenInstaller>();
-                Container.Install<DisconnectedScreenInstaller>();
-                Container.Install<MatchEndedScreenInstaller>();
-                Container.Install<GameplaySettingsInstaller>();
-                Container.Install<TechnicalStatisticsInstaller>();
-            }
-
-            public override void Start()
-            {
-                Container.Resolve<IStartMatchAction>().Dispatch();
-            }
-        }
 
         private GameServerHost _server;
         private MatchRoom _room;
@@ -127,10 +80,8 @@ namespace Tests.Match
             SceneContext context = null;
             SceneManager.RegisterScene("Map01", () =>
             {
-                var go = new GameObject("SceneContext");
-                context = go.AddComponent<SceneContext>();
-                go.AddComponent<MatchCoreInstaller>();
-                new GameObject("CameraRig").AddComponent<CameraController>();
+                var go = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Scenes/Match"));
+                context = go.GetComponent<SceneContext>();
             });
             _server.MatchStarted += r => _room = r;
 
@@ -168,7 +119,9 @@ namespace Tests.Match
             Assert.True(local.Get().ProcessedState.Time > states.GetLast().GameState.Time);
 
             // The match ends on the server (6 s after the 1 s countdown); the client receives the result.
-            Assert.True(Pump(() => states.GetLast().GameState.WorldState.MatchResult[1] != null, 20), "no match result");
+            var machine = container.Resolve<IFiniteStateMachine>();
+            Assert.True(Pump(() => machine.CurrentState is MatchResultsState, 20), "in state " + machine.CurrentState);
+            Assert.NotNull(states.GetLast().GameState.WorldState.MatchResult[1]);
         }
 
         [Fact]

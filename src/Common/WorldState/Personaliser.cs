@@ -81,12 +81,9 @@ namespace Aftermath.Common.WorldState
             var transform = avatar.Transform;
             // The exact transform goes into a separate component and the shared one is zeroed. The
             // avatar's position is kept only in TransformExact.
-            if (transform != null)
-            {
-                avatar.AddTransformExact(transform.Position, transform.Angle);
-                transform.Position = Volatile.Vector2.zero;
-                transform.Angle = 0;
-            }
+            avatar.AddTransformExact(transform.Position, transform.Angle);
+            transform.Position = Volatile.Vector2.zero;
+            transform.Angle = 0;
 
             var movement = avatar.Movement;
             if (movement != null)
