@@ -14,11 +14,12 @@ namespace Tests.Host
 {
     /// <summary>
     /// An online match through the host program: the stand-in meta server's matchmaking hands out the stand-in game
-    /// server (both run in-process, on free ports), the client loads the match scene and joins the game there.
+    /// server (both run in-process, on free ports), the client loads the match scene, joins the game there, plays it
+    /// to its end and comes back to the menu.
     /// </summary>
     public sealed class OnlineMatchHostTests : IDisposable
     {
-        private readonly GameServerHost _game = new GameServerHost(0, new GameServerOptions());
+        private readonly GameServerHost _game = new GameServerHost(0, new GameServerOptions { DurationSeconds = 2 });
         private readonly MetaServerHost _meta;
         private readonly string _data = Path.Combine(Path.GetTempPath(), "host-online-" + Guid.NewGuid().ToString("N"));
 
@@ -40,7 +41,7 @@ namespace Tests.Host
         }
 
         [Fact]
-        public void FindMatchJoinsTheGameOnTheGameServerAndPlays()
+        public void FindMatchJoinsTheGameOnTheGameServerAndPlaysItToItsEnd()
         {
             MatchRoom room = null;
             _game.MatchStarted += r => room = r;
@@ -85,6 +86,17 @@ namespace Tests.Host
                 System.Threading.Thread.Sleep(5);
             }
             Assert.IsType<InGameplayState>(machine.CurrentState);
+
+            // The match ends on the game server; the client shows its end and goes back to the menu, where the results
+            // are those of the meta server's game (the game server's rule book names it).
+            clock.Restart();
+            while (SceneManager.GetActiveScene().name != "LauncherScene" && clock.Elapsed.TotalSeconds < 20)
+            {
+                EngineLoop.Frame();
+                System.Threading.Thread.Sleep(5);
+            }
+            Assert.Equal("LauncherScene", SceneManager.GetActiveScene().name);
+            Assert.Equal(room.GameId, ProjectContext.Instance.Container.Resolve<Aftermath.Client.Models.PostCombat.MatchResultsModel>().GameId);
         }
     }
 }
