@@ -19,12 +19,15 @@ namespace Tests.Host
     /// </summary>
     public sealed class OnlineMatchHostTests : IDisposable
     {
-        private readonly GameServerHost _game = new GameServerHost(0, new GameServerOptions { DurationSeconds = 2 });
+        private readonly GameServerHost _game;
         private readonly MetaServerHost _meta;
         private readonly string _data = Path.Combine(Path.GetTempPath(), "host-online-" + Guid.NewGuid().ToString("N"));
 
         public OnlineMatchHostTests()
         {
+            // The game server reads the game's resources (whatever root an earlier test left).
+            Application.SetDataPaths(_data, null, Path.Combine(AppContext.BaseDirectory, "Resources"));
+            _game = new GameServerHost(0, new GameServerOptions { DurationSeconds = 2 });
             _game.Start();
             _meta = new MetaServerHost(0, _game.Port, BalanceData.LoadDefault());
             _meta.Start();
