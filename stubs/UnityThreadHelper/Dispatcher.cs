@@ -17,17 +17,22 @@ namespace UnityThreading
             }
         }
 
-        /// <summary>Runs the actions queued so far, in order; ones queued meanwhile wait for the next call.</summary>
+        /// <summary>Runs the actions queued so far, in order; ones queued meanwhile wait for the next call. They are
+        /// taken one at a time, so an action that throws leaves the ones after it queued for the next call.</summary>
         public void ProcessTasks()
         {
-            Action[] actions;
+            int count;
             lock (_actions)
             {
-                actions = _actions.ToArray();
-                _actions.Clear();
+                count = _actions.Count;
             }
-            foreach (Action action in actions)
+            for (int i = 0; i < count; i++)
             {
+                Action action;
+                lock (_actions)
+                {
+                    action = _actions.Dequeue();
+                }
                 action();
             }
         }

@@ -2,9 +2,11 @@ using System;
 using System.IO;
 using System.Linq;
 using Aftermath.Client.Models.Leagues;
+using Aftermath.Client.Presentation.ViewModels.Windows.Leagues;
 using MetaServer;
 using UnityEngine;
 using Xunit;
+using Xunit.Abstractions;
 using Zenject;
 
 namespace Tests.Host
@@ -18,8 +20,11 @@ namespace Tests.Host
         private readonly MetaServerHost _server = new MetaServerHost(0, 7777, BalanceData.LoadDefault());
         private readonly string _data = Path.Combine(Path.GetTempPath(), "host-leagues-" + Guid.NewGuid().ToString("N"));
 
-        public LeaguesHostTests()
+        private readonly ITestOutputHelper _log;
+
+        public LeaguesHostTests(ITestOutputHelper log)
         {
+            _log = log;
             _server.Start();
             Directory.CreateDirectory(_data);
             Player("Anna", "Sniper", 40);
@@ -63,18 +68,36 @@ namespace Tests.Host
                 "1 PlayerNameChoosingWindow.OnTextChanged",
                 "1 PlayerNameChoosingWindow.ConfirmPlayerName",
                 "1 MainWindow.ShowLeaguesWindow",
-                "1 LeaguesWindow.OpenGlobalLeague",
-                "1 LeaguesWindow.CloseWindow"
+                "1 LeaguesWindow.OpenGlobalLeague"
             });
+            int closedAt = -1;
+            bool closing = false;
             var screen = global::Host.Program.Run(new global::Host.Program.Options
             {
                 Meta = _server.Endpoint,
                 Local = false,
-                Frames = 300,
+                Frames = 1500,
                 InputFile = input,
-                DataFolder = _data
+                DataFolder = _data,
+                // Closes the leagues window once it shows the global top (CloseWindow), and stops a few frames after.
+                OnFrame = shown =>
+                {
+                    if (!closing && shown.Open.Contains("LeaguesWindow"))
+                    {
+                        var leagues = UnityEngine.Object.FindObjectsOfType<SceneContext>().Single().Container.Resolve<LeaguesWindow>();
+                        if (leagues.IsGlobalLeagueActive)
+                        {
+                            closing = true;
+                            output.WriteLine("frame " + shown.Frames + ": tap LeaguesWindow.CloseWindow");
+                            leagues.CloseWindow();
+                        }
+                    }
+                    if (closedAt < 0 && shown.Opened.Contains("LeaguesWindow") && !shown.Open.Contains("LeaguesWindow")) closedAt = shown.Frames;
+                    if (closedAt >= 0 && shown.Frames >= closedAt + 10) EngineLoop.QuitRequested = true;
+                }
             }, output);
             string text = output.ToString();
+            _log.WriteLine(text);
 
             // The main window opens the player's league, then the global top; closing goes back to the main window.
             Assert.Equal(new[] { "MainWindow", "LeaguesWindow" }, screen.Opened.SkipWhile(w => w != "MainWindow"));
@@ -84,7 +107,7 @@ namespace Tests.Host
             Assert.Contains("CurrentLeagueTitle=\"league_Bronze\", CurrentPoints=0", myLeague);
             Assert.Contains("IsNextLeagueExist=True, NextLeagueTitle=\"league_Silver\", NextLeaguePoints=100", myLeague);
             Assert.Contains("IsMyLeagueActive=True", myLeague);
-            Assert.Contains("IsGlobalLeagueActive=True", Line(text, "shows LeaguesWindow"));
+            Assert.Contains(text.Split('\n'), l => l.Contains("shows LeaguesWindow") && l.Contains("IsMyLeagueActive=False, IsGlobalLeagueActive=True"));
             Assert.Contains("IsLeagueViewed=True", Line(text, "MainWindow {"));
 
             // The places the windows list: the Bronze league's players, then everyone's top, by league points.

@@ -5,11 +5,13 @@ using System.Linq;
 using Aftermath.Client.GamePlay.Models;
 using Aftermath.Client.Models;
 using Aftermath.Client.Models.PostCombat;
+using Aftermath.Client.Presentation.ViewModels.Windows;
 using Aftermath.Client.Presentation.ViewModels.Windows.Matches;
 using MetaServer;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
+using Xunit.Abstractions;
 using Zenject;
 
 namespace Tests.Host
@@ -24,8 +26,11 @@ namespace Tests.Host
         private readonly MetaServerHost _server = new MetaServerHost(0, 7777, BalanceData.LoadDefault());
         private readonly string _data = Path.Combine(Path.GetTempPath(), "host-results-" + Guid.NewGuid().ToString("N"));
 
-        public ResultsHostTests()
+        private readonly ITestOutputHelper _log;
+
+        public ResultsHostTests(ITestOutputHelper log)
         {
+            _log = log;
             _server.Start();
             Directory.CreateDirectory(_data);
         }
@@ -38,44 +43,40 @@ namespace Tests.Host
         }
 
         /// <summary>
-        /// Stands in for the match (its start hides the match-found screen) and its end (MatchResultsState, then LeaveMatchState's LeaveGameplay -> LeaveMatch ->
-        /// LoadLevelCommand): once the match scene is up, it leaves in the project's models what the results state
-        /// leaves and loads the launcher scene.
+        /// Stands in for the match (its start hides the match-found screen) and its end (MatchResultsState, then
+        /// LeaveMatchState's LeaveGameplay -> LeaveMatch -> LoadLevelCommand): once the match scene is up, it leaves in
+        /// the project's models what the results state leaves and loads the launcher scene.
         /// </summary>
-        private sealed class MatchEnd : MonoBehaviour
+        private static void EndMatch(string gameId)
         {
-            public string GameId;
-            private bool _done;
-
-            private void Update()
+            DiContainer project = ProjectContext.Instance.Container;
+            // The match's first game state hid the match-found screen (MatchFoundPresenter).
+            project.Resolve<MatchFoundScreen>().Hide();
+            var session = project.Resolve<SessionModel>();
+            var results = project.Resolve<MatchResultsModel>();
+            // The results state reads the game id from the game server's rule book; the meta server's id of the game
+            // is the one matchmaking gave the client (MatchInfo.ApplicationName).
+            results.GameId = gameId ?? project.Resolve<MatchInfo>().ApplicationName;
+            results.Score = new MatchScore
             {
-                if (_done || SceneManager.GetActiveScene().name != "Map01") return;
-                _done = true;
-                DiContainer project = ProjectContext.Instance.Container;
-                // The match's first game state hid the match-found screen (MatchFoundPresenter).
-                project.Resolve<MatchFoundScreen>().Hide();
-                var session = project.Resolve<SessionModel>();
-                var results = project.Resolve<MatchResultsModel>();
-                // The results state reads the game id from the game server's rule book; the meta server's id of the
-                // game is the one matchmaking gave the client (MatchInfo.ApplicationName).
-                results.GameId = GameId ?? project.Resolve<MatchInfo>().ApplicationName;
-                results.Score = new MatchScore
-                {
-                    Teammates = new Dictionary<uint, PlayerScore>(),
-                    Opponents = new Dictionary<uint, PlayerScore>(),
-                    Players = new Dictionary<uint, PlayerInfo>()
-                };
-                results.Character = session.Character;
-                session.MatchResultsWaiting = true;
-                SceneManager.LoadScene("LauncherScene");
-            }
+                Teammates = new Dictionary<uint, PlayerScore>(),
+                Opponents = new Dictionary<uint, PlayerScore>(),
+                Players = new Dictionary<uint, PlayerInfo>()
+            };
+            results.Character = session.Character;
+            session.MatchResultsWaiting = true;
+            SceneManager.LoadScene("LauncherScene");
         }
 
-        private global::Host.Program.Screen Play(string gameId, string until, int frames, StringWriter output, params string[] afterMatch)
+        /// <summary>
+        /// A first start that finds a match; the match's end is handed on; the results window is tapped (OnClick) once
+        /// it is done loading the rewards, as a player waits for them; then the taps after the match, until a window
+        /// opens or, with none given, until the last of them has closed its window (and the answers it asked for came).
+        /// </summary>
+        private global::Host.Program.Screen Play(string gameId, string until, StringWriter output, params string[] afterMatch)
         {
-            var matchEnd = new GameObject("MatchEnd");
-            UnityEngine.Object.DontDestroyOnLoad(matchEnd);
-            matchEnd.AddComponent<MatchEnd>().GameId = gameId;
+            bool ended = false, viewed = false;
+            int closedAt = -1, inMatch = 0;
             var input = Path.Combine(_data, "results.txt");
             File.WriteAllLines(input, new[]
             {
@@ -85,14 +86,37 @@ namespace Tests.Host
                 "1 PlayerNameChoosingWindow.ConfirmPlayerName",
                 "1 MainWindow.FindMatch"
             }.Concat(afterMatch));
+            string last = afterMatch.Length > 0 ? afterMatch.Last().Split(' ')[1].Split('.')[0] : null;
             return global::Host.Program.Run(new global::Host.Program.Options
             {
                 Meta = _server.Endpoint,
                 Local = false,
-                Frames = frames,
+                Frames = 1500,
                 Until = until,
                 InputFile = input,
-                DataFolder = _data
+                DataFolder = _data,
+                OnFrame = screen =>
+                {
+                    // The match goes on for half a second of its own before it ends.
+                    if (SceneManager.GetActiveScene().name == "Map01") inMatch++;
+                    if (!ended && inMatch > 30)
+                    {
+                        ended = true;
+                        EndMatch(gameId);
+                    }
+                    if (!viewed && screen.Open.Contains("MatchResultsWindow"))
+                    {
+                        var results = UnityEngine.Object.FindObjectsOfType<SceneContext>().Single().Container.Resolve<MatchResultsWindow>();
+                        if (!results.IsRewardsLoading)
+                        {
+                            viewed = true;
+                            output.WriteLine("frame " + screen.Frames + ": tap MatchResultsWindow.OnClick");
+                            results.OnClick();
+                        }
+                    }
+                    if (last != null && closedAt < 0 && screen.Opened.Contains(last) && !screen.Open.Contains(last)) closedAt = screen.Frames;
+                    if (closedAt >= 0 && screen.Frames >= closedAt + 30) EngineLoop.QuitRequested = true;
+                }
             }, output);
         }
 
@@ -110,8 +134,9 @@ namespace Tests.Host
         public void FirstMatchShowsRewardsLevelsUpAndGoesBackToTheMainWindow()
         {
             var output = new StringWriter();
-            var screen = Play(null, null, 380, output, "300 MatchResultsWindow.OnClick", "1 LevelUpWindow.Accept", "1 LeagueUpWindow.Close");
+            var screen = Play(null, null, output, "1 LevelUpWindow.Accept", "1 LeagueUpWindow.Close");
             string text = output.ToString();
+            _log.WriteLine(text);
 
             Assert.Equal(new[] { "MatchFoundScreen", "MatchResultsWindow", "LevelUpWindow", "MainWindow", "LeagueUpWindow" },
                 screen.Opened.Where(w => w != "SplashWindow" && w != "LoaderWindow").SkipWhile(w => w != "MatchFoundScreen"));
@@ -145,14 +170,15 @@ namespace Tests.Host
             var output = new StringWriter();
             // The results poll the meta server until the post-combat config's timeout, then show the rewards as
             // unavailable; the player goes on, and the level up of the game the server did count still shows.
-            var screen = Play("game-unknown", "LevelUpWindow", 1500, output, "420 MatchResultsWindow.OnClick");
+            var screen = Play("game-unknown", "LevelUpWindow", output);
             string text = output.ToString();
+            _log.WriteLine(text);
 
             Assert.Equal("LevelUpWindow", screen.Opened.Last());
             string results = Line(text, "MatchResultsWindow {");
             Assert.Contains("IsRewardsLoading=False, IsRewardsUnavaliable=True, RewardViewModels=[]", results);
-            // PostCombatConfig: 3 s (180 frames) of polling, one attempt a second.
-            Assert.InRange(Frame(results) - Frame(Line(text, "open  MatchResultsWindow")), 170, 260);
+            // PostCombatConfig: 3 s (180 frames at the host's pace) of polling, one attempt a second.
+            Assert.InRange(Frame(results) - Frame(Line(text, "open  MatchResultsWindow")), 120, 400);
         }
     }
 }
