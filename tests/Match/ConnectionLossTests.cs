@@ -2,6 +2,11 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Linq;
+using Aftermath.Client.Di.Installers.Match.UiInstallers;
+using Aftermath.Client.Presentation;
+using Aftermath.Client.Services.Localization;
+using Aftermath.ClientConfigs;
 using Aftermath.Client.Analytics;
 using Aftermath.Client.Core.StateMachine;
 using Aftermath.Client.Core.Utilities;
@@ -25,22 +30,48 @@ namespace Tests.Match
 {
     /// <summary>
     /// A match in progress whose game server drops the player and then refuses it: the states go to
-    /// reconnecting, spend the connect attempts, and end disconnected.
+    /// reconnecting, spend the connect attempts, and end disconnected, showing and hiding the match scene's screens.
     /// </summary>
-    public class ConnectionLossTests
+    public class ConnectionLossTests : IDisposable
     {
+        public ConnectionLossTests()
+        {
+            EngineLoop.Reset();
+            Application.SetDataPaths(System.IO.Path.Combine(System.IO.Path.GetTempPath(), "connection-loss-" + System.IO.Path.GetRandomFileName()), null,
+                System.IO.Path.Combine(AppContext.BaseDirectory, "Resources"));
+        }
+
+        public void Dispose()
+        {
+            EngineLoop.Reset();
+        }
+
         private sealed class ListenerFactory : IFactory<PhotonPeerListener>
         {
             public PhotonPeerListener Create() => new PhotonPeerListener();
         }
 
+        /// <summary>Notes each action of the states, passes it on to the match scene's own signal, and notes the screens then shown.</summary>
         private sealed class Journal : IStartReconnectingToGameServerAction, IStopReconnectingToGameServerAction,
             IDisconnectedFromGameServerAction
         {
             private readonly List<string> _entries;
             private readonly string _name;
-            public Journal(List<string> entries, string name) { _entries = entries; _name = name; }
-            public void Dispatch() => _entries.Add(_name);
+            private readonly Action _real;
+            public Journal(List<string> entries, string name, Action real) { _entries = entries; _name = name; _real = real; }
+
+            public void Dispatch()
+            {
+                _entries.Add(_name);
+                _real();
+                _entries.Add("screens: " + string.Join(" ", UnityEngine.Object.FindObjectsOfType<View>()
+                    .Where(v => v.gameObject.activeInHierarchy).Select(v => v.gameObject.name.Replace("(Clone)", "")).OrderBy(n => n)));
+            }
+        }
+
+        private sealed class NoLeave : ILeaveGameplayAction
+        {
+            public void Dispatch() => throw new InvalidOperationException("nobody taps the disconnected screen here");
         }
 
         private sealed class NoAsync : IAsyncProcessor
@@ -106,13 +137,23 @@ namespace Tests.Match
                     new RuleBookService(), new DeflateStreamProvider(), 10f, new NoFunnel());
                 var matchInfo = new MatchInfo {ServerAddress = "127.0.0.1:" + server.Port, ApplicationName = "match"};
                 var journal = new List<string>();
+                // The screens of the match scene, as its installers bind them, with the services the project gives them.
+                var scene = new DiContainer();
+                scene.Bind<SoundsConfig>().FromScriptableObjectResource("SoundsConfig").AsSingle();
+                scene.Bind<ISoundManager>().To<SoundManager>().AsSingle();
+                scene.Bind<LocalizationConfig>().FromScriptableObjectResource("LocalizationConfig").AsSingle();
+                scene.BindInterfacesTo<LocalizationService>().AsSingle();
+                ReconnectingScreenInstaller.Install(scene);
+                DisconnectedScreenInstaller.Install(scene);
+                scene.Bind<ILeaveGameplayAction>().To<NoLeave>().AsSingle();
 
                 IFiniteStateMachine machine = new BaseFiniteStateMachine(new List<IState>
                 {
                     new InitGameLoopState(connection, new LoopNeverReady(), new AppStates()),
                     new ReconnectingToGameServerState(connection, connectService, 2, matchInfo,
-                        new Journal(journal, "show reconnecting"), new Journal(journal, "hide reconnecting")),
-                    new DisconnectedState(new Journal(journal, "show disconnected"), statistics)
+                        new Journal(journal, "show reconnecting", scene.Resolve<IStartReconnectingToGameServerAction>().Dispatch),
+                        new Journal(journal, "hide reconnecting", scene.Resolve<IStopReconnectingToGameServerAction>().Dispatch)),
+                    new DisconnectedState(new Journal(journal, "show disconnected", scene.Resolve<IDisconnectedFromGameServerAction>().Dispatch), statistics)
                 });
 
                 connection.Connect(matchInfo.ServerAddress, matchInfo.ApplicationName);
@@ -123,7 +164,12 @@ namespace Tests.Match
                 peer.Disconnect();
                 Run(server, machine, () => machine.CurrentState is DisconnectedState, null);
 
-                Assert.Equal(new[] {"show reconnecting", "hide reconnecting", "show disconnected"}, journal);
+                Assert.Equal(new[]
+                {
+                    "show reconnecting", "screens: ReconnectingToGameServerScreen",
+                    "hide reconnecting", "screens: ",
+                    "show disconnected", "screens: DisconnectedFromGameServerScreen"
+                }, journal);
                 // The first connect, then one per allowed attempt.
                 Assert.Equal(3, connects);
                 Assert.False(connection.IsOpen);
