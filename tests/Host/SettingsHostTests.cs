@@ -31,27 +31,31 @@ namespace Tests.Host
 
         public SettingsHostTests()
         {
+            // A world another test left (its project context, its endpoint) must not be the one this start joins.
+            EngineLoop.Reset();
             _server.Start();
             Directory.CreateDirectory(_data);
         }
 
         public void Dispose()
         {
+            EngineLoop.Reset();
             _server.Dispose();
             PS.Auth.Auth.SetAvailableUser(null);
-            EngineLoop.Reset();
             if (Directory.Exists(_data)) Directory.Delete(_data, true);
         }
 
         /// <summary>Runs the host from its start on the test's data folder; the run ends (the player quits) once
         /// <paramref name="done"/> holds.</summary>
-        private global::Host.Program.Screen Run(StringWriter output, IEnumerable<string> taps, Func<global::Host.Program.Screen, bool> done)
+        private global::Host.Program.Screen Run(StringWriter output, IEnumerable<string> taps, Func<global::Host.Program.Screen, bool> done,
+            bool local = false)
         {
             var input = Path.Combine(_data, "input-" + Guid.NewGuid().ToString("N") + ".txt");
             File.WriteAllLines(input, taps);
             return global::Host.Program.Run(new global::Host.Program.Options
             {
                 Meta = _server.Endpoint,
+                Local = local,
                 Frames = 1200,
                 InputFile = input,
                 DataFolder = _data,
@@ -125,6 +129,65 @@ namespace Tests.Host
             Assert.Equal(0f, project.Resolve<ISoundManager>().MusicVolume);
             Assert.Equal(0f, project.Resolve<ISoundManager>().SfxVolume);
             Assert.Equal(2, project.Resolve<GraphicsQualityDb>().QualityPresetIndex);
+        }
+
+        [Fact]
+        public void SigningInFromTheSettingsFirstTellsThereIsNoPlatformAccountThenRestartsSignedIn()
+        {
+            var output = new StringWriter();
+            var screen = Run(output, FirstStart.Concat(new[]
+            {
+                "1 MainWindow.ShowMetaSettingsWindow",
+                "1 MetaGameSettingsWindow.ConnectToNativeSocialNetwork",
+                "1 NativeSocialNetworkUnavaliableWindow.Close",
+                "1 MetaGameSettingsWindow.ConnectToNativeSocialNetwork",
+                "1 MainWindow.ShowMetaSettingsWindow"
+            }), s =>
+            {
+                // The device has no platform account until the player adds one while the message is up.
+                if (s.Open.Contains("NativeSocialNetworkUnavaliableWindow")) PS.Auth.Auth.SetAvailableUser(new PS.Auth.LocalUser("g-1", "Gamer", "id-token"));
+                return s.Opened.Count(w => w == "MetaGameSettingsWindow") == 2;
+            });
+
+            // No account: the settings say so in their own window, and the player stays signed out.
+            var text = output.ToString();
+            Assert.Contains("open  NativeSocialNetworkUnavaliableWindow {IsGc=False, IsGpgs=True}", text);
+            // Signed in, the game starts again from the splash (the same account: no first start), and the settings
+            // show the platform account.
+            var afterSignIn = screen.Opened.Skip(screen.Opened.IndexOf("NativeSocialNetworkUnavaliableWindow") + 1).ToList();
+            Assert.Equal(new[] { "SplashWindow", "LoaderWindow", "MainWindow", "MetaGameSettingsWindow" }, afterSignIn);
+            var first = text.Split('\n').First(l => l.Contains("open  MetaGameSettingsWindow"));
+            Assert.Contains("IsSignedInSocialNetwork=False, PlayerName=-", first);
+            var shown = LastShown(output, "MetaGameSettingsWindow");
+            Assert.Contains("ConnectSocialNetworkLocalizationKey=\"Connect\", ConnectedSocialNetworkLocalizationKey=\"Connected\"", shown);
+            Assert.Contains("IsSignedInSocialNetwork=True, PlayerName=\"Gamer\"", shown);
+            Assert.Single(_server.State.Accounts);
+        }
+
+        [Fact]
+        public void TheJoystickChosenInTheMenuIsTheMatchHudsAndTheMatchSettingsChangeIt()
+        {
+            var output = new StringWriter();
+            var screen = Run(output, FirstStart.Concat(new[]
+            {
+                "1 MainWindow.ShowMetaSettingsWindow",
+                "1 MetaGameSettingsWindow.OnStaticClick",
+                "1 MetaGameSettingsWindow.HideSettings",
+                "1 MainWindow.FindMatch",
+                "1 HudScreen.ShowSettings",
+                "1 GameplaySettingsWindow.OnDynamicClick",
+                "1 GameplaySettingsWindow.HideSettings"
+            }), s => s.Opened.Contains("GameplaySettingsWindow") && !s.Open.Contains("GameplaySettingsWindow"), true);
+
+            var text = output.ToString();
+            // The match's HUD starts with the static joystick chosen in the menu, and so does the match's settings window.
+            Assert.Contains("IsJoysticDynamic=False", text.Split('\n').First(l => l.Contains("open  HudScreen")));
+            Assert.Contains("IsDynamic=False", text.Split('\n').First(l => l.Contains("open  GameplaySettingsWindow")));
+            // Choosing the dynamic one there switches the HUD's joystick at once, and the choice is stored.
+            Assert.Contains("IsJoysticDynamic=True", LastShown(output, "HudScreen"));
+            Assert.Contains("IsDynamic=True", LastShown(output, "GameplaySettingsWindow"));
+            Assert.Contains("HudScreen", screen.Open);
+            Assert.Equal(JoystickType.Dynamic, ProjectContext.Instance.Container.Resolve<GameplaySettingsModel>().JoystickType);
         }
     }
 }
