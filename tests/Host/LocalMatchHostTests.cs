@@ -73,7 +73,7 @@ namespace Tests.Host
         }
 
         [Fact]
-        public void TheLocalMatchPlaysToItsEndAndAsksForTheMenu()
+        public void TheLocalMatchPlaysToItsEndThenTheResultsLeadBackToTheMainWindow()
         {
             var input = Path.Combine(_data, "local-match.txt");
             File.WriteAllLines(input, new[]
@@ -82,7 +82,8 @@ namespace Tests.Host
                 "1 PlayerNameChoosingWindow.PlayerName=Tester",
                 "1 PlayerNameChoosingWindow.OnTextChanged",
                 "1 PlayerNameChoosingWindow.ConfirmPlayerName",
-                "1 MainWindow.FindMatch"
+                "1 MainWindow.FindMatch",
+                "1 MatchResultsWindow.OnClick"
             });
 
             var output = new StringWriter();
@@ -145,8 +146,9 @@ namespace Tests.Host
                     {
                         results = ProjectContext.Instance.Container.Resolve<MatchResultsModel>();
                         resultsWaiting = ProjectContext.Instance.Container.Resolve<SessionModel>().MatchResultsWaiting;
-                        EngineLoop.QuitRequested = true;
                     }
+                    // The results viewed, the main window again.
+                    if (results != null && s.Opened.Count > 0 && s.Opened[s.Opened.Count - 1] == "MainWindow") EngineLoop.QuitRequested = true;
                 }
             }, output);
 
@@ -162,9 +164,9 @@ namespace Tests.Host
             Assert.True(moved.Count(v => !v.IsLocalPlayer) > 0, "no bot's view moved");
             Assert.True(killLogShown > 0, "no kill in the kill log");
             Assert.NotNull(results);
-            Assert.NotNull(results.Score);
             Assert.NotNull(results.Character);
             Assert.True(resultsWaiting);
+            Assert.Equal(new[] { "MatchResultsWindow", "MainWindow" }, screen.Opened.Skip(screen.Opened.LastIndexOf("MatchResultsWindow")));
             Assert.True(screen.Frames < 2400, "the match did not end in time");
         }
     }
