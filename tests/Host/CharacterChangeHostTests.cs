@@ -2,8 +2,6 @@ using System;
 using System.IO;
 using System.Linq;
 using Aftermath.Client.Models;
-using MetaServer;
-using UnityEngine;
 using Xunit;
 using Zenject;
 
@@ -15,34 +13,19 @@ namespace Tests.Host
     /// </summary>
     public sealed class CharacterChangeHostTests : IDisposable
     {
-        private readonly MetaServerHost _server = new MetaServerHost(0, 7777, BalanceData.LoadDefault());
-        private readonly string _data = Path.Combine(Path.GetTempPath(), "host-character-" + Guid.NewGuid().ToString("N"));
-
-        public CharacterChangeHostTests()
-        {
-            _server.Start();
-            Directory.CreateDirectory(_data);
-        }
+        private readonly HostSession _host = new HostSession();
 
         public void Dispose()
         {
-            _server.Dispose();
-            PS.Auth.Auth.SetAvailableUser(null);
-            EngineLoop.Reset();
-            if (Directory.Exists(_data)) Directory.Delete(_data, true);
+            _host.Dispose();
         }
 
         [Fact]
         public void TheMainWindowCreatesASecondClassAndChangesBackToTheFirst()
         {
             var output = new StringWriter();
-            var input = Path.Combine(_data, "change-character.txt");
-            File.WriteAllLines(input, new[]
-            {
-                "1 CharacterSelectionWindow.Confirm",
-                "1 PlayerNameChoosingWindow.PlayerName=Tester",
-                "1 PlayerNameChoosingWindow.OnTextChanged",
-                "1 PlayerNameChoosingWindow.ConfirmPlayerName",
+            int mainWindows = 0;
+            var screen = _host.Run(output, HostSession.FirstStartThen(
                 // The Sniper has no character yet: the window asks for one (the name stays the account's).
                 "1 MainWindow.ChangeCharacter",
                 "1 CharacterSelectionWindow.ViewModels[1].Click",
@@ -50,21 +33,11 @@ namespace Tests.Host
                 // The Assault has one: the window makes it the active character again.
                 "1 MainWindow.ChangeCharacter",
                 "1 CharacterSelectionWindow.ViewModels[0].Click",
-                "1 CharacterSelectionWindow.Confirm"
-            });
-            int mainWindows = 0;
-            var screen = global::Host.Program.Run(new global::Host.Program.Options
+                "1 CharacterSelectionWindow.Confirm"), s =>
             {
-                Meta = _server.Endpoint,
-                Frames = 1200,
-                InputFile = input,
-                DataFolder = _data,
-                OnFrame = s =>
-                {
-                    mainWindows = s.Opened.Count(w => w == "MainWindow");
-                    if (mainWindows == 3) Application.Quit();
-                }
-            }, output);
+                mainWindows = s.Opened.Count(w => w == "MainWindow");
+                return mainWindows == 3;
+            });
 
             Assert.Equal(3, mainWindows);
             Assert.Equal(new[]
@@ -83,7 +56,7 @@ namespace Tests.Host
             // The session and the server hold the Assault as the active character, beside the Sniper.
             var session = ProjectContext.Instance.Container.Resolve<SessionModel>();
             Assert.Equal("Assault", session.Character.ClassId.Value);
-            var account = _server.State.Accounts.Values.Single();
+            var account = _host.Server.State.Accounts.Values.Single();
             Assert.Equal(new[] { "Assault", "Sniper" }, account.Characters.Select(c => c.ClassId).OrderBy(c => c));
             Assert.Equal("Assault", account.Characters.Single(c => c.Id == account.ActiveCharacterId).ClassId);
         }

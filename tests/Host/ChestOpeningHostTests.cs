@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Linq;
 using Aftermath.Client.Models;
-using MetaServer;
 using Xunit;
 using Zenject;
 
@@ -14,47 +13,18 @@ namespace Tests.Host
     /// </summary>
     public sealed class ChestOpeningHostTests : IDisposable
     {
-        private static readonly string[] FirstStart =
-        {
-            "1 CharacterSelectionWindow.Confirm",
-            "1 PlayerNameChoosingWindow.PlayerName=Tester",
-            "1 PlayerNameChoosingWindow.OnTextChanged",
-            "1 PlayerNameChoosingWindow.ConfirmPlayerName",
-            "1 MainWindow.OpenChestOpeningWindow",
-            "1 ChestOpeningWindow.OpenChest",
-        };
-
-        private readonly BalanceData _balance = BalanceData.LoadDefault();
-        private readonly string _data = Path.Combine(Path.GetTempPath(), "host-chest-" + Guid.NewGuid().ToString("N"));
-        private MetaServerHost _server;
-
-        public ChestOpeningHostTests()
-        {
-            Directory.CreateDirectory(_data);
-        }
+        private readonly HostSession _host = new HostSession();
 
         public void Dispose()
         {
-            if (_server != null) _server.Dispose();
-            UnityEngine.EngineLoop.Reset();
-            if (Directory.Exists(_data)) Directory.Delete(_data, true);
+            _host.Dispose();
         }
 
         private string Play(params string[] taps)
         {
-            _server = new MetaServerHost(0, 7777, _balance);
-            _server.Start();
             var output = new StringWriter();
-            var input = Path.Combine(_data, "chest.txt");
-            File.WriteAllLines(input, FirstStart.Concat(taps));
-            global::Host.Program.Run(new global::Host.Program.Options
-            {
-                Meta = _server.Endpoint,
-                Frames = 600,
-                Until = "InventoryWindow",
-                InputFile = input,
-                DataFolder = _data
-            }, output);
+            _host.Run(output, HostSession.FirstStartThen("1 MainWindow.OpenChestOpeningWindow", "1 ChestOpeningWindow.OpenChest").Concat(taps),
+                null, 600, until: "InventoryWindow");
             return output.ToString();
         }
 
@@ -64,11 +34,11 @@ namespace Tests.Host
             // The first reward tile is tapped once the rewards show; then back to the main window and the inventory.
             string output = Play("1 ChestOpeningWindow.ChestItemViewModels[0].OnClick", "1 ChestOpeningWindow.Close", "1 MainWindow.OpenInventoryWindow");
 
-            var account = _server.State.Accounts.Values.Single();
+            var account = _host.Server.State.Accounts.Values.Single();
             var character = account.Characters.Single();
             // The drop comes after the starter items.
-            var dropped = character.Inventory.Skip(_balance.starterItems["Assault"].Count).ToList();
-            Assert.Equal(_balance.FindLootBox("Common").items, dropped.Count);
+            var dropped = character.Inventory.Skip(_host.Server.State.Balance.starterItems["Assault"].Count).ToList();
+            Assert.Equal(_host.Server.State.Balance.FindLootBox("Common").items, dropped.Count);
             Assert.Equal(0, account.LootBoxes["Common"]);
 
             // The chest window showed the open chest with one tile a dropped item, in the server's order.
@@ -95,11 +65,11 @@ namespace Tests.Host
         public void ABoxThatMayNotFitTheInventoryIsNotOpened()
         {
             // An Assault starts with four items; a Common box drops two more.
-            _balance.inventoryCapacity = 5;
+            _host.Server.State.Balance.inventoryCapacity = 5;
             string output = Play("1 InventoryFullWindow.OpenInventory");
 
             Assert.Contains("open  InventoryFullWindow {InventorySize=5, InventoryItemCount=4", output);
-            var account = _server.State.Accounts.Values.Single();
+            var account = _host.Server.State.Accounts.Values.Single();
             Assert.Equal(1, account.LootBoxes["Common"]);
             Assert.Equal(4, account.Characters.Single().Inventory.Count);
             // Its button leads to the inventory, to scrap something first.

@@ -1,11 +1,9 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Aftermath.Client.Services.Network;
 using Aftermath.Client.Signals.MetaNetwork;
 using Aftermath.ClientConfigs;
-using MetaServer;
 using UnityEngine;
 using Xunit;
 using Zenject;
@@ -18,61 +16,25 @@ namespace Tests.Host
     /// </summary>
     public sealed class ConnectionLostHostTests : IDisposable
     {
-        private static readonly string[] FirstStart =
-        {
-            "1 CharacterSelectionWindow.Confirm",
-            "1 PlayerNameChoosingWindow.PlayerName=Tester",
-            "1 PlayerNameChoosingWindow.OnTextChanged",
-            "1 PlayerNameChoosingWindow.ConfirmPlayerName"
-        };
-
+        private readonly HostSession _host = new HostSession();
         private readonly MetaConnectionConfig _config;
         private readonly float _timeout, _delay;
-        private readonly string _data = Path.Combine(Path.GetTempPath(), "host-conn-" + Guid.NewGuid().ToString("N"));
-        private MetaServerHost _server = new MetaServerHost(0, 7777, BalanceData.LoadDefault());
 
         public ConnectionLostHostTests()
         {
-            // A world another test left (its project context, its endpoint) must not be the one this start joins.
-            EngineLoop.Reset();
             // The game's own resources (another test may have pointed them elsewhere): the host reads this config
             // object, so the test can shorten its reconnection timings before the start.
             Application.SetDataPaths(null, null, Path.Combine(AppContext.BaseDirectory, "Resources"));
             _config = Resources.Load<MetaConnectionConfig>("Configs/MetaConnectionConfig");
             _timeout = _config._metaReconnectionTimeoutInSeconds;
             _delay = _config._metaDelayBeforeReconnectionInSeconds;
-            _server.Start();
-            Directory.CreateDirectory(_data);
         }
 
         public void Dispose()
         {
-            EngineLoop.Reset();
-            _server.Dispose();
+            _host.Dispose();
             _config._metaReconnectionTimeoutInSeconds = _timeout;
             _config._metaDelayBeforeReconnectionInSeconds = _delay;
-            if (Directory.Exists(_data)) Directory.Delete(_data, true);
-        }
-
-        private global::Host.Program.Screen Run(StringWriter output, IEnumerable<string> taps, Action<global::Host.Program.Screen> onFrame)
-        {
-            var input = Path.Combine(_data, "input.txt");
-            File.WriteAllLines(input, taps);
-            return global::Host.Program.Run(new global::Host.Program.Options
-            {
-                Meta = _server.Endpoint,
-                Frames = 1500,
-                InputFile = input,
-                DataFolder = _data,
-                OnFrame = onFrame
-            }, output);
-        }
-
-        /// <summary>The same server again on its port, over the accounts it held (a restart of the service).</summary>
-        private void RestartServer()
-        {
-            _server = new MetaServerHost(_server.Port, _server.State);
-            _server.Start();
         }
 
         [Fact]
@@ -83,23 +45,21 @@ namespace Tests.Host
             _config._metaDelayBeforeReconnectionInSeconds = 0.25f;
             bool stopped = false, restarted = false;
             var output = new StringWriter();
-            var screen = Run(output, FirstStart.Concat(new[] { "1 ConnectionLostScreen.OnReloadApp" }), s =>
+            var screen = _host.Run(output, HostSession.FirstStartThen("1 ConnectionLostScreen.OnReloadApp"), s =>
             {
                 if (!stopped && s.Open.Contains("MainWindow"))
                 {
                     stopped = true;
-                    _server.Dispose();
+                    _host.Server.Dispose();
                 }
                 else if (stopped && !restarted && s.Open.Contains("ConnectionLostScreen"))
                 {
                     restarted = true;
-                    RestartServer();
+                    _host.RestartServer();
                 }
-                else if (restarted && s.Opened.Count(w => w == "MainWindow") == 2)
-                {
-                    Application.Quit();
-                }
-            });
+                else return restarted && s.Opened.Count(w => w == "MainWindow") == 2;
+                return false;
+            }, 1500);
 
             Assert.True(restarted, "no connection-lost window; opened: " + string.Join(", ", screen.Opened));
             // After the main window: the connection-lost window, then its reload starts the game again from the
@@ -119,7 +79,7 @@ namespace Tests.Host
             int stoppedAt = -1, restartedAt = -1, downs = 0;
             bool wentDown = false, cameBack = false;
             var output = new StringWriter();
-            var screen = Run(output, FirstStart, s =>
+            var screen = _host.Run(output, HostSession.FirstStart, s =>
             {
                 var meta = ProjectContext.Instance.Container.Resolve<IMetaNetworkService>();
                 if (stoppedAt < 0 && s.Open.Contains("MainWindow"))
@@ -127,7 +87,7 @@ namespace Tests.Host
                     stoppedAt = s.Frames;
                     // Each connection that drops or fails to open reports the meta connection down once.
                     ProjectContext.Instance.Container.Resolve<IOnMetaConnectionDownEvent>().AddListener(() => downs++);
-                    _server.Dispose();
+                    _host.Server.Dispose();
                 }
                 else if (stoppedAt >= 0 && restartedAt < 0)
                 {
@@ -135,15 +95,12 @@ namespace Tests.Host
                     if (s.Frames == stoppedAt + 60)
                     {
                         restartedAt = s.Frames;
-                        RestartServer();
+                        _host.RestartServer();
                     }
                 }
-                else if (restartedAt >= 0 && !meta.IsServiceDown)
-                {
-                    cameBack = true;
-                    Application.Quit();
-                }
-            });
+                else if (restartedAt >= 0 && !meta.IsServiceDown) cameBack = true;
+                return cameBack;
+            }, 1500);
 
             Assert.True(wentDown, "the meta service was not marked down when the server stopped");
             Assert.True(cameBack, "the client did not sign in again; opened: " + string.Join(", ", screen.Opened));
@@ -152,25 +109,22 @@ namespace Tests.Host
             // While the server is away (1 s), the attempts after the first wait the configured delay (0.25 s) each.
             Assert.InRange(downs, 2, 7);
             // Signed in again with the install token it holds: the server made no second account.
-            Assert.Single(_server.State.Accounts);
+            Assert.Single(_host.Server.State.Accounts);
         }
 
         [Fact]
         public void ServerRefusingTheClientVersionShowsTheUnsupportedVersionScreenThatLeadsToTheStore()
         {
-            _server.State.MinClientVersion = "99.0";
+            _host.Server.State.MinClientVersion = "99.0";
             Application.OpenedUrls.Clear();
             var output = new StringWriter();
             // The screen's one button opens the store page of the config.
-            var screen = Run(output, new[] { "1 UnsupportedClientVersionScreen.GoToStore" }, s =>
-            {
-                if (Application.OpenedUrls.Count > 0) Application.Quit();
-            });
+            var screen = _host.Run(output, new[] { "1 UnsupportedClientVersionScreen.GoToStore" }, s => Application.OpenedUrls.Count > 0, 1500);
 
             Assert.Equal(new[] { "SplashWindow", "LoaderWindow", "UnsupportedClientVersionScreen" }, screen.Opened);
             // The loader goes; the splash under it stays (only the way on to the menu closes it).
             Assert.Equal(new[] { "SplashWindow", "UnsupportedClientVersionScreen" }, screen.Open);
-            Assert.Empty(_server.State.Accounts);
+            Assert.Empty(_host.Server.State.Accounts);
             Assert.True(ProjectContext.Instance.Container.Resolve<IMetaNetworkService>().IsServiceDown);
             Assert.Equal(new[] { Resources.Load<PublishStoreConfig>("PublishStoreConfig").AppStoreLink }, Application.OpenedUrls);
         }

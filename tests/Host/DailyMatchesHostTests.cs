@@ -1,8 +1,6 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using MetaServer;
 using UnityEngine;
 using Xunit;
 
@@ -15,59 +13,26 @@ namespace Tests.Host
     /// </summary>
     public sealed class DailyMatchesHostTests : IDisposable
     {
-        private readonly MetaServerHost _server = new MetaServerHost(0, 7777, BalanceData.LoadDefault());
-        private readonly string _data = Path.Combine(Path.GetTempPath(), "host-daily-" + Guid.NewGuid().ToString("N"));
-
-        public DailyMatchesHostTests()
-        {
-            _server.Start();
-            Directory.CreateDirectory(_data);
-        }
+        private readonly HostSession _host = new HostSession();
 
         public void Dispose()
         {
-            _server.Dispose();
-            PS.Auth.Auth.SetAvailableUser(null);
-            EngineLoop.Reset();
-            if (Directory.Exists(_data)) Directory.Delete(_data, true);
-        }
-
-        private global::Host.Program.Screen Run(StringWriter output, IEnumerable<string> taps, Func<global::Host.Program.Screen, bool> done)
-        {
-            var input = Path.Combine(_data, "input-" + Guid.NewGuid().ToString("N") + ".txt");
-            File.WriteAllLines(input, taps);
-            return global::Host.Program.Run(new global::Host.Program.Options
-            {
-                Meta = _server.Endpoint,
-                Frames = 1200,
-                InputFile = input,
-                DataFolder = _data,
-                OnFrame = screen =>
-                {
-                    if (done(screen)) Application.Quit();
-                }
-            }, output);
+            _host.Dispose();
         }
 
         [Fact]
         public void TheWindowShowsTheDaysMatchesAndStartsAgainWhenTheDayIsOver()
         {
-            Run(new StringWriter(), new[]
-            {
-                "1 CharacterSelectionWindow.Confirm",
-                "1 PlayerNameChoosingWindow.PlayerName=Tester",
-                "1 PlayerNameChoosingWindow.OnTextChanged",
-                "1 PlayerNameChoosingWindow.ConfirmPlayerName"
-            }, s => s.Open.Contains("MainWindow"));
+            _host.Run(new StringWriter(), HostSession.FirstStart, s => s.Open.Contains("MainWindow"));
             // The day's three matches are played (the balance's daily chest wants three).
-            var character = _server.State.Accounts.Values.Single().Characters.Single();
+            var character = _host.Server.State.Accounts.Values.Single().Characters.Single();
             character.DailyGamesPlayed = 3;
 
             // The game starts again, and the day ends three seconds after its loader shows: the window shows the day
             // done, then, once the day is over, the account read back.
             EngineLoop.Reset();
             var output = new StringWriter();
-            var screen = Run(output, new[] { "1 MainWindow.OpenDailyMatchesWindow" }, s =>
+            var screen = _host.Run(output, new[] { "1 MainWindow.OpenDailyMatchesWindow" }, s =>
             {
                 if (s.Opened.Count == 2 && s.Opened[1] == "LoaderWindow") character.DailyReset = DateTime.UtcNow.AddSeconds(3);
                 return s.Open.Contains("DailyMatchesWindow") && output.ToString().Contains("shows DailyMatchesWindow");
@@ -92,15 +57,8 @@ namespace Tests.Host
         public void TheComingSoonWindowOpensOverTheMainWindowAndCloses()
         {
             var output = new StringWriter();
-            var screen = Run(output, new[]
-            {
-                "1 CharacterSelectionWindow.Confirm",
-                "1 PlayerNameChoosingWindow.PlayerName=Tester",
-                "1 PlayerNameChoosingWindow.OnTextChanged",
-                "1 PlayerNameChoosingWindow.ConfirmPlayerName",
-                "1 MainWindow.ComingSoon",
-                "1 ComingSoonWindow.Close"
-            }, s => s.Opened.Contains("ComingSoonWindow") && !s.Open.Contains("ComingSoonWindow"));
+            var screen = _host.Run(output, HostSession.FirstStartThen("1 MainWindow.ComingSoon", "1 ComingSoonWindow.Close"),
+                s => s.Opened.Contains("ComingSoonWindow") && !s.Open.Contains("ComingSoonWindow"));
 
             Assert.Equal(new[] { "MainWindow", "ComingSoonWindow" }, screen.Opened.Skip(screen.Opened.Count - 2));
             Assert.Equal(new[] { "MainWindow" }, screen.Open);

@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using MetaServer;
 using UnityEngine.SceneManagement;
 using Xunit;
 using Zenject;
@@ -12,47 +11,22 @@ namespace Tests.Host
     /// </summary>
     public sealed class HostStartTests : IDisposable
     {
-        private readonly MetaServerHost _server = new MetaServerHost(0, 7777, BalanceData.LoadDefault());
-        private readonly string _data = Path.Combine(Path.GetTempPath(), "host-start-" + Guid.NewGuid().ToString("N"));
-
-        public HostStartTests()
-        {
-            _server.Start();
-        }
+        private readonly HostSession _host = new HostSession();
 
         public void Dispose()
         {
-            _server.Dispose();
-            UnityEngine.EngineLoop.Reset();
-            if (Directory.Exists(_data)) Directory.Delete(_data, true);
+            _host.Dispose();
         }
 
         [Fact]
         public void FirstStartReachesTheMainWindowAndMatchmakingFindsAMatch()
         {
             var output = new StringWriter();
-            Directory.CreateDirectory(_data);
-            var input = Path.Combine(_data, "first-start.txt");
-            File.WriteAllLines(input, new[]
-            {
-                "1 CharacterSelectionWindow.Confirm",
-                "1 PlayerNameChoosingWindow.PlayerName=Tester",
-                "1 PlayerNameChoosingWindow.OnTextChanged",
-                "1 PlayerNameChoosingWindow.ConfirmPlayerName",
-                "1 MainWindow.FindMatch"
-            });
-            var screen = global::Host.Program.Run(new global::Host.Program.Options
-            {
-                Meta = _server.Endpoint,
-                Frames = 1200,
-                Until = "MatchFoundScreen",
-                InputFile = input,
-                DataFolder = _data
-            }, output);
+            var screen = _host.Run(output, HostSession.FirstStartThen("1 MainWindow.FindMatch"), null, until: "MatchFoundScreen");
 
             // The prelauncher shows the splash and loads the launcher scene; its startup shows the loader once the
             // localization tables are read, and connects to the meta server.
-            Assert.Contains("meta " + _server.Endpoint, output.ToString());
+            Assert.Contains("meta " + _host.Server.Endpoint, output.ToString());
             Assert.True(ProjectContext.HasInstance, "no project context from the ProjectContext prefab");
             Assert.Equal("Map01", SceneManager.GetActiveScene().name); // the match found loads the match scene
             Assert.Equal("SplashWindow", screen.Opened[0]);

@@ -3,7 +3,6 @@ using System.IO;
 using System.Linq;
 using Aftermath.Client.Presentation;
 using Aftermath.Client.Presentation.ViewModels.Windows;
-using MetaServer;
 using UnityWeld.Binding;
 using Xunit;
 
@@ -15,37 +14,18 @@ namespace Tests.Host
     /// </summary>
     public sealed class InventoryHostTests : IDisposable
     {
-        private static readonly string[] FirstStart =
-        {
-            "1 CharacterSelectionWindow.Confirm",
-            "1 PlayerNameChoosingWindow.PlayerName=Tester",
-            "1 PlayerNameChoosingWindow.OnTextChanged",
-            "1 PlayerNameChoosingWindow.ConfirmPlayerName",
-        };
-
-        private readonly MetaServerHost _server = new MetaServerHost(0, 7777, BalanceData.LoadDefault());
-        private readonly string _data = Path.Combine(Path.GetTempPath(), "host-inventory-" + Guid.NewGuid().ToString("N"));
-
-        public InventoryHostTests()
-        {
-            _server.Start();
-            Directory.CreateDirectory(_data);
-        }
+        private readonly HostSession _host = new HostSession();
 
         public void Dispose()
         {
-            _server.Dispose();
-            UnityEngine.EngineLoop.Reset();
-            if (Directory.Exists(_data)) Directory.Delete(_data, true);
+            _host.Dispose();
         }
 
         [Fact]
         public void EquippingTheSpareRifleAndScrappingTheOldOne()
         {
             var output = new StringWriter();
-            var input = Path.Combine(_data, "inventory.txt");
-            File.WriteAllLines(input, FirstStart.Concat(new[]
-            {
+            var screen = _host.Run(output, HostSession.FirstStartThen(
                 "1 MainWindow.OpenInventoryWindow",
                 "1 InventoryWindow.EquipmenSlotViewModels[0].OnClick",
                 // The slot's list is strongest first: the spare rare rifle, then the equipped common one.
@@ -53,18 +33,10 @@ namespace Tests.Host
                 "1 InventoryWindow.InventoryItemHintViewModel.EquipInventoryItem",
                 "1 InventoryWindow.InventoryViewModel.InventoryItemViewModels[1].OnClick",
                 "1 InventoryWindow.InventoryItemHintViewModel.ScrapInventoryItem",
-                "1 ScrapInventoryItemWindow.ScrapItem",
-            }));
-            var screen = global::Host.Program.Run(new global::Host.Program.Options
-            {
-                Meta = _server.Endpoint,
-                Frames = 300,
-                InputFile = input,
-                DataFolder = _data
-            }, output);
+                "1 ScrapInventoryItemWindow.ScrapItem"), null, 300);
 
             Assert.Contains("tap ScrapInventoryItemWindow.ScrapItem", output.ToString());
-            var account = _server.State.Accounts.Values.Single();
+            var account = _host.Server.State.Accounts.Values.Single();
             var character = account.Characters.Single();
             // The server holds the rare rifle in the primary weapon slot; the common one is gone, its scrap reward paid.
             var equipped = character.Inventory.Single(i => i.Id.Value == character.Equipped["primary_weapon"]);

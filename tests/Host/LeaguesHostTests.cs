@@ -17,16 +17,12 @@ namespace Tests.Host
     /// </summary>
     public sealed class LeaguesHostTests : IDisposable
     {
-        private readonly MetaServerHost _server = new MetaServerHost(0, 7777, BalanceData.LoadDefault());
-        private readonly string _data = Path.Combine(Path.GetTempPath(), "host-leagues-" + Guid.NewGuid().ToString("N"));
-
+        private readonly HostSession _host = new HostSession();
         private readonly ITestOutputHelper _log;
 
         public LeaguesHostTests(ITestOutputHelper log)
         {
             _log = log;
-            _server.Start();
-            Directory.CreateDirectory(_data);
             Player("Anna", "Sniper", 40);
             Player("Boris", "Assault", 20);
             Player("Clara", "Sniper", 150);
@@ -34,16 +30,14 @@ namespace Tests.Host
 
         public void Dispose()
         {
-            _server.Dispose();
-            EngineLoop.Reset();
-            if (Directory.Exists(_data)) Directory.Delete(_data, true);
+            _host.Dispose();
         }
 
         private void Player(string name, string classId, int rankPoints)
         {
-            MetaState.Account account = _server.State.CreateAccount();
+            MetaState.Account account = _host.Server.State.CreateAccount();
             account.Name = name;
-            account.Characters.Add(new MetaState.CharacterState { Id = _server.State.NewNumber(), ClassId = classId, RankPoints = rankPoints });
+            account.Characters.Add(new MetaState.CharacterState { Id = _host.Server.State.NewNumber(), ClassId = classId, RankPoints = rankPoints });
         }
 
         private static string[] Places(System.Collections.Generic.IEnumerable<LeaguePlayer> players)
@@ -60,42 +54,25 @@ namespace Tests.Host
         public void MainWindowShowsThePlayersLeagueWithItsPlacesAndTheGlobalTop()
         {
             var output = new StringWriter();
-            var input = Path.Combine(_data, "leagues.txt");
-            File.WriteAllLines(input, new[]
-            {
-                "1 CharacterSelectionWindow.Confirm",
-                "1 PlayerNameChoosingWindow.PlayerName=Tester",
-                "1 PlayerNameChoosingWindow.OnTextChanged",
-                "1 PlayerNameChoosingWindow.ConfirmPlayerName",
-                "1 MainWindow.ShowLeaguesWindow",
-                "1 LeaguesWindow.OpenGlobalLeague"
-            });
             int closedAt = -1;
             bool closing = false;
-            var screen = global::Host.Program.Run(new global::Host.Program.Options
+            // Closes the leagues window once it shows the global top (CloseWindow), and stops a few frames after.
+            var screen = _host.Run(output, HostSession.FirstStartThen("1 MainWindow.ShowLeaguesWindow", "1 LeaguesWindow.OpenGlobalLeague"), shown =>
             {
-                Meta = _server.Endpoint,
-                Local = false,
-                Frames = 1500,
-                InputFile = input,
-                DataFolder = _data,
-                // Closes the leagues window once it shows the global top (CloseWindow), and stops a few frames after.
-                OnFrame = shown =>
+                if (!closing && shown.Open.Contains("LeaguesWindow"))
                 {
-                    if (!closing && shown.Open.Contains("LeaguesWindow"))
+                    var leagues = UnityEngine.Object.FindObjectsOfType<SceneContext>().Single().Container.Resolve<LeaguesWindow>();
+                    if (leagues.IsGlobalLeagueActive)
                     {
-                        var leagues = UnityEngine.Object.FindObjectsOfType<SceneContext>().Single().Container.Resolve<LeaguesWindow>();
-                        if (leagues.IsGlobalLeagueActive)
-                        {
-                            closing = true;
-                            output.WriteLine("frame " + shown.Frames + ": tap LeaguesWindow.CloseWindow");
-                            leagues.CloseWindow();
-                        }
+                        closing = true;
+                        output.WriteLine("frame " + shown.Frames + ": tap LeaguesWindow.CloseWindow");
+                        leagues.CloseWindow();
                     }
-                    if (closedAt < 0 && shown.Opened.Contains("LeaguesWindow") && !shown.Open.Contains("LeaguesWindow")) closedAt = shown.Frames;
-                    if (closedAt >= 0 && shown.Frames >= closedAt + 10) EngineLoop.QuitRequested = true;
                 }
-            }, output);
+                if (closedAt < 0 && shown.Opened.Contains("LeaguesWindow") && !shown.Open.Contains("LeaguesWindow")) closedAt = shown.Frames;
+                if (closedAt >= 0 && shown.Frames >= closedAt + 10) EngineLoop.QuitRequested = true;
+                return false;
+            }, 1500, false);
             string text = output.ToString();
             _log.WriteLine(text);
 

@@ -13,7 +13,6 @@ using Aftermath.Common.Utils.StateMachine;
 using UnityWeld.Binding;
 using com.solvovel.aftermath.gameconfig.model.game.transport;
 using Google.Protobuf;
-using MetaServer;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -31,16 +30,13 @@ namespace Tests.Host
     {
         private const string MatchDuration = "Match.DurationSeconds";
 
-        private readonly MetaServerHost _server = new MetaServerHost(0, 7777, BalanceData.LoadDefault());
-        private readonly string _data = Path.Combine(Path.GetTempPath(), "host-local-match-" + Guid.NewGuid().ToString("N"));
+        private readonly HostSession _host = new HostSession();
         private readonly LocalSimulationConfig _config;
         private readonly byte[] _shippedCommonConfig;
 
         public LocalMatchHostTests()
         {
-            _server.Start();
-            Directory.CreateDirectory(_data);
-            Application.SetDataPaths(_data, null, Path.Combine(AppContext.BaseDirectory, "Resources"));
+            Application.SetDataPaths(_host.Data, null, Path.Combine(AppContext.BaseDirectory, "Resources"));
             // The shipped match lasts a minute of the host's paced frames: the loaded config (the object the match
             // scene's installer is given) gets a short one here, and its own bytes back in Dispose.
             _config = Resources.Load<LocalSimulationConfig>("LocalSimulationConfig");
@@ -58,9 +54,7 @@ namespace Tests.Host
         public void Dispose()
         {
             _config.CommonConfig = _shippedCommonConfig;
-            _server.Dispose();
-            EngineLoop.Reset();
-            if (Directory.Exists(_data)) Directory.Delete(_data, true);
+            _host.Dispose();
         }
 
         private static T OpenViewModel<T>() where T : class
@@ -75,17 +69,6 @@ namespace Tests.Host
         [Fact]
         public void TheLocalMatchPlaysToItsEndThenTheResultsLeadBackToTheMainWindow()
         {
-            var input = Path.Combine(_data, "local-match.txt");
-            File.WriteAllLines(input, new[]
-            {
-                "1 CharacterSelectionWindow.Confirm",
-                "1 PlayerNameChoosingWindow.PlayerName=Tester",
-                "1 PlayerNameChoosingWindow.OnTextChanged",
-                "1 PlayerNameChoosingWindow.ConfirmPlayerName",
-                "1 MainWindow.FindMatch",
-                "1 MatchResultsWindow.OnClick"
-            });
-
             var output = new StringWriter();
             var states = new List<string>();
             var scenes = new List<string>();
@@ -99,58 +82,51 @@ namespace Tests.Host
             MatchResultsModel results = null;
             bool resultsWaiting = false;
 
-            var screen = global::Host.Program.Run(new global::Host.Program.Options
+            var screen = _host.Run(output, HostSession.FirstStartThen("1 MainWindow.FindMatch", "1 MatchResultsWindow.OnClick"), s =>
             {
-                Meta = _server.Endpoint,
-                Local = true,
-                Frames = 2400,
-                InputFile = input,
-                DataFolder = _data,
-                OnFrame = s =>
+                string scene = SceneManager.GetActiveScene().name;
+                if (scenes.Count == 0 || scenes[scenes.Count - 1] != scene) scenes.Add(scene);
+
+                var match = Object.FindObjectsOfType<SceneContext>().FirstOrDefault(c => c.Container.HasBinding<IFiniteStateMachine>());
+                var state = match != null ? match.Container.Resolve<IFiniteStateMachine>().CurrentState : null;
+                if (state != null && (states.Count == 0 || states[states.Count - 1] != state.GetType().Name))
+                    states.Add(state.GetType().Name);
+
+                // The player pushes the move stick to the right once the HUD shows.
+                var hud = OpenViewModel<HudScreen>();
+                if (hud != null)
                 {
-                    string scene = SceneManager.GetActiveScene().name;
-                    if (scenes.Count == 0 || scenes[scenes.Count - 1] != scene) scenes.Add(scene);
-
-                    var match = Object.FindObjectsOfType<SceneContext>().FirstOrDefault(c => c.Container.HasBinding<IFiniteStateMachine>());
-                    var state = match != null ? match.Container.Resolve<IFiniteStateMachine>().CurrentState : null;
-                    if (state != null && (states.Count == 0 || states[states.Count - 1] != state.GetType().Name))
-                        states.Add(state.GetType().Name);
-
-                    // The player pushes the move stick to the right once the HUD shows.
-                    var hud = OpenViewModel<HudScreen>();
-                    if (hud != null)
+                    if (!steering && state != null && state.GetType().Name == "InGameplayState")
                     {
-                        if (!steering && state != null && state.GetType().Name == "InGameplayState")
-                        {
-                            hud.LeftJoyistickDirection = new Vector2(1f, 0f);
-                            steering = true;
-                        }
-                        killLogShown = Math.Max(killLogShown, hud.KillLogViewModel.KillLogMsgViewModels.Count);
+                        hud.LeftJoyistickDirection = new Vector2(1f, 0f);
+                        steering = true;
                     }
-
-                    foreach (var view in Object.FindObjectsOfType<AvatarView>())
-                    {
-                        if (view.IsLocalPlayer)
-                        {
-                            local = view;
-                            if (steering && steeredFrom == null) steeredFrom = view.Transform.position;
-                            if (steeredFrom != null) steeredBy = Math.Max(steeredBy, view.Transform.position.x - steeredFrom.Value.x);
-                        }
-                        Vector3 first;
-                        if (!firstPositions.TryGetValue(view, out first)) firstPositions[view] = view.Transform.position;
-                        else if ((view.Transform.position - first).magnitude > 1f) moved.Add(view);
-                    }
-
-                    // Back in the menu: what the match left for it.
-                    if (scene == "LauncherScene" && scenes.Contains("Map01") && results == null)
-                    {
-                        results = ProjectContext.Instance.Container.Resolve<MatchResultsModel>();
-                        resultsWaiting = ProjectContext.Instance.Container.Resolve<SessionModel>().MatchResultsWaiting;
-                    }
-                    // The results viewed, the main window again.
-                    if (results != null && s.Opened.Count > 0 && s.Opened[s.Opened.Count - 1] == "MainWindow") EngineLoop.QuitRequested = true;
+                    killLogShown = Math.Max(killLogShown, hud.KillLogViewModel.KillLogMsgViewModels.Count);
                 }
-            }, output);
+
+                foreach (var view in Object.FindObjectsOfType<AvatarView>())
+                {
+                    if (view.IsLocalPlayer)
+                    {
+                        local = view;
+                        if (steering && steeredFrom == null) steeredFrom = view.Transform.position;
+                        if (steeredFrom != null) steeredBy = Math.Max(steeredBy, view.Transform.position.x - steeredFrom.Value.x);
+                    }
+                    Vector3 first;
+                    if (!firstPositions.TryGetValue(view, out first)) firstPositions[view] = view.Transform.position;
+                    else if ((view.Transform.position - first).magnitude > 1f) moved.Add(view);
+                }
+
+                // Back in the menu: what the match left for it.
+                if (scene == "LauncherScene" && scenes.Contains("Map01") && results == null)
+                {
+                    results = ProjectContext.Instance.Container.Resolve<MatchResultsModel>();
+                    resultsWaiting = ProjectContext.Instance.Container.Resolve<SessionModel>().MatchResultsWaiting;
+                }
+                // The results viewed, the main window again.
+                if (results != null && s.Opened.Count > 0 && s.Opened[s.Opened.Count - 1] == "MainWindow") EngineLoop.QuitRequested = true;
+                return false;
+            }, 2400, true);
 
             Assert.Equal(new[] { "LauncherScene", "Map01", "LauncherScene" }, scenes.SkipWhile(n => n != "LauncherScene").ToArray());
             Assert.Contains("InGameplayState", states);

@@ -23,23 +23,17 @@ namespace Tests.Host
     /// </summary>
     public sealed class ResultsHostTests : IDisposable
     {
-        private readonly MetaServerHost _server = new MetaServerHost(0, 7777, BalanceData.LoadDefault());
-        private readonly string _data = Path.Combine(Path.GetTempPath(), "host-results-" + Guid.NewGuid().ToString("N"));
-
+        private readonly HostSession _host = new HostSession();
         private readonly ITestOutputHelper _log;
 
         public ResultsHostTests(ITestOutputHelper log)
         {
             _log = log;
-            _server.Start();
-            Directory.CreateDirectory(_data);
         }
 
         public void Dispose()
         {
-            _server.Dispose();
-            EngineLoop.Reset();
-            if (Directory.Exists(_data)) Directory.Delete(_data, true);
+            _host.Dispose();
         }
 
         /// <summary>
@@ -77,47 +71,30 @@ namespace Tests.Host
         {
             bool ended = false, viewed = false;
             int closedAt = -1, inMatch = 0;
-            var input = Path.Combine(_data, "results.txt");
-            File.WriteAllLines(input, new[]
-            {
-                "1 CharacterSelectionWindow.Confirm",
-                "1 PlayerNameChoosingWindow.PlayerName=Tester",
-                "1 PlayerNameChoosingWindow.OnTextChanged",
-                "1 PlayerNameChoosingWindow.ConfirmPlayerName",
-                "1 MainWindow.FindMatch"
-            }.Concat(afterMatch));
             string last = afterMatch.Length > 0 ? afterMatch.Last().Split(' ')[1].Split('.')[0] : null;
-            return global::Host.Program.Run(new global::Host.Program.Options
+            return _host.Run(output, HostSession.FirstStartThen("1 MainWindow.FindMatch").Concat(afterMatch), screen =>
             {
-                Meta = _server.Endpoint,
-                Local = false,
-                Frames = 1500,
-                Until = until,
-                InputFile = input,
-                DataFolder = _data,
-                OnFrame = screen =>
+                // The match goes on for half a second of its own before it ends.
+                if (SceneManager.GetActiveScene().name == "Map01") inMatch++;
+                if (!ended && inMatch > 30)
                 {
-                    // The match goes on for half a second of its own before it ends.
-                    if (SceneManager.GetActiveScene().name == "Map01") inMatch++;
-                    if (!ended && inMatch > 30)
-                    {
-                        ended = true;
-                        EndMatch(gameId);
-                    }
-                    if (!viewed && screen.Open.Contains("MatchResultsWindow"))
-                    {
-                        var results = UnityEngine.Object.FindObjectsOfType<SceneContext>().Single().Container.Resolve<MatchResultsWindow>();
-                        if (!results.IsRewardsLoading)
-                        {
-                            viewed = true;
-                            output.WriteLine("frame " + screen.Frames + ": tap MatchResultsWindow.OnClick");
-                            results.OnClick();
-                        }
-                    }
-                    if (last != null && closedAt < 0 && screen.Opened.Contains(last) && !screen.Open.Contains(last)) closedAt = screen.Frames;
-                    if (closedAt >= 0 && screen.Frames >= closedAt + 30) EngineLoop.QuitRequested = true;
+                    ended = true;
+                    EndMatch(gameId);
                 }
-            }, output);
+                if (!viewed && screen.Open.Contains("MatchResultsWindow"))
+                {
+                    var results = UnityEngine.Object.FindObjectsOfType<SceneContext>().Single().Container.Resolve<MatchResultsWindow>();
+                    if (!results.IsRewardsLoading)
+                    {
+                        viewed = true;
+                        output.WriteLine("frame " + screen.Frames + ": tap MatchResultsWindow.OnClick");
+                        results.OnClick();
+                    }
+                }
+                if (last != null && closedAt < 0 && screen.Opened.Contains(last) && !screen.Open.Contains(last)) closedAt = screen.Frames;
+                if (closedAt >= 0 && screen.Frames >= closedAt + 30) EngineLoop.QuitRequested = true;
+                return false;
+            }, 1500, false, until);
         }
 
         private static string Line(string output, string what)
@@ -157,8 +134,8 @@ namespace Tests.Host
             Assert.Equal("MainWindow", screen.Open.Single());
             Assert.Contains("LootBoxCount=3", Line(text, "MainWindow {"));
             Assert.Contains("IsLeagueChanged=False", Line(text, "MainWindow {"));
-            Assert.Equal(3, _server.State.Accounts.Values.Single(a => a.Name == "Tester").LootBoxes["Common"]);
-            MetaState.CharacterState character = _server.State.AllCharacters().Single();
+            Assert.Equal(3, _host.Server.State.Accounts.Values.Single(a => a.Name == "Tester").LootBoxes["Common"]);
+            MetaState.CharacterState character = _host.Server.State.AllCharacters().Single();
             Assert.Equal(2, character.Level);
             Assert.Equal(2, character.AcknowledgedLevel);
             Assert.Equal(100, character.RankPoints);

@@ -1,11 +1,9 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Aftermath.Client.GamePlay.Models;
 using Aftermath.Client.GamePlay.Services;
 using Aftermath.Client.Services;
-using MetaServer;
 using UnityEngine;
 using Xunit;
 using Zenject;
@@ -18,52 +16,11 @@ namespace Tests.Host
     /// </summary>
     public sealed class SettingsHostTests : IDisposable
     {
-        private static readonly string[] FirstStart =
-        {
-            "1 CharacterSelectionWindow.Confirm",
-            "1 PlayerNameChoosingWindow.PlayerName=Tester",
-            "1 PlayerNameChoosingWindow.OnTextChanged",
-            "1 PlayerNameChoosingWindow.ConfirmPlayerName"
-        };
-
-        private readonly MetaServerHost _server = new MetaServerHost(0, 7777, BalanceData.LoadDefault());
-        private readonly string _data = Path.Combine(Path.GetTempPath(), "host-settings-" + Guid.NewGuid().ToString("N"));
-
-        public SettingsHostTests()
-        {
-            // A world another test left (its project context, its endpoint) must not be the one this start joins.
-            EngineLoop.Reset();
-            _server.Start();
-            Directory.CreateDirectory(_data);
-        }
+        private readonly HostSession _host = new HostSession();
 
         public void Dispose()
         {
-            EngineLoop.Reset();
-            _server.Dispose();
-            PS.Auth.Auth.SetAvailableUser(null);
-            if (Directory.Exists(_data)) Directory.Delete(_data, true);
-        }
-
-        /// <summary>Runs the host from its start on the test's data folder; the run ends (the player quits) once
-        /// <paramref name="done"/> holds.</summary>
-        private global::Host.Program.Screen Run(StringWriter output, IEnumerable<string> taps, Func<global::Host.Program.Screen, bool> done,
-            bool local = false)
-        {
-            var input = Path.Combine(_data, "input-" + Guid.NewGuid().ToString("N") + ".txt");
-            File.WriteAllLines(input, taps);
-            return global::Host.Program.Run(new global::Host.Program.Options
-            {
-                Meta = _server.Endpoint,
-                Local = local,
-                Frames = 1200,
-                InputFile = input,
-                DataFolder = _data,
-                OnFrame = screen =>
-                {
-                    if (done(screen)) Application.Quit();
-                }
-            }, output);
+            _host.Dispose();
         }
 
         private static string LastShown(StringWriter output, string window)
@@ -76,16 +33,15 @@ namespace Tests.Host
         public void SettingsChangedInTheWindowHoldInTheSoundGraphicsAndStorageAndAfterARestart()
         {
             var output = new StringWriter();
-            var screen = Run(output, FirstStart.Concat(new[]
-            {
+            var screen = _host.Run(output, HostSession.FirstStartThen(
                 "1 MainWindow.ShowMetaSettingsWindow",
                 "1 MetaGameSettingsWindow.OnStaticClick",
                 "1 MetaGameSettingsWindow.MusicSelectedOption=0",
                 "1 MetaGameSettingsWindow.SfxSelectedOption=0",
                 "1 MetaGameSettingsWindow.GraphicsQualitySelectedOption=2",
                 "1 MetaGameSettingsWindow.HintsEnabledOption=0",
-                "1 MetaGameSettingsWindow.HideSettings"
-            }), s => s.Opened.Contains("MetaGameSettingsWindow") && !s.Open.Contains("MetaGameSettingsWindow"));
+                "1 MetaGameSettingsWindow.HideSettings"), s => s.Opened.Contains("MetaGameSettingsWindow") && !s.Open.Contains("MetaGameSettingsWindow"),
+                local: false);
 
             Assert.Contains("MetaGameSettingsWindow", screen.Opened);
             Assert.Equal(new[] { "MainWindow" }, screen.Open);
@@ -118,7 +74,7 @@ namespace Tests.Host
             // chosen; the start applies the stored sound settings to the buses.
             EngineLoop.Reset();
             output = new StringWriter();
-            screen = Run(output, new[] { "1 MainWindow.ShowMetaSettingsWindow" }, s => s.Open.Contains("MetaGameSettingsWindow"));
+            screen = _host.Run(output, new[] { "1 MainWindow.ShowMetaSettingsWindow" }, s => s.Open.Contains("MetaGameSettingsWindow"), local: false);
 
             Assert.DoesNotContain("CharacterSelectionWindow", screen.Opened);
             Assert.Contains("MetaGameSettingsWindow", screen.Open);
@@ -135,19 +91,17 @@ namespace Tests.Host
         public void SigningInFromTheSettingsFirstTellsThereIsNoPlatformAccountThenRestartsSignedIn()
         {
             var output = new StringWriter();
-            var screen = Run(output, FirstStart.Concat(new[]
-            {
+            var screen = _host.Run(output, HostSession.FirstStartThen(
                 "1 MainWindow.ShowMetaSettingsWindow",
                 "1 MetaGameSettingsWindow.ConnectToNativeSocialNetwork",
                 "1 NativeSocialNetworkUnavaliableWindow.Close",
                 "1 MetaGameSettingsWindow.ConnectToNativeSocialNetwork",
-                "1 MainWindow.ShowMetaSettingsWindow"
-            }), s =>
+                "1 MainWindow.ShowMetaSettingsWindow"), s =>
             {
                 // The device has no platform account until the player adds one while the message is up.
                 if (s.Open.Contains("NativeSocialNetworkUnavaliableWindow")) PS.Auth.Auth.SetAvailableUser(new PS.Auth.LocalUser("g-1", "Gamer", "id-token"));
                 return s.Opened.Count(w => w == "MetaGameSettingsWindow") == 2;
-            });
+            }, local: false);
 
             // No account: the settings say so in their own window, and the player stays signed out.
             var text = output.ToString();
@@ -161,23 +115,22 @@ namespace Tests.Host
             var shown = LastShown(output, "MetaGameSettingsWindow");
             Assert.Contains("ConnectSocialNetworkLocalizationKey=\"Connect\", ConnectedSocialNetworkLocalizationKey=\"Connected\"", shown);
             Assert.Contains("IsSignedInSocialNetwork=True, PlayerName=\"Gamer\"", shown);
-            Assert.Single(_server.State.Accounts);
+            Assert.Single(_host.Server.State.Accounts);
         }
 
         [Fact]
         public void TheJoystickChosenInTheMenuIsTheMatchHudsAndTheMatchSettingsChangeIt()
         {
             var output = new StringWriter();
-            var screen = Run(output, FirstStart.Concat(new[]
-            {
+            var screen = _host.Run(output, HostSession.FirstStartThen(
                 "1 MainWindow.ShowMetaSettingsWindow",
                 "1 MetaGameSettingsWindow.OnStaticClick",
                 "1 MetaGameSettingsWindow.HideSettings",
                 "1 MainWindow.FindMatch",
                 "1 HudScreen.ShowSettings",
                 "1 GameplaySettingsWindow.OnDynamicClick",
-                "1 GameplaySettingsWindow.HideSettings"
-            }), s => s.Opened.Contains("GameplaySettingsWindow") && !s.Open.Contains("GameplaySettingsWindow"), true);
+                "1 GameplaySettingsWindow.HideSettings"), s => s.Opened.Contains("GameplaySettingsWindow") && !s.Open.Contains("GameplaySettingsWindow"),
+                local: true);
 
             var text = output.ToString();
             // The match's HUD starts with the static joystick chosen in the menu, and so does the match's settings window.

@@ -7,7 +7,6 @@ using Aftermath.Client.GamePlay.Hints.Conditions.AppearanceConditions;
 using Aftermath.Client.GamePlay.Hints.CondtionGroups;
 using Aftermath.Client.Services.LocalStorage;
 using Aftermath.Client.Services.Tutorial;
-using MetaServer;
 using Newtonsoft.Json;
 using UnityEngine;
 using Xunit;
@@ -22,46 +21,11 @@ namespace Tests.Host
     /// </summary>
     public sealed class TutorialHostTests : IDisposable
     {
-        private static readonly string[] FirstStart =
-        {
-            "1 CharacterSelectionWindow.Confirm",
-            "1 PlayerNameChoosingWindow.PlayerName=Tester",
-            "1 PlayerNameChoosingWindow.OnTextChanged",
-            "1 PlayerNameChoosingWindow.ConfirmPlayerName"
-        };
-
-        private readonly MetaServerHost _server = new MetaServerHost(0, 7777, BalanceData.LoadDefault());
-        private readonly string _data = Path.Combine(Path.GetTempPath(), "host-tutorial-" + Guid.NewGuid().ToString("N"));
-
-        public TutorialHostTests()
-        {
-            _server.Start();
-            Directory.CreateDirectory(_data);
-        }
+        private readonly HostSession _host = new HostSession();
 
         public void Dispose()
         {
-            _server.Dispose();
-            PS.Auth.Auth.SetAvailableUser(null);
-            EngineLoop.Reset();
-            if (Directory.Exists(_data)) Directory.Delete(_data, true);
-        }
-
-        private global::Host.Program.Screen Run(StringWriter output, IEnumerable<string> taps, Func<global::Host.Program.Screen, bool> done)
-        {
-            var input = Path.Combine(_data, "input-" + Guid.NewGuid().ToString("N") + ".txt");
-            File.WriteAllLines(input, taps);
-            return global::Host.Program.Run(new global::Host.Program.Options
-            {
-                Meta = _server.Endpoint,
-                Frames = 1200,
-                InputFile = input,
-                DataFolder = _data,
-                OnFrame = screen =>
-                {
-                    if (done(screen)) Application.Quit();
-                }
-            }, output);
+            _host.Dispose();
         }
 
         [Fact]
@@ -69,14 +33,12 @@ namespace Tests.Host
         {
             var output = new StringWriter();
             var slides = new List<string>();
-            var screen = Run(output, FirstStart.Concat(new[]
-            {
+            var screen = _host.Run(output, HostSession.FirstStartThen(
                 "1 MainWindow.OpenTutorialWindow",
                 "1 TutorialWindow.ShowNextSlide",
                 "1 TutorialWindow.ShowNextSlide",
                 "1 TutorialWindow.ShowPrevSlide",
-                "1 TutorialWindow.Close"
-            }), s =>
+                "1 TutorialWindow.Close"), s =>
             {
                 // The slide the window mounts at its slide point.
                 var point = GameObject.Find("TutorialSlide");
@@ -101,7 +63,7 @@ namespace Tests.Host
         [Fact]
         public void TheMenuBuildsTheHintsFromTheServersConfigAndStartsTheTutorialStorage()
         {
-            Run(new StringWriter(), FirstStart, s => s.Open.Contains("MainWindow"));
+            _host.Run(new StringWriter(), HostSession.FirstStart, s => s.Open.Contains("MainWindow"));
 
             // Each hint of the config with its rules as the client's conditions: "move" shows 3 s into a match when
             // the player has stood for 2 s; "reload" once the ammo is out or none is left in the primary slot.
@@ -116,7 +78,7 @@ namespace Tests.Host
             Assert.Equal(new[] { false, true }, reload.Conditions.Select(c => c.IsRevert));
 
             // A new account's tutorial storage is empty: the menu starts it afresh and stores it on the server.
-            var stored = _server.State.Accounts.Values.Single().TutorialData;
+            var stored = _host.Server.State.Accounts.Values.Single().TutorialData;
             Assert.NotNull(stored);
             var data = JsonConvert.DeserializeObject<StorageHintData>(stored);
             Assert.Empty(data.MatchesPlayedByClass);
@@ -126,9 +88,9 @@ namespace Tests.Host
         [Fact]
         public void TheMatchmakingWindowShowsTheBasisSlideOnTheSecondMatchAndCountsEachClassFromIt()
         {
-            Run(new StringWriter(), FirstStart, s => s.Open.Contains("MainWindow"));
+            _host.Run(new StringWriter(), HostSession.FirstStart, s => s.Open.Contains("MainWindow"));
             // The tutorial storage after a first match played with the Assault (a match keeps it on the server).
-            var account = _server.State.Accounts.Values.Single();
+            var account = _host.Server.State.Accounts.Values.Single();
             account.TutorialData = JsonConvert.SerializeObject(new StorageHintData { MatchesPlayedByClass = { ["Assault"] = 1 } });
 
             // The game starts again and finds a match: no slide is forced any more, and of the slides only the aiming
@@ -136,7 +98,7 @@ namespace Tests.Host
             // class has had when the slide was shown, this one counted for the Assault.
             EngineLoop.Reset();
             string slide = null;
-            var screen = Run(new StringWriter(), new[] { "1 MainWindow.FindMatch" }, s =>
+            var screen = _host.Run(new StringWriter(), new[] { "1 MainWindow.FindMatch" }, s =>
             {
                 var point = s.Open.Contains("MatchmakingWindow") ? GameObject.Find("TutorialSlide") : null;
                 slide = point != null && point.transform.childCount > 0 ? point.transform.GetChild(0).name : null;
