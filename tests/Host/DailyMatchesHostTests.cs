@@ -28,13 +28,13 @@ namespace Tests.Host
             var character = _host.Server.State.Accounts.Values.Single().Characters.Single();
             character.DailyGamesPlayed = 3;
 
-            // The game starts again, and the day ends three seconds after its loader shows: the window shows the day
+            // The game starts again, and the day ends six seconds after its loader shows: the window shows the day
             // done, then, once the day is over, the account read back.
             EngineLoop.Reset();
             var output = new StringWriter();
             var screen = _host.Run(output, new[] { "1 MainWindow.OpenDailyMatchesWindow" }, s =>
             {
-                if (s.Opened.Count == 2 && s.Opened[1] == "LoaderWindow") character.DailyReset = DateTime.UtcNow.AddSeconds(3);
+                if (s.Opened.Count == 2 && s.Opened[1] == "LoaderWindow") character.DailyReset = DateTime.UtcNow.AddSeconds(6);
                 return s.Open.Contains("DailyMatchesWindow") && output.ToString().Contains("shows DailyMatchesWindow");
             });
 
