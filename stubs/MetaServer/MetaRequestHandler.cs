@@ -11,6 +11,7 @@ namespace MetaServer
     public sealed class MetaRequestHandler
     {
         private const int MaxNameLength = 16;
+        private const string GooglePlay = "gp";
         private MetaState.Account _account;
 
         private sealed class RequestError : Exception
@@ -174,14 +175,40 @@ namespace MetaServer
             {
                 account = state.Accounts[accountId];
             }
-            else if (request.PreferredAccountId != null && state.Accounts.ContainsKey(request.PreferredAccountId.Value))
+            // The stand-in verifies no platform token: the Google id token stands for the platform user's id.
+            string platformId = request.Factors?.GoogleIdToken?.Value;
+            MetaState.Account linked = string.IsNullOrEmpty(platformId) ? null
+                : state.Accounts.Values.FirstOrDefault(a => a.Externals.ContainsKey(GooglePlay) && a.Externals[GooglePlay] == platformId);
+            AccountId preferred = request.AccountSelection != null ? request.AccountSelection.PreferredAccountId : request.PreferredAccountId;
+            if (account != null && linked != null && account != linked)
             {
-                account = state.Accounts[request.PreferredAccountId.Value];
+                // The device's account and the platform's differ: the client chooses (its preferred id among the ones
+                // it was offered), else the answer offers both.
+                var offered = request.AccountSelection == null ? new List<string>() : request.AccountSelection.PreferredOfAccountIds.Select(a => a.Value).ToList();
+                if (preferred == null || !offered.Contains(account.Id) || !offered.Contains(linked.Id)
+                    || (preferred.Value != account.Id && preferred.Value != linked.Id))
+                {
+                    return Ambiguous(account, linked);
+                }
+                account = state.Accounts[preferred.Value];
+            }
+            else if (account == null && linked != null)
+            {
+                account = linked;
+            }
+            else if (account == null && preferred != null && state.Accounts.ContainsKey(preferred.Value))
+            {
+                account = state.Accounts[preferred.Value];
             }
             if (account == null)
             {
                 account = state.CreateAccount();
             }
+            if (linked == null && !string.IsNullOrEmpty(platformId))
+            {
+                account.Externals[GooglePlay] = platformId;
+            }
+            account.LastActivity = DateTime.UtcNow;
             _account = account;
             return new AuthAccountResponse
             {
@@ -191,6 +218,33 @@ namespace MetaServer
                     InstallToken = new InstallToken { Value = account.InstallToken },
                 }
             };
+        }
+
+        private static AuthAccountResponse Ambiguous(params MetaState.Account[] accounts)
+        {
+            var ambiguous = new AuthAccountResponse.Types.Ambiguous();
+            foreach (MetaState.Account account in accounts)
+            {
+                var description = new AuthAccountResponse.Types.Ambiguous.Types.AccountDescription
+                {
+                    Id = new AccountId { Value = account.Id },
+                    AccountName = account.Name == null ? null : new AccountName { Value = account.Name },
+                    LastActivity = Google.Protobuf.WellKnownTypes.Timestamp.FromDateTime(account.LastActivity),
+                };
+                description.Characters.Add(account.Characters.Select(c => new AuthAccountResponse.Types.Ambiguous.Types.AccountDescription.Types.Character
+                {
+                    ClassId = new CharacterClassId { Value = c.ClassId },
+                    LevelProgress = LevelProgress(c),
+                }));
+                var auth = new AuthAccountResponse.Types.Ambiguous.Types.AccountAuth { Description = description };
+                auth.External.Add(account.Externals.Select(e => new AuthAccountResponse.Types.Ambiguous.Types.External
+                {
+                    Type = new AuthAccountResponse.Types.Ambiguous.Types.External.Types.Type { Value = e.Key },
+                    Id = new AuthAccountResponse.Types.Ambiguous.Types.External.Types.Id { Value = e.Value },
+                }));
+                ambiguous.Accounts.Add(auth);
+            }
+            return new AuthAccountResponse { Ambiguous = ambiguous };
         }
 
         private GetAccountResponse GetAccount(MetaState state, MetaState.Account account)

@@ -37,6 +37,9 @@ namespace MetaServer
             public string TutorialData;
             public int PlayedGames;
             public bool InMatchmaking;
+            /// <summary>Platform sign-ins linked to the account: platform type ("gp") to the platform user's id.</summary>
+            public readonly Dictionary<string, string> Externals = new Dictionary<string, string>();
+            public DateTime LastActivity = DateTime.UtcNow;
         }
 
         public sealed class GameRecord
