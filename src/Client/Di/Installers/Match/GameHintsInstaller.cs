@@ -31,6 +31,8 @@ namespace Aftermath.Client.Di.Installers.Match
             Container.Bind<IAdapter<IHintContext, StorageHintData, GameState>>().To<InitHintContextAdapter>().AsSingle();
             // Run in this order each tick; each one refreshes its own part of the shared context.
             Container.Bind<IUpdateHintContextAdapter>().To<UpdateHintContextGameplayeventAdapter>().AsSingle();
+            Container.Bind<IUpdateHintContextAdapter>().To<UpdateHintContextMovementAdapter>().AsSingle();
+            Container.Bind<IUpdateHintContextAdapter>().To<UpdateHintContextAmmoAdapter>().AsSingle();
             Container.Bind<IUpdateHintContextAdapter>().To<UpdateHintContextAimedAdapter>().AsSingle();
             Container.Bind<IUpdateHintContextAdapter>().To<UpdateHintContextGrenadeAdpater>().AsSingle();
             Container.Bind<IUpdateHintContextAdapter>().To<UpdateHintContextInvincibilityAdapter>().AsSingle();

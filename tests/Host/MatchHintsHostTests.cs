@@ -1,0 +1,111 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.IO.Compression;
+using System.Linq;
+using Aftermath.Client.GamePlay.Hints;
+using Aftermath.Client.GamePlay.LocalSimulation;
+using Aftermath.Client.GamePlay.Models.Hints;
+using Aftermath.Client.GamePlay.Presentation.ViewModels.Hints;
+using Aftermath.Client.Presentation.ViewModels.Windows;
+using Aftermath.Client.Presentation;
+using Aftermath.Common.Utils.StateMachine;
+using com.solvovel.aftermath.gameconfig.model.game.transport;
+using Google.Protobuf;
+using UnityEngine;
+using UnityWeld.Binding;
+using Xunit;
+using Zenject;
+using Object = UnityEngine.Object;
+
+namespace Tests.Host
+{
+    public sealed class MatchHintsHostTests : IDisposable
+    {
+        private const string MatchDuration = "Match.DurationSeconds";
+
+        private readonly HostSession _host = new HostSession();
+        private readonly LocalSimulationConfig _config;
+        private readonly byte[] _shippedCommonConfig;
+
+        public MatchHintsHostTests()
+        {
+            Application.SetDataPaths(_host.Data, null, Path.Combine(AppContext.BaseDirectory, "Resources"));
+            _config = Resources.Load<LocalSimulationConfig>("LocalSimulationConfig");
+            _shippedCommonConfig = _config.CommonConfig;
+            GameServerConfig gameConfig;
+            using (var unzip = new GZipStream(new MemoryStream(_shippedCommonConfig), CompressionMode.Decompress))
+                gameConfig = GameServerConfig.Parser.ParseFrom(unzip);
+            gameConfig.Settings.Single(s => s.Name == MatchDuration).Value = "10";
+            var zipped = new MemoryStream();
+            using (var zip = new GZipStream(zipped, CompressionMode.Compress, true))
+                gameConfig.WriteTo(zip);
+            _config.CommonConfig = zipped.ToArray();
+        }
+
+        public void Dispose()
+        {
+            _config.CommonConfig = _shippedCommonConfig;
+            _host.Dispose();
+        }
+
+        private static T OpenViewModel<T>() where T : class
+        {
+            return Object.FindObjectsOfType<View>()
+                .Select(v => v.GetComponent<IViewModelProvider>())
+                .Where(p => p != null)
+                .Select(p => p.GetViewModel() as T)
+                .FirstOrDefault(vm => vm != null);
+        }
+
+        [Fact]
+        public void TheMoveHintShowsWhileThePlayerStandsAndGoesOnceItMoves()
+        {
+            var output = new StringWriter();
+            var log = new List<string>();
+            UiHintViewModel shown = null;
+            string shownId = null, shownDescription = null, shownText = null;
+            int shownAt = -1, steeredAt = -1, goneAt = -1, frame = 0;
+
+            _host.Run(output, HostSession.FirstStartThen("1 MainWindow.FindMatch"), s =>
+            {
+                frame++;
+                var match = Object.FindObjectsOfType<SceneContext>().FirstOrDefault(c => c.Container.HasBinding<IFiniteStateMachine>());
+                var state = match != null ? match.Container.Resolve<IFiniteStateMachine>().CurrentState : null;
+                if (state == null || state.GetType().Name != "InGameplayState") return false;
+
+                var hint = OpenViewModel<UiHintViewModel>();
+                if (hint == null) return false;
+                log.Add(frame + " " + hint.IsVisible + " " + hint.HintId);
+                if (shownAt < 0 && hint.IsVisible)
+                {
+                    // The player has stood still since the start: the move hint, with its text.
+                    shownAt = frame;
+                    shown = hint;
+                    shownId = hint.HintId;
+                    shownDescription = hint.Description;
+                    shownText = hint.LocalizationService.GetString(hint.Description);
+                }
+                // A second later the player pushes the stick: the hint goes once it has moved a while.
+                if (shownAt > 0 && steeredAt < 0 && frame > shownAt + 60)
+                {
+                    OpenViewModel<HudScreen>().LeftJoyistickDirection = new Vector2(1f, 0f);
+                    steeredAt = frame;
+                }
+                if (steeredAt > 0 && !hint.IsVisible)
+                {
+                    goneAt = frame;
+                    return true;
+                }
+                return false;
+            }, 1500, true);
+
+            Assert.True(shownAt > 0, "no hint showed: " + string.Join(", ", log.Take(5)));
+            Assert.Equal("move", shownId);
+            Assert.Equal("hint_move", shownDescription);
+            Assert.Equal("Move with the left stick", shownText);
+            Assert.True(goneAt > steeredAt && goneAt - steeredAt < 150, "the hint stayed after the player moved: " + steeredAt + " -> " + goneAt);
+            Assert.Null(shown.HintId);
+        }
+    }
+}
