@@ -13,6 +13,7 @@ using Aftermath.Common.Utils.StateMachine;
 using com.solvovel.aftermath.gameconfig.model.game.transport;
 using Google.Protobuf;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityWeld.Binding;
 using Xunit;
 using Zenject;
@@ -20,6 +21,11 @@ using Object = UnityEngine.Object;
 
 namespace Tests.Host
 {
+    /// <summary>
+    /// The in-match hints of a local match through the host: the meta server's config sends the move hint, the menu
+    /// adapts it, the match shows it on the HUD while the player stands, hides it once the player has moved a while,
+    /// and the match's end marks the tutorial data as played.
+    /// </summary>
     public sealed class MatchHintsHostTests : IDisposable
     {
         private const string MatchDuration = "Match.DurationSeconds";
@@ -36,7 +42,7 @@ namespace Tests.Host
             GameServerConfig gameConfig;
             using (var unzip = new GZipStream(new MemoryStream(_shippedCommonConfig), CompressionMode.Decompress))
                 gameConfig = GameServerConfig.Parser.ParseFrom(unzip);
-            gameConfig.Settings.Single(s => s.Name == MatchDuration).Value = "10";
+            gameConfig.Settings.Single(s => s.Name == MatchDuration).Value = "7";
             var zipped = new MemoryStream();
             using (var zip = new GZipStream(zipped, CompressionMode.Compress, true))
                 gameConfig.WriteTo(zip);
@@ -63,13 +69,21 @@ namespace Tests.Host
         {
             var output = new StringWriter();
             var log = new List<string>();
-            UiHintViewModel shown = null;
             string shownId = null, shownDescription = null, shownText = null;
             int shownAt = -1, steeredAt = -1, goneAt = -1, frame = 0;
+            bool? wasInMatch = null;
+            string goneId = "-";
 
             _host.Run(output, HostSession.FirstStartThen("1 MainWindow.FindMatch"), s =>
             {
                 frame++;
+                // The match over, back in the menu: what the match left in the tutorial data.
+                if (goneAt > 0 && SceneManager.GetActiveScene().name == "LauncherScene")
+                {
+                    wasInMatch = ProjectContext.Instance.Container.Resolve<StorageHintData>().WasInMatch;
+                    return true;
+                }
+                if (goneAt > 0) return false;
                 var match = Object.FindObjectsOfType<SceneContext>().FirstOrDefault(c => c.Container.HasBinding<IFiniteStateMachine>());
                 var state = match != null ? match.Container.Resolve<IFiniteStateMachine>().CurrentState : null;
                 if (state == null || state.GetType().Name != "InGameplayState") return false;
@@ -81,7 +95,6 @@ namespace Tests.Host
                 {
                     // The player has stood still since the start: the move hint, with its text.
                     shownAt = frame;
-                    shown = hint;
                     shownId = hint.HintId;
                     shownDescription = hint.Description;
                     shownText = hint.LocalizationService.GetString(hint.Description);
@@ -95,17 +108,18 @@ namespace Tests.Host
                 if (steeredAt > 0 && !hint.IsVisible)
                 {
                     goneAt = frame;
-                    return true;
+                    goneId = hint.HintId;
                 }
                 return false;
-            }, 1500, true);
+            }, 1800, true);
 
             Assert.True(shownAt > 0, "no hint showed: " + string.Join(", ", log.Take(5)));
             Assert.Equal("move", shownId);
             Assert.Equal("hint_move", shownDescription);
             Assert.Equal("Move with the left stick", shownText);
             Assert.True(goneAt > steeredAt && goneAt - steeredAt < 150, "the hint stayed after the player moved: " + steeredAt + " -> " + goneAt);
-            Assert.Null(shown.HintId);
+            Assert.Null(goneId);
+            Assert.True(wasInMatch, "the match left no mark in the tutorial data");
         }
     }
 }
