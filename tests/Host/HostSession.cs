@@ -1,9 +1,16 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.IO.Compression;
 using System.Linq;
+using Aftermath.Client.GamePlay.LocalSimulation;
+using Aftermath.Client.Presentation;
+using com.solvovel.aftermath.gameconfig.model.game.transport;
+using Google.Protobuf;
 using MetaServer;
 using UnityEngine;
+using UnityWeld.Binding;
+using Object = UnityEngine.Object;
 
 namespace Tests.Host
 {
@@ -39,7 +46,39 @@ namespace Tests.Host
             Directory.CreateDirectory(Data);
         }
 
+        private LocalSimulationConfig _localConfig;
+        private byte[] _shippedCommonConfig;
+
         public MetaServerHost Server { get; private set; }
+
+        /// <summary>The open window's view model of that type, if any.</summary>
+        public static T OpenViewModel<T>() where T : class
+        {
+            return Object.FindObjectsOfType<View>()
+                .Select(v => v.GetComponent<IViewModelProvider>())
+                .Where(p => p != null)
+                .Select(p => p.GetViewModel() as T)
+                .FirstOrDefault(vm => vm != null);
+        }
+
+        /// <summary>
+        /// The shipped local match lasts a minute of the host's paced frames: the loaded config (the object the match
+        /// scene's installer is given) gets a match of <paramref name="seconds"/> here, and its own bytes back in Dispose.
+        /// </summary>
+        public void ShortenLocalMatch(int seconds)
+        {
+            Application.SetDataPaths(Data, null, Path.Combine(AppContext.BaseDirectory, "Resources"));
+            _localConfig = Resources.Load<LocalSimulationConfig>("LocalSimulationConfig");
+            _shippedCommonConfig = _localConfig.CommonConfig;
+            GameServerConfig gameConfig;
+            using (var unzip = new GZipStream(new MemoryStream(_shippedCommonConfig), CompressionMode.Decompress))
+                gameConfig = GameServerConfig.Parser.ParseFrom(unzip);
+            gameConfig.Settings.Single(s => s.Name == "Match.DurationSeconds").Value = seconds.ToString();
+            var zipped = new MemoryStream();
+            using (var zip = new GZipStream(zipped, CompressionMode.Compress, true))
+                gameConfig.WriteTo(zip);
+            _localConfig.CommonConfig = zipped.ToArray();
+        }
 
         /// <summary>The same server again on its port, over the accounts it held (a restart of the service).</summary>
         public void RestartServer()
@@ -72,6 +111,7 @@ namespace Tests.Host
 
         public void Dispose()
         {
+            if (_localConfig != null) _localConfig.CommonConfig = _shippedCommonConfig;
             EngineLoop.Reset();
             Server.Dispose();
             PS.Auth.Auth.SetAvailableUser(null);

@@ -1,18 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.IO.Compression;
 using System.Linq;
-using Aftermath.Client.GamePlay.LocalSimulation;
 using Aftermath.Client.GamePlay.Views;
 using Aftermath.Client.Models;
 using Aftermath.Client.Models.PostCombat;
-using Aftermath.Client.Presentation;
 using Aftermath.Client.Presentation.ViewModels.Windows;
 using Aftermath.Common.Utils.StateMachine;
-using UnityWeld.Binding;
-using com.solvovel.aftermath.gameconfig.model.game.transport;
-using Google.Protobuf;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -28,42 +22,16 @@ namespace Tests.Host
     /// </summary>
     public sealed class LocalMatchHostTests : IDisposable
     {
-        private const string MatchDuration = "Match.DurationSeconds";
-
         private readonly HostSession _host = new HostSession();
-        private readonly LocalSimulationConfig _config;
-        private readonly byte[] _shippedCommonConfig;
 
         public LocalMatchHostTests()
         {
-            Application.SetDataPaths(_host.Data, null, Path.Combine(AppContext.BaseDirectory, "Resources"));
-            // The shipped match lasts a minute of the host's paced frames: the loaded config (the object the match
-            // scene's installer is given) gets a short one here, and its own bytes back in Dispose.
-            _config = Resources.Load<LocalSimulationConfig>("LocalSimulationConfig");
-            _shippedCommonConfig = _config.CommonConfig;
-            GameServerConfig gameConfig;
-            using (var unzip = new GZipStream(new MemoryStream(_shippedCommonConfig), CompressionMode.Decompress))
-                gameConfig = GameServerConfig.Parser.ParseFrom(unzip);
-            gameConfig.Settings.Single(s => s.Name == MatchDuration).Value = "6";
-            var zipped = new MemoryStream();
-            using (var zip = new GZipStream(zipped, CompressionMode.Compress, true))
-                gameConfig.WriteTo(zip);
-            _config.CommonConfig = zipped.ToArray();
+            _host.ShortenLocalMatch(6);
         }
 
         public void Dispose()
         {
-            _config.CommonConfig = _shippedCommonConfig;
             _host.Dispose();
-        }
-
-        private static T OpenViewModel<T>() where T : class
-        {
-            return Object.FindObjectsOfType<View>()
-                .Select(v => v.GetComponent<IViewModelProvider>())
-                .Where(p => p != null)
-                .Select(p => p.GetViewModel() as T)
-                .FirstOrDefault(vm => vm != null);
         }
 
         [Fact]
@@ -93,7 +61,7 @@ namespace Tests.Host
                     states.Add(state.GetType().Name);
 
                 // The player pushes the move stick to the right once the HUD shows.
-                var hud = OpenViewModel<HudScreen>();
+                var hud = HostSession.OpenViewModel<HudScreen>();
                 if (hud != null)
                 {
                     if (!steering && state != null && state.GetType().Name == "InGameplayState")

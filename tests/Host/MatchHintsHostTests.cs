@@ -1,20 +1,14 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.IO.Compression;
 using System.Linq;
 using Aftermath.Client.GamePlay.Hints;
-using Aftermath.Client.GamePlay.LocalSimulation;
 using Aftermath.Client.GamePlay.Models.Hints;
 using Aftermath.Client.GamePlay.Presentation.ViewModels.Hints;
 using Aftermath.Client.Presentation.ViewModels.Windows;
-using Aftermath.Client.Presentation;
 using Aftermath.Common.Utils.StateMachine;
-using com.solvovel.aftermath.gameconfig.model.game.transport;
-using Google.Protobuf;
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using UnityWeld.Binding;
 using Xunit;
 using Zenject;
 using Object = UnityEngine.Object;
@@ -28,40 +22,16 @@ namespace Tests.Host
     /// </summary>
     public sealed class MatchHintsHostTests : IDisposable
     {
-        private const string MatchDuration = "Match.DurationSeconds";
-
         private readonly HostSession _host = new HostSession();
-        private readonly LocalSimulationConfig _config;
-        private readonly byte[] _shippedCommonConfig;
 
         public MatchHintsHostTests()
         {
-            Application.SetDataPaths(_host.Data, null, Path.Combine(AppContext.BaseDirectory, "Resources"));
-            _config = Resources.Load<LocalSimulationConfig>("LocalSimulationConfig");
-            _shippedCommonConfig = _config.CommonConfig;
-            GameServerConfig gameConfig;
-            using (var unzip = new GZipStream(new MemoryStream(_shippedCommonConfig), CompressionMode.Decompress))
-                gameConfig = GameServerConfig.Parser.ParseFrom(unzip);
-            gameConfig.Settings.Single(s => s.Name == MatchDuration).Value = "7";
-            var zipped = new MemoryStream();
-            using (var zip = new GZipStream(zipped, CompressionMode.Compress, true))
-                gameConfig.WriteTo(zip);
-            _config.CommonConfig = zipped.ToArray();
+            _host.ShortenLocalMatch(7);
         }
 
         public void Dispose()
         {
-            _config.CommonConfig = _shippedCommonConfig;
             _host.Dispose();
-        }
-
-        private static T OpenViewModel<T>() where T : class
-        {
-            return Object.FindObjectsOfType<View>()
-                .Select(v => v.GetComponent<IViewModelProvider>())
-                .Where(p => p != null)
-                .Select(p => p.GetViewModel() as T)
-                .FirstOrDefault(vm => vm != null);
         }
 
         [Fact]
@@ -88,7 +58,7 @@ namespace Tests.Host
                 var state = match != null ? match.Container.Resolve<IFiniteStateMachine>().CurrentState : null;
                 if (state == null || state.GetType().Name != "InGameplayState") return false;
 
-                var hint = OpenViewModel<UiHintViewModel>();
+                var hint = HostSession.OpenViewModel<UiHintViewModel>();
                 if (hint == null) return false;
                 log.Add(frame + " " + hint.IsVisible + " " + hint.HintId);
                 if (shownAt < 0 && hint.IsVisible)
@@ -102,7 +72,7 @@ namespace Tests.Host
                 // A second later the player pushes the stick: the hint goes once it has moved a while.
                 if (shownAt > 0 && steeredAt < 0 && frame > shownAt + 60)
                 {
-                    OpenViewModel<HudScreen>().LeftJoyistickDirection = new Vector2(1f, 0f);
+                    HostSession.OpenViewModel<HudScreen>().LeftJoyistickDirection = new Vector2(1f, 0f);
                     steeredAt = frame;
                 }
                 if (steeredAt > 0 && !hint.IsVisible)
