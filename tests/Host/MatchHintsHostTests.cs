@@ -2,13 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using Aftermath.Client.GamePlay.Hints;
-using Aftermath.Client.GamePlay.Models.Hints;
 using Aftermath.Client.GamePlay.Presentation.ViewModels.Hints;
 using Aftermath.Client.Presentation.ViewModels.Windows;
 using Aftermath.Common.Utils.StateMachine;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 using Zenject;
 using Object = UnityEngine.Object;
@@ -16,9 +13,9 @@ using Object = UnityEngine.Object;
 namespace Tests.Host
 {
     /// <summary>
-    /// The in-match hints of a local match through the host: the meta server's config sends the move hint, the menu
-    /// adapts it, the match shows it on the HUD while the player stands, hides it once the player has moved a while,
-    /// and the match's end marks the tutorial data as played.
+    /// The in-match move hint of local matches through the host: the meta server's config sends it, a match shows it
+    /// on the HUD while the player stands and hides it once the player has moved a while, and each finished match
+    /// counts one played match in the tutorial data the meta server keeps, until the hint's mastery count is reached.
     /// </summary>
     public sealed class MatchHintsHostTests : IDisposable
     {
@@ -35,61 +32,51 @@ namespace Tests.Host
         }
 
         [Fact]
-        public void TheMoveHintShowsWhileThePlayerStandsAndGoesOnceItMoves()
+        public void TheMoveHintShowsInEachMatchUntilTheConfiguredNumberOfMatchesIsPlayed()
         {
+            // A short hints config: the move hint is mastered after two played matches.
+            const int mastered = 2;
+            _host.Server.State.Balance.hints.Single(h => h.id == "move").mastery.@params["minCount"] = mastered.ToString();
             var output = new StringWriter();
-            var log = new List<string>();
-            string shownId = null, shownDescription = null, shownText = null;
+            var shown = new List<bool>();
+            string shownText = null;
             int shownAt = -1, steeredAt = -1, goneAt = -1, frame = 0;
-            bool? wasInMatch = null;
-            string goneId = "-";
-
-            _host.Run(output, HostSession.FirstStartThen("1 MainWindow.FindMatch"), s =>
+            SceneContext match = null;
+            Func<int, Func<global::Host.Program.Screen, bool>> playUntilResults = results => s =>
             {
                 frame++;
-                // The match over, back in the menu: what the match left in the tutorial data.
-                if (goneAt > 0 && SceneManager.GetActiveScene().name == "LauncherScene")
-                {
-                    wasInMatch = ProjectContext.Instance.Container.Resolve<StorageHintData>().WasInMatch;
-                    return true;
-                }
-                if (goneAt > 0) return false;
-                var match = Object.FindObjectsOfType<SceneContext>().FirstOrDefault(c => c.Container.HasBinding<IFiniteStateMachine>());
-                var state = match != null ? match.Container.Resolve<IFiniteStateMachine>().CurrentState : null;
-                if (state == null || state.GetType().Name != "InGameplayState") return false;
-
+                var context = Object.FindObjectsOfType<SceneContext>().FirstOrDefault(c => c.Container.HasBinding<IFiniteStateMachine>());
+                if (context != null && context != match) shown.Add(false);
+                match = context ?? match;
                 var hint = HostSession.OpenViewModel<UiHintViewModel>();
-                if (hint == null) return false;
-                log.Add(frame + " " + hint.IsVisible + " " + hint.HintId);
-                if (shownAt < 0 && hint.IsVisible)
+                if (hint != null && hint.IsVisible && hint.HintId == "move")
                 {
-                    // The player has stood still since the start: the move hint, with its text.
-                    shownAt = frame;
-                    shownId = hint.HintId;
-                    shownDescription = hint.Description;
-                    shownText = hint.LocalizationService.GetString(hint.Description);
+                    shown[shown.Count - 1] = true;
+                    if (shownAt < 0)
+                    {
+                        shownAt = frame;
+                        shownText = hint.LocalizationService.GetString(hint.Description);
+                    }
                 }
-                // A second later the player pushes the stick: the hint goes once it has moved a while.
+                // In the first match, a second after the hint showed, the player pushes the stick: the hint goes.
                 if (shownAt > 0 && steeredAt < 0 && frame > shownAt + 60)
                 {
                     HostSession.OpenViewModel<HudScreen>().LeftJoyistickDirection = new Vector2(1f, 0f);
                     steeredAt = frame;
                 }
-                if (steeredAt > 0 && !hint.IsVisible)
-                {
-                    goneAt = frame;
-                    goneId = hint.HintId;
-                }
-                return false;
-            }, 1800, true);
+                if (steeredAt > 0 && goneAt < 0 && hint != null && !hint.IsVisible) goneAt = frame;
+                return s.Opened.Count(w => w == "MatchResultsWindow") == results && s.Open.Contains("MainWindow");
+            };
+            var matches = Enumerable.Repeat(new[] { "1 MainWindow.FindMatch", "1 MatchResultsWindow.OnClick" }, mastered).SelectMany(t => t);
 
-            Assert.True(shownAt > 0, "no hint showed: " + string.Join(", ", log.Take(5)));
-            Assert.Equal("move", shownId);
-            Assert.Equal("hint_move", shownDescription);
+            _host.Run(output, HostSession.FirstStart.Concat(matches), playUntilResults(mastered), 4000, true);
+            // The game starts again on this device: the played matches come back from the meta server's tutorial data.
+            EngineLoop.Reset();
+            _host.Run(output, matches.Take(2), playUntilResults(1), 2000, true);
+
             Assert.Equal("Move with the left stick", shownText);
             Assert.True(goneAt > steeredAt && goneAt - steeredAt < 150, "the hint stayed after the player moved: " + steeredAt + " -> " + goneAt);
-            Assert.Null(goneId);
-            Assert.True(wasInMatch, "the match left no mark in the tutorial data");
+            Assert.Equal(Enumerable.Repeat(true, mastered).Append(false), shown);
         }
     }
 }

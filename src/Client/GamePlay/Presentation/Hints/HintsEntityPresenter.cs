@@ -285,10 +285,17 @@ namespace Aftermath.Client.GamePlay.Presentation.Hints
         }
 
         /// <summary>
-        /// Marks stored hint data as having been in a match once the presenter is disposed.
+        /// Marks stored hint data as having been in a match once the presenter is disposed, with
+        /// one more match played for the player's class.
         /// </summary>
         public void Dispose()
         {
+            if (_inited)
+            {
+                var appearance = _hintContext.AppearanceHintsStateModel;
+                appearance.AddMatchPlayed(appearance.PlayedClass);
+                _storageHintData.MatchesPlayedByClass[appearance.PlayedClass] = appearance.GetMatchPlayed(appearance.PlayedClass);
+            }
             _storageHintData.WasInMatch = true;
         }
     }
