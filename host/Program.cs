@@ -6,13 +6,14 @@
 // and closes with the values its view model shows, and plays scripted taps from an input file.
 //
 //   dotnet run --project host -- [--meta ws://127.0.0.1:PORT/api/v1] [--local | --online] [--frames N]
-//                                [--input FILE] [--until WINDOW] [--data DIR]
+//                                [--input FILE] [--until WINDOW] [--data DIR] [--development] [--platform-user ID]
 //
 // Input file, one tap a line ('#' starts a comment), played in order, each at FRAME or later once its window is open:
 //   FRAME Window.Method            calls the [Binding] method of the open window's view model (a button)
 //   FRAME Window.Property=value    sets a [Binding] property of the open window's view model (a text field, a dropdown's index)
 //   FRAME Window.A.B[2].Method     the same on a view model inside it, through [Binding] properties (a list's tile by index)
 //   FRAME signal SignalType        dispatches the signal of that type (no argument) from the scene's container
+//   FRAME cvar Name=value          sets the Lunar console variable of that name, as the console's overlay does (a development build)
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -26,6 +27,7 @@ using Aftermath.IoC.View;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityWeld.Binding;
+using ZENRIVAN.Logs.Extensions.Lunar;
 using Zenject;
 using Object = UnityEngine.Object;
 
@@ -43,6 +45,10 @@ namespace Host
             public string InputFile;
             public string Until;
             public string DataFolder;
+            /// <summary>The engine's "Development Build" setting: the debug-only installers (console, cheats, debug window) join.</summary>
+            public bool DevelopmentBuild;
+            /// <summary>The platform user the device's sign-in offers (the sign-in stand-in's user; null: none on the device).</summary>
+            public string PlatformUser;
             /// <summary>Called after each frame with what the screen shows (a test's hand on the world, e.g. stopping a server).</summary>
             public Action<Screen> OnFrame;
         }
@@ -69,6 +75,8 @@ namespace Host
                     case "--input": options.InputFile = args[++i]; break;
                     case "--until": options.Until = args[++i]; break;
                     case "--data": options.DataFolder = args[++i]; break;
+                    case "--development": options.DevelopmentBuild = true; break;
+                    case "--platform-user": options.PlatformUser = args[++i]; break;
                     default:
                         Console.Error.WriteLine("unknown option " + args[i]);
                         return 2;
@@ -76,6 +84,9 @@ namespace Host
             }
             var screen = Run(options, Console.Out);
             Console.WriteLine("frame " + screen.Frames + ": stopped; open: " + string.Join(", ", screen.Open));
+            // The player's process ends when it stops, whatever threads the game left: a development build's console
+            // thread (JniDispatcher's "JNI Helper", a foreground thread) waits for work for ever and would hold it open.
+            Environment.Exit(0);
             return 0;
         }
 
@@ -111,10 +122,12 @@ namespace Host
             output.WriteLine("meta " + metaConfig._endpoint + ", " + (local ? "local" : "online") + " matches");
             bool paced = EngineLoop.Paced, debugBuild = UnityEngine.Debug.isDebugBuild;
             float step = EngineLoop.FixedStep;
-            // A release player: the debug-only installers (console, cheats, debug window) stay out.
-            UnityEngine.Debug.isDebugBuild = false;
+            // A release player unless a development build is asked for: only then the debug-only installers join.
+            UnityEngine.Debug.isDebugBuild = options.DevelopmentBuild;
             EngineLoop.Paced = true;
             EngineLoop.FixedStep = 1f / 60f;
+            // The device's sign-in dialog: the platform user it signs in (its id stands for its id token too).
+            PS.Auth.Auth.SetAvailableUser(options.PlatformUser != null ? new PS.Auth.LocalUser(options.PlatformUser, options.PlatformUser, options.PlatformUser) : null);
             try
             {
                 SceneManager.LoadScene(0);
@@ -180,6 +193,7 @@ namespace Host
         /// <summary>Plays a tap once its window is open (false: not yet), as a player taps what the screen shows.</summary>
         private static bool Tap(string tap, int frame, TextWriter output)
         {
+            if (tap.StartsWith("cvar ")) return SetConsoleVariable(tap, frame, output);
             if (tap.StartsWith("signal "))
             {
                 output.WriteLine("frame " + frame + ": tap " + tap);
@@ -214,6 +228,23 @@ namespace Host
             }
             else
                 viewModel.GetType().GetMethod(member, Type.EmptyTypes).Invoke(viewModel, null);
+            return true;
+        }
+
+        /// <summary>
+        /// The console overlay's part (it stands over a development build): the player sets a variable by its name,
+        /// and the overlay sends the game's listener the variable's id and value, as the native console does.
+        /// </summary>
+        private static bool SetConsoleVariable(string tap, int frame, TextWriter output)
+        {
+            var console = ProjectContext.HasInstance ? ProjectContext.Instance.Container.TryResolve<ILunarConsole>() as LunarConsoleRegistry : null;
+            var listener = Object.FindObjectOfType<LunarNativeListener>();
+            if (console == null || console.Registry == null || listener == null) return false;
+            string[] nameValue = tap.Substring(5).Split(new[] { '=' }, 2);
+            var variable = console.Registry.FindVariable(nameValue[0].Trim());
+            if (variable == null) throw new ArgumentException("no console variable " + nameValue[0]);
+            output.WriteLine("frame " + frame + ": tap " + tap);
+            listener.SendMessage("NativeMessageCallback", "name:console_variable_set\nid:" + variable.Id + "\nvalue:" + nameValue[1].Trim());
             return true;
         }
 

@@ -31,6 +31,7 @@ namespace Aftermath.Client.Di.Installers.Match.UiInstallers
 
             // The debug window opens as soon as the match starts.
             Container.BindSignalToCommand<MatchStartedSignal, ShowGameplayDebugWindowCommand>();
+            Container.BindSignalToCommand<HideGameplayDebugWindowSignal, HideGameplayDebugWindowCommand>();
 
             Container.BindInterfacesAndSelfTo<QualityPresenter>()
                      .AsSingle();
