@@ -1,72 +1,40 @@
 using System;
 using System.IO;
-using System.Linq;
-using Aftermath.Client.Debug;
-using MetaServer;
-using Tests.Menu;
-using UnityEngine;
 using Xunit;
-using Zenject;
 
 namespace Tests.Host
 {
     /// <summary>
-    /// A debug build: the debug-only installers (the project's debug window and pages, the menu's cheats) join the
-    /// containers when the engine says it is a debug build, as the host's set-up says it is not. The menu scene then
-    /// resolves all it binds, and the cheats' window switch opens and closes the debug window.
+    /// A development build from the host's start: the debug-only installers join, the console variable that shows the
+    /// debug window (set as the console's overlay does) opens it in the menu and its close button closes it, and in a
+    /// local match the gameplay debug window opens as the match starts and closes on its hide signal.
     /// </summary>
     public sealed class DebugWindowTests : IDisposable
     {
-        private readonly bool _debugBuild = UnityEngine.Debug.isDebugBuild;
-        private readonly MetaServerHost _server = new MetaServerHost(0, 7777, BalanceData.LoadDefault());
-        private readonly Aftermath.ClientConfigs.MetaConnectionConfig _connection;
-        private readonly string _endpoint;
-
-        public DebugWindowTests()
-        {
-            _server.Start();
-            EngineLoop.Reset();
-            Application.SetDataPaths(Path.Combine(Path.GetTempPath(), "host-debug-" + Path.GetRandomFileName()), null,
-                Path.Combine(AppContext.BaseDirectory, "Resources"));
-            _connection = Resources.Load<Aftermath.ClientConfigs.MetaConnectionConfig>("Configs/MetaConnectionConfig");
-            _endpoint = _connection._endpoint;
-            _connection._endpoint = _server.Endpoint;
-            UnityEngine.Debug.isDebugBuild = true;
-        }
+        private readonly HostSession _host = new HostSession();
 
         public void Dispose()
         {
-            UnityEngine.Debug.isDebugBuild = _debugBuild;
-            _connection._endpoint = _endpoint;
-            _server.Dispose();
-            EngineLoop.Reset();
+            _host.Dispose();
         }
 
         [Fact]
-        public void ADebugBuildsMenuResolvesAndItsCheatsOpenTheDebugWindow()
+        public void ADevelopmentBuildsConsoleVariableShowsTheDebugWindowAndTheMatchsHideSignalClosesItsOwn()
         {
-            var scene = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Scenes/LauncherScene"));
-            EngineLoop.RunFrames(1);
-            var container = scene.GetComponent<SceneContext>().Container;
-            var contracts = ProjectContextTests.PlainContracts(container);
-            Assert.Contains(typeof(Cheats), contracts);
-            Assert.Contains(typeof(DebugWindow), ProjectContextTests.PlainContracts(ProjectContext.Instance.Container));
-            ProjectContextTests.ResolveEach(container, contracts);
+            var screen = _host.Run(new StringWriter(), HostSession.FirstStartThen(
+                    "1 cvar DebugWindowVisible=1",
+                    "1 DebugWindow.Close",
+                    "1 MainWindow.FindMatch",
+                    "1 GameplayDebugWindow.UpdateCharts",
+                    "1 signal HideGameplayDebugWindowSignal"),
+                s => s.Opened.Contains("GameplayDebugWindow") && !s.Open.Contains("GameplayDebugWindow"),
+                local: true, development: true);
 
-            var window = container.Resolve<DebugWindow>();
-            Assert.False(DebugWindowOpen());
-            container.Resolve<ISetDebugWindowVisibilityAction>().Dispatch(new SetDebugWindowVisibilityParameters { Visible = true });
-            EngineLoop.RunFrames(1);
-            Assert.True(DebugWindowOpen());
-            // Its pages come with the match scene's presenters; its close button goes back through the cheats' switch.
-            window.Close();
-            EngineLoop.RunFrames(1);
-            Assert.False(DebugWindowOpen());
-        }
-
-        private static bool DebugWindowOpen()
-        {
-            return UnityEngine.Object.FindObjectsOfType<Aftermath.Client.Presentation.View>().Any(v => v.name.StartsWith("DebugWindow"));
+            Assert.Contains("DebugWindow", screen.Opened);
+            Assert.Contains("GameplayDebugWindow", screen.Opened);
+            Assert.DoesNotContain("DebugWindow", screen.Open);
+            Assert.DoesNotContain("GameplayDebugWindow", screen.Open);
+            Assert.Contains("HudScreen", screen.Open);
         }
     }
 }

@@ -88,9 +88,10 @@ namespace Tests.Host
         }
 
         /// <summary>Runs the host from its start with <paramref name="taps"/>; the run ends (the player quits) once
-        /// <paramref name="done"/> holds, at <paramref name="until"/>'s window or after <paramref name="frames"/>.</summary>
+        /// <paramref name="done"/> holds, at <paramref name="until"/>'s window or after <paramref name="frames"/>; a development
+        /// build if <paramref name="development"/>, with <paramref name="platformUser"/> offered by the device's sign-in.</summary>
         public global::Host.Program.Screen Run(TextWriter output, IEnumerable<string> taps, Func<global::Host.Program.Screen, bool> done,
-            int frames = 1200, bool? local = null, string until = null)
+            int frames = 1200, bool? local = null, string until = null, bool development = false, string platformUser = null)
         {
             var input = Path.Combine(Data, "input-" + Guid.NewGuid().ToString("N") + ".txt");
             File.WriteAllLines(input, taps);
@@ -102,6 +103,8 @@ namespace Tests.Host
                 Until = until,
                 InputFile = input,
                 DataFolder = Data,
+                DevelopmentBuild = development,
+                PlatformUser = platformUser,
                 OnFrame = screen =>
                 {
                     if (done != null && done(screen)) Application.Quit();

@@ -10,9 +10,9 @@ using Zenject;
 namespace Tests.Host
 {
     /// <summary>
-    /// The choice between two accounts (ProgressSavingWindow): the device's account and the one linked to the platform
-    /// user differ when the player signs in with the platform from the settings, through the host program's own set-up
-    /// against the stand-in meta server run in-process.
+    /// The choice between two accounts (ProgressSavingWindow), from the host's start with the platform user its option
+    /// names: an earlier device's first start signed in with the platform, this device's own first start without, then
+    /// the settings' social sign-in there, against the stand-in meta server run in-process.
     /// </summary>
     public sealed class ProgressChoiceHostTests : IDisposable
     {
@@ -26,31 +26,28 @@ namespace Tests.Host
         [Fact]
         public void SigningInWithThePlatformOfAnotherAccountOffersBothAndThePickedOneIsPlayed()
         {
-            var gamer = new PS.Auth.LocalUser("g-7", "Gamer", "g-7-token");
-            // An earlier install, signed in with the platform from its start: its account is the platform user's.
-            PS.Auth.Auth.SetAvailableUser(gamer);
-            var output = new StringWriter();
-            _host.Run(output, HostSession.FirstStart.Select(t => t.Replace("Tester", "Keeper")),
-                s => s.Open.Contains("MainWindow"), local: false);
+            // An earlier device, signed in with the platform from its first start: its account is the platform user's.
+            _host.Run(new StringWriter(), HostSession.FirstStart.Select(t => t.Replace("Tester", "Keeper")),
+                s => s.Open.Contains("MainWindow"), local: false, platformUser: "g-7");
             // That account's character has played since: its level tells the two accounts' characters apart.
             var keeper = _host.Server.State.Accounts.Values.Single();
             keeper.Characters[0].Level = 3;
 
-            // This install starts with no platform account: a new account of its own, and the first start.
+            // This device, with no platform user: a new account of its own, and the first start.
             EngineLoop.Reset();
-            PS.Auth.Auth.SetAvailableUser(null);
             Directory.Delete(_host.Data, true);
             Directory.CreateDirectory(_host.Data);
-            output = new StringWriter();
-            var screen = _host.Run(output, HostSession.FirstStartThen(
+            _host.Run(new StringWriter(), HostSession.FirstStart, s => s.Open.Contains("MainWindow"), local: false);
+
+            // The platform user is on this device now, and the player signs in from the settings.
+            EngineLoop.Reset();
+            var output = new StringWriter();
+            var screen = _host.Run(output, new[]
+            {
                 "1 MainWindow.ShowMetaSettingsWindow",
                 "1 MetaGameSettingsWindow.ConnectToNativeSocialNetwork",
-                "1 ProgressSavingWindow.AccountPanels[1].SelectedThisAccount"), s =>
-            {
-                // The player adds the platform account on the device while the settings are up.
-                if (s.Open.Contains("MetaGameSettingsWindow")) PS.Auth.Auth.SetAvailableUser(gamer);
-                return s.Opened.Contains("ProgressSavingWindow") && s.Open.Contains("MainWindow");
-            }, local: false);
+                "1 ProgressSavingWindow.AccountPanels[1].SelectedThisAccount"
+            }, s => s.Opened.Contains("ProgressSavingWindow") && s.Open.Contains("MainWindow"), local: false, platformUser: "g-7");
 
             // Signed in with the platform, the game starts again and offers the device's account and the platform's.
             var text = output.ToString();

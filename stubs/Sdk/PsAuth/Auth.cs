@@ -1,6 +1,6 @@
 // Stand-in for the sign-in SDK's PS.Auth.Auth (platform sign-in). There is no platform account
-// here: sign-in answers "not signed in" with an exception, unless a test has put a user up with
-// SetAvailableUser.
+// here: sign-in answers "not signed in" with an exception, unless the host (--platform-user, as the
+// device's sign-in dialog) or a test has put a user up with SetAvailableUser.
 using System;
 
 namespace PS.Auth
@@ -48,7 +48,7 @@ namespace PS.Auth
         }
 
         /// <summary>
-        /// The account the next SignIn succeeds with (null: sign-in fails). Tests use it.
+        /// The account the next SignIn succeeds with (null: sign-in fails). The host and tests set it.
         /// </summary>
         public static void SetAvailableUser(LocalUser user)
         {
