@@ -242,7 +242,6 @@ namespace Host
             if (console == null || console.Registry == null || listener == null) return false;
             string[] nameValue = tap.Substring(5).Split(new[] { '=' }, 2);
             var variable = console.Registry.FindVariable(nameValue[0].Trim());
-            if (variable == null) throw new ArgumentException("no console variable " + nameValue[0]);
             output.WriteLine("frame " + frame + ": tap " + tap);
             listener.SendMessage("NativeMessageCallback", "name:console_variable_set\nid:" + variable.Id + "\nvalue:" + nameValue[1].Trim());
             return true;
