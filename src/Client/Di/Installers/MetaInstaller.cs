@@ -52,12 +52,6 @@ namespace Aftermath.Client.Di.Installers
             PostCombatInstaller.Install(Container);
             MetaGameSettingsInstaller.Install(Container);
             HintInstaller.Install(Container);
-
-            // The console cheats only exist in debug builds.
-            if (UnityEngine.Debug.isDebugBuild)
-            {
-                CheatsInstaller.Install(Container);
-            }
         }
     }
 

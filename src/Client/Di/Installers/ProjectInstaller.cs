@@ -49,10 +49,11 @@ namespace Aftermath.Client.Di.Installers
             Installer<CrashlyticsInstaller>.Install(Container);
             Installer<LogInstaller>.Install(Container);
             Installer<LocalizationInstaller>.Install(Container);
-            // The debug window and its pages only exist in debug builds.
+            // The debug window, its pages and the console cheats only exist in debug builds.
             if (UnityEngine.Debug.isDebugBuild)
             {
                 Installer<DebugInstaller>.Install(Container);
+                Installer<CheatsInstaller>.Install(Container);
             }
 
             // The serialized config is exposed as a singleton so services can read client

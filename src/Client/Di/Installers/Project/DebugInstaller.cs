@@ -36,7 +36,7 @@ namespace Aftermath.Client.Di.Installers.Project
 
             Container.DeclareSignalWithInterfaces<TrySelectDebugPageSignal, TrySelectDebugPageParameters>();
             Container.BindSignalToCommand<TrySelectDebugPageSignal, SelectDebugPageCommand, TrySelectDebugPageParameters>();
-            // Handled by the cheats of the menu scene, which own the window's visibility.
+            // Handled by the console cheats (CheatsInstaller), which own the window's visibility.
             Container.DeclareSignalWithInterfaces<SetDebugWindowVisibilitySignal, SetDebugWindowVisibilityParameters>();
         }
     }
