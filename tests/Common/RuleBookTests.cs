@@ -14,9 +14,9 @@ namespace Tests.Common
             var rb = NewBook();
             var team = rb.CreateEntity();
             team.AddTeam();
-            rb.CreateEntity().AddClient("acc-1", "Player", team, "Sniper", 7, false, 0);
+            rb.CreateEntity().AddClient("acc-1", "Player", team, "Medic", 7, false, 0);
             rb.CreateEntity().AddClient("bot-1", "Bot", team, "Medic", 3, true, 2);
-            rb.CreateEntity().AddClass("Sniper", 7);
+            rb.CreateEntity().AddClass("Medic", 7);
             rb.CreateEntity().AddBeaconStats("A", 300, new Vector2(4f, -6f), 2.5f);
             var wall = rb.CreateEntity();
             wall.AddTransform(new Vector2(10f, 2f), 0f);

@@ -26,11 +26,11 @@ namespace Tests.Host
             var output = new StringWriter();
             int mainWindows = 0;
             var screen = _host.Run(output, HostSession.FirstStartThen(
-                // The Sniper has no character yet: the window asks for one (the name stays the account's).
+                // The Medic has no character yet: the window asks for one (the name stays the account's).
                 "1 MainWindow.ChangeCharacter",
                 "1 CharacterSelectionWindow.ViewModels[1].Click",
                 "1 CharacterSelectionWindow.Confirm",
-                // The Assault has one: the window makes it the active character again.
+                // The Stalker has one: the window makes it the active character again.
                 "1 MainWindow.ChangeCharacter",
                 "1 CharacterSelectionWindow.ViewModels[0].Click",
                 "1 CharacterSelectionWindow.Confirm"), s =>
@@ -45,20 +45,19 @@ namespace Tests.Host
                 "CharacterSelectionWindow", "PlayerNameChoosingWindow", "MainWindow",
                 "CharacterSelectionWindow", "MainWindow", "CharacterSelectionWindow", "MainWindow"
             }, screen.Opened.SkipWhile(w => w != "CharacterSelectionWindow"));
-            // The main window shows the chosen class each time; the second opening of the selection window lists both
-            // characters at level 1.
+            // The main window shows each chosen class; the last selection lists both at level 1 and the Medic's text.
             var lines = output.ToString().Split('\n');
-            var classes = lines.Where(l => l.Contains("open  MainWindow")).Select(l => l.Contains("ClassName=\"Sniper\"") ? "Sniper" : "Assault");
-            Assert.Equal(new[] { "Assault", "Sniper", "Assault" }, classes);
+            var classes = lines.Where(l => l.Contains("open  MainWindow")).Select(l => l.Contains("ClassName=\"Medic\"") ? "Medic" : "Stalker");
+            Assert.Equal(new[] { "Stalker", "Medic", "Stalker" }, classes);
             var lastSelection = lines.Last(l => l.Contains("open  CharacterSelectionWindow"));
-            Assert.Matches("ClassName=\"Assault\".*Selected=False.*Level=1, LevelVisible=True.*ClassName=\"Sniper\".*Selected=True", lastSelection);
+            Assert.Matches("ClassName=\"Stalker\".*Selected=False.*Level=1, LevelVisible=True.*ClassName=\"Medic\".*Selected=True.*MedicDescVisible=True", lastSelection);
 
-            // The session and the server hold the Assault as the active character, beside the Sniper.
+            // The session and the server hold the Stalker as the active character, beside the Medic.
             var session = ProjectContext.Instance.Container.Resolve<SessionModel>();
-            Assert.Equal("Assault", session.Character.ClassId.Value);
+            Assert.Equal("Stalker", session.Character.ClassId.Value);
             var account = _host.Server.State.Accounts.Values.Single();
-            Assert.Equal(new[] { "Assault", "Sniper" }, account.Characters.Select(c => c.ClassId).OrderBy(c => c));
-            Assert.Equal("Assault", account.Characters.Single(c => c.Id == account.ActiveCharacterId).ClassId);
+            Assert.Equal(new[] { "Medic", "Stalker" }, account.Characters.Select(c => c.ClassId).OrderBy(c => c));
+            Assert.Equal("Stalker", account.Characters.Single(c => c.Id == account.ActiveCharacterId).ClassId);
         }
     }
 }

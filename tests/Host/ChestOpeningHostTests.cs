@@ -37,7 +37,7 @@ namespace Tests.Host
             var account = _host.Server.State.Accounts.Values.Single();
             var character = account.Characters.Single();
             // The drop comes after the starter items.
-            var dropped = character.Inventory.Skip(_host.Server.State.Balance.starterItems["Assault"].Count).ToList();
+            var dropped = character.Inventory.Skip(_host.Server.State.Balance.starterItems["Stalker"].Count).ToList();
             Assert.Equal(_host.Server.State.Balance.FindLootBox("Common").items, dropped.Count);
             Assert.Equal(0, account.LootBoxes["Common"]);
 
@@ -64,7 +64,7 @@ namespace Tests.Host
         [Fact]
         public void ABoxThatMayNotFitTheInventoryIsNotOpened()
         {
-            // An Assault starts with four items; a Common box drops two more.
+            // A Stalker starts with four items; a Common box drops two more.
             _host.Server.State.Balance.inventoryCapacity = 5;
             string output = Play("1 InventoryFullWindow.OpenInventory");
 

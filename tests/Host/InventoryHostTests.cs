@@ -10,7 +10,7 @@ namespace Tests.Host
 {
     /// <summary>
     /// The inventory through the host program, against the stand-in meta server run in-process: a first start, then the
-    /// inventory window, where a player equips the spare rifle the server gives an Assault and scraps the one taken off.
+    /// inventory window, where a player equips the spare rifle the server gives a Stalker and scraps the one taken off.
     /// </summary>
     public sealed class InventoryHostTests : IDisposable
     {

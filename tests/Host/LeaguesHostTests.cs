@@ -23,9 +23,9 @@ namespace Tests.Host
         public LeaguesHostTests(ITestOutputHelper log)
         {
             _log = log;
-            Player("Anna", "Sniper", 40);
-            Player("Boris", "Assault", 20);
-            Player("Clara", "Sniper", 150);
+            Player("Anna", "Medic", 40);
+            Player("Boris", "Stalker", 20);
+            Player("Clara", "Medic", 150);
         }
 
         public void Dispose()

@@ -89,13 +89,13 @@ namespace Tests.Host
         public void TheMatchmakingWindowShowsTheBasisSlideOnTheSecondMatchAndCountsEachClassFromIt()
         {
             _host.Run(new StringWriter(), HostSession.FirstStart, s => s.Open.Contains("MainWindow"));
-            // The tutorial storage after a first match played with the Assault (a match keeps it on the server).
+            // The tutorial storage after a first match played with the Stalker (a match keeps it on the server).
             var account = _host.Server.State.Accounts.Values.Single();
-            account.TutorialData = JsonConvert.SerializeObject(new StorageHintData { MatchesPlayedByClass = { ["Assault"] = 1 } });
+            account.TutorialData = JsonConvert.SerializeObject(new StorageHintData { MatchesPlayedByClass = { ["Stalker"] = 1 } });
 
             // The game starts again and finds a match: no slide is forced any more, and of the slides only the aiming
             // one is there before the grenades are; as it is the second match, the window records the matches each
-            // class has had when the slide was shown, this one counted for the Assault.
+            // class has had when the slide was shown, this one counted for the Stalker.
             EngineLoop.Reset();
             string slide = null;
             var screen = _host.Run(new StringWriter(), new[] { "1 MainWindow.FindMatch" }, s =>
@@ -109,8 +109,8 @@ namespace Tests.Host
             Assert.Equal("aiming_assist(Clone)", slide);
             var storage = ProjectContext.Instance.Container.Resolve<StorageHintData>();
             Assert.Equal(1, storage.TotalGames);
-            Assert.Equal(2, storage.CountGamesWhenShownBasisSlides["Assault"]);
-            Assert.Equal(0, storage.CountGamesWhenShownBasisSlides["Sniper"]);
+            Assert.Equal(2, storage.CountGamesWhenShownBasisSlides["Stalker"]);
+            Assert.Equal(0, storage.CountGamesWhenShownBasisSlides["Medic"]);
         }
     }
 }

@@ -39,11 +39,11 @@ namespace Tests.Menu
             scene.BindViewModel<LoaderWindow>();
             CharacterSelectionInstaller.Install(scene);
 
-            scene.Resolve<ITryCreateCharacterAction>().Dispatch("Assault");
+            scene.Resolve<ITryCreateCharacterAction>().Dispatch("Stalker");
 
             Assert.True(MenuServer.Pump(() => nameMissed + signedIn > 0), "the creation came to no end");
             var session = project.Resolve<SessionModel>();
-            Assert.Equal("Assault", session.Character.ClassId.Value);
+            Assert.Equal("Stalker", session.Character.ClassId.Value);
             Assert.Contains(session.Character.Equipment.Slots, slot => slot.Id.Value == "primary_weapon" && slot.Equipped != null);
             Assert.Equal(1, nameMissed);
             Assert.Equal(0, signedIn);

@@ -33,7 +33,7 @@ namespace Tests.Menu
             var project = _server.SignedInProject();
             var account = project.Resolve<IAccountService>();
             SessionModel session = null;
-            account.CreateCharacter("Assault", created => session = created, null);
+            account.CreateCharacter("Stalker", created => session = created, null);
             Assert.True(MenuServer.Pump(() => session != null), "no character");
             DropResult drop = null;
             account.OpenLootBox(session.Character.Id.Value, "Common", (opened, dropped) => drop = dropped, null);

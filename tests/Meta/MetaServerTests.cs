@@ -65,11 +65,11 @@ namespace Tests.Meta
 
             ResponseEnvelope created = Send(new RequestEnvelope
             {
-                CreateCharacter = new CreateCharacterRequest { ClassId = new CharacterClassId { Value = "Assault" } }
+                CreateCharacter = new CreateCharacterRequest { ClassId = new CharacterClassId { Value = "Stalker" } }
             });
             Character character = created.Success.CreateCharacter.Character;
-            Assert.Equal("Assault", character.ClassId.Value);
-            Assert.Contains("\"Assault\"", character.ToString());
+            Assert.Equal("Stalker", character.ClassId.Value);
+            Assert.Contains("\"Stalker\"", character.ToString());
 
             ResponseEnvelope bought = Send(new RequestEnvelope { BuyLootBox = new BuyLootBoxRequest { LootBoxId = new LootBoxId { Value = "Common" } } });
             Assert.NotNull(bought.Success);
@@ -95,7 +95,7 @@ namespace Tests.Meta
             Send(new RequestEnvelope { AuthAccount = new AuthAccountRequest { Factors = new AuthAccountRequest.Types.Factors() } });
             return Send(new RequestEnvelope
             {
-                CreateCharacter = new CreateCharacterRequest { ClassId = new CharacterClassId { Value = "Sniper" } }
+                CreateCharacter = new CreateCharacterRequest { ClassId = new CharacterClassId { Value = "Medic" } }
             }).Success.CreateCharacter.Character;
         }
 
@@ -162,7 +162,7 @@ namespace Tests.Meta
             var first = Send(acknowledge).Success.LevelUpAcknowledge;
             var again = Send(acknowledge.Clone()).Success.LevelUpAcknowledge;
             Assert.Equal(3, first.NextLevelUp.GainedLevel.Value);
-            // One box from the start, one for the third daily game, one for reaching level 2.
+            // One box from the start, one for the third daily game, one at level 2.
             Assert.Equal(3, first.LootBoxes.Available.Single(b => b.Id.Value == "Common").Amount);
             Assert.Equal(first.LootBoxes, again.LootBoxes);
         }
@@ -173,7 +173,7 @@ namespace Tests.Meta
             NewCharacter();
             var update = Send(new RequestEnvelope { GetConfig = new GetConfigRequest() }).Success.GetConfig.Update;
             var config = com.solvovel.aftermath.gameconfig.model.client.transport.ClientMetaConfig.Parser.ParseFrom(Ionic.Zlib.GZipStream.UncompressBuffer(update.Config.ToByteArray()));
-            Assert.Equal(new[] { "Assault", "Sniper" }, config.Characters.Select(c => c.Id.Value));
+            Assert.Equal(new[] { "Stalker", "Medic", "Guardian" }, config.Characters.Select(c => c.Id.Value));
             Assert.Equal(100, config.CharacterLevelConfig.LevelDefinitions[1].RequiredExperience.Value);
             Assert.Contains("\"Common\"", config.ToString());
             var repeat = Send(new RequestEnvelope { GetConfig = new GetConfigRequest { CurrentHash = update.Hash } }).Success.GetConfig;

@@ -107,7 +107,7 @@ namespace Tests.Rules
             wall.AddStaticBoxCollider(new Vector2(1f, 6f), 4f);
 
             var cls = rb.CreateEntity(30);
-            cls.AddClass("soldier", 1);
+            cls.AddClass("Stalker", 1);
             var cm = cls.AddCharacterModifier();
             cm.Stage = StatModifier.Stage.Class;
             Set(cm, "MaxHealth", 100);
@@ -158,7 +158,7 @@ namespace Tests.Rules
         private static void AddClient(TableSet rb, uint id, Entity team, bool bot, Entity weaponType)
         {
             var client = rb.CreateEntity(id);
-            client.AddClient("acc" + id, "player" + id, team, "soldier", 1, bot, 1);
+            client.AddClient("acc" + id, "player" + id, team, "Stalker", 1, bot, 1);
             rb.CreateEntity(100 + id).AddItemInstance(client, weaponType, 1, "", "", 1, default);
         }
     }
