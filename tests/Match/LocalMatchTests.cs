@@ -79,6 +79,12 @@ namespace Tests.Match
 
                 var bots = clients.Where(c => c.Value.IsBot).Select(c => c.Key).ToList();
                 Assert.True(EngineLoop.RunUntil(() => bots.All(id => gs.WorldState[id]?.Transform != null), 300));
+                // Each class's passive comes with its data: the Stalker's ghost, the Medic's heal aura, the Guardian's shield.
+                var byClass = bots.ToLookup(id => gs.RuleBook.Client[id].ClassName, id => gs.WorldState[id]);
+                Assert.Equal(3, byClass.Count);
+                Assert.All(byClass["Stalker"], e => Assert.NotNull(e.Ghost));
+                Assert.All(byClass["Medic"], e => Assert.NotNull(e.Healer));
+                Assert.All(byClass["Guardian"], e => Assert.NotNull(e.Shield));
                 var start = bots.ToDictionary(id => id, id => gs.WorldState[id].Transform.Position);
                 var startTime = gs.Time;
 
@@ -96,7 +102,7 @@ namespace Tests.Match
 
                 // Then they close in and shoot: someone is hurt within 10 s more.
                 var everyone = clients.Select(c => c.Key).ToList();
-                System.Func<bool> hurt = () => everyone.Any(id => gs.WorldState[id]?.Health != null && gs.WorldState[id].Health.Hp < 100);
+                System.Func<bool> hurt = () => everyone.Any(id => gs.WorldState[id]?.Health != null && gs.WorldState[id].Health.Hp < gs.WorldState[id].Health.Max);
                 clock.Restart();
                 while (!hurt() && clock.ElapsedMilliseconds < 10000)
                 {

@@ -21,12 +21,12 @@ namespace Aftermath.Client.GamePlay.Presentation.AvatarsPresentation
             var worldState = gs.ProcessedState.WorldState;
             var healer = worldState.Healer[id];
             var isHealing = healer != null && worldState.Health[id] != null;
+            // Shown first: the circle, inactive until then, takes its line renderer when it wakes.
+            AvatarEffectSwitch.Set(radiusView, isHealing);
             if (isHealing)
             {
                 radiusView.SetSize(healer.HealRadius);
             }
-
-            AvatarEffectSwitch.Set(radiusView, isHealing);
         }
     }
 }
