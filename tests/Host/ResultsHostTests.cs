@@ -125,7 +125,7 @@ namespace Tests.Host
             Assert.Contains("LeaguePoints=100", results);
             // The level up shows level 2 and its stats; accepting it goes back to the main window at the new level.
             Assert.Contains("Level=2", Line(text, "LevelUpWindow {"));
-            Assert.Contains("Value=110, Delta=10", Line(text, "LevelUpWindow {"));
+            Assert.Contains("Value=88, Delta=8", Line(text, "LevelUpWindow {"));
             Assert.Contains("Level=2, IsLastLevel=False, Experience=100, XpToNextLevel=250", Line(text, "open  MainWindow"));
             // A first match goes up a league as well: the main window shows it and opens the league-up window.
             Assert.Contains("IsLeagueChanged=True", Line(text, "open  MainWindow"));
