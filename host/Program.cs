@@ -10,7 +10,8 @@
 //
 // Input file, one tap a line ('#' starts a comment), played in order, each at FRAME or later once its window is open:
 //   FRAME Window.Method            calls the [Binding] method of the open window's view model (a button)
-//   FRAME Window.Property=value    sets a [Binding] property of the open window's view model (a text field, a dropdown's index)
+//   FRAME Window.Property=value    sets a [Binding] property of the open window's view model (a text field, a dropdown's index,
+//                                  a stick's Vector2 as two numbers: HudScreen.RightJoyistickDirection=1,0; 0,0 lets go)
 //   FRAME Window.A.B[2].Method     the same on a view model inside it, through [Binding] properties (a list's tile by index)
 //   FRAME signal SignalType        dispatches the signal of that type (no argument) from the scene's container
 using System;
@@ -210,11 +211,19 @@ namespace Host
             if (eq >= 0)
             {
                 var property = viewModel.GetType().GetProperty(member.Substring(0, eq));
-                property.SetValue(viewModel, Convert.ChangeType(member.Substring(eq + 1), property.PropertyType, CultureInfo.InvariantCulture));
+                property.SetValue(viewModel, Value(member.Substring(eq + 1), property.PropertyType));
             }
             else
                 viewModel.GetType().GetMethod(member, Type.EmptyTypes).Invoke(viewModel, null);
             return true;
+        }
+
+        /// <summary>A tap's value as the property takes it: a Vector2 (a stick) from "x,y", anything else by Convert.</summary>
+        private static object Value(string text, Type type)
+        {
+            if (type != typeof(Vector2)) return Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
+            float[] xy = text.Split(',').Select(v => float.Parse(v, CultureInfo.InvariantCulture)).ToArray();
+            return new Vector2(xy[0], xy[1]);
         }
 
         private static object ViewModelOf(View view)

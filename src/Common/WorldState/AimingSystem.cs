@@ -1,10 +1,12 @@
 using Aftermath.Common.ECS;
+using Aftermath.Common.Extensions;
 using Aftermath.Common.Input;
 
 namespace Aftermath.Common.WorldState
 {
     /// <summary>
-    /// Marks the characters whose input aims this tick, with the input's client and world time.
+    /// Marks the characters whose input aims this tick, with the aim's direction and the input's client
+    /// and world time.
     /// </summary>
     public sealed class AimingSystem : ExecutableSystem
     {
@@ -35,6 +37,7 @@ namespace Aftermath.Common.WorldState
             }
 
             var aiming = entity.AddAiming();
+            aiming.Direction = input.AimAngle.GetDirection();
             aiming.ClientTime = input.Time;
             aiming.WorldTime = input.WorldTime;
         }

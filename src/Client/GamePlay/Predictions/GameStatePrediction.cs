@@ -36,10 +36,11 @@ namespace Aftermath.Client.GamePlay.Predictions
             predicted.Copy(currentGameState);
 
             // Only a sample marked for this very tick is applied; an older one in the same ring slot
-            // would replay stale input.
+            // would replay stale input. The server's states carry no input table, so the player's
+            // input row is made here, as the server's match start makes one for every avatar.
             var sample = _inputSampler.GetSample(tick);
-            var input = predicted.Input.Input[avatarId];
-            if (input != null && sample.PlayerSimulationTick == tick)
+            var input = predicted.Input.CreateEntity(avatarId).AddInput();
+            if (sample.PlayerSimulationTick == tick)
             {
                 sample.CopyToComponent(input);
             }
