@@ -259,7 +259,8 @@ namespace Host
             screen.Open.AddRange(open.Select(WindowName));
         }
 
-        /// <summary>The values a view model shows: its bound properties, plain values only, nested view models inside braces.</summary>
+        /// <summary>The values a view model shows: its bound properties, plain values only, nested view models inside braces
+        /// (three levels), a list's rows inside brackets.</summary>
         private static string Show(object value, int depth)
         {
             if (value == null) return "-";
@@ -271,7 +272,8 @@ namespace Host
             if (value is IEnumerable items)
             {
                 var list = items.Cast<object>().ToList();
-                return "[" + string.Join(", ", list.Take(6).Select(i => Show(i, depth + 1))) + (list.Count > 6 ? ", ... " + list.Count : "") + "]";
+                // A list is no level of its own: its rows print with their values, as deep as the list stands.
+                return "[" + string.Join(", ", list.Take(6).Select(i => Show(i, depth))) + (list.Count > 6 ? ", ... " + list.Count : "") + "]";
             }
             if (!(value is ViewModel) || depth > 2) return null;
             var parts = new List<string>();

@@ -157,7 +157,12 @@ namespace UnityEngine
             for (int i = 0; i < Layers.Count; i++)
             {
                 var l = Layers[i];
+                var next = _controller?.states.FirstOrDefault(s => s.condition != null && GetBool(s.condition) && StringToHash(s.name) != l.State);
+                if (next != null) Play(StringToHash(next.name), i, 0f);
+                var data = StateData(l.State);
+                float before = l.Time;
                 l.Time += deltaTime * speed;
+                if (data != null && data.endEvent != null && before < data.length && l.Time >= data.length) SendMessage(data.endEvent);
                 int layer = i;
                 Notify(i, l.State, (b, info) => b.OnStateUpdate(this, info, layer));
             }

@@ -1,6 +1,6 @@
 // Stand-in for the game engine's UnityEngine.RuntimeAnimatorController (no registry serves the engine): read from
 // <path>.json: {"parameters": [{"name", "type": "Float|Int|Bool|Trigger", "defaultFloat"...}], "layers": ["Base Layer"...],
-// "defaultState": "Idle", "states": [{"name", "length", "loop"}], "behaviours": [see AnimatorStateBehaviour]}.
+// "defaultState": "Idle", "states": [{"name", "length", "loop", "condition", "endEvent"}], "behaviours": [see AnimatorStateBehaviour]}.
 using System;
 using System.Collections.Generic;
 
@@ -14,6 +14,10 @@ namespace UnityEngine
             public string name;
             public float length = 1f;
             public bool loop = true;
+            /// <summary>A bool parameter: the layer goes to this state once it holds (a transition from any state).</summary>
+            public string condition;
+            /// <summary>The method the clip's animation event at its end calls on the animator's object (SendMessage).</summary>
+            public string endEvent;
         }
 
         public List<AnimatorControllerParameter> parameters = new List<AnimatorControllerParameter>();

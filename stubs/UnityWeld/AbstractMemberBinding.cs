@@ -68,26 +68,27 @@ namespace UnityWeld.Binding
             string typeName, propertyName;
             TypeResolver.SplitMemberReference(viewPropertyName, out typeName, out propertyName);
 
-            Component view = null;
+            return new PropertyEndPoint(FindViewComponent(typeName), propertyName, TypeResolver.CreateAdapter(adapterTypeName),
+                adapterOptions, "view", this);
+        }
+
+        /// <summary>
+        /// The component of this object of that type name.
+        /// </summary>
+        protected Component FindViewComponent(string typeName)
+        {
             foreach (var component in GetComponents<Component>())
             {
                 if (component != null && TypeResolver.IsOfTypeNamed(component, typeName))
                 {
-                    view = component;
-                    break;
+                    return component;
                 }
             }
-            if (view == null)
-            {
-                throw new InvalidOperationException(string.Format("No component '{0}' on '{1}' for view property '{2}'",
-                    typeName, gameObject.name, viewPropertyName));
-            }
-
-            return new PropertyEndPoint(view, propertyName, TypeResolver.CreateAdapter(adapterTypeName), adapterOptions,
-                "view", this);
+            throw new InvalidOperationException(string.Format("No component '{0}' on '{1}' for a view end point",
+                typeName, gameObject.name));
         }
 
-        private object FindViewModel(string typeName)
+        protected object FindViewModel(string typeName)
         {
             for (var current = transform; current != null; current = current.parent)
             {
