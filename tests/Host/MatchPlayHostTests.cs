@@ -1,0 +1,55 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Aftermath.Client.GamePlay.Providers;
+using Aftermath.Client.Presentation.ViewModels.Windows;
+using Aftermath.Common.Match;
+using Xunit;
+using Zenject;
+using Object = UnityEngine.Object;
+
+namespace Tests.Host
+{
+    /// <summary>
+    /// A local match through the host program, the player holding the right stick from the input file: the aim reaches
+    /// the client's prediction (aiming, the assisted target, the shot) and the local simulation it sends its input to.
+    /// </summary>
+    public sealed class MatchPlayHostTests : IDisposable
+    {
+        private readonly HostSession _host = new HostSession();
+
+        public void Dispose()
+        {
+            _host.Dispose();
+        }
+
+        [Fact]
+        public void TheRightStickShootsTheAssistedEnemyTheAmmoFallsAndTheEnemyIsDamaged()
+        {
+            var output = new StringWriter();
+            var ammoTexts = new List<string> { "" };
+            int damage = 0;
+
+            var screen = _host.Run(output, HostSession.FirstStartThen("1 MainWindow.FindMatch", "1 HudScreen.RightJoyistickDirection=1,0"), s =>
+            {
+                var hud = HostSession.OpenViewModel<HudScreen>();
+                var match = Object.FindObjectsOfType<SceneContext>().FirstOrDefault(c => c.Container.HasBinding<GameLogic>());
+                if (hud == null || match == null) return false;
+                string ammo = hud.WeaponPanel.PrimaryWeaponInfo.WeaponAmmoText;
+                if (ammo != null && ammo != ammoTexts.Last()) ammoTexts.Add(ammo);
+                // What the player's weapons did to others in the simulation the client plays against.
+                var state = match.Container.Resolve<GameLogic>().GameState;
+                uint player = match.Container.Resolve<IPlayerAvatarIdService>().Get();
+                damage = state.WorldState.Weapon.Where(w => w.Value.Owner.Id == player)
+                    .Select(w => state.Score.WeaponUsage[w.Key]).Where(u => u != null).Sum(u => u.DamageInflicted);
+                return damage > 0 && ammoTexts.Count > 2;
+            }, 2400, true);
+
+            Assert.True(screen.Frames < 2400, "the stick shot nothing: ammo " + string.Join(" ", ammoTexts) + ", damage " + damage);
+            Assert.Equal("20/60", ammoTexts[1]);
+            Assert.StartsWith("19/", ammoTexts[2]);
+            Assert.True(damage > 0);
+        }
+    }
+}
