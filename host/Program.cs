@@ -10,7 +10,8 @@
 //
 // Input file, one tap a line ('#' starts a comment), played in order, each at FRAME or later once its window is open:
 //   FRAME Window.Method            calls the [Binding] method of the open window's view model (a button)
-//   FRAME Window.Property=value    sets a [Binding] property of the open window's view model (a text field, a dropdown's index)
+//   FRAME Window.Property=value    sets a [Binding] property of the open window's view model (a text field, a dropdown's index,
+//                                  a stick's Vector2 as two numbers: HudScreen.RightJoyistickDirection=1,0; 0,0 lets go)
 //   FRAME Window.A.B[2].Method     the same on a view model inside it, through [Binding] properties (a list's tile by index)
 //   FRAME signal SignalType        dispatches the signal of that type (no argument) from the scene's container
 //   FRAME cvar Name=value          sets the Lunar console variable of that name, as the console's overlay does (a development build)
@@ -224,7 +225,7 @@ namespace Host
             if (eq >= 0)
             {
                 var property = viewModel.GetType().GetProperty(member.Substring(0, eq));
-                property.SetValue(viewModel, Convert.ChangeType(member.Substring(eq + 1), property.PropertyType, CultureInfo.InvariantCulture));
+                property.SetValue(viewModel, Value(member.Substring(eq + 1), property.PropertyType));
             }
             else
                 viewModel.GetType().GetMethod(member, Type.EmptyTypes).Invoke(viewModel, null);
@@ -245,6 +246,14 @@ namespace Host
             output.WriteLine("frame " + frame + ": tap " + tap);
             listener.SendMessage("NativeMessageCallback", "name:console_variable_set\nid:" + variable.Id + "\nvalue:" + nameValue[1].Trim());
             return true;
+        }
+
+        /// <summary>A tap's value as the property takes it: a Vector2 (a stick) from "x,y", anything else by Convert.</summary>
+        private static object Value(string text, Type type)
+        {
+            if (type != typeof(Vector2)) return Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
+            float[] xy = text.Split(',').Select(v => float.Parse(v, CultureInfo.InvariantCulture)).ToArray();
+            return new Vector2(xy[0], xy[1]);
         }
 
         private static object ViewModelOf(View view)
@@ -280,7 +289,8 @@ namespace Host
             screen.Open.AddRange(open.Select(WindowName));
         }
 
-        /// <summary>The values a view model shows: its bound properties, plain values only, nested view models inside braces.</summary>
+        /// <summary>The values a view model shows: its bound properties, plain values only, nested view models inside braces
+        /// (three levels), a list's rows inside brackets.</summary>
         private static string Show(object value, int depth)
         {
             if (value == null) return "-";
@@ -292,7 +302,8 @@ namespace Host
             if (value is IEnumerable items)
             {
                 var list = items.Cast<object>().ToList();
-                return "[" + string.Join(", ", list.Take(6).Select(i => Show(i, depth + 1))) + (list.Count > 6 ? ", ... " + list.Count : "") + "]";
+                // A list is no level of its own: its rows print with their values, as deep as the list stands.
+                return "[" + string.Join(", ", list.Take(6).Select(i => Show(i, depth))) + (list.Count > 6 ? ", ... " + list.Count : "") + "]";
             }
             if (!(value is ViewModel) || depth > 2) return null;
             var parts = new List<string>();
