@@ -147,7 +147,7 @@ namespace UnityEngine
                 foreach (DictionaryEntry e in dict) copy[e.Key] = CopyValue(e.Value, map);
                 return copy;
             }
-            if (type.IsValueType) return value;
+            if (type.IsValueType && (!type.IsSerializable || SerializedData.IsEngineType(type))) return value;
             if (!type.IsValueType && !type.IsSerializable && !SerializedData.IsEngineType(type)) return value;
             var clone = SerializedData.New(type);
             if (!type.IsValueType) map[value] = clone;

@@ -15,6 +15,7 @@ namespace UnityEngine
             {
                 var ctx = new SerializedData.Context();
                 var root = Build(doc.RootElement, null, ctx, Path.GetFileName(path));
+                ctx.Resolving = true;
                 foreach (var deferred in ctx.Deferred) deferred();
                 root.ResourcePath = path;
                 return root;

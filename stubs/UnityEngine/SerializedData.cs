@@ -65,6 +65,7 @@ namespace UnityEngine
         {
             public GameObject PrefabRoot;
             public readonly List<Action> Deferred = new List<Action>();
+            public bool Resolving;
         }
 
         internal static void Fill(object target, JsonElement json, Context ctx)
@@ -116,9 +117,10 @@ namespace UnityEngine
 
         private static bool RefersToPrefab(Type type, JsonElement value, Context ctx)
         {
-            if (ctx == null || ctx.PrefabRoot == null) return false;
+            if (ctx == null || ctx.PrefabRoot == null || ctx.Resolving) return false;
             if (value.ValueKind == JsonValueKind.String) return value.GetString().StartsWith("@");
-            if (value.ValueKind == JsonValueKind.Array) return value.EnumerateArray().Any(e => e.ValueKind == JsonValueKind.String && e.GetString().StartsWith("@"));
+            if (value.ValueKind == JsonValueKind.Array) return value.EnumerateArray().Any(e => RefersToPrefab(type, e, ctx));
+            if (value.ValueKind == JsonValueKind.Object) return value.EnumerateObject().Any(p => RefersToPrefab(type, p.Value, ctx));
             return false;
         }
 

@@ -3,10 +3,14 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Aftermath.Client.GamePlay.Providers;
+using Aftermath.Client.GamePlay.Views.DamageViews;
+using Aftermath.Client.Presentation.ViewModels.KillLog;
 using Aftermath.Client.Presentation.ViewModels.Windows;
 using Aftermath.Common.Match;
 using Xunit;
 using Zenject;
+using Application = UnityEngine.Application;
+using LogType = UnityEngine.LogType;
 using Object = UnityEngine.Object;
 
 namespace Tests.Host
@@ -19,8 +23,21 @@ namespace Tests.Host
     {
         private readonly HostSession _host = new HostSession();
 
+        private readonly List<string> _exceptions = new List<string>();
+
+        public MatchPlayHostTests()
+        {
+            Application.logMessageReceived += OnLog;
+        }
+
+        private void OnLog(string message, string trace, LogType type)
+        {
+            if (type == LogType.Exception) _exceptions.Add(message);
+        }
+
         public void Dispose()
         {
+            Application.logMessageReceived -= OnLog;
             _host.Dispose();
         }
 
@@ -30,6 +47,8 @@ namespace Tests.Host
             var output = new StringWriter();
             var ammoTexts = new List<string> { "" };
             int damage = 0;
+            bool shown = false, newOutdated = false;
+            var newest = new List<IKillLogMsgViewModel> { null };
 
             var screen = _host.Run(output, HostSession.FirstStartThen("1 MainWindow.FindMatch", "1 HudScreen.RightJoyistickDirection=1,0"), s =>
             {
@@ -43,13 +62,26 @@ namespace Tests.Host
                 uint player = match.Container.Resolve<IPlayerAvatarIdService>().Get();
                 damage = state.WorldState.Weapon.Where(w => w.Value.Owner.Id == player)
                     .Select(w => state.Score.WeaponUsage[w.Key]).Where(u => u != null).Sum(u => u.DamageInflicted);
-                return damage > 0 && ammoTexts.Count > 2;
+                shown |= Object.FindObjectsOfType<DamageNumberView>().Length > 0;
+                // Each kill log message comes in at the top; past the fourth, the log's view models come back from its pool.
+                var top = hud.KillLogViewModel.KillLogMsgViewModels.FirstOrDefault();
+                if (top != null && top != newest.Last())
+                {
+                    newest.Add(top);
+                    newOutdated |= top.Outdated;
+                }
+                return damage > 0 && ammoTexts.Count > 2 && shown && newest.Count > 5;
             }, 2400, true);
 
-            Assert.True(screen.Frames < 2400, "the stick shot nothing: ammo " + string.Join(" ", ammoTexts) + ", damage " + damage);
+            Assert.True(screen.Frames < 2400, "the stick shot nothing: ammo " + string.Join(" ", ammoTexts) + ", damage " + damage
+                + ", kill log messages " + (newest.Count - 1));
             Assert.Equal("20/60", ammoTexts[1]);
             Assert.StartsWith("19/", ammoTexts[2]);
             Assert.True(damage > 0);
+            // The damage number over the enemy shows: its data and animations come through the prefab and its copy.
+            Assert.True(_exceptions.Count == 0, string.Join("\n", _exceptions));
+            // A new message stays until a newer one pushes it out; it is not outdated as it comes in (it would hide at once).
+            Assert.False(newOutdated);
         }
     }
 }

@@ -75,6 +75,7 @@ namespace Aftermath.Client.Presentation.ViewModels.KillLog
             // The pool picks the view model by the message's runtime type.
             IKillLogMsgViewModel viewModel = _killLogMsgViewModelPool.Spawn(model.GetType());
             viewModel.UpdateModel(model);
+            viewModel.Outdated = false;
             viewModel.OnViewShowAction += OnKillLogMsgViewShow;
             viewModel.OnViewHideAction += OnKillLogMsgViewHide;
             return viewModel;
