@@ -42,15 +42,20 @@ namespace Tests.Host
         }
 
         [Fact]
-        public void TheRightStickShootsTheAssistedEnemyTheAmmoFallsAndTheEnemyIsDamaged()
+        public void TheRightStickShootsTheAssistedEnemyAndThrowsTheGrenade()
         {
             var output = new StringWriter();
             var ammoTexts = new List<string> { "" };
             int damage = 0;
             bool shown = false, newOutdated = false;
             var newest = new List<IKillLogMsgViewModel> { null };
+            bool grenadeThrown = false;
 
-            var screen = _host.Run(output, HostSession.FirstStartThen("1 MainWindow.FindMatch", "1 HudScreen.RightJoyistickDirection=1,0"), s =>
+            // Then the grenade: taken, aimed, and the stick let go of while it still points.
+            var screen = _host.Run(output, HostSession.FirstStartThen("1 MainWindow.FindMatch", "1 HudScreen.RightJoyistickDirection=1,0",
+                "1300 HudScreen.RightJoyistickDirection=0,0", "1320 HudScreen.WeaponPanel.GrenadeViewModel.OnTap",
+                "1360 HudScreen.RightJoyistickDirection=0.8,0", "1400 HudScreen.OnRightJoystickReleased",
+                "1420 HudScreen.RightJoyistickDirection=0,0"), s =>
             {
                 var hud = HostSession.OpenViewModel<HudScreen>();
                 var match = Object.FindObjectsOfType<SceneContext>().FirstOrDefault(c => c.Container.HasBinding<GameLogic>());
@@ -70,11 +75,13 @@ namespace Tests.Host
                     newest.Add(top);
                     newOutdated |= top.Outdated;
                 }
-                return damage > 0 && ammoTexts.Count > 2 && shown && newest.Count > 5;
+                // A thrown grenade's cooldown runs on after the release; a cancelled throw's goes back to 0 within a few frames.
+                grenadeThrown |= s.Frames > 1480 && hud.WeaponPanel.GrenadeViewModel.CurrentCooldown > 0;
+                return damage > 0 && ammoTexts.Count > 2 && shown && newest.Count > 5 && grenadeThrown;
             }, 2400, true);
 
-            Assert.True(screen.Frames < 2400, "the stick shot nothing: ammo " + string.Join(" ", ammoTexts) + ", damage " + damage
-                + ", kill log messages " + (newest.Count - 1));
+            Assert.True(screen.Frames < 2400, "the stick shot nothing or threw no grenade: ammo " + string.Join(" ", ammoTexts) + ", damage " + damage
+                + ", kill log messages " + (newest.Count - 1) + ", grenade thrown " + grenadeThrown);
             Assert.Equal("20/60", ammoTexts[1]);
             Assert.StartsWith("19/", ammoTexts[2]);
             Assert.True(damage > 0);

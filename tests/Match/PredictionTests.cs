@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Aftermath.Client.GamePlay.Core;
+using Aftermath.Client.GamePlay.Core.GameTickSystems;
 using Aftermath.Client.GamePlay.ECS;
 using Aftermath.Client.GamePlay.Factories;
 using Aftermath.Client.GamePlay.Inputs;
@@ -36,6 +37,7 @@ namespace Tests.Match
         private readonly GameStateFactory _factory;
         private readonly IInputSampler _sampler;
         private readonly IGameStateReconciliation _reconciliation;
+        private readonly GameStatePrediction _prediction;
 
         public PredictionTests()
         {
@@ -48,8 +50,8 @@ namespace Tests.Match
             var inputData = new InputData {MoveDirection = new UnityEngine.Vector2(1f, 0f)};
             _sampler = new InputSampler(inputData, camera, 64);
             var ecs = new EcsExecutor(new List<ExecutableSystem> {new ControlSystem()});
-            var prediction = new GameStatePrediction(_history, _sampler, ecs, avatar);
-            _reconciliation = new GameStateReconciliation(_history, prediction, new GameStateComparer(),
+            _prediction = new GameStatePrediction(_history, _sampler, ecs, avatar);
+            _reconciliation = new GameStateReconciliation(_history, _prediction, new GameStateComparer(),
                 new GameStateCopier(), _factory);
         }
 
@@ -118,6 +120,16 @@ namespace Tests.Match
                 State(13, 3f), AvatarId, out _);
 
             Assert.Equal(0f, result.WorldState.Movement[AvatarId].Velocity.x, 3);
+        }
+
+        [Fact]
+        public void ACatchUpTickBeforeTheFirstStateLeavesNoState()
+        {
+            // The game loop's catch-up ticks predict before the first server state has been reconciled in.
+            var tickData = new GameTickData();
+            new PredictStateTickSystem(_prediction).Tick(tickData);
+
+            Assert.Null(tickData.ProcessingState);
         }
     }
 }

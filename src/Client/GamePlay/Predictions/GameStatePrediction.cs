@@ -29,6 +29,9 @@ namespace Aftermath.Client.GamePlay.Predictions
 
         public GameState Predict(GameState currentGameState)
         {
+            // A catch-up tick can come before the first state is there.
+            if (currentGameState == null) return null;
+
             var avatarId = _playerAvatarIdService.Get();
             var tick = currentGameState.Time;
 
