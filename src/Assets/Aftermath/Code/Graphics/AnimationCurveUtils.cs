@@ -118,9 +118,9 @@ namespace Assets.Aftermath.Code.Graphics
                 time = t0 + (t1 - t0) / 2;
                 valueTime = animationCurve.Evaluate(time);
 
-                // This test assumes values rise across the bracket. For a falling bracket the
-                // search keeps moving t0 and tends toward t1.
-                if (value00 <= value && value <= valueTime)
+                // This test keeps the half whose end values enclose the target value, whether the
+                // values rise or fall across the bracket.
+                if (value00 <= value && value <= valueTime || value00 >= value && value >= valueTime)
                 {
                     t1 = time;
                     value11 = valueTime;
