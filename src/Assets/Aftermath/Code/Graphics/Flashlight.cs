@@ -95,6 +95,16 @@ namespace Assets.Aftermath.Code.Graphics
                 _shadowTexture.Release();
                 _shadowTexture = null;
             }
+            if (_projectorMaterial)
+            {
+                if (Application.isPlaying) Destroy(_projectorMaterial); else DestroyImmediate(_projectorMaterial);
+                _projectorMaterial = null;
+            }
+            if (_lineRendererMaterial)
+            {
+                if (Application.isPlaying) Destroy(_lineRendererMaterial); else DestroyImmediate(_lineRendererMaterial);
+                _lineRendererMaterial = null;
+            }
         }
 
         private void OnEnable()
