@@ -398,9 +398,6 @@ namespace Assets.Aftermath.Code.Graphics {
                 triangles = newIndices,
             };
 
-            // This overwrites the normals copied from the source mesh with normals recomputed from
-            // the triangles.
-            instanceRectShadowMesh.RecalculateNormals();
             instanceRectShadowMesh.RecalculateBounds();
             return instanceRectShadowMesh;
         }
