@@ -141,13 +141,13 @@ namespace Assets.Aftermath.Code.Graphics
                 // Example: clip duration 10 and effect time 5 give scale 2, so the curves run
                 // twice as fast.
                 var clipDurationScale = _effectTime.HasValue ? ClipDuration / _effectTime.Value : 1.0f;
-                var time = (Time.time - _animationStartTime.Value - ClipStartTime) * clipDurationScale;
+                var time = (Time.time - _animationStartTime.Value) * clipDurationScale + ClipStartTime;
                 var phaseShift = _phaseShift.Evaluate(time);
                 var phaseShiftDelta = Mathf.Abs(_phaseShift.Evaluate(time + GradientEvaluationStep * 0.5f) - _phaseShift.Evaluate(time - GradientEvaluationStep * 0.5f));
 
                 // Steep parts of the phase curve give a threshold near 0, flat parts near 1. If
-                // the curve changes at a constant rate, min equals max and this divides by zero.
-                var gradientThreshold = 1.0f - (phaseShiftDelta - _minPhaseShiftDelta) / (_maxPhaseShiftDelta - _minPhaseShiftDelta);
+                // the curve changes at a constant rate, min equals max and the threshold is 1.
+                var gradientThreshold = 1.0f - Mathf.InverseLerp(_minPhaseShiftDelta, _maxPhaseShiftDelta, phaseShiftDelta);
                 gradientThreshold = Mathf.Clamp01(gradientThreshold);
 
                 if (_animatedBlending)
@@ -175,7 +175,7 @@ namespace Assets.Aftermath.Code.Graphics
                 }
 
                 // Past the end of the clip, playback stops and the mesh is hidden.
-                if (time > ClipDuration)
+                if (time > ClipEndTime)
                 {
                     _animationStartTime = null;
                     _meshRenderer.enabled = false;

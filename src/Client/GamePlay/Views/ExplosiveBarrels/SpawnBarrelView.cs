@@ -143,7 +143,7 @@ namespace Aftermath.Client.GamePlay.Views.ExplosiveBarrels
                     // Maps real time onto the clip span; a 2 s span over a 1.5 s teleport gives k
                     // of about 1.33, so curves advance faster than real time.
                     float k = _clipDuration / _teleportationTime;
-                    float time = (Time.time - _teleportationStartTime.Value - _clipStartTime) * k;
+                    float time = (Time.time - _teleportationStartTime.Value) * k + _clipStartTime;
 
                     float transparency = Mathf.Clamp01(_barrelTransparency.Evaluate(time));
                     MaterialUtils.EnableTransparency(_barrelModel.material, transparency < 1f);
