@@ -65,16 +65,15 @@ namespace Assets.Aftermath.Code.Graphics
 	        var w = texture.width;
 	        var h = texture.height;
 
-	        // One column per step of 1/w; the floating step can miss the last column or, at x
-	        // equal to 1, give index w.
-	        for (float x = 0.0f; x <= 1.0f; x += 1.0f / w)
+	        // One column per index; the first column samples x equal to 0 and the last x equal to 1.
+	        for (var idx = 0; idx < w; ++idx)
 	        {
+	            var x = w > 1 ? (float) idx / (w - 1) : 0.0f;
 	            var r = Mathf.Clamp(redChannel.Evaluate(x), 0.0f, 1.0f);
 	            var g = Mathf.Clamp(greenChannel.Evaluate(x), 0.0f, 1.0f);
 	            var b = Mathf.Clamp(blueChannel.Evaluate(x), 0.0f, 1.0f);
 	            var col = new Color(r, g, b);
 
-	            var idx = (int) Mathf.Floor(x * w);
 	            for (var y = 0; y < h; ++y)
 	            {
 	                texture.SetPixel(idx, y, col);
