@@ -103,6 +103,7 @@ namespace Assets.Aftermath.Code.Graphics
             
             var gaussianBlurMaterial = new Material(Resources.Load<Shader>("Shaders/GaussianBlur"));
             SubsampleAndBlur(reflectionMap, numBlurPasses, gaussianBlurMaterial);
+            DestroyImmediate(gaussianBlurMaterial);
         }
 
         private static class Uniforms
