@@ -277,7 +277,10 @@ public class CharacterMerger : MonoBehaviour
             }
 
             // Destroy the old renderer / mesh
-            Destroy(renderer);
+            if (renderer.gameObject != root)
+            {
+                Destroy(renderer);
+            }
         }
 
         // Make or get a skinned mesh renderer for the result
@@ -358,7 +361,7 @@ public class CharacterMerger : MonoBehaviour
             // Merge the meshes
             CombineInstance ci = new CombineInstance();
             ci.mesh = filter.sharedMesh;
-            ci.transform = renderer.transform.localToWorldMatrix * root.transform.worldToLocalMatrix;   // Untransform back to root (no we don't need to do this because the whole thing's single direction anyway)
+            ci.transform = root.transform.worldToLocalMatrix * renderer.transform.localToWorldMatrix;   // Untransform back to root (no we don't need to do this because the whole thing's single direction anyway)
             combinedCombineInstances.Add(ci);
             Vector2[] uvs = ci.mesh.uv;
 

@@ -57,5 +57,38 @@ namespace Tests.Res
             Assert.Equal(3.5f, material.GetFloat("_DiffuseStrength"), 3);
             Object.Destroy(root);
         }
+
+        private static SkinnedMeshRenderer AddSkinnedMesh(GameObject owner, Transform bone, int vertexCount)
+        {
+            var mesh = new Mesh {vertices = new Vector3[vertexCount], uv = new Vector2[vertexCount], triangles = new[] {0, 1, 2}};
+            mesh.boneWeights = new BoneWeight[vertexCount];
+            mesh.bindposes = new[] {Matrix4x4.identity};
+            var renderer = owner.AddComponent<SkinnedMeshRenderer>();
+            renderer.sharedMesh = mesh;
+            renderer.bones = new[] {bone};
+            renderer.sharedMaterial = new Material(Shader.Find("Test/Diffuse"));
+            return renderer;
+        }
+
+        [Fact]
+        public void MergingACharacterWhoseRootHasASkinnedMeshKeepsTheMergedRendererOnTheRoot()
+        {
+            // Like the character model prefab: the root carries a skinned mesh, a child another.
+            var root = new GameObject("Character");
+            var hips = new GameObject("Hips");
+            hips.transform.SetParent(root.transform, false);
+            AddSkinnedMesh(root, hips.transform, 3);
+            var head = new GameObject("Head");
+            head.transform.SetParent(root.transform, false);
+            AddSkinnedMesh(head, hips.transform, 4);
+
+            CharacterMerger.MergeSkinnedMeshRenderers(root, false, 64, 64);
+            EngineLoop.RunFrames(1);
+
+            var merged = root.GetComponent<SkinnedMeshRenderer>();
+            Assert.NotNull(merged);
+            Assert.Equal(7, merged.sharedMesh.vertexCount);
+            Object.Destroy(root);
+        }
     }
 }
