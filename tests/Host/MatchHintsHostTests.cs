@@ -2,7 +2,16 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using Aftermath.Client.Adapters;
+using Aftermath.Client.GamePlay.Hints;
+using Aftermath.Client.GamePlay.Hints.Conditions.AppearanceConditions;
+using Aftermath.Client.GamePlay.Hints.ConfigParser;
+using Aftermath.Client.GamePlay.Hints.ConfigParser.Converters;
+using Aftermath.Client.GamePlay.Hints.Interfaces;
 using Aftermath.Client.GamePlay.Presentation.ViewModels.Hints;
+using Aftermath.ClientConfigs.Hints;
+using ClientMetaConfig = com.solvovel.aftermath.gameconfig.model.client.transport.ClientMetaConfig;
+using MetaServer;
 using Aftermath.Client.Presentation.ViewModels.Windows;
 using Aftermath.Common.Utils.StateMachine;
 using UnityEngine;
@@ -77,6 +86,29 @@ namespace Tests.Host
             Assert.Equal("Move with the left stick", shownText);
             Assert.True(goneAt > steeredAt && goneAt - steeredAt < 150, "the hint stayed after the player moved: " + steeredAt + " -> " + goneAt);
             Assert.Equal(Enumerable.Repeat(true, mastered).Append(false), shown);
+        }
+
+        /// <summary>The hints the client builds from the meta server's config as it stands.</summary>
+        private List<IHint> AdaptedHints()
+        {
+            IConditionsInfoCollector collector = new ConditionsInfoCollector(new ConverterProvider(ConverterProvider.Default()));
+            var adapter = new MetaHintsConfigToGameHintsAdapter(collector.Collect(), Resources.Load<HintsConfig>("HintsConfig"), new StorageHintData());
+            return adapter.Adapt(ClientMetaConfig.Parser.ParseFrom(_host.Server.State.Balance.BuildClientConfig()));
+        }
+
+        [Fact]
+        public void AConditionTheClientDoesNotKnowLeavesTheOtherHintsBuilt()
+        {
+            // A newer meta server names a condition this client has not got.
+            _host.Server.State.Balance.hints.Single(h => h.id == "move").appearance.and[1] = new BalanceData.HintExpressionData
+            {
+                condition = "PlayerNotSprinted", @params = { ["minTime"] = "2" }
+            };
+
+            var hints = AdaptedHints();
+
+            Assert.Equal(new[] { "move", "reload" }, hints.Select(h => h.Id));
+            Assert.IsType<AfterTimeMatchStartedCondition>(hints[0].AppearanceConditions.Conditions.Single());
         }
     }
 }

@@ -128,9 +128,10 @@ namespace Aftermath.Client.Adapters
             else if (hintExpression.Condition != null)
             {
                 var condition = GenerateCondition(hintExpression.Condition);
-                // GenerateCondition can return null, for an unknown id or an unknown parameter, so
-                // this dereference then throws.
-                condition.IsRevert = isRevert;
+                // GenerateCondition can return null, for an unknown id or an unknown parameter; such
+                // a condition is left out of the group.
+                if (condition != null)
+                    condition.IsRevert = isRevert;
 
                 if (current == null)
                 {
@@ -139,7 +140,8 @@ namespace Aftermath.Client.Adapters
                     current = new OrConditionsGroup(new List<IConditionsGroup>(), new List<ICondition>());
                 }
                 
-                current.Conditions.Add(condition);
+                if (condition != null)
+                    current.Conditions.Add(condition);
             }
             
             return current;
@@ -168,8 +170,8 @@ namespace Aftermath.Client.Adapters
                 
                 for (int j = 0; j < conditionInfo.ParameterNames.Length; j++)
                 {
-                    // Parameter names match case-insensitively using the current culture's rules.
-                    if (String.Equals(conditionInfo.ParameterNames[j], param.Name, StringComparison.CurrentCultureIgnoreCase))
+                    // Parameter names match case-insensitively, independent of the current culture.
+                    if (String.Equals(conditionInfo.ParameterNames[j], param.Name, StringComparison.OrdinalIgnoreCase))
                     {
                         indexOfParameter = j;
                         break;

@@ -24,7 +24,7 @@ namespace Aftermath.Client.GamePlay.Hints.ConfigParser.Converters
 
         public IParameterConverter Get(string parameterName)
         {
-            parameterName = parameterName.ToLower();
+            parameterName = parameterName.ToLowerInvariant();
             // The first matching key wins in dictionary enumeration order, so overlapping keys
             // such as "time" inside another key depend on that order.
             foreach (var converterKeyValue in _converters)
