@@ -35,8 +35,8 @@ namespace Aftermath.Client.Binding.Selectors
             var viewModelPropertyValue = propery.GetValue(viewModel, null);
             var parameterPropertyValue = parameters.PropertyValue;
             // Equals is called on the property value against a string, so only string properties
-            // can match. A null property value throws.
-            return viewModelPropertyValue.Equals(parameterPropertyValue);
+            // can match. A null property value does not match.
+            return viewModelPropertyValue != null && viewModelPropertyValue.Equals(parameterPropertyValue);
         }
 
         object IViewModelSelector.SelectViewModel(object source, ViewModelSelectorParameters parameters)
