@@ -1,5 +1,8 @@
 using System;
 using System.IO;
+using System.Reflection;
+using Aftermath.ClientConfigs;
+using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 using Zenject;
@@ -36,6 +39,32 @@ namespace Tests.Host
             Assert.Equal(new[] { "CharacterSelectionWindow", "PlayerNameChoosingWindow", "MainWindow", "MatchmakingWindow", "MatchFoundScreen" },
                 screen.Opened.GetRange(screen.Opened.Count - 5, 5));
             Assert.Contains("PlayerName=\"Tester\"", output.ToString().Substring(output.ToString().LastIndexOf("open  MainWindow")));
+        }
+
+        [Fact]
+        public void ALanguageTheTablesLackStillLeadsFromTheSplashToTheFirstStart()
+        {
+            // The host's own localization config object, asking for a language no shipped table holds: the launch fails.
+            Application.SetDataPaths(null, null, Path.Combine(AppContext.BaseDirectory, "Resources"));
+            var config = Resources.Load<LocalizationConfig>("LocalizationConfig");
+            var flags = BindingFlags.Instance | BindingFlags.NonPublic;
+            var defaultLanguage = typeof(LocalizationConfig).GetField("_defaultLanguage", flags);
+            var supportedLanguages = typeof(LocalizationConfig).GetField("_supportedLanguages", flags);
+            var shipped = new[] { defaultLanguage.GetValue(config), supportedLanguages.GetValue(config) };
+            defaultLanguage.SetValue(config, "xx");
+            supportedLanguages.SetValue(config, new[] { "xx" });
+            try
+            {
+                var screen = _host.Run(new StringWriter(), new string[0], null, 600, until: "CharacterSelectionWindow");
+
+                // The keys stand for the missing texts; the loader and the sign-in follow as after a launch that worked.
+                Assert.Equal(new[] { "SplashWindow", "LoaderWindow", "CharacterSelectionWindow" }, screen.Opened);
+            }
+            finally
+            {
+                defaultLanguage.SetValue(config, shipped[0]);
+                supportedLanguages.SetValue(config, shipped[1]);
+            }
         }
     }
 }

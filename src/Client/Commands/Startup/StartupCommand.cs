@@ -78,6 +78,7 @@ namespace Aftermath.Client.Commands.Startup
 
         private void OnLocalizationServiceLaunchFailure()
         {
+            OnLocalizationServiceLaunchSuccess();
             
         }
 
