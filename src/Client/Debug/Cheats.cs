@@ -122,7 +122,7 @@ namespace Aftermath.Client.Debug
             HardLoadMap.AddDelegate(SetHardLoadMap);
 
             // Without Lunar, the CVars are still hooked up, but no actions are registered. The
-            // setters still call _lunar and will fail on null.
+            // other setters still call _lunar and will fail on null.
             if (_lunar != null)
             {
                 _lunar.OnConsoleOpened = OnConsoleOpened;
@@ -357,7 +357,7 @@ namespace Aftermath.Client.Debug
                 _debugWindow.Hide();
             }
 
-            _lunar.UpdateVariable(debugWindowVisible);
+            _lunar?.UpdateVariable(debugWindowVisible);
         }
 
         /// <summary>
