@@ -35,7 +35,11 @@ namespace Aftermath.Client.GamePlay.Adapters.Hints
                 {
                     _hintContext.DisappearanceHintsStateModel.LastTimeSecondaryAmmoCollected = gs.Time;
                 }
-                // Counts every event the player initiated, not only the two ammo pickup types.
+                else
+                {
+                    continue;
+                }
+                // Counts only the two ammo pickup types the player initiated.
                 _hintContext.MasteryHintsStateModel.CountAmmoCollected++;
             }
 
