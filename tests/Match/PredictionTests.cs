@@ -131,5 +131,22 @@ namespace Tests.Match
 
             Assert.Null(tickData.ProcessingState);
         }
+
+        [Fact]
+        public void AnOldTickWhoseSlotHoldsANewerStateLeavesThatStateAlone()
+        {
+            // A ring of four: ticks 5 and 10 arrive, and 10 takes the slot of the never received tick 6.
+            var buffer = new GameStateDataBuffer(4, _factory, new GameStateInterpolator());
+            foreach (var tick in new uint[] {5, 10})
+            {
+                var data = buffer.GetStateToWrite(tick);
+                data.GameState.Copy(State((int) tick, tick));
+                buffer.UpdateLast(data);
+            }
+
+            Assert.Null(buffer.Get(6));
+            Assert.Equal(10, buffer.GetLast().GameState.Time);
+            Assert.Equal(10f, buffer.GetLast().GameState.WorldState.Transform[AvatarId].Position.x, 3);
+        }
     }
 }

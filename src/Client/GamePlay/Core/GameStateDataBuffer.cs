@@ -63,7 +63,7 @@ namespace Aftermath.Client.GamePlay.Core
 
                 // Missing ticks older than the newest state are filled by interpolating between
                 // the nearest real states on each side; interpolated slots are never used as ends.
-                if (_lastState.GameState.Time > tick)
+                if (_lastState.GameState.Time > tick && _buffer[dataBufferIndex].GameState.Time < tick)
                 {
                     ServerGameStateData stateToInterpolateData = _buffer[dataBufferIndex];
 
