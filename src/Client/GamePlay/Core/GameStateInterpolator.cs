@@ -61,6 +61,8 @@ namespace Aftermath.Client.GamePlay.Core
 
         private float MapTo01(float value, float minValue, float maxValue)
         {
+            if (maxValue == minValue)
+                return 1f;
             return (value - minValue) / (maxValue - minValue);
         }
     }
