@@ -110,5 +110,18 @@ namespace Tests.Host
             Assert.Equal(new[] { "move", "reload" }, hints.Select(h => h.Id));
             Assert.IsType<AfterTimeMatchStartedCondition>(hints[0].AppearanceConditions.Conditions.Single());
         }
+
+        [Fact]
+        public void ACertainNumberPlaysConditionWithOnlyItsCountIsBuilt()
+        {
+            _host.Server.State.Balance.hints.Single(h => h.id == "move").appearance = new BalanceData.HintExpressionData
+            {
+                condition = "CertainNumberPlays", @params = { ["reachCount"] = "2" }
+            };
+
+            var move = AdaptedHints().Single(h => h.Id == "move");
+
+            Assert.IsType<CertainNumberPlaysCondition>(move.AppearanceConditions.Conditions.Single());
+        }
     }
 }

@@ -5,7 +5,7 @@ namespace Aftermath.Client.GamePlay.Hints.Conditions.AppearanceConditions
     /// <summary>
     /// Passes once the number of matches played with the class reaches the count, inclusive.
     /// </summary>
-    [Condition("CertainNumberPlays", "", int.MinValue)]
+    [Condition("CertainNumberPlays", int.MinValue, "")]
     public class CertainNumberPlaysCondition : BaseCondition
     {
         private readonly int _reachCount;
