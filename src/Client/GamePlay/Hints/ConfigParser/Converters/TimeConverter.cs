@@ -1,3 +1,5 @@
+using System.Globalization;
+
 namespace Aftermath.Client.GamePlay.Hints.ConfigParser.Converters
 {
     public class TimeConverter : IParameterConverter
@@ -8,7 +10,7 @@ namespace Aftermath.Client.GamePlay.Hints.ConfigParser.Converters
         /// </summary>
         object IParameterConverter.Convert(string value)
         {
-            float.TryParse(value, out var time);
+            float.TryParse(value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out var time);
             return (int) (time * 30);
         }
     }
