@@ -72,8 +72,10 @@ namespace Aftermath.Client.GamePlay.LocalSimulation
 
         private void OnPacketFromServer(byte[] data, int length)
         {
-            // The length argument is dropped, so the whole array is passed on to listeners.
-            OnEvent.SafeInvoke(data);
+            // Only the first length bytes are copied, so listeners get an array of their own.
+            var packet = new byte[length];
+            Array.Copy(data, packet, length);
+            OnEvent.SafeInvoke(packet);
         }
 
     }
