@@ -450,7 +450,7 @@ namespace Aftermath.Client.GamePlay.Predictions
                 var timerEffect = to.WorldState[toEffect.Key].TimerSlowingEffect;
                 // The time check uses the TimerSlowingEffect on the same entity as the static
                 // effect.
-                if(toEffect.Value.TargetId == avatarId && (timerEffect.FinishTime <= to.Time))
+                if(toEffect.Value.TargetId == avatarId && timerEffect != null && (timerEffect.FinishTime <= to.Time))
                 {
                     // Both components are deleted together so the entity is never left with only
                     // one half of the effect.
