@@ -64,9 +64,9 @@ namespace Aftermath.Client.GamePlay.Presentation.AvatarsPresentation
                 return;
             }
 
-            // Active flag and reload progress are reset before the scan, so a slot whose weapon is
-            // gone is no longer shown as active or reloading. Its other fields keep their last
-            // values.
+            // Active flag, reload progress and ammo counts are reset before the scan, so a slot
+            // whose weapon is gone is no longer shown as active, reloading or holding ammo. Its
+            // other fields keep their last values.
             for (int i = 0; i < _weaponInfo.Count; i++)
             {
                 ClearWeaponInfo(_weaponInfo[i]);
@@ -167,6 +167,8 @@ namespace Aftermath.Client.GamePlay.Presentation.AvatarsPresentation
         {
             model.IsActive = false;
             model.ReloadProgress = 0f;
+            model.AmmoInClip = 0;
+            model.AmmoInReserve = 0;
         }
 
         /// <summary>
