@@ -154,9 +154,8 @@ namespace Aftermath.Client.GamePlay.Presentation.ViewModels
                 CanBeReload = CheckCanBeReload();
                 ClipIsEmpty = _ammoInClip == 0;
                 IsNoAmmo = _ammoInClip == 0 && _ammoInReserve == 0;
-                // Uses the clip size of the previous update, since _clipSize is refreshed further
-                // down; with a size of 0 the ratio is not a finite number.
-                ClipShortageRatio = _ammoInClip/(float) _clipSize;
+                // Uses the model's clip size, since _clipSize is refreshed only further down.
+                ClipShortageRatio = _ammoInClip/(float) model.ClipSize;
             }
 
             if (IsActive != model.IsActive)
