@@ -470,7 +470,7 @@ namespace Aftermath.Client.GamePlay.Views.Aiming
                         SetRaycastedPositions(_laserLineRenderer, weaponPos.Value + weaponDir.Value * _laserOffset,
                              targetPos.Value);
                         _laserIntensity = ComputeLaserIntensity(weaponPos.Value, targetPos.Value);
-                        _accuracyFactor = ComputeAccuracyFactor(targetPos.Value);
+                        _accuracyFactor = floorLineTransform ? ComputeAccuracyFactor(targetPos.Value) : 0f;
                     }
                     else
                     {
