@@ -146,8 +146,7 @@ namespace Aftermath.Client.GamePlay.Views
         }
 
         /// <summary>
-        /// Null after the avatar is returned to the pool until the factory-created list is
-        /// reassigned.
+        /// Replaced with a new empty list when the avatar is returned to the pool.
         /// </summary>
         public List<KeyValuePair<EffectTypes, IEffect>> EffectsFx
         {
@@ -400,7 +399,7 @@ namespace Aftermath.Client.GamePlay.Views
             protected override void OnDespawned(AvatarView item)
             {
                 item.SetAvatarUi(null);
-                item._effectsesFx = null;
+                item._effectsesFx = new List<KeyValuePair<EffectTypes, IEffect>>();
                 base.OnDespawned(item);
             }
         }
