@@ -44,8 +44,11 @@ namespace Aftermath.Client.GamePlay.Views
 
         private void Start()
         {
-            // Starts hidden, matching _visible being false at start.
-            Hide();
+            // Starts hidden, unless Visible was already set true before Start ran.
+            if (!_visible)
+            {
+                Hide();
+            }
         }
 
         private void OnDisable()
