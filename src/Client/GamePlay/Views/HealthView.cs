@@ -76,9 +76,9 @@ namespace Aftermath.Client.GamePlay.Views
                 gameObject.SetActive(active);
                 _isActive = active;
 
-                // Hiding the bar also ends any low-health feedback, so the effect does not persist
-                // after the bar is gone.
-                if (!_isActive)
+                // Hiding the bar also ends the low-health feedback this bar started, so the effect
+                // does not persist after the bar is gone.
+                if (!_isActive && _deathEffectActive)
                 {
                     UILowHealthView.StopDeathDoorFeedback();
                     _deathEffectActive = false;
