@@ -414,6 +414,10 @@ namespace Aftermath.Client.GamePlay.Views
             {
                 // Enemies end fully hidden, renderers and avatar interface alike; allies stay
                 // visible with the invisibility look.
+                if (effectObject)
+                {
+                    effectObject.SetActive(false);
+                }
                 EnableChildrenRenderers(false);
                 _avatarView.AvatarUi.gameObject.SetActive(false);
             }
