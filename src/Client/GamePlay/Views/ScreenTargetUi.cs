@@ -51,11 +51,11 @@ namespace Aftermath.Client.GamePlay.Views
             }
 
             var screenPosition = Camera.WorldToScreenPoint(_target.position);
-            // A target behind the camera gives a negative z; flipping the whole point keeps the
-            // element on screen, mirrored.
+            // A target behind the camera gives a negative z; flipping the point through the
+            // screen centre keeps the element on screen, mirrored.
             if (screenPosition.z < 0f)
             {
-                screenPosition *= -1f;
+                screenPosition = new Vector3(Screen.width, Screen.height, 0f) - screenPosition;
             }
 
             var shift = new Vector3(_shift.x, _shift.y, 0f);
