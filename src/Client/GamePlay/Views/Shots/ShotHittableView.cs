@@ -132,6 +132,7 @@ namespace Aftermath.Client.GamePlay.Views.Shots
 
                         _playingEffects[i].Effect.Stop();
 
+                        releaseData.Effect.transform.SetParent(null);
                         ShootingHitPool.Despawn(releaseData.WeaponId, releaseData.HittableType, releaseData.Effect);
 
                         _playingEffects.RemoveAt(i);
@@ -163,6 +164,7 @@ namespace Aftermath.Client.GamePlay.Views.Shots
                 {
                     data.Effect.Stop();
 
+                    data.Effect.transform.SetParent(null);
                     ShootingHitPool.Despawn(data.WeaponId, data.HittableType, data.Effect);
 
                     _playingEffects.RemoveAt(i);
@@ -287,6 +289,7 @@ namespace Aftermath.Client.GamePlay.Views.Shots
                     // continue avoids a second despawn below.
                     if (!data.Effect.IsPlaying || (time > data.LastRecivedEventTime + data.Duration))
                     {
+                        data.Effect.transform.SetParent(null);
                         ShootingHitPool.Despawn(data.WeaponId, data.HittableType, data.Effect);
                         _playingEffects.RemoveAt(i);
                         continue;
@@ -295,6 +298,7 @@ namespace Aftermath.Client.GamePlay.Views.Shots
 
                 if (!data.Effect.IsPlaying)
                 {
+                    data.Effect.transform.SetParent(null);
                     ShootingHitPool.Despawn(data.WeaponId, data.HittableType, data.Effect);
 
                     _playingEffects.RemoveAt(i);
@@ -322,6 +326,7 @@ namespace Aftermath.Client.GamePlay.Views.Shots
 
                 if (data.Effect != null)
                 {
+                    data.Effect.transform.SetParent(null);
                     ShootingHitPool.Despawn(data.WeaponId, data.HittableType, data.Effect);
                 }
             }
