@@ -57,9 +57,9 @@ namespace Aftermath.Client.Models.Leagues
                     }
                     else
                     {
-                        // This test keeps the league with the smaller barrier, so the lowest one
-                        // below the current league ends up selected, not the nearest one.
-                        if (previousLeague.ScoresBarrier > league.ScoresBarrier)
+                        // This test keeps the league with the larger barrier, so the nearest one
+                        // below the current league ends up selected.
+                        if (previousLeague.ScoresBarrier < league.ScoresBarrier)
                             previousLeague = league;
                     }
                 }
