@@ -60,5 +60,21 @@ namespace Tests.Host
             Assert.True(tile.Equipped);
             Assert.Equal(character.Inventory.Count, window.InventoryCurrentSize);
         }
+
+        [Fact]
+        public void TheHintOfAnEmptySlotCloses()
+        {
+            // The second slot, the secondary weapon, holds nothing for a Stalker; its hint closes as any other's.
+            var output = new StringWriter();
+            _host.Run(output, HostSession.FirstStartThen(
+                "1 MainWindow.OpenInventoryWindow",
+                "1 InventoryWindow.EquipmenSlotViewModels[1].OnClick",
+                "1 InventoryWindow.InventoryItemHintViewModel.Close"), null, 300);
+
+            Assert.Contains("tap InventoryWindow.InventoryItemHintViewModel.Close", output.ToString());
+            var window = HostSession.OpenViewModel<InventoryWindow>();
+            Assert.Null(window.SelectedSlotId);
+            Assert.DoesNotContain(window.EquipmenSlotViewModels, s => s.Selected);
+        }
     }
 }

@@ -196,7 +196,7 @@ namespace Aftermath.Client.Presentation.ViewModels
          var @params = new TrySelectEquipmentSlotParameters
                        {
                            SlotId = SelectedSlotId,
-                           ItemId = Model.Character.GetSlotById(SelectedSlotId).Equipped.Id.Value
+                           ItemId = Model.Character.GetSlotById(SelectedSlotId).Equipped?.Id.Value
                        };
          _trySelectEquipmentSlotAction.Dispatch(@params);
       }

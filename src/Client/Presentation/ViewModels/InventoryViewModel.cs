@@ -134,7 +134,7 @@ namespace Aftermath.Client.Presentation.ViewModels
          }
 
          var equippedItemId = SelectedSlotId != null
-             ? Model.Character.Equipment.Slots.First(s => s.Id.Value == SelectedSlotId).Equipped.Id.Value
+             ? Model.Character.Equipment.Slots.First(s => s.Id.Value == SelectedSlotId).Equipped?.Id.Value
              : null;
 
          for (var i = 0; i < _items.Count; ++i)
@@ -171,9 +171,12 @@ namespace Aftermath.Client.Presentation.ViewModels
             var equipmentSlot =
                 equipment.Slots.First(s => s.Id.Value == selectedSlotId);
 
-            // The equipped item is added even though it is not in the inventory's equippable list,
+            // An equipped item is added even though it is not in the inventory's equippable list,
             // so it is always part of the list.
-            items.Add(equipmentSlot.Equipped);
+            if (equipmentSlot.Equipped != null)
+            {
+               items.Add(equipmentSlot.Equipped);
+            }
             items.AddRange(inventory.Items.Where(i =>
             {
                var equippableId =
@@ -228,7 +231,7 @@ namespace Aftermath.Client.Presentation.ViewModels
                                      StringComparison.Ordinal);
             });
 
-            return equipmentSlot.Equipped.Id.Value;
+            return equipmentSlot.Equipped?.Id.Value;
          }
 
          return null;
