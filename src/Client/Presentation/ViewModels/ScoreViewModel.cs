@@ -65,7 +65,9 @@ namespace Aftermath.Client.Presentation.ViewModels
                               , nameof(Balance)
                               , nameof(Draw)
                               , nameof(Lose)
-                              , nameof(Win));
+                              , nameof(Win)
+                              , nameof(WinOrDraw)
+                              , nameof(LoseOrDraw));
         }
 
         /// <summary>
