@@ -75,5 +75,16 @@ namespace Tests.Host
             // Its button leads to the inventory, to scrap something first.
             Assert.Contains("open  InventoryWindow", output);
         }
+
+        [Fact]
+        public void WithNoBoxTheWindowOpensEmpty()
+        {
+            // A server that gives no box at the start: the window opens on no chest, nothing to open.
+            _host.Server.State.Balance.startLootBoxes.Clear();
+            var output = new StringWriter();
+            _host.Run(output, HostSession.FirstStartThen("1 MainWindow.OpenChestOpeningWindow"), null, 300, until: "ChestOpeningWindow");
+
+            Assert.Contains("open  ChestOpeningWindow {ChestCount=0, ChestOpeningEnabled=False, Open=False", output.ToString());
+        }
     }
 }

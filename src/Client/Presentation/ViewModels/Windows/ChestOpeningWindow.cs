@@ -149,10 +149,15 @@ namespace Aftermath.Client.Presentation.ViewModels.Windows
             var chestDropped = Model.Drop != null;
             // A non-null drop means the open animation should play; the window and chest view
             // share the same Open and Restart values.
-            _chestViewModel.Open = Open = chestDropped;
-            _chestViewModel.Restart = Restart = true;
-            // An opened chest cannot be clicked again until the model no longer carries a drop.
-            _chestViewModel.SetInteractive(!Open && _chestInteractive);
+            Open = chestDropped;
+            Restart = true;
+            if (_chestViewModel != null)
+            {
+                _chestViewModel.Open = Open;
+                _chestViewModel.Restart = Restart;
+                // An opened chest cannot be clicked again until the model no longer carries a drop.
+                _chestViewModel.SetInteractive(!Open && _chestInteractive);
+            }
 
             UpdateDrop();
             // Total of all chest counts the character owns; zero disables the open button.
