@@ -75,7 +75,13 @@ namespace Aftermath.Client.Services.Network
 			}
 
 			// A failed resolver has AveragePing float.MaxValue, so any reachable funnel wins over
-			// it. The first index is read with no empty check, so this needs at least one funnel.
+			// it. An empty funnel list reports an error instead of a funnel.
+			if (_metaPingResolvers.Count == 0)
+			{
+				OnError.SafeInvoke();
+				yield break;
+			}
+
 			MetaPingResolver minResolver = _metaPingResolvers[0];
 			for (int i = 1; i < _metaPingResolvers.Count; i++)
 			{
