@@ -169,6 +169,7 @@ namespace Aftermath.Client.Services.Network
 			_pendingRequests.Clear();
 			if (_connection != null)
 			{
+				_connection.OnMessage -= OnDataReceived;
 				_connection.Disconnect();
 			}
 			_connection = null;
