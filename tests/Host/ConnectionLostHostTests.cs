@@ -128,5 +128,27 @@ namespace Tests.Host
             Assert.True(ProjectContext.Instance.Container.Resolve<IMetaNetworkService>().IsServiceDown);
             Assert.Equal(new[] { Resources.Load<PublishStoreConfig>("PublishStoreConfig").AppStoreLink }, Application.OpenedUrls);
         }
+
+        [Fact]
+        public void AppSentToTheBackgroundAtTheSplashConnectsOnceItComesBack()
+        {
+            int pausedAt = -1;
+            var screen = _host.Run(new StringWriter(), new string[0], s =>
+            {
+                if (pausedAt < 0 && s.Open.Contains("SplashWindow"))
+                {
+                    pausedAt = s.Frames;
+                    EngineLoop.Broadcast("OnApplicationPause", true);
+                }
+                else if (pausedAt >= 0 && s.Frames == pausedAt + 60)
+                {
+                    EngineLoop.Broadcast("OnApplicationPause", false);
+                }
+                return false;
+            }, 900, until: "CharacterSelectionWindow");
+
+            Assert.Equal(new[] { "SplashWindow", "LoaderWindow", "CharacterSelectionWindow" }, screen.Opened);
+            Assert.Single(_host.Server.State.Accounts);
+        }
     }
 }

@@ -197,6 +197,12 @@ namespace Aftermath.Client.Services.Network
             if (_paused)
             {
                 StopReconnection();
+                if (_connection == null)
+                {
+                    _funnelSelectionService.OnFunnelSelected -= OnFunnelSelected;
+                    _funnelSelectionService.OnError -= OnFunnelSelectError;
+                    return;
+                }
                 _connection.OnConnect -= OnConnect;
                 _connection.OnDisconnect -= OnDisconnect;
                 _connection.Disconnect();
@@ -212,6 +218,13 @@ namespace Aftermath.Client.Services.Network
             {
                 // On resume the same connection object is reused; its socket was already replaced
                 // by Disconnect.
+                if (_connection == null)
+                {
+                    _funnelSelectionService.OnFunnelSelected += OnFunnelSelected;
+                    _funnelSelectionService.OnError += OnFunnelSelectError;
+                    _funnelSelectionService.SelectFunnel();
+                    return;
+                }
                 _connection.OnConnect += OnConnect;
                 _connection.OnDisconnect += OnDisconnect;
                 StartReconnection();
@@ -285,6 +298,9 @@ namespace Aftermath.Client.Services.Network
                 return;
             }
             
+            _funnelSelectionService.OnFunnelSelected -= OnFunnelSelected;
+            _funnelSelectionService.OnError -= OnFunnelSelectError;
+
             if (_connection != null)
             {
                 _connection.OnConnect -= OnConnect;
