@@ -121,6 +121,12 @@ namespace Aftermath.Client.Services.SocialNetworks
         private void OnAuthInitialized(LocalUser user)
         {
             Auth.OnInitialized -= OnAuthInitialized;
+            _isWaitingTimeout = false;
+            if (_coroutine != null)
+            {
+                _asyncProcessor.StopCoroutine(_coroutine);
+                _coroutine = null;
+            }
             CheckSigned();
         }
 
