@@ -106,9 +106,9 @@ namespace Aftermath.Client.Views.Effects
 
         protected void LateUpdate()
         {
-            // The check runs only while playing. If Hide stops every child, IsPlaying turns false
-            // and the automatic re-Show below will not fire from here.
-            if (!_isStopEffects || !IsPlaying)
+            // The check runs while playing, or while the children are hidden by this check,
+            // so the automatic re-Show below can fire once all children can play again.
+            if (!_isStopEffects || (!IsPlaying && !_wasForceStopped))
             {
                 return;
             }
