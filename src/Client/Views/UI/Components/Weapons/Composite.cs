@@ -125,6 +125,7 @@ namespace Aftermath.Client.Views.UI.Components.Weapons
                 detachedComponent.transform.SetParent(null);
             }
 
+            component.Detach();
             composite._components[mountingPointId] = component;
             component._composite = composite;
 
