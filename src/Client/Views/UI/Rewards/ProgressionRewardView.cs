@@ -172,7 +172,7 @@ namespace Aftermath.Client.Views.UI.Rewards
                     // Every point after the first is a new level: pause, raise the level, flag the
                     // level-up, pause again, then fill.
                     yield return levelUpDelay;
-                    SetLevel(level + 1);
+                    SetLevel(level + i);
                     SetLevelUp(true);
                     yield return levelUpDelay;
                 }
