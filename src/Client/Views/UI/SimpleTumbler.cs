@@ -52,11 +52,15 @@ namespace Aftermath.Client.Views.UI
             }
             set
             {
-                // A different list reference redraws, but the selected index is not checked
-                // against the new list's size.
+                // A different list reference redraws; a selected index past the new list's end
+                // is moved to its last option.
                 if (_tumblerOptions != value)
                 {
                     _tumblerOptions = value;
+                    if (value != null && value.Count > 0 && _selectedOption >= value.Count)
+                    {
+                        _selectedOption = value.Count - 1;
+                    }
                     DrawSelected();
                 }
             }
