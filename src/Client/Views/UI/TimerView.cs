@@ -70,7 +70,7 @@ namespace Aftermath.Client.Views.UI
             if (current + TimeSpan.FromSeconds(1) <= Time)
             {
                 var time = Time - DateTime.Now;
-                var hours = time.Hours;
+                var hours = (int)time.TotalHours;
                 var minutes = time.Minutes;
                 var seconds = time.Seconds;
 
