@@ -34,7 +34,11 @@ namespace Aftermath.Common.ConfigParams.Settings
             // Caps the average at the highest configured level, so an average of 7 with levels up
             // to 5 uses level 5.
             int barrelLevel = Math.Min(avgLevel, maxLevel);
-            _barrelLevel = _config.Barrel.Levels.FirstOrDefault(barrel => barrel.Level.Value == barrelLevel);
+            _barrelLevel = _config.Barrel.Levels
+                               .Where(barrel => barrel.Level.Value <= barrelLevel)
+                               .OrderByDescending(barrel => barrel.Level.Value)
+                               .FirstOrDefault()
+                           ?? _config.Barrel.Levels.OrderBy(barrel => barrel.Level.Value).First();
 
             foreach (var barrel in gameState.RuleBook.ExplosiveBarrelStats.ComponentValues)
             {
