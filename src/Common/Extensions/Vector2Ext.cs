@@ -62,7 +62,7 @@ namespace Aftermath.Common.Extensions {
 			}
 
 			// ToRadians
-			var ang = angle * System.Math.PI / 360;
+			var ang = angle * System.Math.PI / 180;
 			// A positive cross product means d lies counterclockwise of v, so the rotation turns v
 			// toward d.
 			var sign = System.Math.Sign(abs);
