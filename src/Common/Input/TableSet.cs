@@ -435,7 +435,7 @@ namespace Aftermath.Common.Input {
 			#region Main diff methods
 			public void PackDiff(TableSet ts1, TableSet ts2, BitPacker p, StringIntMap stringIntMap = null) { this.PackDiff(ts1, ts2, p, ref this.dummyStat, stringIntMap); }
 			public void PackDiff(TableSet ts1, TableSet ts2, BitPacker p, ref Stats stats, StringIntMap stringIntMap = null) {
-				p.PackUInt32(ts1.NextId, 32);
+				p.PackUInt32(ts2.NextId, 32);
 				stats.Entities = -p.BitCount;
 				_entityBits = BitMath.CalcUsedBits((uint)Math.Max(ts1._entityCount, ts2._entityCount));
 				p.PackByte((byte)_entityBits, 4);
