@@ -132,9 +132,8 @@ namespace Aftermath.Common.Match
 
                 client.Stats.AddReceivedBytes(_gameLogic.GameState.Time, size);
 
-                // Only size is passed with start 0, so payloads are read from the front of buf and
-                // pos is unused.
-                _unpacker.Reset(buf, 0, size);
+                // The payload starts at pos inside buf and spans size bytes.
+                _unpacker.Reset(buf, pos, size);
                 try
                 {
                     var content = (ClientPacketContent) _unpacker.UnpackByte(8);
