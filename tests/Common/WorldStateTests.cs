@@ -128,5 +128,19 @@ namespace Tests.Common
             Assert.Equal(new Vector2(2f, 15f), mid[1].Transform.Position);
             Assert.Equal(0.5f, mid[1].Transform.Angle);
         }
+
+        [Fact]
+        public void InterpolatingAcrossHalfATurnKeepsTheFacing()
+        {
+            var from = NewState();
+            from.CreateEntity().AddTransform(Vector2.zero, 3f);
+            var to = NewState();
+            to.CreateEntity().AddTransform(Vector2.zero, -3f);
+
+            var mid = NewState();
+            mid.Interpolate(from, 0.5f, to, 0.5f);
+
+            Assert.Equal(-1f, Mathf.Cos(mid[1].Transform.Angle), 3);
+        }
     }
 }

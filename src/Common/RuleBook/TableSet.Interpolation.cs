@@ -505,7 +505,16 @@ namespace Aftermath.Common.RuleBook {
 					// Weights are applied as given and are not normalized. With w1 = 0.25, w2 =
 					// 0.75 and angles 10 and 30, the result is 2.5 + 22.5 = 25. With w1 = 1 and w2
 					// = 0, the ts1 angle comes through exactly.
-					value1.Angle = (value2 != null) ? w1 * value.Angle + w2 * value2.Angle : value.Angle;
+					// The ts2 angle is first moved by whole turns to lie within half a turn of the
+					// ts1 angle, so the blend follows the shorter way round.
+					if (value2 != null) {
+						var fullTurn = 2f * (float)System.Math.PI;
+						var angleDelta = value2.Angle - value.Angle;
+						angleDelta -= fullTurn * (float)System.Math.Round(angleDelta / fullTurn);
+						value1.Angle = w1 * value.Angle + w2 * (value.Angle + angleDelta);
+					} else {
+						value1.Angle = value.Angle;
+					}
 					// Each axis is blended separately with the same weights. For example, w1 =
 					// 0.5, w2 = 0.5, (0, 4) and (2, 8) give (1, 6). Without a ts2 match, the ts1
 					// position is kept.

@@ -1119,9 +1119,14 @@ namespace Aftermath.Common.WorldState
                     // Weighted mix of the two angles. For example, with w1 = 0.25, w2 = 0.75 and
                     // angles 1.0 and 2.0, the result is 0.25 + 1.5 = 1.75. The sum w1 + w2 is not
                     // checked or normalised. If the weights do not add up to 1, the result is
-                    // scaled by their sum. The angles are mixed as plain numbers, with no
-                    // wrap-around step.
-                    if (kv_next != null) kv_this.Value.Angle = (w1 * kv_other.Angle) + w2 * (kv_next.Angle);
+                    // scaled by their sum. The ts2 angle is first moved by whole turns to lie
+                    // within half a turn of the ts1 angle, so the mix follows the shorter way round.
+                    if (kv_next != null)
+                    {
+                        var angleDelta = kv_next.Angle - kv_other.Angle;
+                        angleDelta -= 2f * Mathf.PI * (float)Math.Round(angleDelta / (2f * Mathf.PI));
+                        kv_this.Value.Angle = (w1 * kv_other.Angle) + w2 * (kv_other.Angle + angleDelta);
+                    }
                     else kv_this.Value.Angle = kv_other.Angle;
 
                     // Each axis is mixed on its own with the same weights. For example, x = 10 in
