@@ -77,8 +77,8 @@ namespace Aftermath.Common.WorldState.AI.Considerations
                         gameState,
                         grenadeConfig.MaxThrowDistance))
                 {
-                    // Returns without setting Utility, so any enemy out of sight leaves the
-                    // previous score in place.
+                    // Any enemy out of sight scores zero.
+                    Utility = Utility.GetZeroUtility(Weight);
                     return;
                 }
 
