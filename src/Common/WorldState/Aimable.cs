@@ -34,13 +34,14 @@ namespace Aftermath.Common.WorldState
         }
 
         /// <summary>
-        /// Only adds the record and never deletes it, so a target that has Aimable keeps it even
-        /// after the source loses it.
+        /// Adds or removes the record so the target matches the source.
         /// </summary>
         public static void Copy(TableSet from, TableSet to, uint id)
         {
             if (to[id].Aimable == null && from[id].Aimable != null)
                 to[id].AddAimable();
+            else if (to[id].Aimable != null && from[id].Aimable == null)
+                to[id].DelAimable();
     }
 
         /// <summary>

@@ -31,13 +31,14 @@ namespace Aftermath.Common.WorldState
         }
 
         /// <summary>
-        /// Only ever adds, never removes: a target that already has the marker keeps it even when
-        /// the source does not.
+        /// Adds or removes the marker so the target matches the source.
         /// </summary>
         public static void Copy(TableSet from, TableSet to, uint id)
         {
             if (to[id].AssistedAimingUser == null && from[id].AssistedAimingUser != null)
                 to[id].AddAssistedAimingUser();
+            else if (to[id].AssistedAimingUser != null && from[id].AssistedAimingUser == null)
+                to[id].DelAssistedAimingUser();
     }
 
         /// <summary>
