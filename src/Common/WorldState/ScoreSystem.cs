@@ -43,6 +43,7 @@ namespace Aftermath.Common.WorldState
 			foreach (var assistByKilling in gs.WorldState.AssistByKilling.ComponentValues)
 			{
 				Score score = gs.WorldState.Score[assistByKilling.SourceId];
+				if (score == null) continue;
 				score.Assists++;
 			}
 		}
