@@ -22,9 +22,9 @@ namespace Aftermath.Common.WorldState.Shooting
 			}
 
 			Shot shot = gs.WorldState.Shot[currentWeapon.Weapon.Id];
-			// _lastTime makes this run at most once per tick even when Execute is called for
-			// several avatars.
-			if (shot != null && shot.ShotTime == gs.Time && _lastTime < gs.Time)
+			// _lastTime records the last tick in which a shot target was copied; each avatar's
+			// shot is handled even when Execute is called for several avatars.
+			if (shot != null && shot.ShotTime == gs.Time)
 			{
 				_lastTime = gs.Time;
 				CurrentTarget currentTarget = gs.WorldState.CurrentTarget[avatarId];
