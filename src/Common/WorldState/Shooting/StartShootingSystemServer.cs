@@ -28,7 +28,7 @@ namespace Aftermath.Common.WorldState.Shooting
 
 				if (weaponReady == null || weaponAmmo.AmmoInClip == 0)
 				{
-					ResetShooting(gs, avatarId);
+					ResetShooting(gs, weapon.Id);
 					continue;
 				}
 
@@ -45,7 +45,7 @@ namespace Aftermath.Common.WorldState.Shooting
 					}
 					else
 					{
-						ResetShooting(gs, avatarId);
+						ResetShooting(gs, weapon.Id);
 					}
 				}
 			}
