@@ -75,6 +75,18 @@ namespace Tests.Rules
             Assert.Equal(1u, m[SmallMatch.Bot].Score.Assists);
         }
 
+        [Fact]
+        public void AnAvatarSpawnedDuringTheCountdownStaysInvincibleUntilItEnds()
+        {
+            var m = new SmallMatch(tune: rb => rb.MatchConfig[1].CountdownSeconds = 3);
+            var enemy = m[SmallMatch.Enemy];
+            Assert.True(m.TickUntil(() => enemy.Health != null, 10));
+            Assert.True(m.TickUntil(() => m.Gs.Time == 89, 100));
+            Assert.NotNull(enemy.Invincibility);
+            m.Tick();
+            Assert.Null(enemy.Invincibility);
+        }
+
         private static void Shoot(SmallMatch m, uint shooter, int shots)
         {
             var enemy = m[SmallMatch.Enemy];

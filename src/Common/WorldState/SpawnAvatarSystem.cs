@@ -55,7 +55,7 @@ namespace Aftermath.Common.WorldState
                 e.AddBeaconInvader(playersClientDetails.Team.Id);
                 e.AddHealable();
                 e.AddInvincibility(respawn
-                    ? respawnTime - gs.Time
+                    ? respawnTime
                     : gs.Time + characterConfig.SpawnInvincibilitySeconds * 30);
                 e.AddLastDamageDirection(Volatile.Vector2.zero);
                 var className = playersClientDetails.ClassName;
