@@ -335,7 +335,7 @@ namespace Aftermath.Common.Input {
 				for (int i = 0; i < ts._entityCount; ++i) {
 					uint cur = ts._entityIds[i];
 					uint diff = cur - prevId;
-					if (diff < 16) {
+					if (diff > 0 && diff < 16) {
 						p.PackByte((byte)diff, 4);
 					} else {
 						p.PackByte(0, 4);
@@ -474,7 +474,7 @@ namespace Aftermath.Common.Input {
 				for (int i = 0; i < _addIds.Count; ++i) {
 					uint cur = _addIds[i];
 					uint diff = cur - prevId;
-					if (diff < 16) {
+					if (diff > 0 && diff < 16) {
 						p.PackByte((byte)diff, 4);
 					} else {
 						p.PackByte(0, 4);

@@ -36,7 +36,7 @@ namespace Aftermath.Common.RuleBook
 					// 32-bit id. Example: ids 3, 5, 40 give nibble 3, nibble 2, then nibble 0 plus
 					// 40 in 32 bits, for 4 + 4 + 36 = 44 bits.
 					uint num3 = num2 - num;
-					if (num3 < 16U)
+					if (num3 > 0U && num3 < 16U)
 					{
 						p.PackByte((byte)num3, 4);
 					}

@@ -459,7 +459,7 @@ namespace Aftermath.Common.RuleBook
                     var deltaId = curId - preId;
                     // deltaId is unsigned, so a smaller id after a larger one would wrap to a huge
                     // value and fall into the escape branch. It would never be cut down to 4 bits.
-                    if (deltaId < 16)
+                    if (deltaId > 0 && deltaId < 16)
                     {
                         p.PackByte((byte)deltaId, 4);
                     }

@@ -668,7 +668,7 @@ namespace Aftermath.Common.Score
 				{
 					var next = ts._entityIds[i];
 					var diff = next - prev;
-					if (diff < 16)
+					if (diff > 0 && diff < 16)
 					{
 						p.PackByte((byte)diff, 4);
 					}
@@ -1070,7 +1070,7 @@ namespace Aftermath.Common.Score
 				{
 					var next = _addIds[ii];
 					var diff = next - prev;
-					if (diff < 16)
+					if (diff > 0 && diff < 16)
 					{
 						p.PackByte((byte)diff, 4);
 					}

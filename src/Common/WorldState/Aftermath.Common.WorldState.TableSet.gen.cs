@@ -103,7 +103,7 @@ namespace Aftermath.Common.WorldState {
 
 					// A gap of 0 is reserved as the escape marker, followed by the full 32-bit id.
 					// This also covers a first id of 0, whose gap from 0 is 0.
-					if (delta < 16) {
+					if (delta > 0 && delta < 16) {
 						p.PackByte((byte) delta, 4);
 					} else {
 						p.PackByte((byte) 0, 4);

@@ -40,7 +40,7 @@ namespace Aftermath.Common.WorldState
                     uint distance = id - lastId;
                     // Deltas of 1 to 15 fit the 4-bit code. For example, ids 3, 5, 40 give deltas
                     // 3 and 2 (4 bits each), then an escape for 40.
-                    if (distance < 16)
+                    if (distance > 0 && distance < 16)
                     {
                         p.PackByte((byte)distance, 4);
                     }
