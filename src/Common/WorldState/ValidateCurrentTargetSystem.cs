@@ -58,9 +58,12 @@ namespace Aftermath.Common.WorldState
                     avatarEntity.Aiming.Direction,
                     false);
 
-            // Failed targets are dropped; the sample's shot target is then left unchanged.
+            // Failed targets are dropped; the sample's shot target is then cleared.
             if (result != Validated)
+            {
                 avatarEntity.DelCurrentTarget();
+                currentInput.ShotTarget = 0;
+            }
             else
                 currentInput.ShotTarget = targetEntity.Id;
 
