@@ -76,6 +76,33 @@ namespace Tests.Rules
         }
 
         [Fact]
+        public void AHitInsideThePrecisionConeButOffTheAimLineGetsTheBonus()
+        {
+            // A 60 degree precision cone reaches 30 degrees either side; the enemy stands 25 degrees off the aim line.
+            var m = new SmallMatch(tune: rb =>
+            {
+                var wm = rb[40].WeaponModifier;
+                SmallMatch.Set(wm, "AimingAssistConeAngle", 90);
+                SmallMatch.Set(wm, "PrecisionBonusEnabled", 1);
+                SmallMatch.Set(wm, "PrecisionBonusConeAngle", 60);
+                SmallMatch.Set(wm, "PrecisionBonusDmgModifier", 1.5f);
+            });
+            Assert.True(m.TickUntil(() => m[SmallMatch.Human].CurrentWeapon?.Weapon?.WeaponReady != null, 60));
+            var enemy = m[SmallMatch.Enemy];
+            var off = 25 * System.Math.PI / 180;
+            enemy.Transform.Position = new Vector2(-6f + 4f * (float) System.Math.Cos(off), 4f * (float) System.Math.Sin(off));
+            var input = m.Input(SmallMatch.Human);
+            input.AimMagnitude = AimMagnitude.On;
+            input.AimAngle = 0f;
+            m.Tick(10);
+            input.Buttons = Buttons.Shoot;
+            input.ShotTargetId = SmallMatch.Enemy;
+
+            Assert.True(m.TickUntil(() => enemy.Health.Hp < 100, 15));
+            Assert.Equal(40, enemy.Health.Hp);
+        }
+
+        [Fact]
         public void AnAvatarSpawnedDuringTheCountdownStaysInvincibleUntilItEnds()
         {
             var m = new SmallMatch(tune: rb => rb.MatchConfig[1].CountdownSeconds = 3);

@@ -64,10 +64,10 @@ namespace Aftermath.Common.WorldState.Weapons
             var lftDirection = Vector2Ext.GetLftDirection(source.Angle);
             var rhtDirection = Vector2Ext.GetRhtDirection(source.Angle);
             // Edge points at shotDistance ahead, offset sideways by shotDistance*tan(angle/2).
-            // With the angle already halved on line 53, this further halving makes the edges sit
-            // at a quarter of the configured angle either side of the aim line.
-            var lp = sourcePosition + direction * shotDistance + lftDirection * shotDistance * (float)Math.Tan(precisionBonusConeAngle / 2);
-            var rp = sourcePosition + direction * shotDistance + rhtDirection * shotDistance * (float)Math.Tan(precisionBonusConeAngle / 2);
+            // The angle is already halved above, so it is used as is, putting the edges at half
+            // the configured angle either side of the aim line.
+            var lp = sourcePosition + direction * shotDistance + lftDirection * shotDistance * (float)Math.Tan(precisionBonusConeAngle);
+            var rp = sourcePosition + direction * shotDistance + rhtDirection * shotDistance * (float)Math.Tan(precisionBonusConeAngle);
 
             var dl = GetDistance(sourcePosition, lp, targetPosition);
             var dr = GetDistance(sourcePosition, rp, targetPosition);
