@@ -34,6 +34,9 @@ namespace Aftermath.Common.WorldState
             if (to[id].ThrowingGrenadeRequest == null &&
                 from[id].ThrowingGrenadeRequest != null)
                 to[id].AddThrowingGrenadeRequest();
+            else if (to[id].ThrowingGrenadeRequest != null &&
+                from[id].ThrowingGrenadeRequest == null)
+                to[id].DelThrowingGrenadeRequest();
         }
 
         public static bool operator ==(ThrowingGrenadeRequest a, ThrowingGrenadeRequest b)
