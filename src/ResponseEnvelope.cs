@@ -219,13 +219,16 @@ public sealed class ResponseEnvelope : pb::IMessage<ResponseEnvelope>
     // When other's ResponseCase is None, the current Success or Error is kept unchanged.
     switch (other.ResponseCase) {
       case ResponseOneofCase.Success:
-        // This assigns the same Success instance that other holds; it is not a merged copy. Later
-        // changes through either envelope are visible in both. This differs from stream merging,
-        // which combines same-case values.
-        Success = other.Success;
+        if (Success == null) {
+          Success = new global::ResponseEnvelope.Types.Success();
+        }
+        Success.MergeFrom(other.Success);
         break;
       case ResponseOneofCase.Error:
-        Error = other.Error;
+        if (Error == null) {
+          Error = new global::ResponseEnvelope.Types.Error();
+        }
+        Error.MergeFrom(other.Error);
         break;
     }
 
@@ -1027,84 +1030,160 @@ public sealed class ResponseEnvelope : pb::IMessage<ResponseEnvelope>
         }
         switch (other.ValueCase) {
           case ValueOneofCase.AuthAccount:
-            // The other message's submessage is assigned by reference and replaces any current
-            // value entirely. It is not field-merged the way a second occurrence from a stream is.
-            AuthAccount = other.AuthAccount;
+            if (AuthAccount == null) {
+              AuthAccount = new global::AuthAccountResponse();
+            }
+            AuthAccount.MergeFrom(other.AuthAccount);
             break;
           case ValueOneofCase.GetAccount:
-            GetAccount = other.GetAccount;
+            if (GetAccount == null) {
+              GetAccount = new global::GetAccountResponse();
+            }
+            GetAccount.MergeFrom(other.GetAccount);
             break;
           case ValueOneofCase.SetAccountName:
-            SetAccountName = other.SetAccountName;
+            if (SetAccountName == null) {
+              SetAccountName = new global::SetAccountNameResponse();
+            }
+            SetAccountName.MergeFrom(other.SetAccountName);
             break;
           case ValueOneofCase.GetCharacterSlots:
-            GetCharacterSlots = other.GetCharacterSlots;
+            if (GetCharacterSlots == null) {
+              GetCharacterSlots = new global::GetCharacterSlotsResponse();
+            }
+            GetCharacterSlots.MergeFrom(other.GetCharacterSlots);
             break;
           case ValueOneofCase.GetCreatableClasses:
-            GetCreatableClasses = other.GetCreatableClasses;
+            if (GetCreatableClasses == null) {
+              GetCreatableClasses = new global::GetCreatableClassesResponse();
+            }
+            GetCreatableClasses.MergeFrom(other.GetCreatableClasses);
             break;
           case ValueOneofCase.CreateCharacter:
-            CreateCharacter = other.CreateCharacter;
+            if (CreateCharacter == null) {
+              CreateCharacter = new global::CreateCharacterResponse();
+            }
+            CreateCharacter.MergeFrom(other.CreateCharacter);
             break;
           case ValueOneofCase.SetActiveCharacter:
-            SetActiveCharacter = other.SetActiveCharacter;
+            if (SetActiveCharacter == null) {
+              SetActiveCharacter = new global::SetActiveCharacterResponse();
+            }
+            SetActiveCharacter.MergeFrom(other.SetActiveCharacter);
             break;
           case ValueOneofCase.GetEquippableItems:
-            GetEquippableItems = other.GetEquippableItems;
+            if (GetEquippableItems == null) {
+              GetEquippableItems = new global::GetEquippableItemsResponse();
+            }
+            GetEquippableItems.MergeFrom(other.GetEquippableItems);
             break;
           case ValueOneofCase.EquipItem:
-            EquipItem = other.EquipItem;
+            if (EquipItem == null) {
+              EquipItem = new global::EquipItemResponse();
+            }
+            EquipItem.MergeFrom(other.EquipItem);
             break;
           case ValueOneofCase.JoinMatchmaking:
-            JoinMatchmaking = other.JoinMatchmaking;
+            if (JoinMatchmaking == null) {
+              JoinMatchmaking = new global::JoinMatchmakingResponse();
+            }
+            JoinMatchmaking.MergeFrom(other.JoinMatchmaking);
             break;
           case ValueOneofCase.LeaveMatchmaking:
-            LeaveMatchmaking = other.LeaveMatchmaking;
+            if (LeaveMatchmaking == null) {
+              LeaveMatchmaking = new global::LeaveMatchmakingResponse();
+            }
+            LeaveMatchmaking.MergeFrom(other.LeaveMatchmaking);
             break;
           case ValueOneofCase.BuyLootBox:
-            BuyLootBox = other.BuyLootBox;
+            if (BuyLootBox == null) {
+              BuyLootBox = new global::BuyLootBoxResponse();
+            }
+            BuyLootBox.MergeFrom(other.BuyLootBox);
             break;
           case ValueOneofCase.OpenLootBox:
-            OpenLootBox = other.OpenLootBox;
+            if (OpenLootBox == null) {
+              OpenLootBox = new global::OpenLootBoxResponse();
+            }
+            OpenLootBox.MergeFrom(other.OpenLootBox);
             break;
           case ValueOneofCase.GetGameResult:
-            GetGameResult = other.GetGameResult;
+            if (GetGameResult == null) {
+              GetGameResult = new global::GetGameResultResponse();
+            }
+            GetGameResult.MergeFrom(other.GetGameResult);
             break;
           case ValueOneofCase.ScrapItem:
-            ScrapItem = other.ScrapItem;
+            if (ScrapItem == null) {
+              ScrapItem = new global::ScrapItemResponse();
+            }
+            ScrapItem.MergeFrom(other.ScrapItem);
             break;
           case ValueOneofCase.SetItemsNotNew:
-            SetItemsNotNew = other.SetItemsNotNew;
+            if (SetItemsNotNew == null) {
+              SetItemsNotNew = new global::SetItemsNotNewResponse();
+            }
+            SetItemsNotNew.MergeFrom(other.SetItemsNotNew);
             break;
           case ValueOneofCase.GetConfig:
-            GetConfig = other.GetConfig;
+            if (GetConfig == null) {
+              GetConfig = new global::GetConfigResponse();
+            }
+            GetConfig.MergeFrom(other.GetConfig);
             break;
           case ValueOneofCase.GetRankState:
-            GetRankState = other.GetRankState;
+            if (GetRankState == null) {
+              GetRankState = new global::GetRankStateResponse();
+            }
+            GetRankState.MergeFrom(other.GetRankState);
             break;
           case ValueOneofCase.GetLocalRankGroup:
-            GetLocalRankGroup = other.GetLocalRankGroup;
+            if (GetLocalRankGroup == null) {
+              GetLocalRankGroup = new global::GetLocalRankGroupResponse();
+            }
+            GetLocalRankGroup.MergeFrom(other.GetLocalRankGroup);
             break;
           case ValueOneofCase.GetGlobalRankTop:
-            GetGlobalRankTop = other.GetGlobalRankTop;
+            if (GetGlobalRankTop == null) {
+              GetGlobalRankTop = new global::GetGlobalRankTopResponse();
+            }
+            GetGlobalRankTop.MergeFrom(other.GetGlobalRankTop);
             break;
           case ValueOneofCase.RankChangesAcknowledge:
-            RankChangesAcknowledge = other.RankChangesAcknowledge;
+            if (RankChangesAcknowledge == null) {
+              RankChangesAcknowledge = new global::RankChangesAcknowledgeResponse();
+            }
+            RankChangesAcknowledge.MergeFrom(other.RankChangesAcknowledge);
             break;
           case ValueOneofCase.ApplyPurchase:
-            ApplyPurchase = other.ApplyPurchase;
+            if (ApplyPurchase == null) {
+              ApplyPurchase = new global::ApplyPurchaseResponse();
+            }
+            ApplyPurchase.MergeFrom(other.ApplyPurchase);
             break;
           case ValueOneofCase.LevelUpAcknowledge:
-            LevelUpAcknowledge = other.LevelUpAcknowledge;
+            if (LevelUpAcknowledge == null) {
+              LevelUpAcknowledge = new global::LevelUpAcknowledgeResponse();
+            }
+            LevelUpAcknowledge.MergeFrom(other.LevelUpAcknowledge);
             break;
           case ValueOneofCase.PingResponse:
-            PingResponse = other.PingResponse;
+            if (PingResponse == null) {
+              PingResponse = new global::PingResponse();
+            }
+            PingResponse.MergeFrom(other.PingResponse);
             break;
           case ValueOneofCase.SetTutorialStorage:
-            SetTutorialStorage = other.SetTutorialStorage;
+            if (SetTutorialStorage == null) {
+              SetTutorialStorage = new global::SetTutorialStorageResponse();
+            }
+            SetTutorialStorage.MergeFrom(other.SetTutorialStorage);
             break;
           case ValueOneofCase.GetTutorialStorage:
-            GetTutorialStorage = other.GetTutorialStorage;
+            if (GetTutorialStorage == null) {
+              GetTutorialStorage = new global::GetTutorialStorageResponse();
+            }
+            GetTutorialStorage.MergeFrom(other.GetTutorialStorage);
             break;
         }
 
@@ -1523,11 +1602,16 @@ public sealed class ResponseEnvelope : pb::IMessage<ResponseEnvelope>
         }
         switch (other.ValueCase) {
           case ValueOneofCase.ServerError:
-            // The instance is shared with other, not cloned.
-            ServerError = other.ServerError;
+            if (ServerError == null) {
+              ServerError = new global::ServerError();
+            }
+            ServerError.MergeFrom(other.ServerError);
             break;
           case ValueOneofCase.UnsupportedClientVersion:
-            UnsupportedClientVersion = other.UnsupportedClientVersion;
+            if (UnsupportedClientVersion == null) {
+              UnsupportedClientVersion = new global::UnsupportedClientVersion();
+            }
+            UnsupportedClientVersion.MergeFrom(other.UnsupportedClientVersion);
             break;
         }
 

@@ -147,12 +147,18 @@ public sealed class ServerToClient : Google.Protobuf.IMessage<ServerToClient>, G
     }
     switch (other.PayloadCase) {
       case PayloadOneofCase.Response:
-        // Takes the same instance held by other rather than a copy, and replaces whichever payload
-        // this message held.
-        Response = other.Response;
+        // Merges into the payload of the same case, or into a new instance that replaces a payload
+        // of the other case.
+        if (Response == null) {
+          Response = new ResponseEnvelope();
+        }
+        Response.MergeFrom(other.Response);
         break;
       case PayloadOneofCase.Notification:
-        Notification = other.Notification;
+        if (Notification == null) {
+          Notification = new Notification();
+        }
+        Notification.MergeFrom(other.Notification);
         break;
     }
   }
