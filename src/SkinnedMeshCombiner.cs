@@ -69,16 +69,17 @@ public class SkinnedMeshCombiner : MonoBehaviour
 
 			oldVertCounts[i] = combineInstance.mesh.vertexCount;
 
-			combineInstance.transform = smr.transform.localToWorldMatrix;
+			combineInstance.transform = root.transform.worldToLocalMatrix * smr.transform.localToWorldMatrix;
 
 			combineInstances.Add(combineInstance);
 
 			// Destroy is deferred to the end of the frame, so this renderer's mesh and transform
 			// stay readable for the rest of this call.
-			Destroy(smr.gameObject);
+			if (smr.gameObject != root)
+				Destroy(smr.gameObject);
 		}
 
-		int oldVertCountsCount = vertCount;
+		int oldVertCountsCount = old.Length;
 
 		// Static meshes are searched from root's parent, or root itself when it has none, so
 		// root's siblings are included.
@@ -124,7 +125,7 @@ public class SkinnedMeshCombiner : MonoBehaviour
 				mesh = mf.sharedMesh
 			};
 			oldVertCounts[oldVertCountsCount + i] = combineInstance.mesh.vertexCount;
-			combineInstance.transform = mf.transform.localToWorldMatrix;
+			combineInstance.transform = root.transform.worldToLocalMatrix * mf.transform.localToWorldMatrix;
 			combineInstances.Add(combineInstance);
 			
 			var meshrenderStatic = mf.gameObject.GetComponent<MeshRenderer>();
@@ -139,7 +140,7 @@ public class SkinnedMeshCombiner : MonoBehaviour
 		{
 			// One bindpose per bone, in the same order as combineBones, taken from the current
 			// pose.
-			bindposes.Add(combineBones[i].worldToLocalMatrix * root.transform.worldToLocalMatrix);
+			bindposes.Add(combineBones[i].worldToLocalMatrix * root.transform.localToWorldMatrix);
 		}
 
 		// AddComponent returns null when root already has this renderer; the existing one is then

@@ -90,5 +90,26 @@ namespace Tests.Res
             Assert.Equal(7, merged.sharedMesh.vertexCount);
             Object.Destroy(root);
         }
+
+        [Fact]
+        public void CombiningASkinnedMeshOfTwoSubMeshesWithAStaticMeshGivesOneMeshWithTheirColors()
+        {
+            var root = new GameObject("Character");
+            var body = new GameObject("Body");
+            body.transform.SetParent(root.transform, false);
+            var skinned = AddSkinnedMesh(body, body.transform, 4).sharedMesh;
+            skinned.SetTriangles(new[] {1, 2, 3}, 1);
+            skinned.colors = new[] {Color.red, Color.red, Color.red, Color.red};
+            var hat = MakePart(root, "Hat", 3, Vector3.zero);
+            hat.GetComponent<MeshFilter>().sharedMesh.colors = new[] {Color.blue, Color.blue, Color.blue};
+
+            var combined = SkinnedMeshCombiner.CombineSkin(root, new Material(Shader.Find("Test/Diffuse")));
+
+            var colors = combined.colors;
+            Assert.Equal(7, colors.Length);
+            Assert.Equal(Color.red, colors[3]);
+            Assert.Equal(Color.blue, colors[4]);
+            Object.Destroy(root);
+        }
     }
 }
