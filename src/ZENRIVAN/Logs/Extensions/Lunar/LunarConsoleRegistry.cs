@@ -2,6 +2,7 @@
 
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Reflection;
 using LunarConsolePlugin;
 using LunarConsolePluginInternal;
@@ -332,7 +333,7 @@ namespace ZENRIVAN.Logs.Extensions.Lunar
                         break;
                     case CVarType.Float:
                         float floatValue;
-                        if (float.TryParse(valueStr, out floatValue))
+                        if (float.TryParse(valueStr, NumberStyles.Float, CultureInfo.InvariantCulture, out floatValue))
                             cVar.FloatValue = floatValue;
                         break;
                     // Strings are stored exactly as sent, empty included.
