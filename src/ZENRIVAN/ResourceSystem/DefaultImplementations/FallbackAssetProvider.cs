@@ -20,10 +20,11 @@ namespace ZENRIVAN.ResourceSystem.DefaultImplementations {
             // callers keep one handle across both.
             Action<AssetsProviderWithMemoryCache, OnResponse<TAssetType>> processRequest = (provider, onLoadResponse) => {
                 try {
+                    var wrapperBeforeLoad = requestWrapper;
                     var request = provider.LoadAsset(assetKey, referrer, onLoadResponse, onProgress, priority, forceReferenceInfo, loadMode);
                     if (requestWrapper == null)
                         requestWrapper = new LoadAssetRequestWrapper<TAssetType>(request);
-                    else
+                    else if (requestWrapper == wrapperBeforeLoad)
                         requestWrapper.SetInnerRequest(request);
                 }
                 catch (Exception e) {
@@ -53,7 +54,8 @@ namespace ZENRIVAN.ResourceSystem.DefaultImplementations {
                 try {
                     resultRequests.Clear();
                     var requests = provider.LoadAssets<TAssetType>(assetKeys, referrer, onLoadResponse, onProgress, priority, forceReferenceInfo, loadMode);
-                    resultRequests.AddRange(requests);
+                    if (resultRequests.Count == 0)
+                        resultRequests.AddRange(requests);
                 }
                 catch (Exception e) {
                     onLoadResponse.Call(e);
