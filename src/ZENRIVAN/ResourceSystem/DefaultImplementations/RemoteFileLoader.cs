@@ -97,6 +97,10 @@ namespace ZENRIVAN.ResourceSystem.DefaultImplementations
             var webClient = (WebClient) sender;
             var request = _activeRequests[webClient];
 
+            // Without a known total size neither the fraction nor the bytes left can be computed.
+            if (e.TotalBytesToReceive < 0)
+                return;
+
             // Reports the received fraction, e.g. 250 of 1000 bytes gives 0.25.
             request.Progress(e.BytesReceived * 1f / e.TotalBytesToReceive);
 
@@ -135,6 +139,13 @@ namespace ZENRIVAN.ResourceSystem.DefaultImplementations
                 catch (Exception e)
                 {
                     exception = e;
+                    if (request.AttemptsLeft > 0)
+                    {
+                        lock(_lock)
+                            _activeRequests.Add(webClient, request);
+                        request.WebClient.DownloadProgressChanged += OnProgressChanged;
+                        request.WebClient.DownloadFileCompleted += OnDownloadFileComplete;
+                    }
                 }
             }
 
