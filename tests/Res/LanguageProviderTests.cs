@@ -1,5 +1,9 @@
 using System;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
 using Aftermath.Client.Services.Localization;
 using Newtonsoft.Json;
 using UnityEngine;
@@ -76,6 +80,69 @@ namespace Tests.Res
             Assert.True(fallback.Success);
             Assert.Equal("Play", fallback.Object["menu.play"]);
             Assert.Equal("e1", ((ResourceSystemLocalizationTable) fallback.Object).LanguageInfo.HashCode);
+        }
+
+        [Fact]
+        public void ATableNamedByTheManifestIsDownloadedFromTheManifestsServerAndPort()
+        {
+            var free = new TcpListener(IPAddress.Loopback, 0);
+            free.Start();
+            int port = ((IPEndPoint) free.LocalEndpoint).Port;
+            free.Stop();
+            var server = new HttpListener();
+            server.Prefixes.Add("http://127.0.0.1:" + port + "/");
+            server.Start();
+            // The manifest and the table it names, served on that port.
+            new Thread(() =>
+            {
+                try
+                {
+                    while (server.IsListening)
+                    {
+                        var context = server.GetContext();
+                        string path = context.Request.Url.AbsolutePath;
+                        string body = path == "/manifest"
+                            ? "{\"en\":{\"language\":\"en\",\"downloadUrl\":\"/languages/en?hashCode=e2\",\"versionCode\":\"e2\"}}"
+                            : path == "/languages/en" ? "{\"menu.play\":\"Play now\"}" : null;
+                        if (body == null)
+                            context.Response.StatusCode = 404;
+                        else
+                            context.Response.OutputStream.Write(Encoding.UTF8.GetBytes(body));
+                        context.Response.Close();
+                    }
+                }
+                catch (HttpListenerException)
+                {
+                }
+                catch (ObjectDisposedException)
+                {
+                }
+            }) {IsBackground = true}.Start();
+
+            try
+            {
+                var fileCache = new FileCache(Path.Combine(_root, "StreamingAssets"));
+                fileCache.Initialize();
+                var resourceSystem = new ResourceSystem(20);
+                resourceSystem.Bind(new ExternalResourceProvider(new RemoteFileLoader(), fileCache, new FileCacheFileInfoProvider()));
+                var provider = new ResourceSystemLanguageProvider(resourceSystem,
+                    new JSONResourceCreator<LocalizationManifest>(new JsonSerializerSettings()), new LocalizationTableCreator());
+
+                SimpleResponse initialized = null;
+                provider.Initialize("http://127.0.0.1:" + port + "/manifest?hashCode=m2", response => initialized = response);
+                Assert.True(EnginePump.Until(() => initialized != null));
+                Assert.True(initialized.Success, initialized.HasErrors ? initialized.Error.Message : null);
+
+                ObjectResponse<LocalizationTable> loaded = null;
+                provider.LoadLocalization("en", response => loaded = response);
+                Assert.True(EnginePump.Until(() => loaded != null));
+                Assert.True(loaded.Success, loaded.HasErrors ? loaded.Error.Message : null);
+                Assert.Equal("Play now", loaded.Object["menu.play"]);
+            }
+            finally
+            {
+                server.Stop();
+            }
         }
     }
 }

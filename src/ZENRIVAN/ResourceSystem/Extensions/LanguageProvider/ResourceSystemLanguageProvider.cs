@@ -149,8 +149,8 @@ namespace ZENRIVAN.ResourceSystem.Extensions.LanguageProvider {
       if (!string.IsNullOrEmpty(host))
         try {
           Uri hostUri = new Uri(host);
-          // Port and path of the manifest URL are not carried over; only scheme and host are.
-          hostBuilder = new UriBuilder(hostUri.Scheme, hostUri.Host);
+          // Path of the manifest URL is not carried over; only scheme, host and port are.
+          hostBuilder = new UriBuilder(hostUri.Scheme, hostUri.Host, hostUri.Port);
         }
         catch (Exception ex) {
           Debug.LogException(ex);
@@ -160,9 +160,12 @@ namespace ZENRIVAN.ResourceSystem.Extensions.LanguageProvider {
         if (hostBuilder != null && !string.IsNullOrEmpty(languageInfo.DownloadUrl)) {
           try {
             Uri downloadUri = new Uri(languageInfo.DownloadUrl, UriKind.RelativeOrAbsolute);
-            hostBuilder.Path = downloadUri.IsAbsoluteUri
+            string pathAndQuery = downloadUri.IsAbsoluteUri
               ? downloadUri.PathAndQuery
               : downloadUri.OriginalString;
+            int queryIndex = pathAndQuery.IndexOf('?');
+            hostBuilder.Path = queryIndex < 0 ? pathAndQuery : pathAndQuery.Substring(0, queryIndex);
+            hostBuilder.Query = queryIndex < 0 ? string.Empty : pathAndQuery.Substring(queryIndex + 1);
             // This mutates the shared LanguageInfo objects, so rerunning on the same manifest
             // rebases them again from their current path.
             languageInfo.DownloadUrl = hostBuilder.ToString();
