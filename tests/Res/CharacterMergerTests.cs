@@ -57,5 +57,59 @@ namespace Tests.Res
             Assert.Equal(3.5f, material.GetFloat("_DiffuseStrength"), 3);
             Object.Destroy(root);
         }
+
+        private static SkinnedMeshRenderer AddSkinnedMesh(GameObject owner, Transform bone, int vertexCount)
+        {
+            var mesh = new Mesh {vertices = new Vector3[vertexCount], uv = new Vector2[vertexCount], triangles = new[] {0, 1, 2}};
+            mesh.boneWeights = new BoneWeight[vertexCount];
+            mesh.bindposes = new[] {Matrix4x4.identity};
+            var renderer = owner.AddComponent<SkinnedMeshRenderer>();
+            renderer.sharedMesh = mesh;
+            renderer.bones = new[] {bone};
+            renderer.sharedMaterial = new Material(Shader.Find("Test/Diffuse"));
+            return renderer;
+        }
+
+        [Fact]
+        public void MergingACharacterWhoseRootHasASkinnedMeshKeepsTheMergedRendererOnTheRoot()
+        {
+            // Like the character model prefab: the root carries a skinned mesh, a child another.
+            var root = new GameObject("Character");
+            var hips = new GameObject("Hips");
+            hips.transform.SetParent(root.transform, false);
+            AddSkinnedMesh(root, hips.transform, 3);
+            var head = new GameObject("Head");
+            head.transform.SetParent(root.transform, false);
+            AddSkinnedMesh(head, hips.transform, 4);
+
+            CharacterMerger.MergeSkinnedMeshRenderers(root, false, 64, 64);
+            EngineLoop.RunFrames(1);
+
+            var merged = root.GetComponent<SkinnedMeshRenderer>();
+            Assert.NotNull(merged);
+            Assert.Equal(7, merged.sharedMesh.vertexCount);
+            Object.Destroy(root);
+        }
+
+        [Fact]
+        public void CombiningASkinnedMeshOfTwoSubMeshesWithAStaticMeshGivesOneMeshWithTheirColors()
+        {
+            var root = new GameObject("Character");
+            var body = new GameObject("Body");
+            body.transform.SetParent(root.transform, false);
+            var skinned = AddSkinnedMesh(body, body.transform, 4).sharedMesh;
+            skinned.SetTriangles(new[] {1, 2, 3}, 1);
+            skinned.colors = new[] {Color.red, Color.red, Color.red, Color.red};
+            var hat = MakePart(root, "Hat", 3, Vector3.zero);
+            hat.GetComponent<MeshFilter>().sharedMesh.colors = new[] {Color.blue, Color.blue, Color.blue};
+
+            var combined = SkinnedMeshCombiner.CombineSkin(root, new Material(Shader.Find("Test/Diffuse")));
+
+            var colors = combined.colors;
+            Assert.Equal(7, colors.Length);
+            Assert.Equal(Color.red, colors[3]);
+            Assert.Equal(Color.blue, colors[4]);
+            Object.Destroy(root);
+        }
     }
 }
