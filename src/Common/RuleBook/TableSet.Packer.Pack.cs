@@ -27,34 +27,34 @@ namespace Aftermath.Common.RuleBook
 				// The entity count uses EntityCountBits. The same width is later reused for
 				// quantised heights, radii and angles, so changing it changes their ranges too.
 				p.PackUInt32((uint)ts._entityCount, EntityCountBits);
-				uint num = 0U;
+				uint lastId = 0U;
 				for (int i = 0; i < ts._entityCount; i++)
 				{
-					uint num2 = ts._entityIds[i];
+					uint id = ts._entityIds[i];
 					// Ids are written as gaps from the previous id, starting from 0. A gap below
 					// 16 fits in one 4-bit nibble. Otherwise a 0 nibble is followed by the full
 					// 32-bit id. Example: ids 3, 5, 40 give nibble 3, nibble 2, then nibble 0 plus
 					// 40 in 32 bits, for 4 + 4 + 36 = 44 bits.
-					uint num3 = num2 - num;
-					if (num3 > 0U && num3 < 16U)
+					uint distance = id - lastId;
+					if (distance > 0U && distance < 16U)
 					{
-						p.PackByte((byte)num3, 4);
+						p.PackByte((byte)distance, 4);
 					}
 					else
 					{
 						p.PackByte(0, 4);
-						p.PackUInt32(num2, 32);
+						p.PackUInt32(id, 32);
 					}
 					// The next gap is measured from this id, not from the last full id written.
-					num = num2;
+					lastId = id;
 				}
 				stats.Entities += p.BitCount;
-				// num4 is the width used for every table count and every entity index below. It is
+				// entityCountBits is the width used for every table count and every entity index below. It is
 				// derived from the entity count, not from each table's size. That only works while
 				// no table holds more entries than there are entities, and each index is below the
 				// entity count. Example: with 8 entities, the 8 needs 4 bits, so every index and
 				// every table count takes 4 bits.
-				int num4 = BitMath.CalcUsedBits((uint)ts._entityCount);
+				int entityCountBits = BitMath.CalcUsedBits((uint)ts._entityCount);
 				stats.AmmoPowerUpStats = -p.BitCount;
 				// A single presence bit of 0 replaces the count for an empty table. This keeps an
 				// empty table down to one bit.
@@ -65,9 +65,9 @@ namespace Aftermath.Common.RuleBook
 				else
 				{
 					p.PackByte(1, 1);
-					// The table count shares num4's width, so it cannot exceed what the entity
+					// The table count shares entityCountBits's width, so it cannot exceed what the entity
 					// count needs.
-					p.PackUInt32((uint)ts.AmmoPowerUpStats.Count, num4);
+					p.PackUInt32((uint)ts.AmmoPowerUpStats.Count, entityCountBits);
 					// Entries go out in the dictionary's enumeration order. Each entry carries its
 					// own entity index, so the reader does not depend on that order.
 					foreach (KeyValuePair<uint, AmmoPowerUpStats> keyValuePair in ts.AmmoPowerUpStats)
@@ -75,7 +75,7 @@ namespace Aftermath.Common.RuleBook
 						// Entities are sent as their position in _entityIds rather than the 32-bit
 						// id. The binary search needs _entityIds ascending over its first
 						// _entityCount slots, and every table key must be present there.
-						p.PackUInt32((uint)Aftermath.Common.Extensions.ArrayExt.BinarySearch(ts._entityIds, ts._entityCount, keyValuePair.Key), num4);
+						p.PackUInt32((uint)Aftermath.Common.Extensions.ArrayExt.BinarySearch(ts._entityIds, ts._entityCount, keyValuePair.Key), entityCountBits);
 						AmmoPowerUpStats value = keyValuePair.Value;
 						// Floats go through PackFloat at whatever precision the packer uses, with
 						// no quantisation here. Most per-entry bits in these tables come from
@@ -99,10 +99,10 @@ namespace Aftermath.Common.RuleBook
 				else
 				{
 					p.PackByte(1, 1);
-					p.PackUInt32((uint)ts.BeaconStats.Count, num4);
+					p.PackUInt32((uint)ts.BeaconStats.Count, entityCountBits);
 					foreach (KeyValuePair<uint, BeaconStats> keyValuePair2 in ts.BeaconStats)
 					{
-						p.PackUInt32((uint)Aftermath.Common.Extensions.ArrayExt.BinarySearch(ts._entityIds, ts._entityCount, keyValuePair2.Key), num4);
+						p.PackUInt32((uint)Aftermath.Common.Extensions.ArrayExt.BinarySearch(ts._entityIds, ts._entityCount, keyValuePair2.Key), entityCountBits);
 						BeaconStats value2 = keyValuePair2.Value;
 						// Capture time is sent as a full 32-bit unsigned value.
 						p.PackUInt32(value2.CaptureTime, 32);
@@ -122,10 +122,10 @@ namespace Aftermath.Common.RuleBook
 				else
 				{
 					p.PackByte(1, 1);
-					p.PackUInt32((uint)ts.CharacterConfig.Count, num4);
+					p.PackUInt32((uint)ts.CharacterConfig.Count, entityCountBits);
 					foreach (KeyValuePair<uint, CharacterConfig> keyValuePair3 in ts.CharacterConfig)
 					{
-						p.PackUInt32((uint)Aftermath.Common.Extensions.ArrayExt.BinarySearch(ts._entityIds, ts._entityCount, keyValuePair3.Key), num4);
+						p.PackUInt32((uint)Aftermath.Common.Extensions.ArrayExt.BinarySearch(ts._entityIds, ts._entityCount, keyValuePair3.Key), entityCountBits);
 						CharacterConfig value3 = keyValuePair3.Value;
 						// Bools are packed without an explicit width, unlike the other fields.
 						// Their size in the stream depends on the packer's PackBool.
@@ -148,10 +148,10 @@ namespace Aftermath.Common.RuleBook
 				else
 				{
 					p.PackByte(1, 1);
-					p.PackUInt32((uint)ts.CharacterModifier.Count, num4);
+					p.PackUInt32((uint)ts.CharacterModifier.Count, entityCountBits);
 					foreach (KeyValuePair<uint, CharacterModifier> keyValuePair4 in ts.CharacterModifier)
 					{
-						p.PackUInt32((uint)Aftermath.Common.Extensions.ArrayExt.BinarySearch(ts._entityIds, ts._entityCount, keyValuePair4.Key), num4);
+						p.PackUInt32((uint)Aftermath.Common.Extensions.ArrayExt.BinarySearch(ts._entityIds, ts._entityCount, keyValuePair4.Key), entityCountBits);
 						CharacterModifier value4 = keyValuePair4.Value;
 						p.PackFloat(value4.ExitFromInvisibilityTime);
 						// Each modifier value is followed by its operator in 2 bits, so operator
@@ -230,10 +230,10 @@ namespace Aftermath.Common.RuleBook
 				else
 				{
 					p.PackByte(1, 1);
-					p.PackUInt32((uint)ts.Class.Count, num4);
+					p.PackUInt32((uint)ts.Class.Count, entityCountBits);
 					foreach (KeyValuePair<uint, Class> keyValuePair5 in ts.Class)
 					{
-						p.PackUInt32((uint)Aftermath.Common.Extensions.ArrayExt.BinarySearch(ts._entityIds, ts._entityCount, keyValuePair5.Key), num4);
+						p.PackUInt32((uint)Aftermath.Common.Extensions.ArrayExt.BinarySearch(ts._entityIds, ts._entityCount, keyValuePair5.Key), entityCountBits);
 						Class value5 = keyValuePair5.Value;
 						p.PackSInt32(value5.Level, 32);
 						p.PackUInt32(stringIntMap[value5.Name], stringIntMap.UsedBits);
@@ -248,10 +248,10 @@ namespace Aftermath.Common.RuleBook
 				else
 				{
 					p.PackByte(1, 1);
-					p.PackUInt32((uint)ts.Client.Count, num4);
+					p.PackUInt32((uint)ts.Client.Count, entityCountBits);
 					foreach (KeyValuePair<uint, Client> keyValuePair6 in ts.Client)
 					{
-						p.PackUInt32((uint)Aftermath.Common.Extensions.ArrayExt.BinarySearch(ts._entityIds, ts._entityCount, keyValuePair6.Key), num4);
+						p.PackUInt32((uint)Aftermath.Common.Extensions.ArrayExt.BinarySearch(ts._entityIds, ts._entityCount, keyValuePair6.Key), entityCountBits);
 						Client value6 = keyValuePair6.Value;
 						p.PackUInt32(stringIntMap[value6.AccountName], stringIntMap.UsedBits);
 						// Bot difficulty is written in full 32 bits even for non-bot clients.
@@ -268,13 +268,13 @@ namespace Aftermath.Common.RuleBook
 						if (value6.Team != null)
 						{
 							// References to other entities store the index plus 1, so 0 can mean
-							// null. The largest value, the entity count itself, still fits in num4
-							// bits because num4 was sized from that count.
-							p.PackUInt32((uint)(Aftermath.Common.Extensions.ArrayExt.BinarySearch(ts._entityIds, ts._entityCount, value6.Team.Id) + 1), num4);
+							// null. The largest value, the entity count itself, still fits in entityCountBits
+							// bits because entityCountBits was sized from that count.
+							p.PackUInt32((uint)(Aftermath.Common.Extensions.ArrayExt.BinarySearch(ts._entityIds, ts._entityCount, value6.Team.Id) + 1), entityCountBits);
 						}
 						else
 						{
-							p.PackUInt32(0U, num4);
+							p.PackUInt32(0U, entityCountBits);
 						}
 					}
 				}
@@ -287,10 +287,10 @@ namespace Aftermath.Common.RuleBook
 				else
 				{
 					p.PackByte(1, 1);
-					p.PackUInt32((uint)ts.EffectsConfig.Count, num4);
+					p.PackUInt32((uint)ts.EffectsConfig.Count, entityCountBits);
 					foreach (KeyValuePair<uint, EffectsConfig> keyValuePair7 in ts.EffectsConfig)
 					{
-						p.PackUInt32((uint)Aftermath.Common.Extensions.ArrayExt.BinarySearch(ts._entityIds, ts._entityCount, keyValuePair7.Key), num4);
+						p.PackUInt32((uint)Aftermath.Common.Extensions.ArrayExt.BinarySearch(ts._entityIds, ts._entityCount, keyValuePair7.Key), entityCountBits);
 						EffectsConfig value7 = keyValuePair7.Value;
 						p.PackSInt32(value7.MovementEffectMinDelta, 32);
 					}
@@ -304,10 +304,10 @@ namespace Aftermath.Common.RuleBook
 				else
 				{
 					p.PackByte(1, 1);
-					p.PackUInt32((uint)ts.ExplosiveBarrelStats.Count, num4);
+					p.PackUInt32((uint)ts.ExplosiveBarrelStats.Count, entityCountBits);
 					foreach (KeyValuePair<uint, ExplosiveBarrelStats> keyValuePair8 in ts.ExplosiveBarrelStats)
 					{
-						p.PackUInt32((uint)Aftermath.Common.Extensions.ArrayExt.BinarySearch(ts._entityIds, ts._entityCount, keyValuePair8.Key), num4);
+						p.PackUInt32((uint)Aftermath.Common.Extensions.ArrayExt.BinarySearch(ts._entityIds, ts._entityCount, keyValuePair8.Key), entityCountBits);
 						ExplosiveBarrelStats value8 = keyValuePair8.Value;
 						p.PackVector2(value8.Center);
 						p.PackFloat(value8.ColliderHeight);
@@ -329,10 +329,10 @@ namespace Aftermath.Common.RuleBook
 				else
 				{
 					p.PackByte(1, 1);
-					p.PackUInt32((uint)ts.FloatingMessagesConfig.Count, num4);
+					p.PackUInt32((uint)ts.FloatingMessagesConfig.Count, entityCountBits);
 					foreach (KeyValuePair<uint, FloatingMessagesConfig> keyValuePair9 in ts.FloatingMessagesConfig)
 					{
-						p.PackUInt32((uint)Aftermath.Common.Extensions.ArrayExt.BinarySearch(ts._entityIds, ts._entityCount, keyValuePair9.Key), num4);
+						p.PackUInt32((uint)Aftermath.Common.Extensions.ArrayExt.BinarySearch(ts._entityIds, ts._entityCount, keyValuePair9.Key), entityCountBits);
 						FloatingMessagesConfig value9 = keyValuePair9.Value;
 						p.PackFloat(value9.LifeTimeInSeconds);
 					}
@@ -346,10 +346,10 @@ namespace Aftermath.Common.RuleBook
 				else
 				{
 					p.PackByte(1, 1);
-					p.PackUInt32((uint)ts.GrenadeConfig.Count, num4);
+					p.PackUInt32((uint)ts.GrenadeConfig.Count, entityCountBits);
 					foreach (KeyValuePair<uint, GrenadeConfig> keyValuePair10 in ts.GrenadeConfig)
 					{
-						p.PackUInt32((uint)Aftermath.Common.Extensions.ArrayExt.BinarySearch(ts._entityIds, ts._entityCount, keyValuePair10.Key), num4);
+						p.PackUInt32((uint)Aftermath.Common.Extensions.ArrayExt.BinarySearch(ts._entityIds, ts._entityCount, keyValuePair10.Key), entityCountBits);
 						GrenadeConfig value10 = keyValuePair10.Value;
 						p.PackFloat(value10.FloorDampening);
 						p.PackFloat(value10.FloorRestitution);
@@ -376,10 +376,10 @@ namespace Aftermath.Common.RuleBook
 				else
 				{
 					p.PackByte(1, 1);
-					p.PackUInt32((uint)ts.InvisibilitySpotStats.Count, num4);
+					p.PackUInt32((uint)ts.InvisibilitySpotStats.Count, entityCountBits);
 					foreach (KeyValuePair<uint, InvisibilitySpotStats> keyValuePair11 in ts.InvisibilitySpotStats)
 					{
-						p.PackUInt32((uint)Aftermath.Common.Extensions.ArrayExt.BinarySearch(ts._entityIds, ts._entityCount, keyValuePair11.Key), num4);
+						p.PackUInt32((uint)Aftermath.Common.Extensions.ArrayExt.BinarySearch(ts._entityIds, ts._entityCount, keyValuePair11.Key), entityCountBits);
 						InvisibilitySpotStats value11 = keyValuePair11.Value;
 						p.PackVector2(value11.Center);
 						p.PackFloat(value11.CollideRadius);
@@ -394,30 +394,30 @@ namespace Aftermath.Common.RuleBook
 				else
 				{
 					p.PackByte(1, 1);
-					p.PackUInt32((uint)ts.ItemInstance.Count, num4);
+					p.PackUInt32((uint)ts.ItemInstance.Count, entityCountBits);
 					foreach (KeyValuePair<uint, ItemInstance> keyValuePair12 in ts.ItemInstance)
 					{
-						p.PackUInt32((uint)Aftermath.Common.Extensions.ArrayExt.BinarySearch(ts._entityIds, ts._entityCount, keyValuePair12.Key), num4);
+						p.PackUInt32((uint)Aftermath.Common.Extensions.ArrayExt.BinarySearch(ts._entityIds, ts._entityCount, keyValuePair12.Key), entityCountBits);
 						ItemInstance value12 = keyValuePair12.Value;
 						p.PackUInt32(stringIntMap[value12.Icon], stringIntMap.UsedBits);
 						// ItemType and Owner each follow the null-as-0, index-plus-1 rule, so the
 						// reader can tell a missing reference from the first entity.
 						if (value12.ItemType != null)
 						{
-							p.PackUInt32((uint)(Aftermath.Common.Extensions.ArrayExt.BinarySearch(ts._entityIds, ts._entityCount, value12.ItemType.Id) + 1), num4);
+							p.PackUInt32((uint)(Aftermath.Common.Extensions.ArrayExt.BinarySearch(ts._entityIds, ts._entityCount, value12.ItemType.Id) + 1), entityCountBits);
 						}
 						else
 						{
-							p.PackUInt32(0U, num4);
+							p.PackUInt32(0U, entityCountBits);
 						}
 						p.PackSInt32(value12.Level, 32);
 						if (value12.Owner != null)
 						{
-							p.PackUInt32((uint)(Aftermath.Common.Extensions.ArrayExt.BinarySearch(ts._entityIds, ts._entityCount, value12.Owner.Id) + 1), num4);
+							p.PackUInt32((uint)(Aftermath.Common.Extensions.ArrayExt.BinarySearch(ts._entityIds, ts._entityCount, value12.Owner.Id) + 1), entityCountBits);
 						}
 						else
 						{
-							p.PackUInt32(0U, num4);
+							p.PackUInt32(0U, entityCountBits);
 						}
 						// Perks are written in 6 bits, so only the low six bits of the value
 						// survive.
@@ -435,10 +435,10 @@ namespace Aftermath.Common.RuleBook
 				else
 				{
 					p.PackByte(1, 1);
-					p.PackUInt32((uint)ts.ItemType.Count, num4);
+					p.PackUInt32((uint)ts.ItemType.Count, entityCountBits);
 					foreach (KeyValuePair<uint, ItemType> keyValuePair13 in ts.ItemType)
 					{
-						p.PackUInt32((uint)Aftermath.Common.Extensions.ArrayExt.BinarySearch(ts._entityIds, ts._entityCount, keyValuePair13.Key), num4);
+						p.PackUInt32((uint)Aftermath.Common.Extensions.ArrayExt.BinarySearch(ts._entityIds, ts._entityCount, keyValuePair13.Key), entityCountBits);
 						ItemType value13 = keyValuePair13.Value;
 						p.PackUInt32(stringIntMap[value13.Name], stringIntMap.UsedBits);
 						p.PackUInt32(stringIntMap[value13.SlotName], stringIntMap.UsedBits);
@@ -453,20 +453,20 @@ namespace Aftermath.Common.RuleBook
 				else
 				{
 					p.PackByte(1, 1);
-					p.PackUInt32((uint)ts.ItemViewComponent.Count, num4);
+					p.PackUInt32((uint)ts.ItemViewComponent.Count, entityCountBits);
 					foreach (KeyValuePair<uint, ItemViewComponent> keyValuePair14 in ts.ItemViewComponent)
 					{
-						p.PackUInt32((uint)Aftermath.Common.Extensions.ArrayExt.BinarySearch(ts._entityIds, ts._entityCount, keyValuePair14.Key), num4);
+						p.PackUInt32((uint)Aftermath.Common.Extensions.ArrayExt.BinarySearch(ts._entityIds, ts._entityCount, keyValuePair14.Key), entityCountBits);
 						ItemViewComponent value14 = keyValuePair14.Value;
 						// The item instance reference follows the same null-as-0 rule as other
 						// references. Model and name ids come after it.
 						if (value14.ItemInstance != null)
 						{
-							p.PackUInt32((uint)(Aftermath.Common.Extensions.ArrayExt.BinarySearch(ts._entityIds, ts._entityCount, value14.ItemInstance.Id) + 1), num4);
+							p.PackUInt32((uint)(Aftermath.Common.Extensions.ArrayExt.BinarySearch(ts._entityIds, ts._entityCount, value14.ItemInstance.Id) + 1), entityCountBits);
 						}
 						else
 						{
-							p.PackUInt32(0U, num4);
+							p.PackUInt32(0U, entityCountBits);
 						}
 						p.PackUInt32(stringIntMap[value14.Model], stringIntMap.UsedBits);
 						p.PackUInt32(stringIntMap[value14.Name], stringIntMap.UsedBits);
@@ -481,10 +481,10 @@ namespace Aftermath.Common.RuleBook
 				else
 				{
 					p.PackByte(1, 1);
-					p.PackUInt32((uint)ts.MapConfig.Count, num4);
+					p.PackUInt32((uint)ts.MapConfig.Count, entityCountBits);
 					foreach (KeyValuePair<uint, MapConfig> keyValuePair15 in ts.MapConfig)
 					{
-						p.PackUInt32((uint)Aftermath.Common.Extensions.ArrayExt.BinarySearch(ts._entityIds, ts._entityCount, keyValuePair15.Key), num4);
+						p.PackUInt32((uint)Aftermath.Common.Extensions.ArrayExt.BinarySearch(ts._entityIds, ts._entityCount, keyValuePair15.Key), entityCountBits);
 						MapConfig value15 = keyValuePair15.Value;
 						p.PackUInt32(stringIntMap[value15.MapName], stringIntMap.UsedBits);
 					}
@@ -498,10 +498,10 @@ namespace Aftermath.Common.RuleBook
 				else
 				{
 					p.PackByte(1, 1);
-					p.PackUInt32((uint)ts.MatchConfig.Count, num4);
+					p.PackUInt32((uint)ts.MatchConfig.Count, entityCountBits);
 					foreach (KeyValuePair<uint, MatchConfig> keyValuePair16 in ts.MatchConfig)
 					{
-						p.PackUInt32((uint)Aftermath.Common.Extensions.ArrayExt.BinarySearch(ts._entityIds, ts._entityCount, keyValuePair16.Key), num4);
+						p.PackUInt32((uint)Aftermath.Common.Extensions.ArrayExt.BinarySearch(ts._entityIds, ts._entityCount, keyValuePair16.Key), entityCountBits);
 						MatchConfig value16 = keyValuePair16.Value;
 						p.PackSInt32(value16.CountdownSeconds, 32);
 						p.PackSInt32(value16.DurationSeconds, 32);
@@ -517,10 +517,10 @@ namespace Aftermath.Common.RuleBook
 				else
 				{
 					p.PackByte(1, 1);
-					p.PackUInt32((uint)ts.MetaMatchOptions.Count, num4);
+					p.PackUInt32((uint)ts.MetaMatchOptions.Count, entityCountBits);
 					foreach (KeyValuePair<uint, MetaMatchOptions> keyValuePair17 in ts.MetaMatchOptions)
 					{
-						p.PackUInt32((uint)Aftermath.Common.Extensions.ArrayExt.BinarySearch(ts._entityIds, ts._entityCount, keyValuePair17.Key), num4);
+						p.PackUInt32((uint)Aftermath.Common.Extensions.ArrayExt.BinarySearch(ts._entityIds, ts._entityCount, keyValuePair17.Key), entityCountBits);
 						MetaMatchOptions value17 = keyValuePair17.Value;
 						p.PackBool(value17.GrenadesEnabled);
 					}
@@ -534,10 +534,10 @@ namespace Aftermath.Common.RuleBook
 				else
 				{
 					p.PackByte(1, 1);
-					p.PackUInt32((uint)ts.StaticBoxCollider.Count, num4);
+					p.PackUInt32((uint)ts.StaticBoxCollider.Count, entityCountBits);
 					foreach (KeyValuePair<uint, Aftermath.Common.WorldState.BoxCollider> keyValuePair18 in ts.StaticBoxCollider)
 					{
-						p.PackUInt32((uint)Aftermath.Common.Extensions.ArrayExt.BinarySearch(ts._entityIds, ts._entityCount, keyValuePair18.Key), num4);
+						p.PackUInt32((uint)Aftermath.Common.Extensions.ArrayExt.BinarySearch(ts._entityIds, ts._entityCount, keyValuePair18.Key), entityCountBits);
 						Aftermath.Common.WorldState.BoxCollider value18 = keyValuePair18.Value;
 						// Heights are sent as a whole count of 0.01 steps, at the entity-count
 						// width. The cast truncates toward zero, so 2.567 becomes 256 and reads
@@ -557,10 +557,10 @@ namespace Aftermath.Common.RuleBook
 				else
 				{
 					p.PackByte(1, 1);
-					p.PackUInt32((uint)ts.StaticCircleCollider.Count, num4);
+					p.PackUInt32((uint)ts.StaticCircleCollider.Count, entityCountBits);
 					foreach (KeyValuePair<uint, Aftermath.Common.WorldState.CircleCollider> keyValuePair19 in ts.StaticCircleCollider)
 					{
-						p.PackUInt32((uint)Aftermath.Common.Extensions.ArrayExt.BinarySearch(ts._entityIds, ts._entityCount, keyValuePair19.Key), num4);
+						p.PackUInt32((uint)Aftermath.Common.Extensions.ArrayExt.BinarySearch(ts._entityIds, ts._entityCount, keyValuePair19.Key), entityCountBits);
 						Aftermath.Common.WorldState.CircleCollider value19 = keyValuePair19.Value;
 						// Circle collider heights and radii use the same 0.01-step quantisation
 						// and width as box heights. A radius of 0.75 becomes 75.
@@ -577,10 +577,10 @@ namespace Aftermath.Common.RuleBook
 				else
 				{
 					p.PackByte(1, 1);
-					p.PackUInt32((uint)ts.Team.Count, num4);
+					p.PackUInt32((uint)ts.Team.Count, entityCountBits);
 					foreach (KeyValuePair<uint, Team> keyValuePair20 in ts.Team)
 					{
-						p.PackUInt32((uint)Aftermath.Common.Extensions.ArrayExt.BinarySearch(ts._entityIds, ts._entityCount, keyValuePair20.Key), num4);
+						p.PackUInt32((uint)Aftermath.Common.Extensions.ArrayExt.BinarySearch(ts._entityIds, ts._entityCount, keyValuePair20.Key), entityCountBits);
 						// Team entries carry only their entity index. A team's presence in the
 						// table is itself the data.
 						Team value20 = keyValuePair20.Value;
@@ -595,10 +595,10 @@ namespace Aftermath.Common.RuleBook
 				else
 				{
 					p.PackByte(1, 1);
-					p.PackUInt32((uint)ts.Transform.Count, num4);
+					p.PackUInt32((uint)ts.Transform.Count, entityCountBits);
 					foreach (KeyValuePair<uint, Aftermath.Common.WorldState.Transform> keyValuePair21 in ts.Transform)
 					{
-						p.PackUInt32((uint)Aftermath.Common.Extensions.ArrayExt.BinarySearch(ts._entityIds, ts._entityCount, keyValuePair21.Key), num4);
+						p.PackUInt32((uint)Aftermath.Common.Extensions.ArrayExt.BinarySearch(ts._entityIds, ts._entityCount, keyValuePair21.Key), entityCountBits);
 						Aftermath.Common.WorldState.Transform value21 = keyValuePair21.Value;
 						// The angle is shifted by pi so its range starts at zero, then counted in
 						// 0.01 steps. An angle in -pi..pi maps to 0..628, and 0 radians becomes
@@ -621,10 +621,10 @@ namespace Aftermath.Common.RuleBook
 				else
 				{
 					p.PackByte(1, 1);
-					p.PackUInt32((uint)ts.WeaponModifier.Count, num4);
+					p.PackUInt32((uint)ts.WeaponModifier.Count, entityCountBits);
 					foreach (KeyValuePair<uint, WeaponModifier> keyValuePair22 in ts.WeaponModifier)
 					{
-						p.PackUInt32((uint)Aftermath.Common.Extensions.ArrayExt.BinarySearch(ts._entityIds, ts._entityCount, keyValuePair22.Key), num4);
+						p.PackUInt32((uint)Aftermath.Common.Extensions.ArrayExt.BinarySearch(ts._entityIds, ts._entityCount, keyValuePair22.Key), entityCountBits);
 						WeaponModifier value22 = keyValuePair22.Value;
 						p.PackFloat(value22.AimingAssistConeAngle);
 						p.PackUInt32((uint)value22.AimingAssistConeAngleOp, 2);
