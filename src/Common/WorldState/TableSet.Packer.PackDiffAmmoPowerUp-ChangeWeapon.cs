@@ -25,12 +25,12 @@ namespace Aftermath.Common.WorldState
                 using (var e2 = ts2.AmmoPowerUp.GetEnumerator())
                 {
                     int i1 = 0, i2 = 0;
-                    // b1 and b2 mean "enumerator exhausted". An empty table starts out exhausted,
+                    // stop1 and stop2 mean "enumerator exhausted". An empty table starts out exhausted,
                     // so all of its counterpart's entries fall through to the tail loops below.
-                    bool b1 = !e1.MoveNext(), b2 = !e2.MoveNext();
+                    bool stop1 = !e1.MoveNext(), stop2 = !e2.MoveNext();
                     // A sorted merge: the comparisons below only give a correct diff if both
                     // tables enumerate in ascending key order.
-                    while (!b1 && !b2)
+                    while (!stop1 && !stop2)
                     {
                         var kv1 = e1.Current; var kv2 = e2.Current;
                         // The same key is in both tables, so the entry is kept. It is listed as
@@ -40,24 +40,24 @@ namespace Aftermath.Common.WorldState
                         {
                             if (Aftermath.Common.WorldState.AmmoPowerUp.DifferForPack(kv1.Value, kv2.Value))
                                 _updIndices.Add(i1);
-                            ++i1; b1 = !e1.MoveNext();
-                            ++i2; b2 = !e2.MoveNext();
+                            ++i1; stop1 = !e1.MoveNext();
+                            ++i2; stop2 = !e2.MoveNext();
                         }
                         else if (kv1.Key > kv2.Key)
                         {
                             _addIds.Add(kv2.Key);
-                            ++i2; b2 = !e2.MoveNext();
+                            ++i2; stop2 = !e2.MoveNext();
                         }
                         else
                         {
                             _delIndices.Add(i1);
-                            ++i1; b1 = !e1.MoveNext();
+                            ++i1; stop1 = !e1.MoveNext();
                         }
                     }
                     // Once one side is exhausted, whatever is left in the old table has been
                     // removed and whatever is left in the new table has been added.
-                    while (!b1) { _delIndices.Add(i1); ++i1; b1 = !e1.MoveNext(); }
-                    while (!b2) { _addIds.Add(e2.Current.Key); ++i2; b2 = !e2.MoveNext(); }
+                    while (!stop1) { _delIndices.Add(i1); ++i1; stop1 = !e1.MoveNext(); }
+                    while (!stop2) { _addIds.Add(e2.Current.Key); ++i2; stop2 = !e2.MoveNext(); }
                 }
 
                 // Nothing changed, so a single 0 bit is the whole output for this table.
@@ -157,8 +157,8 @@ namespace Aftermath.Common.WorldState
                 using (var e2 = ts2.AssistedAimingUser.GetEnumerator())
                 {
                     int i1 = 0, i2 = 0;
-                    bool b1 = !e1.MoveNext(), b2 = !e2.MoveNext();
-                    while (!b1 && !b2)
+                    bool stop1 = !e1.MoveNext(), stop2 = !e2.MoveNext();
+                    while (!stop1 && !stop2)
                     {
                         var kv1 = e1.Current; var kv2 = e2.Current;
                         // Same key in both tables: the entry is listed as updated only if
@@ -167,23 +167,23 @@ namespace Aftermath.Common.WorldState
                         {
                             if (Aftermath.Common.WorldState.AssistedAimingUser.DifferForPack(kv1.Value, kv2.Value))
                                 _updIndices.Add(i1);
-                            ++i1; b1 = !e1.MoveNext();
-                            ++i2; b2 = !e2.MoveNext();
+                            ++i1; stop1 = !e1.MoveNext();
+                            ++i2; stop2 = !e2.MoveNext();
                         }
                         else if (kv1.Key > kv2.Key)
                         {
                             _addIds.Add(kv2.Key);
-                            ++i2; b2 = !e2.MoveNext();
+                            ++i2; stop2 = !e2.MoveNext();
                         }
                         else
                         {
                             _delIndices.Add(i1);
-                            ++i1; b1 = !e1.MoveNext();
+                            ++i1; stop1 = !e1.MoveNext();
                         }
                     }
                     // Leftover old entries are removals, and leftover new entries are adds.
-                    while (!b1) { _delIndices.Add(i1); ++i1; b1 = !e1.MoveNext(); }
-                    while (!b2) { _addIds.Add(e2.Current.Key); ++i2; b2 = !e2.MoveNext(); }
+                    while (!stop1) { _delIndices.Add(i1); ++i1; stop1 = !e1.MoveNext(); }
+                    while (!stop2) { _addIds.Add(e2.Current.Key); ++i2; stop2 = !e2.MoveNext(); }
                 }
 
                 if (_delIndices.Count + _addIds.Count + _updIndices.Count == 0)
@@ -227,8 +227,8 @@ namespace Aftermath.Common.WorldState
                 using (var e2 = ts2.Avatar.GetEnumerator())
                 {
                     int i1 = 0, i2 = 0;
-                    bool b1 = !e1.MoveNext(), b2 = !e2.MoveNext();
-                    while (!b1 && !b2)
+                    bool stop1 = !e1.MoveNext(), stop2 = !e2.MoveNext();
+                    while (!stop1 && !stop2)
                     {
                         var kv1 = e1.Current; var kv2 = e2.Current;
                         // Same key in both tables: the entry is listed as updated only if
@@ -237,23 +237,23 @@ namespace Aftermath.Common.WorldState
                         {
                             if (Aftermath.Common.WorldState.Avatar.DifferForPack(kv1.Value, kv2.Value))
                                 _updIndices.Add(i1);
-                            ++i1; b1 = !e1.MoveNext();
-                            ++i2; b2 = !e2.MoveNext();
+                            ++i1; stop1 = !e1.MoveNext();
+                            ++i2; stop2 = !e2.MoveNext();
                         }
                         else if (kv1.Key > kv2.Key)
                         {
                             _addIds.Add(kv2.Key);
-                            ++i2; b2 = !e2.MoveNext();
+                            ++i2; stop2 = !e2.MoveNext();
                         }
                         else
                         {
                             _delIndices.Add(i1);
-                            ++i1; b1 = !e1.MoveNext();
+                            ++i1; stop1 = !e1.MoveNext();
                         }
                     }
                     // Leftover old entries are removals, and leftover new entries are adds.
-                    while (!b1) { _delIndices.Add(i1); ++i1; b1 = !e1.MoveNext(); }
-                    while (!b2) { _addIds.Add(e2.Current.Key); ++i2; b2 = !e2.MoveNext(); }
+                    while (!stop1) { _delIndices.Add(i1); ++i1; stop1 = !e1.MoveNext(); }
+                    while (!stop2) { _addIds.Add(e2.Current.Key); ++i2; stop2 = !e2.MoveNext(); }
                 }
 
                 if (_delIndices.Count + _addIds.Count + _updIndices.Count == 0)
@@ -294,8 +294,8 @@ namespace Aftermath.Common.WorldState
                 using (var e2 = ts2.BarrierShield.GetEnumerator())
                 {
                     int i1 = 0, i2 = 0;
-                    bool b1 = !e1.MoveNext(), b2 = !e2.MoveNext();
-                    while (!b1 && !b2)
+                    bool stop1 = !e1.MoveNext(), stop2 = !e2.MoveNext();
+                    while (!stop1 && !stop2)
                     {
                         var kv1 = e1.Current; var kv2 = e2.Current;
                         // Same key in both tables: the entry is listed as updated only if
@@ -304,22 +304,22 @@ namespace Aftermath.Common.WorldState
                         {
                             if (Aftermath.Common.WorldState.BarrierShield.DifferForPack(kv1.Value, kv2.Value))
                                 _updIndices.Add(i1);
-                            ++i1; b1 = !e1.MoveNext();
-                            ++i2; b2 = !e2.MoveNext();
+                            ++i1; stop1 = !e1.MoveNext();
+                            ++i2; stop2 = !e2.MoveNext();
                         }
                         else if (kv1.Key > kv2.Key)
                         {
                             _addIds.Add(kv2.Key);
-                            ++i2; b2 = !e2.MoveNext();
+                            ++i2; stop2 = !e2.MoveNext();
                         }
                         else
                         {
                             _delIndices.Add(i1);
-                            ++i1; b1 = !e1.MoveNext();
+                            ++i1; stop1 = !e1.MoveNext();
                         }
                     }
-                    while (!b1) { _delIndices.Add(i1); ++i1; b1 = !e1.MoveNext(); }
-                    while (!b2) { _addIds.Add(e2.Current.Key); ++i2; b2 = !e2.MoveNext(); }
+                    while (!stop1) { _delIndices.Add(i1); ++i1; stop1 = !e1.MoveNext(); }
+                    while (!stop2) { _addIds.Add(e2.Current.Key); ++i2; stop2 = !e2.MoveNext(); }
                 }
 
                 if (_delIndices.Count + _addIds.Count + _updIndices.Count == 0)
@@ -400,8 +400,8 @@ namespace Aftermath.Common.WorldState
                 using (var e2 = ts2.Beacon.GetEnumerator())
                 {
                     int i1 = 0, i2 = 0;
-                    bool b1 = !e1.MoveNext(), b2 = !e2.MoveNext();
-                    while (!b1 && !b2)
+                    bool stop1 = !e1.MoveNext(), stop2 = !e2.MoveNext();
+                    while (!stop1 && !stop2)
                     {
                         var kv1 = e1.Current; var kv2 = e2.Current;
                         // Same key in both tables: the entry is listed as updated only if
@@ -410,22 +410,22 @@ namespace Aftermath.Common.WorldState
                         {
                             if (Aftermath.Common.WorldState.Beacon.DifferForPack(kv1.Value, kv2.Value))
                                 _updIndices.Add(i1);
-                            ++i1; b1 = !e1.MoveNext();
-                            ++i2; b2 = !e2.MoveNext();
+                            ++i1; stop1 = !e1.MoveNext();
+                            ++i2; stop2 = !e2.MoveNext();
                         }
                         else if (kv1.Key > kv2.Key)
                         {
                             _addIds.Add(kv2.Key);
-                            ++i2; b2 = !e2.MoveNext();
+                            ++i2; stop2 = !e2.MoveNext();
                         }
                         else
                         {
                             _delIndices.Add(i1);
-                            ++i1; b1 = !e1.MoveNext();
+                            ++i1; stop1 = !e1.MoveNext();
                         }
                     }
-                    while (!b1) { _delIndices.Add(i1); ++i1; b1 = !e1.MoveNext(); }
-                    while (!b2) { _addIds.Add(e2.Current.Key); ++i2; b2 = !e2.MoveNext(); }
+                    while (!stop1) { _delIndices.Add(i1); ++i1; stop1 = !e1.MoveNext(); }
+                    while (!stop2) { _addIds.Add(e2.Current.Key); ++i2; stop2 = !e2.MoveNext(); }
                 }
 
                 if (_delIndices.Count + _addIds.Count + _updIndices.Count == 0)
@@ -503,8 +503,8 @@ namespace Aftermath.Common.WorldState
                 using (var e2 = ts2.BeaconInvader.GetEnumerator())
                 {
                     int i1 = 0, i2 = 0;
-                    bool b1 = !e1.MoveNext(), b2 = !e2.MoveNext();
-                    while (!b1 && !b2)
+                    bool stop1 = !e1.MoveNext(), stop2 = !e2.MoveNext();
+                    while (!stop1 && !stop2)
                     {
                         var kv1 = e1.Current; var kv2 = e2.Current;
                         // Same key in both tables: the entry is listed as updated only if
@@ -513,22 +513,22 @@ namespace Aftermath.Common.WorldState
                         {
                             if (Aftermath.Common.WorldState.BeaconInvader.DifferForPack(kv1.Value, kv2.Value))
                                 _updIndices.Add(i1);
-                            ++i1; b1 = !e1.MoveNext();
-                            ++i2; b2 = !e2.MoveNext();
+                            ++i1; stop1 = !e1.MoveNext();
+                            ++i2; stop2 = !e2.MoveNext();
                         }
                         else if (kv1.Key > kv2.Key)
                         {
                             _addIds.Add(kv2.Key);
-                            ++i2; b2 = !e2.MoveNext();
+                            ++i2; stop2 = !e2.MoveNext();
                         }
                         else
                         {
                             _delIndices.Add(i1);
-                            ++i1; b1 = !e1.MoveNext();
+                            ++i1; stop1 = !e1.MoveNext();
                         }
                     }
-                    while (!b1) { _delIndices.Add(i1); ++i1; b1 = !e1.MoveNext(); }
-                    while (!b2) { _addIds.Add(e2.Current.Key); ++i2; b2 = !e2.MoveNext(); }
+                    while (!stop1) { _delIndices.Add(i1); ++i1; stop1 = !e1.MoveNext(); }
+                    while (!stop2) { _addIds.Add(e2.Current.Key); ++i2; stop2 = !e2.MoveNext(); }
                 }
 
                 if (_delIndices.Count + _addIds.Count + _updIndices.Count == 0)
@@ -606,8 +606,8 @@ namespace Aftermath.Common.WorldState
                 using (var e2 = ts2.ChangeWeapon.GetEnumerator())
                 {
                     int i1 = 0, i2 = 0;
-                    bool b1 = !e1.MoveNext(), b2 = !e2.MoveNext();
-                    while (!b1 && !b2)
+                    bool stop1 = !e1.MoveNext(), stop2 = !e2.MoveNext();
+                    while (!stop1 && !stop2)
                     {
                         var kv1 = e1.Current; var kv2 = e2.Current;
                         // Same key in both tables: the entry is listed as updated only if
@@ -616,22 +616,22 @@ namespace Aftermath.Common.WorldState
                         {
                             if (Aftermath.Common.WorldState.ChangeWeapon.DifferForPack(kv1.Value, kv2.Value))
                                 _updIndices.Add(i1);
-                            ++i1; b1 = !e1.MoveNext();
-                            ++i2; b2 = !e2.MoveNext();
+                            ++i1; stop1 = !e1.MoveNext();
+                            ++i2; stop2 = !e2.MoveNext();
                         }
                         else if (kv1.Key > kv2.Key)
                         {
                             _addIds.Add(kv2.Key);
-                            ++i2; b2 = !e2.MoveNext();
+                            ++i2; stop2 = !e2.MoveNext();
                         }
                         else
                         {
                             _delIndices.Add(i1);
-                            ++i1; b1 = !e1.MoveNext();
+                            ++i1; stop1 = !e1.MoveNext();
                         }
                     }
-                    while (!b1) { _delIndices.Add(i1); ++i1; b1 = !e1.MoveNext(); }
-                    while (!b2) { _addIds.Add(e2.Current.Key); ++i2; b2 = !e2.MoveNext(); }
+                    while (!stop1) { _delIndices.Add(i1); ++i1; stop1 = !e1.MoveNext(); }
+                    while (!stop2) { _addIds.Add(e2.Current.Key); ++i2; stop2 = !e2.MoveNext(); }
                 }
 
                 if (_delIndices.Count + _addIds.Count + _updIndices.Count == 0)
