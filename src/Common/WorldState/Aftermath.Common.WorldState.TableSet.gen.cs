@@ -391,28 +391,28 @@ namespace Aftermath.Common.WorldState {
 				// Sizes ts2 to base count + adds - deletes. For example, 10 + 3 - 2 = 11.
 				ts2.DiscardAndResizeEntities(newSize);
 
-				int a1 = 0;
-				int a2 = 0;
+				int delIndex = 0;
+				int addIndex = 0;
 				int e2 = 0;
 
 				// Merges the surviving base ids with the added ids so ts2._entityIds stays sorted
 				// ascending. Entity references are decoded as positions in this array.
 				for (int e1 = 0; e1 < ts1._entityCount; e1 ++) {
 					// Any added id smaller than the current base id is placed before it.
-					while (a2 < addCount && _addIds[a2] < ts1._entityIds[e1]) {
-						ts2._entityIds[e2++] = _addIds[a2++];
+					while (addIndex < addCount && _addIds[addIndex] < ts1._entityIds[e1]) {
+						ts2._entityIds[e2++] = _addIds[addIndex++];
 					}
 
-					if (a1 < delCount && _delIndices[a1] == e1) {
-						a1 ++;
+					if (delIndex < delCount && _delIndices[delIndex] == e1) {
+						delIndex ++;
 					} else {
 						ts2._entityIds[e2] = ts1._entityIds[e1];
 						e2 ++;
 					}
 				}
 
-				while (a2 < addCount) {
-					ts2._entityIds[e2++] = _addIds[a2++];
+				while (addIndex < addCount) {
+					ts2._entityIds[e2++] = _addIds[addIndex++];
 				}
 
 				// Gives each entity record the id held at its position after the merge.
