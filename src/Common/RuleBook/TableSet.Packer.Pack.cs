@@ -31,8 +31,8 @@ namespace Aftermath.Common.RuleBook
 				for (int i = 0; i < ts._entityCount; i++)
 				{
 					uint id = ts._entityIds[i];
-					// Ids are written as gaps from the previous id, starting from 0. A gap below
-					// 16 fits in one 4-bit nibble. Otherwise a 0 nibble is followed by the full
+					// Ids are written as gaps from the previous id, starting from 0. A gap from 1 to
+					// 15 fits in one 4-bit nibble. Otherwise a 0 nibble is followed by the full
 					// 32-bit id. Example: ids 3, 5, 40 give nibble 3, nibble 2, then nibble 0 plus
 					// 40 in 32 bits, for 4 + 4 + 36 = 44 bits.
 					uint distance = id - lastId;
