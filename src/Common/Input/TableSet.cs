@@ -185,7 +185,7 @@ namespace Aftermath.Common.Input {
 				stats.Entities = -p.BitCount;
 
 				// write entities
-				p.PackUInt32((uint)ts._entityCount, 10);
+				p.PackUInt32((uint)ts._entityCount, EntityCountBits);
 				for (int i = 0; i < ts._entityCount; ++i) {
 					p.PackUInt32(ts._entityIds[i], 32);
 				}
@@ -197,7 +197,7 @@ namespace Aftermath.Common.Input {
 					p.PackByte(0, 1);
 				} else {
 					p.PackByte(1, 1);
-					p.PackUInt32((uint)ts.Input.Count - 1, 10);
+					p.PackUInt32((uint)ts.Input.Count - 1, EntityCountBits);
 					foreach (var entry in ts.Input) {
 						p.PackUInt32(entry.Key, 32);
 						var c = entry.Value;
@@ -222,7 +222,7 @@ namespace Aftermath.Common.Input {
 				ts.NextId = p.UnpackUInt32(32);
 
 				// read entities
-				int c = (int)p.UnpackUInt32(10);
+				int c = (int)p.UnpackUInt32(EntityCountBits);
 				ts.DiscardAndResizeEntities(c);
 				for (int i = 0; i < c; ++i) {
 					uint id = p.UnpackUInt32(32);
@@ -234,7 +234,7 @@ namespace Aftermath.Common.Input {
 				if (p.UnpackByte(1) == 0) {
 					ts.Input.Clear();
 				} else {
-					c = (int)p.UnpackUInt32(10) + 1;
+					c = (int)p.UnpackUInt32(EntityCountBits) + 1;
 					ts.Input.DestructiveResize(c);
 					for (int i = 0; i < c; ++i) {
 						uint id = p.UnpackUInt32(32);
@@ -257,7 +257,7 @@ namespace Aftermath.Common.Input {
 			public void NaivePack(TableSet ts, BitPacker p, ref Stats stats, StringIntMap stringIntMap = null) {
 				p.PackUInt32(ts.NextId, 32);
 				stats.Entities = -p.BitCount;
-				p.PackUInt32((uint)ts._entityCount, 10);
+				p.PackUInt32((uint)ts._entityCount, EntityCountBits);
 				for (int i = 0; i < ts._entityCount; ++i) {
 					p.PackUInt32(ts._entityIds[i], 32);
 				}
@@ -269,7 +269,7 @@ namespace Aftermath.Common.Input {
 					p.PackByte(0, 1);
 				} else {
 					p.PackByte(1, 1);
-					p.PackUInt32((uint)ts.Input.Count - 1, 10);
+					p.PackUInt32((uint)ts.Input.Count - 1, EntityCountBits);
 					foreach (var entry in ts.Input) {
 						p.PackUInt32(entry.Key, 32);
 						var c = entry.Value;
@@ -293,7 +293,7 @@ namespace Aftermath.Common.Input {
 				ts.NextId = p.UnpackUInt32(32);
 
 				// read entities
-				int c = (int)p.UnpackUInt32(10);
+				int c = (int)p.UnpackUInt32(EntityCountBits);
 				ts.DiscardAndResizeEntities(c);
 				for (int i = 0; i < c; ++i) {
 					uint id = p.UnpackUInt32(32);
@@ -305,7 +305,7 @@ namespace Aftermath.Common.Input {
 				if (p.UnpackByte(1) == 0) {
 					ts.Input.Clear();
 				} else {
-					c = (int)p.UnpackUInt32(10) + 1;
+					c = (int)p.UnpackUInt32(EntityCountBits) + 1;
 					ts.Input.DestructiveResize(c);
 					for (int i = 0; i < c; ++i) {
 						uint id = p.UnpackUInt32(32);
@@ -330,7 +330,7 @@ namespace Aftermath.Common.Input {
 			public void Pack(TableSet ts, BitPacker p, ref Stats stats, StringIntMap stringIntMap = null) {
 				p.PackUInt32(ts.NextId, 32);
 				stats.Entities = -p.BitCount;
-				p.PackUInt32((uint)ts._entityCount, 10);
+				p.PackUInt32((uint)ts._entityCount, EntityCountBits);
 				uint prevId = 0;
 				for (int i = 0; i < ts._entityCount; ++i) {
 					uint cur = ts._entityIds[i];
@@ -379,7 +379,7 @@ namespace Aftermath.Common.Input {
 				ts.NextId = p.UnpackUInt32(32);
 
 				// read entities
-				int c = (int)p.UnpackUInt32(10);
+				int c = (int)p.UnpackUInt32(EntityCountBits);
 				ts.DiscardAndResizeEntities(c);
 				uint prevId = 0;
 				for (int i = 0; i < c; ++i) {
