@@ -8,7 +8,6 @@ namespace Aftermath.Common.WorldState.Shooting
 	/// </summary>
 	public sealed class SendShotTargetSystem:ExecutableSystem
 	{
-		private int _lastTime;
 		public override void Execute(GameState gs)
 		{
 		}
@@ -22,11 +21,8 @@ namespace Aftermath.Common.WorldState.Shooting
 			}
 
 			Shot shot = gs.WorldState.Shot[currentWeapon.Weapon.Id];
-			// _lastTime records the last tick in which a shot target was copied; each avatar's
-			// shot is handled even when Execute is called for several avatars.
 			if (shot != null && shot.ShotTime == gs.Time)
 			{
-				_lastTime = gs.Time;
 				CurrentTarget currentTarget = gs.WorldState.CurrentTarget[avatarId];
 				shot.Target = currentTarget != null ? currentTarget.Target : null;
 			}
