@@ -60,8 +60,8 @@ namespace Aftermath.Client.GamePlay.Views.Aiming
         private class GradientColorizer
         {
             private readonly GradientAlphaKey[] _srcAlphaKeys;
-            private readonly GradientColorKey[] _srcСolorKeys;
-            private readonly GradientColorKey[] _dstСolorKeys;
+            private readonly GradientColorKey[] _srcColorKeys;
+            private readonly GradientColorKey[] _dstColorKeys;
             private readonly Gradient _gradient;
 
             /// <summary>
@@ -76,16 +76,16 @@ namespace Aftermath.Client.GamePlay.Views.Aiming
                     _srcAlphaKeys[i] = new GradientAlphaKey(src.alphaKeys[i].alpha, src.alphaKeys[i].time);
                 }
 
-                _srcСolorKeys = new GradientColorKey[src.colorKeys.Length];
+                _srcColorKeys = new GradientColorKey[src.colorKeys.Length];
                 for (var i = 0; i < src.colorKeys.Length; ++i)
                 {
-                    _srcСolorKeys[i] = new GradientColorKey(src.colorKeys[i].color, src.colorKeys[i].time);
+                    _srcColorKeys[i] = new GradientColorKey(src.colorKeys[i].color, src.colorKeys[i].time);
                 }
 
-                _dstСolorKeys = new GradientColorKey[src.colorKeys.Length];
+                _dstColorKeys = new GradientColorKey[src.colorKeys.Length];
 
                 _gradient = new Gradient();
-                _gradient.colorKeys = _srcСolorKeys;
+                _gradient.colorKeys = _srcColorKeys;
                 _gradient.alphaKeys = _srcAlphaKeys;
             }
 
@@ -93,12 +93,12 @@ namespace Aftermath.Client.GamePlay.Views.Aiming
 
             public void MultiplyByColor(Color color)
             {
-                for (var i = 0; i < _srcСolorKeys.Length; ++i)
+                for (var i = 0; i < _srcColorKeys.Length; ++i)
                 {
-                    _dstСolorKeys[i] = new GradientColorKey(_srcСolorKeys[i].color * color, _srcСolorKeys[i].time);
+                    _dstColorKeys[i] = new GradientColorKey(_srcColorKeys[i].color * color, _srcColorKeys[i].time);
                 }
 
-                _gradient.SetKeys(_dstСolorKeys, _srcAlphaKeys);
+                _gradient.SetKeys(_dstColorKeys, _srcAlphaKeys);
             }
         }
 
