@@ -6,8 +6,8 @@ using Aftermath.Common.WorldState;
 namespace Aftermath.Client.GamePlay.Predictions
 {
     /// <summary>
-    /// Overwrites the local avatar's predicted state with a snapshot's data, so prediction restarts
-    /// from the authoritative values.
+    /// Copies the local avatar's predicted entities into a copy of a snapshot, so the accepted
+    /// server world keeps the avatar's own prediction.
     /// </summary>
     public sealed class GameStateCopier : IGameStateCopier
     {
