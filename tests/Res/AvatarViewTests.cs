@@ -1,7 +1,11 @@
 using System.Collections.Generic;
+using Aftermath.Client.GamePlay.Core;
 using Aftermath.Client.GamePlay.Presentation.AvatarsPresentation;
+using Aftermath.Client.GamePlay.Providers;
 using Aftermath.Client.GamePlay.Views;
 using Aftermath.Client.Views.Effects;
+using Aftermath.Common;
+using Aftermath.Common.Logging;
 using UnityEngine;
 using Xunit;
 using Zenject;
@@ -28,6 +32,30 @@ namespace Tests.Res
                 var heal = view.gameObject.AddComponent<EmptyEffect>();
                 view.EffectsFx.Add(new KeyValuePair<EffectTypes, IEffect>(EffectTypes.Heal, heal));
                 Assert.Same(heal, view.GetEffect(EffectTypes.Heal));
+            }
+            finally
+            {
+                Object.Destroy(view.transform.parent.gameObject);
+            }
+        }
+    
+
+        [Fact]
+        public void TheGrenadeInHandIsHeldInTheRightHand()
+        {
+            var view = new AvatarView.Factory(null, null, null, Resources.Load<GameObject>("GameplayCharacter").GetComponent<AvatarView>(), null).Create();
+            try
+            {
+                var pools = new GameState.GameStatePools();
+                var gs = new GameState(NullLog.Instance, pools) { RuleBook = new Aftermath.Common.RuleBook.TableSet(pools.RuleBook) };
+                gs.RuleBook.CreateEntity(2).AddClient().ClassName = "Stalker";
+                var avatar = gs.WorldState.CreateEntity(2);
+                avatar.AddHealth();
+                avatar.AddGrenadeInHand();
+                var grenades = new Dictionary<string, GrenadeView> { { "Stalker", Resources.Load<GameObject>("Grenades/GrenadeView").GetComponent<GrenadeView>() } };
+                new GrenadeInHandPresenter(new GrenadePrefabProvider(grenades)).UpdateComponent(new ProcessedGameStateData { ProcessedState = gs }, 2, view);
+
+                Assert.Equal("RightHand", view.GetComponentInChildren<GrenadeView>(true).transform.parent.name);
             }
             finally
             {

@@ -158,8 +158,8 @@ namespace Aftermath.Client.Views.UI
 
         public void SetRightHand(Transform view)
         {
-            // Parents under the mounting point named "CharacterLftHand", keeping local placement.
-            view.SetParent(CharacterView.MountingPointsProvider.Get("CharacterLftHand"), false);
+            // Parents under the mounting point named "CharacterRhtHand", keeping local placement.
+            view.SetParent(CharacterView.MountingPointsProvider.Get("CharacterRhtHand"), false);
             UpdateMaterials();
         }
 
