@@ -3,6 +3,7 @@ using System.Collections;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using Google.Protobuf;
 using UnityEngine;
 using Xunit;
 using Zenject;
@@ -97,6 +98,49 @@ namespace Tests.Menu
             Assert.Contains(typeof(Aftermath.Client.Presentation.ViewModels.Windows.MainWindow), contracts);
             Assert.Contains(typeof(Aftermath.Client.Services.Match.IFindMatchService), contracts);
             ResolveEach(container, contracts);
+        }
+    
+
+        /// <summary>A meta server that answers each ping and counts the pings it got.</summary>
+        private sealed class CountedPings : WebSocketSharp.Server.WebSocketBehavior
+        {
+            public static int Count;
+
+            protected override void OnMessage(WebSocketSharp.MessageEventArgs e)
+            {
+                if (ClientToServer.Parser.ParseFrom(e.RawData).Request?.PingRequest == null) return;
+                System.Threading.Interlocked.Increment(ref Count);
+                Send(new ServerToClient { Response = new ResponseEnvelope { Success = new ResponseEnvelope.Types.Success { PingResponse = new PingResponse() } } }.ToByteArray());
+            }
+        }
+
+        [Fact]
+        public void TheFunnelPingResolverSendsItsNextPingOnlyAfterEachReply()
+        {
+            var listener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((System.Net.IPEndPoint) listener.LocalEndpoint).Port;
+            listener.Stop();
+            var server = new WebSocketSharp.Server.WebSocketServer(System.Net.IPAddress.Loopback, port);
+            server.AddWebSocketService<CountedPings>("/api/v1");
+            server.Start();
+            CountedPings.Count = 0;
+            using (var menu = new MenuServer())
+            {
+                try
+                {
+                    var resolver = menu.ProjectWithMetaConnection().Resolve<Aftermath.Client.Services.Network.MetaPingResolver.Factory>().Create();
+                    resolver.ResolvePing("ws://127.0.0.1:" + port + "/api/v1");
+                    Assert.True(MenuServer.Pump(() => resolver.IsComplete));
+                    Assert.True(resolver.AveragePing < float.MaxValue);
+                    // The first ping, then one after each of the first three replies: four replies are measured.
+                    Assert.Equal(4, CountedPings.Count);
+                }
+                finally
+                {
+                    server.Stop();
+                }
+            }
         }
     }
 }

@@ -170,8 +170,8 @@ namespace Aftermath.Client.Services.Network
         }
 
         /// <summary>
-        /// _pingTime starts at zero, so the first tick after opening always pings. With a 5 s
-        /// interval, ticks at 100.0 and 104.9 give one ping, the next at 105.0.
+        /// _pingTime starts at zero, so the first tick after opening pings unless Ping was called
+        /// already. With a 5 s interval, ticks at 100.0 and 104.9 give one ping, the next at 105.0.
         /// </summary>
         private void TryPing(double realtimeSinceStartup)
         {
@@ -188,6 +188,7 @@ namespace Aftermath.Client.Services.Network
 
         public void Ping()
         {
+            _pingTime = GetTotalSeconds();
             var message = new ClientToServer
             {
                 Request = new RequestEnvelope {PingRequest = new PingRequest(), }
