@@ -52,8 +52,8 @@ namespace Aftermath.Client.GamePlay.StateMachine
 			_gameplayConnectService.Disconnect();
 			_soundManager.GameplaySfxVolume = 0;
 
-			// Reads the game id from entry 1 of the rule book match config, which must therefore
-			// hold at least two entries.
+			// Reads the game id from the match config of rule book entity 1, where the rule settings
+			// converter puts it.
 			_matchResultsModel.GameId = _ruleBookService.Get().MatchConfig[1].GameId;
 			// Dictionaries are copied so the results keep the final scores even if the live score
 			// model is later changed or cleared.
