@@ -148,5 +148,15 @@ namespace Tests.Match
             Assert.Equal(10, buffer.GetLast().GameState.Time);
             Assert.Equal(10f, buffer.GetLast().GameState.WorldState.Transform[AvatarId].Position.x, 3);
         }
+
+        [Fact]
+        public void AStateSavedForATickThatWasSavedWithoutOneIsKept()
+        {
+            var history = new ProcessedStateHistory();
+            history.PutToHistory(new ProcessedGameStateData(), 7);
+            history.PutToHistory(new ProcessedGameStateData {ProcessedState = State(7, 3f)}, 7);
+
+            Assert.Equal(3f, history.GetData(7).ProcessedState.WorldState.Transform[AvatarId].Position.x, 3);
+        }
     }
 }

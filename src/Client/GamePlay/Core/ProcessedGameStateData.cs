@@ -32,8 +32,8 @@ namespace Aftermath.Client.GamePlay.Core
         public int SkippedTickCount;
 
         /// <summary>
-        /// If the target's ProcessedState is null, copying a non-null state into it fails; targets
-        /// must already own a GameState.
+        /// A target without a GameState gets a new one from the source's pools before the state is
+        /// copied into it.
         /// </summary>
         public void Copy(ProcessedGameStateData data)
         {
@@ -44,6 +44,8 @@ namespace Aftermath.Client.GamePlay.Core
             }
             else
             {
+                if (ProcessedState == null)
+                    ProcessedState = new GameState(NullLog.Instance, data.ProcessedState.Pools);
                 ProcessedState.Copy(data.ProcessedState);
             }
             LeadTimeInTicks = data.LeadTimeInTicks;
