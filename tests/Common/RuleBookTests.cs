@@ -117,5 +117,18 @@ namespace Tests.Common
             Assert.Null(result[4]);
             Assert.Equal(1u, result[3].Client.Team.Id);
         }
+
+        [Fact]
+        public void CopyingATeamTheSourceNoLongerHasRemovesItFromTheTarget()
+        {
+            var source = SampleBook();
+            var target = NewBook();
+            target.Copy(source);
+            source[1].DelTeam();
+
+            Team.Copy(source, target, 1);
+
+            Assert.Null(target[1].Team);
+        }
     }
 }

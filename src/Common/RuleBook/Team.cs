@@ -33,9 +33,8 @@ namespace Aftermath.Common.RuleBook
         public static void Copy(TableSet from, TableSet to, uint id)
         {
             var c1 = from[id].Team;
-            // A missing source component returns without deleting the target's Team, so a removal
-            // is not mirrored.
-            if (c1 == null) return;
+            // A missing source component deletes the target's Team, so a removal is mirrored.
+            if (c1 == null) { to[id].DelTeam(); return; }
 
             var c2 = to[id].Team;
             if (c2 == null) { to[id].AddTeam(); }
