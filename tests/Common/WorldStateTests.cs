@@ -115,6 +115,32 @@ namespace Tests.Common
         }
 
         [Fact]
+        public void CopyingMarkersTheSourceNoLongerHasRemovesThemFromTheTarget()
+        {
+            var source = SampleState();
+            source[1].AddHealable();
+            source[1].AddInvisible();
+            source[1].AddInsideInSteam();
+            source[2].AddWeaponPowershot();
+            var target = NewState();
+            target.Copy(source);
+            source[1].DelHealable();
+            source[1].DelInvisible();
+            source[1].DelInsideInSteam();
+            source[2].DelWeaponPowershot();
+
+            Healable.Copy(source, target, 1);
+            Invisible.Copy(source, target, 1);
+            InsideInSteam.Copy(source, target, 1);
+            WeaponPowershot.Copy(source, target, 2);
+
+            Assert.Null(target[1].Healable);
+            Assert.Null(target[1].Invisible);
+            Assert.Null(target[1].InsideInSteam);
+            Assert.Null(target[2].WeaponPowershot);
+        }
+
+        [Fact]
         public void InterpolatingHalfwayGivesTheMidpoint()
         {
             var from = NewState();

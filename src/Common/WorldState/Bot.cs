@@ -31,12 +31,14 @@ namespace Aftermath.Common.WorldState
         }
 
         /// <summary>
-        /// Only ever adds the marker. An existing target Bot is kept even when the source has none.
+        /// Adds or removes the marker so the target matches the source.
         /// </summary>
         public static void Copy(TableSet from, TableSet to, uint id)
         {
             if (to[id].Bot == null && from[id].Bot != null)
                 to[id].AddBot();
+            else if (to[id].Bot != null && from[id].Bot == null)
+                to[id].DelBot();
     }
 
         /// <summary>

@@ -124,14 +124,15 @@ namespace Aftermath.Common.WorldState {
         }
 
         /// <summary>
-        /// Copy only ever adds, because the component has no fields to carry. If the source has no
-        /// Pickuper, an existing one in the destination is left in place rather than removed.
+        /// Copy adds or removes the field-less component so the destination matches the source.
         /// </summary>
         public static void Copy(TableSet from, TableSet to, uint id) {
             var cFrom = from[id].Pickuper;
 
             if(to[id].Pickuper == null && cFrom != null) {
                 to[id].AddPickuper();
+            } else if(to[id].Pickuper != null && cFrom == null) {
+                to[id].DelPickuper();
             }
         }
 
@@ -272,14 +273,15 @@ namespace Aftermath.Common.WorldState {
         }
 
         /// <summary>
-        /// Copy only adds the field-less component when the source has it. A Regeneration already
-        /// in the destination stays even when the source lacks one.
+        /// Copy adds or removes the field-less component so the destination matches the source.
         /// </summary>
         public static void Copy(TableSet from, TableSet to, uint id) {
             var cFrom = from[id].Regeneration;
 
             if(to[id].Regeneration == null && cFrom != null) {
                 to[id].AddRegeneration();
+            } else if(to[id].Regeneration != null && cFrom == null) {
+                to[id].DelRegeneration();
             }
         }
 
@@ -747,14 +749,15 @@ namespace Aftermath.Common.WorldState {
         }
 
         /// <summary>
-        /// Copy only adds the field-less component. An existing SelectingTarget in the destination
-        /// is kept when the source has none.
+        /// Copy adds or removes the field-less component so the destination matches the source.
         /// </summary>
         public static void Copy(TableSet from, TableSet to, uint id) {
             var cFrom = from[id].SelectingTarget;
 
             if(to[id].SelectingTarget == null && cFrom != null) {
                 to[id].AddSelectingTarget();
+            } else if(to[id].SelectingTarget != null && cFrom == null) {
+                to[id].DelSelectingTarget();
             }
         }
 
@@ -959,14 +962,15 @@ namespace Aftermath.Common.WorldState {
         }
 
         /// <summary>
-        /// Copy only adds the field-less component. A ShootRequest already in the destination is
-        /// kept when the source has none.
+        /// Copy adds or removes the field-less component so the destination matches the source.
         /// </summary>
         public static void Copy(TableSet from, TableSet to, uint id) {
             var cFrom = from[id].ShootRequest;
 
             if(to[id].ShootRequest == null && cFrom != null) {
                 to[id].AddShootRequest();
+            } else if(to[id].ShootRequest != null && cFrom == null) {
+                to[id].DelShootRequest();
             }
         }
 
@@ -1397,14 +1401,15 @@ namespace Aftermath.Common.WorldState {
         }
 
         /// <summary>
-        /// Copy only adds the field-less component. A SpawnAvatar already in the destination is
-        /// kept when the source has none.
+        /// Copy adds or removes the field-less component so the destination matches the source.
         /// </summary>
         public static void Copy(TableSet from, TableSet to, uint id) {
             var cFrom = from[id].SpawnAvatar;
 
             if(to[id].SpawnAvatar == null && cFrom != null) {
                 to[id].AddSpawnAvatar();
+            } else if(to[id].SpawnAvatar != null && cFrom == null) {
+                to[id].DelSpawnAvatar();
             }
         }
 

@@ -43,15 +43,18 @@ namespace Aftermath.Common.WorldState
 		}
 
 		/// <summary>
-		/// A tag component with no fields. Copy only ever adds the tag: when the source lacks it,
-		/// an existing tag in the destination is kept rather than removed, unlike the data
-		/// components below, which delete the target.
+		/// A tag component with no fields. Copy adds or removes the tag so the destination matches
+		/// the source, as the data components below do.
 		/// </summary>
 		public static void Copy(TableSet from, TableSet to, uint id)
 		{
 			if (to[id].DestroyExplosiveBarrel == null && from[id].DestroyExplosiveBarrel != null)
 			{
 				to[id].AddDestroyExplosiveBarrel();
+			}
+			else if (to[id].DestroyExplosiveBarrel != null && from[id].DestroyExplosiveBarrel == null)
+			{
+				to[id].DelDestroyExplosiveBarrel();
 			}
 
 		}
@@ -323,14 +326,18 @@ namespace Aftermath.Common.WorldState
 		}
 
 		/// <summary>
-		/// Same add-only behaviour as DestroyExplosiveBarrel.Copy: a barrel tag already present in
-		/// the destination survives even if the source has none.
+		/// Same as DestroyExplosiveBarrel.Copy: the barrel tag is added or removed to match the
+		/// source.
 		/// </summary>
 		public static void Copy(TableSet from, TableSet to, uint id)
 		{
 			if (to[id].ExplosiveBarrel == null && from[id].ExplosiveBarrel != null)
 			{
 				to[id].AddExplosiveBarrel();
+			}
+			else if (to[id].ExplosiveBarrel != null && from[id].ExplosiveBarrel == null)
+			{
+				to[id].DelExplosiveBarrel();
 			}
 
 		}

@@ -31,13 +31,14 @@ namespace Aftermath.Common.WorldState
         }
 
         /// <summary>
-        /// Only adds the marker. If the source lacks it, an existing marker in the destination is
-        /// left in place rather than removed.
+        /// Adds or removes the marker so the target matches the source.
         /// </summary>
         public static void Copy(TableSet from, TableSet to, uint id)
         {
             if (to[id].DeleteActiveModifiers == null && from[id].DeleteActiveModifiers != null)
                 to[id].AddDeleteActiveModifiers();
+            else if (to[id].DeleteActiveModifiers != null && from[id].DeleteActiveModifiers == null)
+                to[id].DelDeleteActiveModifiers();
         }
 
         /// <summary>

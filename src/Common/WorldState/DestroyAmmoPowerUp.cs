@@ -31,12 +31,14 @@ namespace Aftermath.Common.WorldState
         }
 
         /// <summary>
-        /// Adds the marker when the source has it; it is never removed from the destination here.
+        /// Adds or removes the marker so the target matches the source.
         /// </summary>
         public static void Copy(TableSet from, TableSet to, uint id)
         {
             if (to[id].DestroyAmmoPowerUp == null && from[id].DestroyAmmoPowerUp != null)
                 to[id].AddDestroyAmmoPowerUp();
+            else if (to[id].DestroyAmmoPowerUp != null && from[id].DestroyAmmoPowerUp == null)
+                to[id].DelDestroyAmmoPowerUp();
         }
 
         /// <summary>

@@ -31,13 +31,14 @@ namespace Aftermath.Common.WorldState
         }
 
         /// <summary>
-        /// Add-only copy, so an existing marker in the destination remains even if the source has
-        /// none.
+        /// Adds or removes the marker so the target matches the source.
         /// </summary>
         public static void Copy(TableSet from, TableSet to, uint id)
         {
             if (to[id].DestroyCharacter == null && from[id].DestroyCharacter != null)
                 to[id].AddDestroyCharacter();
+            else if (to[id].DestroyCharacter != null && from[id].DestroyCharacter == null)
+                to[id].DelDestroyCharacter();
         }
 
         /// <summary>

@@ -30,12 +30,12 @@ namespace Aftermath.Common.WorldState
             => obj is Healable && (Healable)obj == this;
 
         /// <summary>
-        /// Only adds the marker when the source has it. An existing marker in the target is left in
-        /// place when the source lacks it.
+        /// Adds or removes the marker so the target matches the source.
         /// </summary>
         public static void Copy(TableSet from, TableSet to, uint id)
         {
             if (to[id].Healable == null && from[id].Healable != null) { to[id].AddHealable(); }
+            else if (to[id].Healable != null && from[id].Healable == null) { to[id].DelHealable(); }
         }
 
         public static bool operator ==(Healable a, Healable b)

@@ -30,11 +30,12 @@ namespace Aftermath.Common.WorldState
             => obj is InsideInSteam && (InsideInSteam)obj == this;
 
         /// <summary>
-        /// Only adds. A marker already in the target stays even when the source lacks it.
+        /// Adds or removes the marker so the target matches the source.
         /// </summary>
         public static void Copy(TableSet from, TableSet to, uint id)
         {
             if (to[id].InsideInSteam == null && from[id].InsideInSteam != null) { to[id].AddInsideInSteam(); }
+            else if (to[id].InsideInSteam != null && from[id].InsideInSteam == null) { to[id].DelInsideInSteam(); }
         }
 
         public static bool operator ==(InsideInSteam a, InsideInSteam b)

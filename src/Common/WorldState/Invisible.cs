@@ -30,11 +30,12 @@ namespace Aftermath.Common.WorldState
             => obj is Invisible && (Invisible)obj == this;
 
         /// <summary>
-        /// Only adds the marker when the source has one. An existing target marker is not removed.
+        /// Adds or removes the marker so the target matches the source.
         /// </summary>
         public static void Copy(TableSet from, TableSet to, uint id)
         {
             if (to[id].Invisible == null && from[id].Invisible != null) { to[id].AddInvisible(); }
+            else if (to[id].Invisible != null && from[id].Invisible == null) { to[id].DelInvisible(); }
         }
 
         public static bool operator ==(Invisible a, Invisible b)

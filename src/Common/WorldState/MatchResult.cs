@@ -30,11 +30,12 @@ namespace Aftermath.Common.WorldState
             => obj is MatchResult && (MatchResult)obj == this;
 
         /// <summary>
-        /// Only adds. A target marker is left in place when the source has none.
+        /// Adds or removes the marker so the target matches the source.
         /// </summary>
         public static void Copy(TableSet from, TableSet to, uint id)
         {
             if (to[id].MatchResult == null && from[id].MatchResult != null) { to[id].AddMatchResult(); }
+            else if (to[id].MatchResult != null && from[id].MatchResult == null) { to[id].DelMatchResult(); }
         }
 
         public static bool operator ==(MatchResult a, MatchResult b)

@@ -34,6 +34,9 @@ namespace Aftermath.Common.WorldState
             if (to[id].WeaponCustomisation == null &&
                 from[id].WeaponCustomisation != null)
                 to[id].AddWeaponCustomisation();
+            else if (to[id].WeaponCustomisation != null &&
+                from[id].WeaponCustomisation == null)
+                to[id].DelWeaponCustomisation();
         }
 
         public static bool operator ==(WeaponCustomisation a, WeaponCustomisation b)

@@ -34,6 +34,9 @@ namespace Aftermath.Common.WorldState
             if (to[id].WeaponDamageCharge == null &&
                 from[id].WeaponDamageCharge != null)
                 to[id].AddWeaponDamageCharge();
+            else if (to[id].WeaponDamageCharge != null &&
+                from[id].WeaponDamageCharge == null)
+                to[id].DelWeaponDamageCharge();
         }
 
         public static bool operator ==(WeaponDamageCharge a, WeaponDamageCharge b)

@@ -34,6 +34,9 @@ namespace Aftermath.Common.WorldState
             if (to[id].WeaponGetReady == null &&
                 from[id].WeaponGetReady != null)
                 to[id].AddWeaponGetReady();
+            else if (to[id].WeaponGetReady != null &&
+                from[id].WeaponGetReady == null)
+                to[id].DelWeaponGetReady();
         }
 
         public static bool operator ==(WeaponGetReady a, WeaponGetReady b)

@@ -34,6 +34,9 @@ namespace Aftermath.Common.WorldState
             if (to[id].WeaponHolstered == null &&
                 from[id].WeaponHolstered != null)
                 to[id].AddWeaponHolstered();
+            else if (to[id].WeaponHolstered != null &&
+                from[id].WeaponHolstered == null)
+                to[id].DelWeaponHolstered();
         }
 
         public static bool operator ==(WeaponHolstered a, WeaponHolstered b)

@@ -33,6 +33,8 @@ namespace Aftermath.Common.WorldState
         {
             if (to[id].WeaponLowered == null && from[id].WeaponLowered != null)
                 to[id].AddWeaponLowered();
+            else if (to[id].WeaponLowered != null && from[id].WeaponLowered == null)
+                to[id].DelWeaponLowered();
         }
 
         public static bool operator ==(WeaponLowered a, WeaponLowered b)

@@ -34,6 +34,9 @@ namespace Aftermath.Common.WorldState
             if (to[id].WeaponPowershot == null &&
                 from[id].WeaponPowershot != null)
                 to[id].AddWeaponPowershot();
+            else if (to[id].WeaponPowershot != null &&
+                from[id].WeaponPowershot == null)
+                to[id].DelWeaponPowershot();
         }
 
         public static bool operator ==(WeaponPowershot a, WeaponPowershot b)
