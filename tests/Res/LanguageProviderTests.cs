@@ -83,6 +83,20 @@ namespace Tests.Res
         }
 
         [Fact]
+        public void AFileAddedWithoutAnMd5IsStillCachedAfterTheCacheIsInitializedAgain()
+        {
+            var cacheFolder = Path.Combine(_root, "Cache");
+            var download = Path.Combine(_root, "download");
+            File.WriteAllText(download, "{\"menu.play\":\"Play\"}");
+            var table = new ZENRIVAN.ResourceSystem.Common.FileInfo("languages/en", "e2", null);
+            new FileCache(cacheFolder).Add(download, table);
+
+            var restarted = new FileCache(cacheFolder);
+            restarted.Initialize();
+            Assert.True(restarted.Contains(table));
+        }
+
+        [Fact]
         public void ATableNamedByTheManifestIsDownloadedFromTheManifestsServerAndPort()
         {
             var free = new TcpListener(IPAddress.Loopback, 0);

@@ -372,9 +372,9 @@ namespace ZENRIVAN.ResourceSystem.DefaultImplementations
 		private string GetCachePath(Common.FileInfo fileInfo)
 		{
 			// Example: path "a/b", hash "12", MD5 "ff" gives "a/b.hashCode=12_md5=ff". The MD5
-			// part is left out when it is empty or equal to the hash.
+			// part is left out when it is empty.
 			var path = string.Format("{0}{1}{2}", fileInfo.Path, HashCodeDelimiter, fileInfo.HashCode);
-			if (!string.IsNullOrEmpty(fileInfo.MD5) && fileInfo.HashCode != fileInfo.MD5)
+			if (!string.IsNullOrEmpty(fileInfo.MD5))
 				path = string.Format("{0}{1}{2}", path, MD5Delimiter, fileInfo.MD5);
 
 			return Path.Combine(CacheFolder, path);
@@ -413,10 +413,10 @@ namespace ZENRIVAN.ResourceSystem.DefaultImplementations
 			}
 			else
 			{
-				// With no MD5 part in the name, the hash doubles as the MD5, which mirrors how
-				// GetCachePath leaves it out.
+				// With no MD5 part in the name, the file was added without an MD5, which mirrors
+				// how GetCachePath leaves it out, so it has none to check.
 				hashCodeString = hashInfo;
-				md5String = hashCodeString;
+				md5String = null;
 			}
 
 			return new CacheInfo(path, fileInfoPath, hashCodeString, md5String);
