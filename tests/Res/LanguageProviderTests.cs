@@ -97,6 +97,21 @@ namespace Tests.Res
         }
 
         [Fact]
+        public void ANewVersionAddedFromItsOwnCachePathReplacesTheOldOne()
+        {
+            var fileCache = new FileCache(Path.Combine(_root, "Cache"));
+            var download = Path.Combine(_root, "download");
+            File.WriteAllText(download, "{\"menu.play\":\"Play\"}");
+            fileCache.Add(download, new ZENRIVAN.ResourceSystem.Common.FileInfo("languages/en", "e1", null));
+
+            var newVersion = new ZENRIVAN.ResourceSystem.Common.FileInfo("languages/en", "e2", null);
+            var cachePath = Path.Combine(fileCache.CacheFolder, "languages/en.hashCode=e2");
+            File.WriteAllText(cachePath, "{\"menu.play\":\"Play now\"}");
+            fileCache.Add(cachePath, newVersion);
+            Assert.True(fileCache.Contains(newVersion));
+        }
+
+        [Fact]
         public void ATableNamedByTheManifestIsDownloadedFromTheManifestsServerAndPort()
         {
             var free = new TcpListener(IPAddress.Loopback, 0);

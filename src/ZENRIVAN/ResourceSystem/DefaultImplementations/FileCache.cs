@@ -140,8 +140,7 @@ namespace ZENRIVAN.ResourceSystem.DefaultImplementations
 
 			var cachePath = GetCachePath(fileInfo);
 
-			// When the source is already at the cache path, the file is not moved and the index is
-			// not updated.
+			// When the source is already at the cache path, the file is not moved.
 			if(sourcePath != cachePath)
 			{
 				var directory = Path.GetDirectoryName(cachePath);
@@ -150,10 +149,10 @@ namespace ZENRIVAN.ResourceSystem.DefaultImplementations
 
 				File.Delete(cachePath);
 				File.Move(sourcePath, cachePath);
-
-				var cacheInfo = new CacheInfo(cachePath, fileInfo);
-				_cachedFiles[fileInfo.Path] = cacheInfo;
 			}
+
+			var cacheInfo = new CacheInfo(cachePath, fileInfo);
+			_cachedFiles[fileInfo.Path] = cacheInfo;
 
 			// Runs even when no move happened.
 			ConverterController.ConvertFile(fileInfo.Path, cachePath);
