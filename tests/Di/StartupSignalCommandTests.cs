@@ -16,7 +16,6 @@ namespace Tests.Di
     /// StartupInstaller's form (signals declared with DeclareSignalWithInterfaces in one container,
     /// commands bound with BindSignalToCommand in a child): dispatching IApplicationStartupAction
     /// runs the command bound to ApplicationStartupSignal, and no other signal's dispatch does.
-    /// StartupInstaller itself stays left out until its commands compile.
     /// </summary>
     [Collection(DiEngineCollection.Name)]
     public class StartupSignalCommandTests
