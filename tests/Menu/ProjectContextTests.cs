@@ -99,7 +99,6 @@ namespace Tests.Menu
             Assert.Contains(typeof(Aftermath.Client.Services.Match.IFindMatchService), contracts);
             ResolveEach(container, contracts);
         }
-    
 
         /// <summary>A meta server that answers each ping and counts the pings it got.</summary>
         private sealed class CountedPings : WebSocketSharp.Server.WebSocketBehavior

@@ -38,7 +38,6 @@ namespace Tests.Res
                 Object.Destroy(view.transform.parent.gameObject);
             }
         }
-    
 
         [Fact]
         public void TheGrenadeInHandIsHeldInTheRightHand()
